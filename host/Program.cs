@@ -1,0 +1,138 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>
+/// The console host: plays the engine's part. It starts the game's start-up scene, steps frames
+/// on the simulated clock and takes typed commands, one a line (see README.md).
+/// </summary>
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        bool quit = false;
+        Application.quitHandler = () => quit = true;
+        Scenes.Start();
+        Engine.Step();
+        string line;
+        while (!quit && (line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#")) continue;
+            if (line == "quit") break;
+            try
+            {
+                Console.Write(Run(line));
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("error: " + (e is TargetInvocationException && e.InnerException != null ? e.InnerException.Message : e.Message));
+            }
+        }
+        return 0;
+    }
+
+    /// <summary>Runs one command and returns what it prints.</summary>
+    public static string Run(string line)
+    {
+        string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        string rest = words.Length > 1 ? line.Substring(line.IndexOf(' ') + 1).Trim() : "";
+        switch (words[0])
+        {
+            case "call":
+                object result = Call(words[1], words[2..]);
+                Engine.Step();
+                return result == null ? "" : result + "\n";
+            case "click":
+                ExecuteEvents.Click(Find(rest) ?? throw new ArgumentException("no object " + rest));
+                Engine.Step();
+                return "";
+            case "wait":
+                Engine.Run(float.Parse(rest, CultureInfo.InvariantCulture));
+                return "";
+            case "show":
+                return Show(rest.Length == 0 ? null : Find(rest) ?? throw new ArgumentException("no object " + rest));
+            default:
+                throw new ArgumentException("unknown command " + words[0]);
+        }
+    }
+
+    /// <summary>Calls a public method of the live instance of a class, as a button's wiring does.</summary>
+    public static object Call(string target, string[] args)
+    {
+        int dot = target.LastIndexOf('.');
+        Type type = Scenes.FindType(target.Substring(0, dot)) ?? throw new ArgumentException("no class " + target.Substring(0, dot));
+        string name = target.Substring(dot + 1);
+        object instance = null;
+        FieldInfo field = type.GetField("instance", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
+        if (field != null) instance = field.GetValue(null);
+        if (instance == null) instance = typeof(UnityEngine.Object).GetMethod("FindObjectOfType").MakeGenericMethod(type).Invoke(null, null);
+        foreach (MethodInfo m in type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static))
+        {
+            ParameterInfo[] ps = m.GetParameters();
+            if (m.Name != name || args.Length > ps.Length) continue;
+            int required = 0;
+            foreach (ParameterInfo p in ps) if (!p.IsOptional) required++;
+            if (args.Length < required) continue;
+            object[] values = new object[ps.Length];
+            for (int i = 0; i < ps.Length; i++) values[i] = i < args.Length ? Convert(args[i], ps[i].ParameterType) : ps[i].DefaultValue;
+            if (!m.IsStatic && instance == null) throw new ArgumentException("no live " + type.Name);
+            object result = m.Invoke(m.IsStatic ? null : instance, values);
+            if (result is System.Collections.IEnumerator routine) ((MonoBehaviour)instance).StartCoroutine(routine);
+            return result is System.Collections.IEnumerator ? null : result;
+        }
+        throw new ArgumentException("no method " + target + " taking " + args.Length + " arguments");
+    }
+
+    static object Convert(string arg, Type type)
+    {
+        if (type == typeof(string)) return arg;
+        if (type == typeof(GameObject)) return Find(arg);
+        if (type.IsEnum) return Enum.Parse(type, arg);
+        return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>An object by its path of names from a scene root ("Canvas/Menu/Button").</summary>
+    public static GameObject Find(string path)
+    {
+        string[] parts = path.Split('/');
+        foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<Transform>().ConvertAll())
+        {
+            if (go.transform.parent != null || go.name != parts[0]) continue;
+            if (parts.Length == 1) return go;
+            Transform found = go.transform.Find(string.Join("/", parts, 1, parts.Length - 1));
+            if (found != null) return found.gameObject;
+        }
+        return null;
+    }
+
+    static IEnumerable<GameObject> ConvertAll(this Transform[] transforms)
+    {
+        foreach (Transform t in transforms) yield return t.gameObject;
+    }
+
+    /// <summary>The renderer's stand-in: every active text under the object, as "path: text" lines.</summary>
+    public static string Show(GameObject root)
+    {
+        StringBuilder sb = new StringBuilder();
+        List<GameObject> roots = new List<GameObject>();
+        if (root != null) roots.Add(root);
+        else foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<Transform>().ConvertAll()) if (go.transform.parent == null) roots.Add(go);
+        foreach (GameObject r in roots)
+            foreach (Text text in r.GetComponentsInChildren<Text>())
+                if (text.isActiveAndEnabled && text.text.Length > 0) sb.Append(PathOf(text.transform)).Append(": ").Append(text.text.Replace("\n", " / ")).Append('\n');
+        return sb.ToString();
+    }
+
+    static string PathOf(Transform t)
+    {
+        string path = t.name;
+        for (Transform p = t.parent; p != null; p = p.parent) path = p.name + "/" + path;
+        return path;
+    }
+}

@@ -1,0 +1,91 @@
+// Stand-in for the Unity engine's EventSystems: pointer event data and the handler interfaces.
+// ExecuteEvents.Click sends a pointer click to an object's Button/Toggle and its handlers, as a
+// click of the mouse would.
+using System.Collections.Generic;
+
+namespace UnityEngine.EventSystems
+{
+    public class UIBehaviour : MonoBehaviour
+    {
+        public virtual bool IsActive() { return isActiveAndEnabled; }
+    }
+
+    public class BaseEventData
+    {
+        public BaseEventData(EventSystem eventSystem) { }
+        public bool used { get; private set; }
+        public void Use() { used = true; }
+        public GameObject selectedObject { get; set; }
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public enum InputButton { Left, Right, Middle }
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public GameObject pointerEnter { get; set; }
+        public GameObject pointerPress { get; set; }
+        public GameObject pointerDrag { get; set; }
+        public GameObject rawPointerPress { get; set; }
+        public InputButton button { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 delta { get; set; }
+        public Vector2 scrollDelta { get; set; }
+        public int clickCount { get; set; } = 1;
+        public bool dragging { get; set; }
+        public float clickTime { get; set; }
+    }
+
+    public interface IEventSystemHandler { }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+    public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
+    public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
+    public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
+    public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
+    public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
+
+    public class EventSystem : UIBehaviour
+    {
+        public static EventSystem current { get; set; }
+        public GameObject currentSelectedGameObject { get; private set; }
+        public bool IsPointerOverGameObject() { return false; }
+        public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
+    }
+
+    public static class ExecuteEvents
+    {
+        /// <summary>A pointer click on the object: down, up, then click, to every handler it carries.</summary>
+        public static void Click(GameObject target)
+        {
+            PointerEventData data = new PointerEventData(EventSystem.current) { pointerPress = target, pointerEnter = target, rawPointerPress = target };
+            foreach (IPointerDownHandler h in target.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
+            foreach (IPointerUpHandler h in target.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
+            foreach (IPointerClickHandler h in target.GetComponents<IPointerClickHandler>()) if (((Behaviour)h).isActiveAndEnabled) h.OnPointerClick(data);
+        }
+
+        /// <summary>The pointer moves onto (true) or off (false) the object.</summary>
+        public static void Hover(GameObject target, bool enter)
+        {
+            PointerEventData data = new PointerEventData(EventSystem.current) { pointerEnter = target };
+            if (enter) foreach (IPointerEnterHandler h in target.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(data);
+            else foreach (IPointerExitHandler h in target.GetComponents<IPointerExitHandler>()) h.OnPointerExit(data);
+        }
+
+        /// <summary>Drags the object onto a drop target: begin, drag, drop on the target, end.</summary>
+        public static void DragTo(GameObject dragged, GameObject target)
+        {
+            PointerEventData data = new PointerEventData(EventSystem.current) { pointerDrag = dragged, pointerPress = dragged, dragging = true };
+            foreach (IBeginDragHandler h in dragged.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(data);
+            foreach (IDragHandler h in dragged.GetComponents<IDragHandler>()) h.OnDrag(data);
+            data.pointerEnter = target;
+            foreach (IDropHandler h in target.GetComponents<IDropHandler>()) h.OnDrop(data);
+            foreach (IEndDragHandler h in dragged.GetComponents<IEndDragHandler>()) h.OnEndDrag(data);
+        }
+    }
+}

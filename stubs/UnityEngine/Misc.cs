@@ -1,0 +1,221 @@
+// Stand-in for the Unity engine's assets and services that the game only reads or sets: Debug,
+// Application, Screen, Input, Cursor, Resources (blank placeholder sprites and clips, no image
+// files), Sprite, Texture2D, TextAsset, Font, AudioClip, AudioSource, Camera, Canvas.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        public static Action<string> output = s => Console.Error.WriteLine(s);
+        public static void Log(object message) { output("[log] " + message); }
+        public static void LogWarning(object message) { output("[warning] " + message); }
+        public static void LogError(object message) { output("[error] " + message); }
+        public static void LogException(Exception e) { output("[exception] " + e); }
+    }
+
+    public enum RuntimePlatform { WindowsPlayer = 2, LinuxPlayer = 13 }
+
+    public static class Application
+    {
+        public static string dataPath = AppContext.BaseDirectory.TrimEnd('/', '\\');
+        public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "game-saves");
+        public static string streamingAssetsPath { get { return dataPath + "/StreamingAssets"; } }
+        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        public static string version = "1.0";
+        public static bool isPlaying = true;
+        public static int targetFrameRate = -1;
+        public static bool runInBackground;
+        public static Action quitHandler;
+        public static void Quit() { quitHandler?.Invoke(); }
+        public static void OpenURL(string url) { }
+    }
+
+    public struct Resolution
+    {
+        public int width, height, refreshRate;
+        public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; }
+    }
+
+    public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
+
+    public static class Screen
+    {
+        public static int width = 1920;
+        public static int height = 1080;
+        public static bool fullScreen;
+        public static FullScreenMode fullScreenMode;
+        public static Resolution[] resolutions = {
+            new Resolution { width = 1280, height = 720, refreshRate = 60 },
+            new Resolution { width = 1600, height = 900, refreshRate = 60 },
+            new Resolution { width = 1920, height = 1080, refreshRate = 60 } };
+        public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
+        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+        public static void SetResolution(int w, int h, bool full, int preferredRefreshRate) { SetResolution(w, h, full); }
+    }
+
+    public enum CursorMode { Auto, ForceSoftware }
+    public enum CursorLockMode { None, Locked, Confined }
+
+    public static class Cursor
+    {
+        public static bool visible = true;
+        public static CursorLockMode lockState;
+        public static Texture2D current;
+        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { current = texture; }
+    }
+
+    /// <summary>Keys and buttons held this frame; the host presses them through Press.</summary>
+    public static class Input
+    {
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
+        static int downFrame = -1;
+        public static Vector3 mousePosition;
+        public static Vector2 mouseScrollDelta;
+        public static bool anyKey { get { return held.Count > 0; } }
+        public static bool anyKeyDown { get { return downFrame == Time.frameCount && down.Count > 0; } }
+
+        public static void Press(KeyCode key) { held.Add(key); down.Add(key); downFrame = Time.frameCount + 1; }
+
+        public static void Release(KeyCode key) { held.Remove(key); }
+
+        public static bool GetKey(KeyCode key) { return held.Contains(key); }
+
+        public static bool GetKeyDown(KeyCode key) { return downFrame == Time.frameCount && down.Contains(key); }
+
+        public static bool GetKeyUp(KeyCode key) { return false; }
+
+        public static bool GetMouseButton(int button) { return false; }
+
+        public static bool GetMouseButtonDown(int button) { return false; }
+
+        public static bool GetMouseButtonUp(int button) { return false; }
+
+        public static float GetAxis(string axisName) { return axisName == "Mouse ScrollWheel" ? mouseScrollDelta.y : 0f; }
+
+        public static bool GetButtonDown(string buttonName) { return false; }
+
+        internal static void EndFrame() { if (Time.frameCount >= downFrame) { down.Clear(); held.Clear(); } }
+    }
+
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow, F1 = 282,
+        LeftShift = 304, RightShift = 303, LeftControl = 306, RightControl = 305, LeftAlt = 308, RightAlt = 307,
+        Mouse0 = 323, Mouse1, Mouse2
+    }
+
+    public static class Resources
+    {
+        /// <summary>How many blank sprites a sheet holds: enough for every index the data uses.</summary>
+        public static int sheetSize = 128;
+        static readonly Dictionary<string, Object[]> cache = new Dictionary<string, Object[]>();
+
+        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+
+        public static Object Load(string path, Type type)
+        {
+            Object[] all = LoadAll(path, type);
+            return all.Length > 0 ? all[0] : null;
+        }
+
+        public static T[] LoadAll<T>(string path) where T : Object
+        {
+            Object[] all = LoadAll(path, typeof(T));
+            T[] typed = new T[all.Length];
+            for (int i = 0; i < all.Length; i++) typed[i] = (T)all[i];
+            return typed;
+        }
+
+        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Sprite)); }
+
+        public static Object[] LoadAll(string path, Type type)
+        {
+            if (type == typeof(Object)) type = typeof(Sprite);
+            string key = type.Name + ":" + path;
+            lock (cache)
+            {
+                if (cache.TryGetValue(key, out Object[] found)) return found;
+                Object[] made = new Object[sheetSize];
+                string baseName = path.Substring(path.LastIndexOf('/') + 1);
+                for (int i = 0; i < made.Length; i++)
+                {
+                    made[i] = type == typeof(AudioClip) ? new AudioClip() : type == typeof(Texture2D) ? new Texture2D(1, 1) : type == typeof(TextAsset) ? new TextAsset("") : (Object)new Sprite();
+                    made[i].name = baseName + "_" + i;
+                }
+                cache[key] = made;
+                return made;
+            }
+        }
+
+        public static AsyncOperation UnloadUnusedAssets() { AsyncOperation op = new AsyncOperation(); op.Complete(); return op; }
+    }
+
+    public class Texture : Object
+    {
+        public int width { get; protected set; }
+        public int height { get; protected set; }
+    }
+
+    public class Texture2D : Texture
+    {
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+    }
+
+    public class Sprite : Object
+    {
+        public Rect rect { get { return new Rect(0, 0, 64, 64); } }
+        public Texture2D texture { get { return new Texture2D(64, 64); } }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite(); }
+    }
+
+    public class TextAsset : Object
+    {
+        readonly string content;
+        public TextAsset() : this("") { }
+        public TextAsset(string text) { content = text; }
+        public string text { get { return content; } }
+        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(content); } }
+    }
+
+    public class Font : Object { }
+
+    public class Material : Object
+    {
+        public Color color = Color.white;
+    }
+
+    public class AudioClip : Object
+    {
+        public float length = 1f;
+    }
+
+    public class Camera : Behaviour
+    {
+        public static Camera main { get { return FindObjectOfType<Camera>(); } }
+        public float orthographicSize = 5f;
+        public float fieldOfView = 60f;
+        public Color backgroundColor;
+        public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
+        public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
+    }
+
+    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+
+    public class Canvas : Behaviour
+    {
+        public RenderMode renderMode;
+        public Camera worldCamera;
+        public int sortingOrder;
+        public bool overrideSorting;
+        public float scaleFactor = 1f;
+    }
+}

@@ -1,0 +1,142 @@
+// Stand-in for what a scene or prefab file holds: the engine fills a component's inspector fields
+// from the file. Here every unset public or [SerializeField] field of an engine object type gets
+// a new child object named after the field, carrying that component; arrays get the length, and
+// their elements the names, that the host's scene table gives; prefab fields get an object kept
+// out of the scene, with the components and children the table lists.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public sealed class SceneTable
+    {
+        /// <summary>"Class.field" (or "Class.*", or "*") → length of an array field.</summary>
+        public readonly Dictionary<string, int> lengths = new Dictionary<string, int>();
+        /// <summary>"Class.field" → element name format, {0} being the index ("Toggle,{0}").</summary>
+        public readonly Dictionary<string, string> names = new Dictionary<string, string>();
+        /// <summary>"Class.field" → a prefab's parts: "Toggle", "NameText/Text", "FaceMask/MianActorFace/ActorFace".</summary>
+        public readonly Dictionary<string, string[]> prefabs = new Dictionary<string, string[]>();
+        /// <summary>Resolves a component class name of the game or the engine.</summary>
+        public Func<string, Type> findType = name => Type.GetType("UnityEngine." + name) ?? Type.GetType("UnityEngine.UI." + name);
+    }
+
+    public static class SceneFill
+    {
+        const int MaxDepth = 4;
+
+        /// <summary>Builds a scene object with its components, fills their fields, then activates it (Awake runs).</summary>
+        public static GameObject Build(string name, IEnumerable<Type> components, SceneTable table, Transform parent = null)
+        {
+            GameObject go = new GameObject(name);
+            go.activeSelfValue = false;
+            if (parent != null) go.transform.SetParentRaw(parent);
+            go.transform.ReplaceWith(typeof(RectTransform));
+            List<Component> added = new List<Component>();
+            foreach (Type t in components) added.Add(go.AttachComponent(t, false));
+            foreach (Component c in added) Fill(c, table, 0);
+            go.SetActive(true);
+            return go;
+        }
+
+        /// <summary>Fills the unset inspector fields of a component as its scene file would.</summary>
+        public static void Fill(Component c, SceneTable table, int depth)
+        {
+            if (depth > MaxDepth) return;
+            Type type = c.GetType();
+            for (Type t = type; t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                    if (f.IsInitOnly || f.GetCustomAttribute<NonSerializedAttribute>() != null) continue;
+                    if (f.GetValue(c) != null && !(f.GetValue(c) is Array a0 && a0.Length == 0 && Length(table, type, f) > 0)) continue;
+                    string key = type.Name + "." + f.Name;
+                    object value = Make(f.FieldType, f.Name, key, c.transform, table, depth, Length(table, type, f));
+                    if (value != null) f.SetValue(c, value);
+                }
+            }
+        }
+
+        static int Length(SceneTable table, Type type, FieldInfo f)
+        {
+            for (Type t = type; t != null; t = t.BaseType)
+            {
+                if (table.lengths.TryGetValue(t.Name + "." + f.Name, out int n)) return n;
+                if (table.lengths.TryGetValue(t.Name + ".*", out n)) return n;
+            }
+            return table.lengths.TryGetValue("*", out int d) ? d : 0;
+        }
+
+        static object Make(Type ft, string name, string key, Transform owner, SceneTable table, int depth, int length)
+        {
+            if (ft.IsArray && IsEngineObject(ft.GetElementType()))
+            {
+                Array array = Array.CreateInstance(ft.GetElementType(), length);
+                string format = table.names.TryGetValue(key, out string fmt) ? fmt : name + ",{0}";
+                for (int i = 0; i < length; i++) array.SetValue(MakeOne(ft.GetElementType(), string.Format(format, i), key, owner, table, depth), i);
+                return array;
+            }
+            if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsEngineObject(ft.GetGenericArguments()[0]))
+                return Activator.CreateInstance(ft);
+            if (IsEngineObject(ft)) return MakeOne(ft, name, key, owner, table, depth);
+            return null;
+        }
+
+        static bool IsEngineObject(Type t) { return typeof(Object).IsAssignableFrom(t) && !t.IsAbstract; }
+
+        static Object MakeOne(Type t, string name, string key, Transform owner, SceneTable table, int depth)
+        {
+            if (t == typeof(GameObject) && table.prefabs.TryGetValue(key, out string[] parts)) return MakePrefab(name, parts, table, depth);
+            if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
+            {
+                GameObject child = new GameObject(name, false);
+                child.transform.SetParentRaw(owner);
+                child.transform.ReplaceWith(typeof(RectTransform));
+                if (t == typeof(GameObject)) return child;
+                Component comp = typeof(Transform).IsAssignableFrom(t) ? child.transform : child.AttachComponent(t, false);
+                if (comp.GetType().Assembly != typeof(Object).Assembly) Fill(comp, table, depth + 1);
+                return comp;
+            }
+            if (t == typeof(Sprite) || t == typeof(Font) || t == typeof(AudioClip) || t == typeof(Material) || t == typeof(TextAsset))
+            {
+                Object asset = (Object)Activator.CreateInstance(t);
+                asset.name = name;
+                return asset;
+            }
+            if (t == typeof(Texture2D)) return new Texture2D(1, 1) { name = name };
+            return null;
+        }
+
+        /// <summary>A prefab: an object outside the scene whose components wake only in its clones.</summary>
+        public static GameObject MakePrefab(string name, string[] parts, SceneTable table, int depth = 0)
+        {
+            GameObject prefab = new GameObject(name, false);
+            prefab.transform.ReplaceWith(typeof(RectTransform));
+            foreach (string part in parts)
+            {
+                string[] path = part.Split('/');
+                Transform at = prefab.transform;
+                for (int i = 0; i < path.Length - 1; i++)
+                {
+                    Transform next = at.Find(path[i]);
+                    if (next == null)
+                    {
+                        GameObject child = new GameObject(path[i], false);
+                        child.transform.SetParentRaw(at);
+                        child.transform.ReplaceWith(typeof(RectTransform));
+                        next = child.transform;
+                    }
+                    at = next;
+                }
+                Type type = table.findType(path[path.Length - 1]);
+                if (type == null) throw new ArgumentException("No component type " + path[path.Length - 1] + " for " + name);
+                if (at.gameObject.GetComponent(type) != null) continue;
+                Component comp = typeof(Transform).IsAssignableFrom(type) ? at : at.gameObject.AttachComponent(type, false);
+                if (comp.GetType().Assembly != typeof(Object).Assembly) Fill(comp, table, depth + 1);
+            }
+            return prefab;
+        }
+    }
+}
