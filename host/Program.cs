@@ -17,6 +17,7 @@ public static class Program
     {
         bool quit = false;
         Application.quitHandler = () => quit = true;
+        Engine.frameSleepMilliseconds = 1;
         Scenes.Start();
         Engine.Step();
         string line;
@@ -125,8 +126,17 @@ public static class Program
         else foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<Transform>().ConvertAll()) if (go.transform.parent == null) roots.Add(go);
         foreach (GameObject r in roots)
             foreach (Text text in r.GetComponentsInChildren<Text>())
-                if (text.isActiveAndEnabled && text.text.Length > 0) sb.Append(PathOf(text.transform)).Append(": ").Append(text.text.Replace("\n", " / ")).Append('\n');
+                if (Visible(text)) sb.Append(PathOf(text.transform)).Append(": ").Append(text.text.Replace("\n", " / ")).Append('\n');
         return sb.ToString();
+    }
+
+    /// <summary>A text the player would see: active, not blank, and not faded out by itself or a canvas group.</summary>
+    static bool Visible(Text text)
+    {
+        if (!text.isActiveAndEnabled || text.text.Length == 0 || text.color.a <= 0f || text.crossFadeAlpha <= 0f) return false;
+        foreach (CanvasGroup group in text.GetComponentsInParent<CanvasGroup>())
+            if (group.enabled && group.alpha <= 0f) return false;
+        return true;
     }
 
     static string PathOf(Transform t)

@@ -19,6 +19,56 @@ public static class Scenes
             new[] { "DateFile", "DateFile" },
             new[] { "Loading", "Loading" },
         },
+        [1] = new[] {
+            new[] { "Camera", "Camera", "SetMainCamera" },
+            new[] { "WindowManage", "WindowManage" },
+            new[] { "MainMenu", "MainMenu" },
+            new[] { "SystemSetting", "SystemSetting" },
+            new[] { "YesOrNoWindow", "YesOrNoWindow", "OnClick" },
+        },
+        [2] = new[] {
+            new[] { "Camera", "Camera", "SetMainCamera" },
+            new[] { "WindowManage", "WindowManage" },
+            new[] { "NewGame", "NewGame" },
+            new[] { "GongFaTreeWindow", "GongFaTreeWindow" },
+            new[] { "YesOrNoWindow", "YesOrNoWindow", "OnClick" },
+        },
+        [3] = new[] {
+            new[] { "Camera", "Camera", "SetMainCamera" },
+            new[] { "WindowManage", "WindowManage" },
+            new[] { "EscKeyboardHandler", "EscKeyboardHandler" },
+            new[] { "EasyCursor", "EasyCursor" },
+            new[] { "DropUpdate", "DropUpdate" },
+            new[] { "UIMove", "UIMove" },
+            new[] { "TipsWindow", "TipsWindow" },
+            new[] { "Teaching", "Teaching" },
+            new[] { "WorldMapSystem", "WorldMapSystem" },
+            new[] { "UIDate", "UIDate" },
+            new[] { "ActorMenu", "ActorMenu" },
+            new[] { "HomeSystem", "HomeSystem" },
+            new[] { "MassageWindow", "MassageWindow" },
+            new[] { "StorySystem", "StorySystem" },
+            new[] { "StartBattle", "StartBattle" },
+            new[] { "BattleSystem", "BattleSystem", "BattleVaule" },
+            new[] { "SkillBattleSystem", "SkillBattleSystem" },
+            new[] { "QuquBattleSystem", "QuquBattleSystem" },
+            new[] { "GetQuquWindow", "GetQuquWindow" },
+            new[] { "QuquBox", "QuquBox" },
+            new[] { "ShopSystem", "ShopSystem" },
+            new[] { "BookShopSystem", "BookShopSystem" },
+            new[] { "Warehouse", "Warehouse" },
+            new[] { "MakeSystem", "MakeSystem" },
+            new[] { "StudyWindow", "StudyWindow" },
+            new[] { "ReadBook", "ReadBook" },
+            new[] { "MissionSystem", "MissionSystem" },
+            new[] { "ActorScore", "ActorScore" },
+            new[] { "AgeChanage", "AgeChanage" },
+            new[] { "PeopleLifeAI", "PeopleLifeAI" },
+            new[] { "GongFaTreeWindow", "GongFaTreeWindow" },
+            new[] { "GetItemWindow", "GetItemWindow" },
+            new[] { "SystemSetting", "SystemSetting" },
+            new[] { "YesOrNoWindow", "YesOrNoWindow", "OnClick" },
+        },
     };
 
     public static readonly SceneTable table = MakeTable();
@@ -27,13 +77,59 @@ public static class Scenes
     {
         SceneTable t = new SceneTable();
         t.findType = FindType;
+        // Start-up: the sprite sheets that the scene assigns to GetSprites, enough for every index the data uses.
+        t.lengths["GetSprites.*"] = 64;
+        t.lengths["GetSprites.baseGameDateAsset"] = 0;
+        Parts(t, "DateFile.systemGUI", "Canvas");
+        // The loading window holds its picture, texts and bar.
+        Under(t, "Loading", "LoadingWindow", "loadingImageBack", "loadingText", "loadingBar", "loadingNameText", "loadingTipsText", "loadingMassageText");
+        Under(t, "Loading", "loadingImageBack", "loadingImage");
+        // Main menu (gaps/scenes.md §6, §7).
+        Lengths(t, "MainMenu", 2, "scrollMid", "scrollEdge1", "scrollEdge2", "buttonText");
+        Lengths(t, "MainMenu", 3, "startGameImage");
+        Lengths(t, "MainMenu", 6, "loadSetText1", "loadSetText2", "loadSetText3", "teachingBack", "teachingEnd", "teachingNameText", "teachingMassageText", "teachingTypText", "teachingEndText");
+        Parts(t, "MainMenu.startText", "CanvasGroup", "Text");
+        Parts(t, "MainMenu.startMask", "Button", "CanvasGroup", "Image");
+        Parts(t, "MainMenu.gameTitle", "Image", "CanvasGroup");
+        Under(t, "MainMenu", "mainMenu", "buttonText", "gameVersionText");
+        Under(t, "MainMenu", "startGameWindow", "deleteButton1", "deleteButton2", "deleteButton3", "nameText1", "nameText2", "nameText3", "timeText1", "timeText2", "timeText3",
+            "samsaraText1", "samsaraText2", "samsaraText3", "playerSeatText1", "playerSeatText2", "playerSeatText3", "actor1Face", "actor2Face", "actor3Face", "startGameImage",
+            "loadSetText1", "loadSetText2", "loadSetText3");
+        Under(t, "MainMenu", "teachingWindow", "teachingBack", "teachingEnd", "teachingNameText", "teachingMassageText", "teachingTypText", "teachingEndText", "offTeaching");
+        foreach (string face in new[] { "actor1Face", "actor2Face", "actor3Face" }) Parts(t, "MainMenu." + face, "ActorFace");
+        // System settings window.
+        Lengths(t, "SystemSetting", 8, "windowText");
+        Lengths(t, "SystemSetting", 4, "itemSortToggle");
+        Under(t, "SystemSetting", "SystemSettingWindow", "windowText", "setResolution", "setFullScreen", "exitButton", "BGMVolumeSlider", "SEVolumeSlider", "BGMOffToggle", "SEOffToggle",
+            "BGMVolumeText", "SEVolumeText", "DamageValueToggle", "DamagePartToggle", "ShowTaiwuToggle", "HeidTaiwuToggle", "itemSortToggle");
+        // Cricket boxes: one a box row that a new game makes.
+        t.lengths["QuquBox.*"] = 3;
+        // The yes-or-no window.
+        Parts(t, "YesOrNoWindow.windowMask", "Image");
+        Parts(t, "YesOrNoWindow.getItemWindowMask", "Image");
+        Under(t, "YesOrNoWindow", "yesOrNoWindow", "yesOrNoTitle", "yesOrNoMassage", "yes", "no");
         return t;
+    }
+
+    static void Lengths(SceneTable t, string type, int length, params string[] fields)
+    {
+        foreach (string f in fields) t.lengths[type + "." + f] = length;
+    }
+
+    static void Parts(SceneTable t, string key, params string[] parts) { t.parts[key] = parts; }
+
+    static void Under(SceneTable t, string type, string parent, params string[] fields)
+    {
+        foreach (string f in fields) t.parents[type + "." + f] = parent;
     }
 
     /// <summary>A class of the game (or of the engine) by its name.</summary>
     public static Type FindType(string name)
     {
-        return typeof(GetSprites).Assembly.GetType(name) ?? Type.GetType("UnityEngine." + name + ", Stubs") ?? Type.GetType("UnityEngine.UI." + name + ", Stubs");
+        Type found = typeof(GetSprites).Assembly.GetType(name);
+        foreach (string space in new[] { "UnityEngine.", "UnityEngine.UI.", "Spine.Unity.", "DG.Tweening." })
+            found = found ?? Type.GetType(space + name + ", Stubs");
+        return found;
     }
 
     /// <summary>Registers every scene's builder with the engine stand-in.</summary>

@@ -498,7 +498,7 @@ public partial class ActorMenu : MonoBehaviour
                 this.actorMianQiBack.GetComponent<UnityEngine.UI.Image>().color = new Color(66f / num2, 29f / num2, 29f / num2);
                 break;
         }
-        int num3 = Mathf.Clamp(int.Parse(DateFile.instance.GetActorDate(key, this.maxMassageSize, true)), 0, 8000);
+        int num3 = Mathf.Clamp(int.Parse(DateFile.instance.GetActorDate(key, maxMassageSize, true)), 0, 8000);
         int deferDefuse = BattleVaule.instance.GetDeferDefuse(!this.isEnemy, key, DateFile.instance.ActorIsInBattle(key) != 0, 2, 0);
         // Natural gain is a fifth of the cap, and only while below the cap; the defuse value is
         // then subtracted to get the net change shown by the arrows.
@@ -553,7 +553,7 @@ public partial class ActorMenu : MonoBehaviour
     {
         // The cap read here is clamped to 0..8000, the same range ChangeMianQi enforces on the
         // stored value.
-        int num = Mathf.Clamp(int.Parse(DateFile.instance.GetActorDate(key, this.maxMassageSize, true)), 0, 8000);
+        int num = Mathf.Clamp(int.Parse(DateFile.instance.GetActorDate(key, maxMassageSize, true)), 0, 8000);
         int num2 = (DateFile.instance.GetActorMianQi(key) < num) ? (num / 5) : 0;
         // Uses a divisor of 2 instead of the default 5, so automatic losses are cut less than
         // other losses.

@@ -696,8 +696,8 @@ public partial class ActorMenu : MonoBehaviour
     /// </summary>
     private void ShowMassage(int baseIndex)
     {
-        int startIndex = baseIndex * this.maxMassageSize;
-        int endIndex = Mathf.Min(this.showMassage.Count, startIndex + this.maxMassageSize);
+        int startIndex = baseIndex * maxMassageSize;
+        int endIndex = Mathf.Min(this.showMassage.Count, startIndex + maxMassageSize);
         string text = "";
         for (int i = startIndex; i < endIndex; i++)
         {
@@ -709,7 +709,7 @@ public partial class ActorMenu : MonoBehaviour
         }
         // The page total always divides by 40, not by maxMassageSize, and it is at least 1 when
         // there are no lines.
-        this.pagSizeText.text = string.Format("{0} / {1}", startIndex / this.maxMassageSize + 1, Mathf.Max(Mathf.CeilToInt((float)this.showMassage.Count / 40f), 1));
+        this.pagSizeText.text = string.Format("{0} / {1}", startIndex / maxMassageSize + 1, Mathf.Max(Mathf.CeilToInt((float)this.showMassage.Count / 40f), 1));
     }
 
     /// <summary>

@@ -699,6 +699,25 @@ public partial class ActorMenu : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Opens the menu once the delay has passed: the panel and its mask, the list of showActors,
+	/// and the first actor of the sorted list selected. Clears the guard set in ShowActorMenu.
+	/// </summary>
+	private System.Collections.IEnumerator ActorMenuOpend(float waitTime)
+	{
+		yield return new WaitForSecondsRealtime(waitTime);
+		actorMenu.SetActive(true);
+		YesOrNoWindow.instance.ShwoWindowMask(actorMenu.transform, true, 0.75f, 0.2f, false);
+		SetActorList();
+		if (showActors.Count > 0)
+		{
+			Transform firstActor = listActorsHolder.GetChild(0);
+			firstActor.GetComponent<Toggle>().isOn = true;
+			SetActorAttr(int.Parse(firstActor.name.Split(',')[1]));
+		}
+		isShowActorMenu = false;
+	}
+
 	public void CloseActorMenu()
 	{
 		// Cleared on every close, so the next ShowActorMenu starts from its own enemy decision.

@@ -153,17 +153,17 @@ public partial class BattleSystem : MonoBehaviour
         // defBaseDefScore of 100 selects entry 2 of the '|' list. The list needs an entry for
         // every level power can reach. The colour is one value at or below zero, another at or
         // above attackMaxPower, and a third in between.
-        text3.text = DateFile.instance.SetColoer((num2 <= 0) ? 20002 : ((num2 >= this.attackMaxPower) ? 20009 : 20003), DateFile.instance.massageDate[8][4].Split(new char[]
+        text3.text = DateFile.instance.SetColoer((num2 <= 0) ? 20002 : ((num2 >= attackMaxPower) ? 20009 : 20003), DateFile.instance.massageDate[8][4].Split(new char[]
         {
             '|'
-        })[num2 / this.defBaseDefScore], false);
+        })[num2 / defBaseDefScore], false);
         text3.GetComponent<RectTransform>().DOScale(new Vector3(3f, 3f, 1f), 0.1f).SetDelay(0.1f).SetEase(Ease.OutBack);
-        text3.GetComponent<RectTransform>().DOScale(new Vector3(1f, 1f, 1f), moveRunTime).SetDelay(this.moveTime).SetEase(Ease.OutBack);
+        text3.GetComponent<RectTransform>().DOScale(new Vector3(1f, 1f, 1f), moveRunTime).SetDelay(moveTime).SetEase(Ease.OutBack);
         if (!flag)
         {
             // Only failures show a state. Its id is defDefScore offset by the move, so the three
             // move states must follow each other in order.
-            ShowBattleState(this.defDefScore + defTyp - 1, !isActor);
+            ShowBattleState(defDefScore + defTyp - 1, !isActor);
         }
     }
 
@@ -617,12 +617,12 @@ public partial class BattleSystem : MonoBehaviour
                     // The chance to fill the gauge this tick is num3 out of attackMaxPower.
                     // Effects 5301 and 301 raise the attack and defence chances to 150 per
                     // attackMaxPower of their value.
-                    int num3 = this.minDamagePower + ActorMenu.instance.GetActorResources(num2)[3];
+                    int num3 = minDamagePower + ActorMenu.instance.GetActorResources(num2)[3];
                     if (GetGongFaFEffect(5301, isActor, id, 0))
                     {
                         num3 = num3 * 150 / attackMaxPower;
                     }
-                    int num4 = this.minDamagePower + ActorMenu.instance.GetActorResources(num2)[4];
+                    int num4 = minDamagePower + ActorMenu.instance.GetActorResources(num2)[4];
                     if (GetGongFaFEffect(301, isActor, id, 0))
                     {
                         num4 = num4 * 150 / attackMaxPower;
@@ -630,15 +630,15 @@ public partial class BattleSystem : MonoBehaviour
                     int actionCdSpeed = BattleVaule.instance.GetActionCdSpeed(isActor, num2);
                     // With stars, the gauge gain is minDamagePower × (1 + stars); without, it is
                     // minDamagePower. For example, 2 stars triple it.
-                    int num5 = (array[0] <= 0) ? this.minDamagePower : (this.minDamagePower + this.minDamagePower * array[1]);
-                    int num6 = (array2[0] <= 0) ? this.minDamagePower : (this.minDamagePower + this.minDamagePower * array2[1]);
-                    this.actorBattlerAttackTime[i] += ((Random.Range(0, this.attackMaxPower) >= num3) ? 0f : (actionCdSpeed * num5 / this.attackMaxPower * Time.timeScale));
-                    this.actorBattlerDefTime[i] += ((Random.Range(0, this.attackMaxPower) >= num4) ? 0f : (actionCdSpeed * num6 / this.attackMaxPower * Time.timeScale));
+                    int num5 = (array[0] <= 0) ? minDamagePower : (minDamagePower + minDamagePower * array[1]);
+                    int num6 = (array2[0] <= 0) ? minDamagePower : (minDamagePower + minDamagePower * array2[1]);
+                    this.actorBattlerAttackTime[i] += ((Random.Range(0, attackMaxPower) >= num3) ? 0f : (actionCdSpeed * num5 / attackMaxPower * Time.timeScale));
+                    this.actorBattlerDefTime[i] += ((Random.Range(0, attackMaxPower) >= num4) ? 0f : (actionCdSpeed * num6 / attackMaxPower * Time.timeScale));
                     // The main fighter's attack timer is taken as a fraction of attackMaxPower. A
                     // reserve only enters while that value lies between minDamagePower and 80,
                     // inclusive here.
-                    int num7 = (int)this.actorAttackTime * this.attackMaxPower / Mathf.Max(this.actorMaxAttackTime, 1);
-                    if (this.actorBattlerAttackTime[i] >= (float)num && num7 >= this.minDamagePower && num7 <= 80)
+                    int num7 = (int)this.actorAttackTime * attackMaxPower / Mathf.Max(this.actorMaxAttackTime, 1);
+                    if (this.actorBattlerAttackTime[i] >= (float)num && num7 >= minDamagePower && num7 <= 80)
                     {
                         List<int> list = new List<int>();
                         List<int> list2 = new List<int>();
@@ -670,7 +670,7 @@ public partial class BattleSystem : MonoBehaviour
                                 // Every gauge drops by 20 and is capped below num -
                                 // minDamagePower. This keeps any other reserve from entering right
                                 // after this one. The chosen fighter is then reset to 0.
-                                this.actorBattlerAttackTime[k] = Mathf.Clamp(this.actorBattlerAttackTime[k] - 20f, 0f, (float)(num - this.minDamagePower));
+                                this.actorBattlerAttackTime[k] = Mathf.Clamp(this.actorBattlerAttackTime[k] - 20f, 0f, (float)(num - minDamagePower));
                             }
                             this.actorBattlerAttackTime[i] = 0f;
                             BattlerInAttack(isActor, i, list[Random.Range(0, list.Count)]);
@@ -681,7 +681,7 @@ public partial class BattleSystem : MonoBehaviour
                         {
                             for (int l = 0; l < this.teamActors.Length; l++)
                             {
-                                this.actorBattlerAttackTime[l] = Mathf.Clamp(this.actorBattlerAttackTime[l] - 20f, 0f, (float)(num - this.minDamagePower));
+                                this.actorBattlerAttackTime[l] = Mathf.Clamp(this.actorBattlerAttackTime[l] - 20f, 0f, (float)(num - minDamagePower));
                             }
                             this.actorBattlerAttackTime[i] = 0f;
                             BattlerInAttack(isActor, i, list2[Random.Range(0, list2.Count)]);
@@ -712,24 +712,24 @@ public partial class BattleSystem : MonoBehaviour
                     }
                     int[] array3 = ActorMenu.instance.SetTeamActorStar(num9, 1);
                     int[] array4 = ActorMenu.instance.SetTeamActorStar(num9, 2);
-                    int num10 = this.minDamagePower + ActorMenu.instance.GetActorResources(num9)[3];
+                    int num10 = minDamagePower + ActorMenu.instance.GetActorResources(num9)[3];
                     if (GetGongFaFEffect(5301, isActor, id, 0))
                     {
                         num10 = num10 * 150 / attackMaxPower;
                     }
-                    int num11 = this.minDamagePower + ActorMenu.instance.GetActorResources(num9)[4];
+                    int num11 = minDamagePower + ActorMenu.instance.GetActorResources(num9)[4];
                     if (GetGongFaFEffect(301, isActor, id, 0))
                     {
                         num11 = num11 * 150 / attackMaxPower;
                     }
                     int actionCdSpeed2 = BattleVaule.instance.GetActionCdSpeed(isActor, num9);
-                    int num12 = (array3[0] <= 0) ? this.minDamagePower : (this.minDamagePower + this.minDamagePower * array3[1]);
-                    int num13 = (array4[0] <= 0) ? this.minDamagePower : (this.minDamagePower + this.minDamagePower * array4[1]);
-                    this.enemyBattlerAttackTime[m] += ((Random.Range(0, this.attackMaxPower) >= num10) ? 0f : (actionCdSpeed2 * num12 / this.attackMaxPower * Time.timeScale));
-                    this.enemyBattlerDefTime[m] += ((Random.Range(0, this.attackMaxPower) >= num11) ? 0f : (actionCdSpeed2 * num13 / this.attackMaxPower * Time.timeScale));
-                    int num14 = (int)this.enemyAttackTime * this.attackMaxPower / Mathf.Max(this.enemyMaxAttackTime, 1);
+                    int num12 = (array3[0] <= 0) ? minDamagePower : (minDamagePower + minDamagePower * array3[1]);
+                    int num13 = (array4[0] <= 0) ? minDamagePower : (minDamagePower + minDamagePower * array4[1]);
+                    this.enemyBattlerAttackTime[m] += ((Random.Range(0, attackMaxPower) >= num10) ? 0f : (actionCdSpeed2 * num12 / attackMaxPower * Time.timeScale));
+                    this.enemyBattlerDefTime[m] += ((Random.Range(0, attackMaxPower) >= num11) ? 0f : (actionCdSpeed2 * num13 / attackMaxPower * Time.timeScale));
+                    int num14 = (int)this.enemyAttackTime * attackMaxPower / Mathf.Max(this.enemyMaxAttackTime, 1);
                     // On the enemy side the upper bound is exclusive (< 80).
-                    if (this.enemyBattlerAttackTime[m] >= (float)num && num14 >= this.minDamagePower && num14 < 80)
+                    if (this.enemyBattlerAttackTime[m] >= (float)num && num14 >= minDamagePower && num14 < 80)
                     {
                         List<int> list3 = new List<int>();
 
@@ -757,7 +757,7 @@ public partial class BattleSystem : MonoBehaviour
                         {
                             for (int num16 = 0; num16 < this.teamEnemys.Length; num16++)
                             {
-                                this.enemyBattlerAttackTime[num16] = Mathf.Clamp(this.enemyBattlerAttackTime[num16] - 20f, 0f, (float)(num - this.minDamagePower));
+                                this.enemyBattlerAttackTime[num16] = Mathf.Clamp(this.enemyBattlerAttackTime[num16] - 20f, 0f, (float)(num - minDamagePower));
                             }
                             this.enemyBattlerAttackTime[m] = 0f;
                             BattlerInAttack(isActor, m, list3[Random.Range(0, list3.Count)]);
@@ -769,7 +769,7 @@ public partial class BattleSystem : MonoBehaviour
                         {
                             for (int num17 = 0; num17 < this.teamEnemys.Length; num17++)
                             {
-                                this.enemyBattlerAttackTime[num17] = Mathf.Clamp(this.enemyBattlerAttackTime[num17] - 20f, 0f, (float)(num - this.minDamagePower));
+                                this.enemyBattlerAttackTime[num17] = Mathf.Clamp(this.enemyBattlerAttackTime[num17] - 20f, 0f, (float)(num - minDamagePower));
                             }
                             this.enemyBattlerAttackTime[m] = 0f;
                             BattlerInAttack(isActor, m, list4[Random.Range(0, list4.Count)]);
@@ -818,7 +818,7 @@ public partial class BattleSystem : MonoBehaviour
     {
         if (isActor)
         {
-            this.actorAttackPower = this.attackMaxPower;
+            this.actorAttackPower = attackMaxPower;
             this.actorAttackWeaponId = weaponId;
             List<int> list = new List<int>(BattleVaule.instance.GetWeaponCost(weaponId));
             this.actorAttackTyp = list[Random.Range(0, list.Count)];
@@ -839,7 +839,7 @@ public partial class BattleSystem : MonoBehaviour
         }
         else
         {
-            this.enemyAttackPower = this.attackMaxPower;
+            this.enemyAttackPower = attackMaxPower;
             this.enemyAttackWeaponId = weaponId;
             List<int> list2 = new List<int>(BattleVaule.instance.GetWeaponCost(weaponId));
             this.enemyAttackTyp = list2[Random.Range(0, list2.Count)];

@@ -47,7 +47,7 @@ public partial class BattleSystem : MonoBehaviour
 			}
 			// The last argument shrinks as minDamagePower grows relative to battleRange. It is the
 			// value handed to the effect check, not a chance this method rolls itself.
-			if (this.GetGongFaFEffect(5250, isActor, deferKey, this.battleRange - this.minDamagePower))
+			if (this.GetGongFaFEffect(5250, isActor, deferKey, this.battleRange - minDamagePower))
 			{
 				partDamage = 0;
 			}
@@ -103,9 +103,9 @@ public partial class BattleSystem : MonoBehaviour
 					List<int> enemyCostKeys = new List<int>(this.enemyActionCost.Keys);
 					for (int i = 0; i < enemyCostKeys.Count; i++)
 					{
-						if (this.enemyActionCost[enemyCostKeys[i]] == this.maxDoOtherTime)
+						if (this.enemyActionCost[enemyCostKeys[i]] == maxDoOtherTime)
 						{
-							fullCostScore += this.defBaseDefScore;
+							fullCostScore += defBaseDefScore;
 						}
 					}
 				}
@@ -114,15 +114,15 @@ public partial class BattleSystem : MonoBehaviour
 					List<int> actorCostKeys = new List<int>(this.actorActionCost.Keys);
 					for (int j = 0; j < actorCostKeys.Count; j++)
 					{
-						if (this.actorActionCost[actorCostKeys[j]] == this.maxDoOtherTime)
+						if (this.actorActionCost[actorCostKeys[j]] == maxDoOtherTime)
 						{
-							fullCostScore += this.defBaseDefScore;
+							fullCostScore += defBaseDefScore;
 						}
 					}
 				}
 				// Random.Range with int bounds excludes the upper bound. A capped score of
 				// attackMaxPower or more therefore always blocks, and a score of 0 never does.
-				if (Random.Range(0, this.attackMaxPower) < Mathf.Min(fullCostScore, this.defBaseDetackScore))
+				if (Random.Range(0, attackMaxPower) < Mathf.Min(fullCostScore, defBaseDetackScore))
 				{
 					injuryPower = 0;
 					this.ShowBattleState(defEffectId, isActor);
@@ -144,7 +144,7 @@ public partial class BattleSystem : MonoBehaviour
 						poisonInjury += DateFile.instance.battleActorsInjurys[attackerKey][attackerInjuryId][0];
 					}
 				}
-				if (Random.Range(0, this.attackMaxPower) < Mathf.Min(((poisonInjury <= 0) ? 0 : this.defBaseDefScore) + poisonInjury / this.attackMaxPower, this.defBaseDetackScore))
+				if (Random.Range(0, attackMaxPower) < Mathf.Min(((poisonInjury <= 0) ? 0 : defBaseDefScore) + poisonInjury / attackMaxPower, defBaseDetackScore))
 				{
 					injuryPower = 0;
 					this.ShowBattleState(defEffectId, isActor);
@@ -195,7 +195,7 @@ public partial class BattleSystem : MonoBehaviour
 						// The hit is fully blocked if it is no stronger than sp slot 2 times
 						// defBaseDefScore. Types 5208 and 5209 do not block; they store a counter
 						// bonus instead.
-						if (damageTyp == 1 && this.GetGongFaDefEffect(defEffectId, isActor, deferKey, 0) && injuryPower <= ((!isActor) ? this.enemyGongFaSp[deferKey][2] : this.actorGongFaSp[deferKey][2]) * this.defBaseDefScore)
+						if (damageTyp == 1 && this.GetGongFaDefEffect(defEffectId, isActor, deferKey, 0) && injuryPower <= ((!isActor) ? this.enemyGongFaSp[deferKey][2] : this.actorGongFaSp[deferKey][2]) * defBaseDefScore)
 						{
 							injuryPower = 0;
 							this.ShowBattleState(defEffectId, isActor);
@@ -205,11 +205,11 @@ public partial class BattleSystem : MonoBehaviour
 						if (damageTyp == 1 && this.GetGongFaDefEffect(defEffectId, isActor, deferKey, 0))
 						{
 							counterBonus[0] = defEffectId;
-							counterBonus[1] = this.defBaseDetackScore;
+							counterBonus[1] = defBaseDetackScore;
 						}
 						break;
 					case 209:
-						if (damageTyp == 0 && this.GetGongFaDefEffect(defEffectId, isActor, deferKey, 0) && injuryPower <= ((!isActor) ? this.enemyGongFaSp[deferKey][2] : this.actorGongFaSp[deferKey][2]) * this.defBaseDefScore)
+						if (damageTyp == 0 && this.GetGongFaDefEffect(defEffectId, isActor, deferKey, 0) && injuryPower <= ((!isActor) ? this.enemyGongFaSp[deferKey][2] : this.actorGongFaSp[deferKey][2]) * defBaseDefScore)
 						{
 							injuryPower = 0;
 							this.ShowBattleState(defEffectId, isActor);
@@ -219,7 +219,7 @@ public partial class BattleSystem : MonoBehaviour
 						if (damageTyp == 0 && this.GetGongFaDefEffect(defEffectId, isActor, deferKey, 0))
 						{
 							counterBonus[0] = defEffectId;
-							counterBonus[1] = this.defBaseDetackScore;
+							counterBonus[1] = defBaseDetackScore;
 						}
 						break;
 					}
@@ -241,8 +241,8 @@ public partial class BattleSystem : MonoBehaviour
 						base.StartCoroutine(this.UpdateDamageText(isActor, int.Parse(DateFile.instance.injuryDate[injuryId][98]) + 1, DateFile.instance.SetColoer(20002, Mathf.CeilToInt(dpDamage / 10f).ToString() + "%", false), damageMassageSize, true));
 					}
 					// Max with 1 keeps the division safe when the shield's second value is 0.
-					this.AI_SetDamage(isActor, damageTyp, dpDamage, dpDamage * this.attackMaxPower / Mathf.Max(this.battlerDpValue[deferKey][1], 1));
-					int id = Mathf.Max(1, int.Parse(DateFile.instance.injuryDate[injuryId][damageTyp + 1]) * dpDamage / this.attackMaxPower);
+					this.AI_SetDamage(isActor, damageTyp, dpDamage, dpDamage * attackMaxPower / Mathf.Max(this.battlerDpValue[deferKey][1], 1));
+					int id = Mathf.Max(1, int.Parse(DateFile.instance.injuryDate[injuryId][damageTyp + 1]) * dpDamage / attackMaxPower);
 					this.AI_SetDangerRanage(isActor, this.battleRange, (damageTyp != 0) ? new int[]
 					{
 						0,
@@ -289,7 +289,7 @@ public partial class BattleSystem : MonoBehaviour
 							this.ShowBattleState(30005, !isActor);
 							canDefttack = false;
 							canTriggerDefEffects = false;
-							injuryPower *= this.attackMaxPower;
+							injuryPower *= attackMaxPower;
 						}
 					}
 					else if (actorMatchCount > enemyMatchCount)
@@ -297,7 +297,7 @@ public partial class BattleSystem : MonoBehaviour
 						this.ShowBattleState(30005, !isActor);
 						canDefttack = false;
 						canTriggerDefEffects = false;
-						injuryPower *= this.attackMaxPower;
+						injuryPower *= attackMaxPower;
 					}
 				}
 				if (this.GetGongFaFEffect(40005, !isActor, attackerKey, 0))
@@ -343,7 +343,7 @@ public partial class BattleSystem : MonoBehaviour
 				// damageRate is a percentage-style rate measured against attackMaxPower, and part
 				// damage raises it. Attacker effects add to it and defender effects subtract from
 				// it.
-				int damageRate = this.attackMaxPower + partDamage;
+				int damageRate = attackMaxPower + partDamage;
 				int weaponId = this.GetWeaponId(isActor, -1, false);
 				int otherWeaponId = this.GetWeaponId(!isActor, -1, false);
 				int weaponEffect = int.Parse(DateFile.instance.GetItemDate(weaponId, 504, true));
@@ -359,19 +359,19 @@ public partial class BattleSystem : MonoBehaviour
 					case 210:
 						if (weaponType == 1 && otherWeaponType == 1)
 						{
-							damageRate += this.doStateTime;
+							damageRate += doStateTime;
 						}
 						break;
 					case 211:
 						if (weaponType == 2 && otherWeaponType == 2)
 						{
-							damageRate += this.doStateTime;
+							damageRate += doStateTime;
 						}
 						break;
 					case 212:
 						if (weaponType == 3 && otherWeaponType == 3)
 						{
-							damageRate += this.doStateTime;
+							damageRate += doStateTime;
 						}
 						break;
 					}
@@ -380,64 +380,64 @@ public partial class BattleSystem : MonoBehaviour
 					case 210:
 						if (weaponType == 1 && otherWeaponType == 1)
 						{
-							damageRate += this.doStateTime;
+							damageRate += doStateTime;
 						}
 						break;
 					case 211:
 						if (weaponType == 2 && otherWeaponType == 2)
 						{
-							damageRate += this.doStateTime;
+							damageRate += doStateTime;
 						}
 						break;
 					case 212:
 						if (weaponType == 3 && otherWeaponType == 3)
 						{
-							damageRate += this.doStateTime;
+							damageRate += doStateTime;
 						}
 						break;
 					}
 				}
-				if (this.GetGongFaFEffect(5210, !isActor, attackerKey, BattleVaule.instance.GetMoveSpeed(!isActor, this.ActorId(!isActor, false), true, 0) / this.defBaseDefScore))
+				if (this.GetGongFaFEffect(5210, !isActor, attackerKey, BattleVaule.instance.GetMoveSpeed(!isActor, this.ActorId(!isActor, false), true, 0) / defBaseDefScore))
 				{
-					damageRate += this.minDamagePower;
+					damageRate += minDamagePower;
 				}
-				if (this.GetGongFaFEffect(246, !isActor, attackerKey, DateFile.instance.GetEquipWeight(attackerKey) / this.defBaseDetackScore))
+				if (this.GetGongFaFEffect(246, !isActor, attackerKey, DateFile.instance.GetEquipWeight(attackerKey) / defBaseDetackScore))
 				{
-					damageRate += this.minDamagePower;
+					damageRate += minDamagePower;
 				}
-				if (this.GetGongFaFEffect(303, !isActor, attackerKey, (900 - int.Parse(DateFile.instance.GetActorDate(attackerKey, this.maxDoOtherTime, true))) / 18))
+				if (this.GetGongFaFEffect(303, !isActor, attackerKey, (900 - int.Parse(DateFile.instance.GetActorDate(attackerKey, maxDoOtherTime, true))) / 18))
 				{
-					damageRate += this.minDamagePower;
+					damageRate += minDamagePower;
 				}
-				if (this.GetGongFaFEffect(312, !isActor, attackerKey, (DateFile.instance.GetActorMianQi(deferKey) - this.weaponCostScore) / this.attackMaxPower))
+				if (this.GetGongFaFEffect(312, !isActor, attackerKey, (DateFile.instance.GetActorMianQi(deferKey) - weaponCostScore) / attackMaxPower))
 				{
-					damageRate += this.minDamagePower;
+					damageRate += minDamagePower;
 				}
-				if (this.GetGongFaFEffect(5312, !isActor, attackerKey, (DateFile.instance.GetActorMianQi(attackerKey) - this.weaponCostScore) / this.attackMaxPower))
+				if (this.GetGongFaFEffect(5312, !isActor, attackerKey, (DateFile.instance.GetActorMianQi(attackerKey) - weaponCostScore) / attackMaxPower))
 				{
-					damageRate += this.minDamagePower;
+					damageRate += minDamagePower;
 				}
 				if (this.GetGongFaFEffect(314, !isActor, attackerKey, 0))
 				{
-					int hpRate = ActorMenu.instance.Hp(deferKey, true) * this.attackMaxPower / ActorMenu.instance.MaxHp(deferKey, StartBattle.instance.battleLoseTyp);
-					int spRate = ActorMenu.instance.Sp(deferKey, true) * this.attackMaxPower / ActorMenu.instance.MaxSp(deferKey, StartBattle.instance.battleLoseTyp);
+					int hpRate = ActorMenu.instance.Hp(deferKey, true) * attackMaxPower / ActorMenu.instance.MaxHp(deferKey, StartBattle.instance.battleLoseTyp);
+					int spRate = ActorMenu.instance.Sp(deferKey, true) * attackMaxPower / ActorMenu.instance.MaxSp(deferKey, StartBattle.instance.battleLoseTyp);
 					// This picks the larger of the two rates. The roll succeeds only when that
 					// rate is more than doStateTime.
 					int maxRate = (hpRate <= spRate) ? ((spRate <= hpRate) ? hpRate : spRate) : hpRate;
-					if (Random.Range(0, this.attackMaxPower) < maxRate - this.doStateTime)
+					if (Random.Range(0, attackMaxPower) < maxRate - doStateTime)
 					{
-						damageRate += this.minDamagePower;
+						damageRate += minDamagePower;
 						this.ShowBattleState(314, !isActor);
 					}
 				}
 				if (this.GetGongFaFEffect(5314, !isActor, attackerKey, 0))
 				{
-					int hpRate = ActorMenu.instance.Hp(deferKey, true) * this.attackMaxPower / ActorMenu.instance.MaxHp(deferKey, StartBattle.instance.battleLoseTyp);
-					int spRate = ActorMenu.instance.Sp(deferKey, true) * this.attackMaxPower / ActorMenu.instance.MaxSp(deferKey, StartBattle.instance.battleLoseTyp);
+					int hpRate = ActorMenu.instance.Hp(deferKey, true) * attackMaxPower / ActorMenu.instance.MaxHp(deferKey, StartBattle.instance.battleLoseTyp);
+					int spRate = ActorMenu.instance.Sp(deferKey, true) * attackMaxPower / ActorMenu.instance.MaxSp(deferKey, StartBattle.instance.battleLoseTyp);
 					int maxRate = (hpRate <= spRate) ? ((spRate <= hpRate) ? hpRate : spRate) : hpRate;
-					if (Random.Range(0, this.attackMaxPower) < maxRate - this.doStateTime)
+					if (Random.Range(0, attackMaxPower) < maxRate - doStateTime)
 					{
-						damageRate += this.minDamagePower;
+						damageRate += minDamagePower;
 						this.ShowBattleState(5314, !isActor);
 					}
 				}
@@ -453,12 +453,12 @@ public partial class BattleSystem : MonoBehaviour
 						int costId = attackerCostKeys[p];
 						if (!defenderCostKeys.Contains(costId))
 						{
-							costScore += attackerCost[costId] * this.defBaseDefScore;
+							costScore += attackerCost[costId] * defBaseDefScore;
 						}
 					}
-					if (Random.Range(0, this.attackMaxPower) < costScore)
+					if (Random.Range(0, attackMaxPower) < costScore)
 					{
-						damageRate += this.minDamagePower;
+						damageRate += minDamagePower;
 						this.ShowBattleState(316, !isActor);
 					}
 				}
@@ -474,12 +474,12 @@ public partial class BattleSystem : MonoBehaviour
 						int sharedCostId = attackerCostIds[q];
 						if (defenderCostIds.Contains(sharedCostId))
 						{
-							sharedCostScore += attackerCosts[sharedCostId] * this.defBaseDefScore;
+							sharedCostScore += attackerCosts[sharedCostId] * defBaseDefScore;
 						}
 					}
-					if (Random.Range(0, this.attackMaxPower) < sharedCostScore)
+					if (Random.Range(0, attackMaxPower) < sharedCostScore)
 					{
-						damageRate += this.minDamagePower;
+						damageRate += minDamagePower;
 						this.ShowBattleState(5316, !isActor);
 					}
 				}
@@ -490,47 +490,47 @@ public partial class BattleSystem : MonoBehaviour
 					// minDamagePower 20 adds 20 to the rate.
 					if (defenderValue >= 375)
 					{
-						damageRate += defenderValue / this.minDamagePower;
+						damageRate += defenderValue / minDamagePower;
 					}
 				}
 				if (this.GetGongFaFEffect(30008, !isActor, attackerKey, 0))
 				{
-					damageRate += this.attackMaxPower;
+					damageRate += attackMaxPower;
 				}
 				if (this.GetGongFaFEffect(40008, !isActor, attackerKey, 0))
 				{
-					damageRate += this.doStateTime;
+					damageRate += doStateTime;
 				}
 				if (this.GetGongFaFEffect(30008, isActor, deferKey, 0))
 				{
-					damageRate -= this.defBaseDetackScore;
+					damageRate -= defBaseDetackScore;
 				}
 				if (this.GetGongFaFEffect(40008, isActor, deferKey, 0))
 				{
-					damageRate -= this.doStateTime;
+					damageRate -= doStateTime;
 				}
-				if (this.GetGongFaFEffect(210, isActor, deferKey, BattleVaule.instance.GetMoveSpeed(isActor, this.ActorId(isActor, false), true, 0) / this.defBaseDefScore))
+				if (this.GetGongFaFEffect(210, isActor, deferKey, BattleVaule.instance.GetMoveSpeed(isActor, this.ActorId(isActor, false), true, 0) / defBaseDefScore))
 				{
-					damageRate -= this.minDamagePower;
+					damageRate -= minDamagePower;
 				}
-				if (this.GetGongFaFEffect(5246, isActor, deferKey, DateFile.instance.GetEquipWeight(deferKey) / this.defBaseDetackScore))
+				if (this.GetGongFaFEffect(5246, isActor, deferKey, DateFile.instance.GetEquipWeight(deferKey) / defBaseDetackScore))
 				{
-					damageRate -= this.minDamagePower;
+					damageRate -= minDamagePower;
 				}
-				if (this.GetGongFaFEffect(5303, isActor, deferKey, (900 - int.Parse(DateFile.instance.GetActorDate(deferKey, this.maxDoOtherTime, true))) / 18))
+				if (this.GetGongFaFEffect(5303, isActor, deferKey, (900 - int.Parse(DateFile.instance.GetActorDate(deferKey, maxDoOtherTime, true))) / 18))
 				{
-					damageRate -= this.minDamagePower;
+					damageRate -= minDamagePower;
 				}
 				// These reductions apply only while the defender's side is using a technique.
 				if (((!isActor) ? this.enemyUseGongFaId : this.actorUseGongFaId) > 0)
 				{
 					if (damageTyp == 1 && this.GetGongFaFEffect(201, isActor, deferKey, 0))
 					{
-						damageRate -= this.minDamagePower;
+						damageRate -= minDamagePower;
 					}
 					if (damageTyp == 0 && this.GetGongFaFEffect(5201, isActor, deferKey, 0))
 					{
-						damageRate -= this.minDamagePower;
+						damageRate -= minDamagePower;
 					}
 					if (this.GetGongFaFEffect(244, isActor, deferKey, 0))
 					{
@@ -561,57 +561,57 @@ public partial class BattleSystem : MonoBehaviour
 				case 243:
 					if (int.Parse(DateFile.instance.injuryDate[injuryId][3]) == 2 && this.GetGongFaDefEffect(defEffectId, isActor, deferKey, 0))
 					{
-						damageRate -= this.defBaseDetackScore;
+						damageRate -= defBaseDetackScore;
 					}
 					break;
 				case 5243:
 					if (int.Parse(DateFile.instance.injuryDate[injuryId][3]) == 2 && this.GetGongFaDefEffect(defEffectId, isActor, deferKey, 0))
 					{
 						counterBonus[0] = defEffectId;
-						counterBonus[1] = this.defBaseDetackScore;
+						counterBonus[1] = defBaseDetackScore;
 					}
 					break;
 				case 252:
 					if (int.Parse(DateFile.instance.injuryDate[injuryId][3]) == 7 && this.GetGongFaDefEffect(defEffectId, isActor, deferKey, 0))
 					{
-						damageRate -= this.defBaseDetackScore;
+						damageRate -= defBaseDetackScore;
 					}
 					break;
 				case 5252:
 					if (int.Parse(DateFile.instance.injuryDate[injuryId][3]) == 7 && this.GetGongFaDefEffect(defEffectId, isActor, deferKey, 0))
 					{
 						counterBonus[0] = defEffectId;
-						counterBonus[1] = this.defBaseDetackScore;
+						counterBonus[1] = defBaseDetackScore;
 					}
 					break;
 				case 5274:
 					if (int.Parse(DateFile.instance.injuryDate[injuryId][3]) == 8 && this.GetGongFaDefEffect(defEffectId, isActor, deferKey, 0))
 					{
-						damageRate -= this.defBaseDetackScore;
+						damageRate -= defBaseDetackScore;
 					}
 					break;
 				case 300:
 					if (damageTyp == 1 && partDamage <= 0 && this.GetGongFaDefEffect(defEffectId, isActor, deferKey, 0))
 					{
-						damageRate -= this.defBaseDetackScore;
+						damageRate -= defBaseDetackScore;
 					}
 					break;
 				case 310:
 					if (damageTyp == 0 && partDamage <= 0 && this.GetGongFaDefEffect(defEffectId, isActor, deferKey, 0))
 					{
-						damageRate -= this.defBaseDetackScore;
+						damageRate -= defBaseDetackScore;
 					}
 					break;
 				}
 				// Max with minDamagePower puts a floor under the rate, and the result is never
 				// below defBaseDefScore. For example, power 200 at rate 150 against attackMaxPower
 				// 100 gives 300.
-				injuryPower = Mathf.Max(injuryPower * Mathf.Max(this.minDamagePower, damageRate) / this.attackMaxPower, this.defBaseDefScore);
+				injuryPower = Mathf.Max(injuryPower * Mathf.Max(minDamagePower, damageRate) / attackMaxPower, defBaseDefScore);
 				// Above 1000 the power is scaled down to defBaseDefScore/attackMaxPower of itself.
 				// Effect 5296 does the same above 500, but only for body parts 3 to 6.
 				if (injuryPower > 1000 && this.GetGongFaFEffect(296, isActor, deferKey, 0))
 				{
-					injuryPower = Mathf.Max(injuryPower * this.defBaseDefScore / this.attackMaxPower, this.defBaseDefScore);
+					injuryPower = Mathf.Max(injuryPower * defBaseDefScore / attackMaxPower, defBaseDefScore);
 				}
 				if (injuryPower > 500 && this.GetGongFaFEffect(5296, isActor, deferKey, 0))
 				{
@@ -622,7 +622,7 @@ public partial class BattleSystem : MonoBehaviour
 					case 4:
 					case 5:
 					case 6:
-						injuryPower = Mathf.Max(injuryPower * this.defBaseDefScore / this.attackMaxPower, this.defBaseDefScore);
+						injuryPower = Mathf.Max(injuryPower * defBaseDefScore / attackMaxPower, defBaseDefScore);
 						this.ShowBattleState(5296, isActor);
 						break;
 					}
@@ -692,7 +692,7 @@ public partial class BattleSystem : MonoBehaviour
 				// chain.
 				if (canDefttack && ((isActor && this.otherActorIndex == -1) || (!isActor && this.otherEnemyIndex == -1)))
 				{
-					int counterPower = injuryPower * this.DefGongFaDetack(isActor, damageTyp) / this.attackMaxPower;
+					int counterPower = injuryPower * this.DefGongFaDetack(isActor, damageTyp) / attackMaxPower;
 					if (counterPower > 0)
 					{
 						if (counterBonus[0] > 0)
@@ -700,11 +700,11 @@ public partial class BattleSystem : MonoBehaviour
 							// The stored bonus adds defBaseDetackScore per attackMaxPower of
 							// counter power. The attacker's defence then scales it, clamped
 							// between minDamagePower and 200.
-							counterPower = counterPower * (this.attackMaxPower + counterBonus[1]) / this.attackMaxPower;
+							counterPower = counterPower * (attackMaxPower + counterBonus[1]) / attackMaxPower;
 							this.ShowBattleState(counterBonus[0], isActor);
 						}
 						int attackDef = BattleVaule.instance.GetAttackDef(isActor, deferKey, attackerKey, -1, defGongFa[0], damageTyp);
-						counterPower = counterPower * Mathf.Clamp(this.attackMaxPower - attackDef, this.minDamagePower, 200) / this.attackMaxPower;
+						counterPower = counterPower * Mathf.Clamp(attackMaxPower - attackDef, minDamagePower, 200) / attackMaxPower;
 						this.SetDamage(!isActor, damageTyp, injuryId, counterPower, attackerKey, deferKey, damageMassageSize, false, true);
 						this.DefGongfaEffect(!isActor, deferKey, attackerKey, 0, false, true);
 					}
@@ -712,7 +712,7 @@ public partial class BattleSystem : MonoBehaviour
 				// The injury is recorded before the damage number is worked out. shownDamage is at
 				// least 1 whenever this point is reached.
 				this.AddBattleInjury(isActor, deferKey, injuryId, injuryPower);
-				int shownDamage = Mathf.Max(1, int.Parse(DateFile.instance.injuryDate[injuryId][damageTyp + 1]) * injuryPower / this.attackMaxPower);
+				int shownDamage = Mathf.Max(1, int.Parse(DateFile.instance.injuryDate[injuryId][damageTyp + 1]) * injuryPower / attackMaxPower);
 				if (DateFile.instance.showDamage)
 				{
 					base.StartCoroutine(this.UpdateDamageText(isActor, int.Parse(DateFile.instance.injuryDate[injuryId][98]) + 1, DateFile.instance.SetColoer((damageTyp != 0) ? 20007 : 20010, shownDamage.ToString(), false), damageMassageSize, true));
@@ -721,7 +721,7 @@ public partial class BattleSystem : MonoBehaviour
 				{
 					base.StartCoroutine(this.UpdateDamageText(isActor, int.Parse(DateFile.instance.injuryDate[injuryId][98]) + 1, DateFile.instance.SetColoer((damageTyp != 0) ? 20007 : 20010, Mathf.CeilToInt(injuryPower / 10f).ToString() + "%", false), damageMassageSize, true));
 				}
-				this.AI_SetDamage(isActor, damageTyp, injuryPower, shownDamage * this.attackMaxPower / ((damageTyp != 0) ? ActorMenu.instance.MaxSp(deferKey, this.attackMaxPower) : ActorMenu.instance.MaxHp(deferKey, this.attackMaxPower)));
+				this.AI_SetDamage(isActor, damageTyp, injuryPower, shownDamage * attackMaxPower / ((damageTyp != 0) ? ActorMenu.instance.MaxSp(deferKey, attackMaxPower) : ActorMenu.instance.MaxHp(deferKey, attackMaxPower)));
 				this.AI_SetDangerRanage(isActor, this.battleRange, (damageTyp != 0) ? new int[]
 				{
 					0,
@@ -736,11 +736,11 @@ public partial class BattleSystem : MonoBehaviour
 				int battlerIndex = (!isActor) ? ((this.otherEnemyIndex == -1) ? 0 : this.otherEnemyIndex) : ((this.otherActorIndex == -1) ? 0 : this.otherActorIndex);
 				if (canTriggerDefEffects && battlerIndex == 0)
 				{
-					int defenderHpRate = ActorMenu.instance.Hp(deferKey, true) * this.attackMaxPower / ActorMenu.instance.MaxHp(deferKey, StartBattle.instance.battleLoseTyp);
-					int defenderSpRate = ActorMenu.instance.Sp(deferKey, true) * this.attackMaxPower / ActorMenu.instance.MaxSp(deferKey, StartBattle.instance.battleLoseTyp);
+					int defenderHpRate = ActorMenu.instance.Hp(deferKey, true) * attackMaxPower / ActorMenu.instance.MaxHp(deferKey, StartBattle.instance.battleLoseTyp);
+					int defenderSpRate = ActorMenu.instance.Sp(deferKey, true) * attackMaxPower / ActorMenu.instance.MaxSp(deferKey, StartBattle.instance.battleLoseTyp);
 					// Full-health effects run when either rate is at or above attackMaxPower. The
 					// 5279 branch instead needs a rate of at least defBaseDetackScore.
-					if (defenderHpRate >= this.attackMaxPower || defenderSpRate >= this.attackMaxPower)
+					if (defenderHpRate >= attackMaxPower || defenderSpRate >= attackMaxPower)
 					{
 						int defenderSp = (!isActor) ? this.enemyGongFaSp[deferKey][3] : this.actorGongFaSp[deferKey][3];
 						if (defenderSp >= 9 && this.GetGongFaFEffect(279, isActor, deferKey, 0))
@@ -885,7 +885,7 @@ public partial class BattleSystem : MonoBehaviour
 							this.ChangeActorSp(isActor, 0, movedSp);
 						}
 					}
-					else if (defenderHpRate >= this.defBaseDetackScore || defenderSpRate >= this.defBaseDetackScore)
+					else if (defenderHpRate >= defBaseDetackScore || defenderSpRate >= defBaseDetackScore)
 					{
 						int defenderLastSp = (!isActor) ? this.enemyGongFaSp[deferKey][3] : this.actorGongFaSp[deferKey][3];
 						if (defenderLastSp >= 1 && this.GetGongFaFEffect(5279, isActor, deferKey, 0))
@@ -917,7 +917,7 @@ public partial class BattleSystem : MonoBehaviour
 					int partDivisor = 200;
 					if (this.GetGongFaFEffect(250, !isActor, attackerKey, 0))
 					{
-						partDivisor -= Mathf.Max(this.battleRange - this.minDamagePower, 0);
+						partDivisor -= Mathf.Max(this.battleRange - minDamagePower, 0);
 					}
 					if (this.GetGongFaFEffect(5272, !isActor, attackerKey, 0))
 					{

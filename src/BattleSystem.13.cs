@@ -10,6 +10,8 @@ public partial class BattleSystem : MonoBehaviour
 {
 	private IEnumerator UpdateDamageText(bool isActor, int spriteId, string massage, float size = 1f, bool shake = false)
 	{
+		return ShowDamageTextTime(damageText, size, spriteId, 0f, isActor, shake, massage);
+#if false // copied from another code base (go_actorDamageText, actorPos, actorSprite, battleBottomSprite...); ShowDamageTextTime (BattleSystem.21.cs) does this work
 		battleWindow.transform.localPosition = new Vector3(0f, 0f, 0f);
 		// Waits one fixed step after resetting the window position before spawning the text.
 		yield return new WaitForFixedUpdate();
@@ -51,19 +53,7 @@ public partial class BattleSystem : MonoBehaviour
 		component2.transform.localScale = new Vector3(size, size, 1f);
 		go_damageText2.transform.Find("Text").GetComponent<Text>().text = massage;
 		yield break;
-	}
-
-	private IEnumerator ThrowDamageText(bool isActor, GameObject go_damageText, float waitTime)
-	{
-		go_damageText.transform.localScale = new Vector3(2f, 2f, 1f);
-		go_damageText.transform.position = new Vector3(0f, 4f, 0f);
-		yield break;
-	}
-
-	private IEnumerator HideDamageText(GameObject go_damageText)
-	{
-		yield return new WaitForSeconds(0.4f);
-		battleWindow.transform.localPosition = new Vector3(0f, 0f, 0f);
+#endif
 	}
 
 	private void RestWindowPosition()

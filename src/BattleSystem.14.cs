@@ -826,7 +826,7 @@ public partial class BattleSystem : MonoBehaviour
             }
             if (GetGongFaFEffect(5210, isActor, actorId))
             {
-                RandRemoveCostIcon(!isActor, 1, true);
+                RandRemoveCostIcon(!isActor, 1);
             }
             if (GetGongFaFEffect(217, isActor, actorId))
             {
@@ -909,7 +909,7 @@ public partial class BattleSystem : MonoBehaviour
                     List<int> numlist = new List<int>(actionCost.Keys);
                     int index = numlist[UnityEngine.Random.Range(0, numlist.Count)];
                     AddActionCostIcon(isActor, actionCost[index]);
-                    RemoveActionCostIcon(!isActor, new List<int> { index }, true);
+                    RemoveActionCostIcon(!isActor, new List<int> { index });
                     ShowBattleState(249, isActor);
                 }
             }

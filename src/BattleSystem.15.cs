@@ -33,9 +33,11 @@ public partial class BattleSystem : MonoBehaviour
 
 	private IEnumerator BattleEndWindow(float waitTime, int enemyLevel)
 	{
+#if false // the window pop of the copied end window below
 		// Window pop time is 0.1 s when the DOTween default ease enum is below 100, and 0.5 s
 		// otherwise.
 		float num = ((int)DOTween.defaultEaseType < 100) ? 0.1f : 0.5f;
+#endif
 		yield return new WaitForSeconds(waitTime);
 		if (enemyLevel > 0)
 		{
@@ -54,6 +56,9 @@ public partial class BattleSystem : MonoBehaviour
 				DateFile.instance.AddActorSkillMedalItem(DateFile.instance.MianActorID(), DateFile.instance.medalLevel3[0], 1);
 			}
 		}
+		// The end window itself is ShowBattleEnd's (BattleSystem.22.cs): ratings, rewards, booty.
+		StartCoroutine(ShowBattleEnd(0f, enemyLevel));
+#if false // copied from another code base (DisperseCanvas, winWindow, winPanelReviewText, getGongFaId, ShowJoinIcon); ShowBattleEnd does this work
 		DisperseCanvas.instance.winRewardNumberText.text = getPrestige.ToString();
 		DisperseCanvas.instance.winFameNumberText.text = getFame.ToString();
 		DisperseCanvas.instance.winGongFaNumberText.text = getExperienceP.ToString();
@@ -101,6 +106,7 @@ public partial class BattleSystem : MonoBehaviour
 			updateWinTypeMoveSuq.Insert(0f, winWindow.transform.Find("MedalText").GetChild(0).DOScale(1.6f, 0.2f));
 			updateWinTypeMoveSuq.Insert(0.2f, winWindow.transform.Find("MedalText").GetChild(0).DOScale(1f, 0.2f));
 		}
+#endif
 	}
 
 	/// <summary>
@@ -415,7 +421,7 @@ public partial class BattleSystem : MonoBehaviour
 						num25 += damageTextDestroyTime;
 						for (int num47 = 0; num47 < battleBooty.Count; num47++)
 						{
-							StartCoroutine(ShowBootyIcon(battleBooty[num47][0], damageTextDestroyTime + UnityEngine.Random.Range(0f, 0.25f), num25 + 1f));
+							StartCoroutine(ShowBooty(damageTextDestroyTime + UnityEngine.Random.Range(0f, 0.25f), battleBooty[num47][0], num25 + 1f));
 						}
 					}
 				}
@@ -946,8 +952,8 @@ public partial class BattleSystem : MonoBehaviour
 			// Fields 50032 and 50033 change the bars, so both sides are redrawn.
 			if (int.Parse(DateFile.instance.battleStateDate[stateId][50032]) != 0 || int.Parse(DateFile.instance.battleStateDate[stateId][50033]) != 0)
 			{
-				UpdateActorHpSpBar(0, true);
-				UpdateActorHpSpBar(0, false);
+				UpdateActorHpSpBar(0, true, true);
+				UpdateActorHpSpBar(0, false, true);
 			}
 		}
 		UpdateBattleStateIcon();

@@ -28,6 +28,7 @@ public partial class BattleSystem : MonoBehaviour
     IEnumerator ShowBattleEndMask(float waitTime)
     {
         yield return new WaitForSeconds(waitTime);
+#if false // copied from another code base (ActorMenu.showActorBattleValueChange, actor field 10978, team 213)
         // The value-change flags are cleared on a win, or in the special case of actor field 10978
         // with battle type 0 against team 213.
         if (battleEndTyp == 0 || (DateFile.instance.actorsDate[0].ContainsKey(10978) && StartBattle.instance.battleTyp == 0 && StartBattle.instance.enemyTeamId == 213))
@@ -35,8 +36,10 @@ public partial class BattleSystem : MonoBehaviour
             DateFile.instance.battleValueChange = false;
             ActorMenu.instance.showActorBattleValueChange = false;
         }
+#endif
         StartCoroutine(BattleEndDone(1.5f));
     }
+#if false // duplicate of BattleEndDone in BattleSystem.22.cs; copied from another code base (Missonll, EventMenu, VariableSystem, StartBattle.inTTBattle...), and its rewards are already applied by BattleEnd (BattleSystem.15.cs)
     IEnumerator BattleEndDone(float waitTime)
     {
         yield return new WaitForSeconds(waitTime);
@@ -295,6 +298,7 @@ public partial class BattleSystem : MonoBehaviour
             }
         }
     }
+#endif
     //设置战斗结束后的事件
     private void SetupBattleEndEvent()
     {
@@ -422,6 +426,7 @@ public partial class BattleSystem : MonoBehaviour
             }
         }
     }
+#if false // duplicates of ShowBattleRated/ShowRatedIcon in BattleSystem.22.cs; this ShowRatedIcon uses SystemObject, BattleIcon, battleRatedPosition/Template, which this game defines nowhere
     //显示战斗胜利评价界面的战斗资质评定
     IEnumerator ShowBattleRated(float waitTime, int enemyLevel)
     {
@@ -463,6 +468,7 @@ public partial class BattleSystem : MonoBehaviour
         svg.GetComponent<Animator>().enabled = true;
         yield break;
     }
+#endif
     //显示战斗胜利评价界面的已取得的奖励值
     private void ShowAllGet()
     {
@@ -470,7 +476,7 @@ public partial class BattleSystem : MonoBehaviour
         if (this.getExperienceP != 0)
         {
             this.showGet = true;
-            DOTween.To(new DOGetter<int>(this.GetExperiencePMix), new DOSetter<int>(this.SetExperiencePMix), this.getExperienceP, 0.35f);
+            DOTween.To(new DOGetter<int>(this.GetNewGetExperienceP), new DOSetter<int>(this.SetNewGetExperienceP), this.getExperienceP, 0.35f);
             getTime += 0.5f;
         }
         if (int.Parse(DateFile.instance.partWorldMapDate[DateFile.instance.mianPartId][101]) != 0)
@@ -478,13 +484,13 @@ public partial class BattleSystem : MonoBehaviour
             if (this.getFame != 0)
             {
                 this.showGet = true;
-                DOTween.To(new DOGetter<int>(GetFame), new DOSetter<int>(this.SetFame), this.getFame, 0.35f).SetDelay(getTime);
+                DOTween.To(new DOGetter<int>(GetNewGetFame), new DOSetter<int>(this.SetNewGetFame), this.getFame, 0.35f).SetDelay(getTime);
                 getTime += 0.5f;
             }
             if (this.getPrestige != 0)
             {
                 this.showGet = true;
-                DOTween.To(new DOGetter<int>(GetPrestige), new DOSetter<int>(this.SetPrestige), this.getPrestige, 0.35f).SetDelay(getTime);
+                DOTween.To(new DOGetter<int>(GetNewGetPrestige), new DOSetter<int>(this.SetNewGetPrestige), this.getPrestige, 0.35f).SetDelay(getTime);
                 // This sets getTime to 0.5 rather than adding to it, unlike the two branches
                 // above.
                 getTime = 0.5f;

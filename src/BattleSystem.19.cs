@@ -34,17 +34,17 @@ public partial class BattleSystem : MonoBehaviour
                 // are equal, neither adds.
                 dictionary[num4][0] += ((((!isActor) ? (Player_DefPower - Player_MefPower) : (AI_DefPower - AI_MefPower)) > 0) ? (5000 * BattleVaule.instance.SetGongFaSpDamage(iD, num4) / attackMaxPower) : 0);
                 dictionary[num4][0] += ((((!isActor) ? (Player_MefPower - Player_DefPower) : (AI_MefPower - AI_DefPower)) > 0) ? (5000 * (attackMaxPower - BattleVaule.instance.SetGongFaSpDamage(iD, num4)) / attackMaxPower) : 0);
-                int num5 = BattleVaule.instance.SetGongFaValue(isActor, iD, canUse: true, num4, 603, -1);
+                int num5 = BattleVaule.instance.SetGongFaValue(isActor, iD, true, num4, 603, -1);
                 // The ratio of this hit value to the opponent's matching defence is scaled by the
                 // larger of attackMaxPower and a table-driven term, then clamped to 0..1. Max(1,
                 // ...) keeps a zero defence from dividing by zero.
                 float value = Mathf.Clamp((float)num5 / (float)Mathf.Max(1, (!isActor) ? Player_EveDef : AI_EveDef) * (float)Mathf.Max(attackMaxPower, 200 - int.Parse(DateFile.instance.gongFaDate[num4][613]) * 2) / 100f, 0f, 1f);
                 // A hit value of -1 earns the full 2500 instead of a scaled share.
                 dictionary[num4][0] += ((num5 != -1) ? Convert.ToInt32(2500f * value) : 2500);
-                int num6 = BattleVaule.instance.SetGongFaValue(isActor, iD, canUse: true, num4, 602, -1);
+                int num6 = BattleVaule.instance.SetGongFaValue(isActor, iD, true, num4, 602, -1);
                 float value2 = Mathf.Clamp((float)num6 / (float)Mathf.Max(1, (!isActor) ? Player_RelDef : AI_RelDef) * (float)Mathf.Max(attackMaxPower, 200 - int.Parse(DateFile.instance.gongFaDate[num4][612]) * 2) / 100f, 0f, 1f);
                 dictionary[num4][0] += ((num6 != -1) ? Convert.ToInt32(2500f * value2) : 2500);
-                int num7 = BattleVaule.instance.SetGongFaValue(isActor, iD, canUse: true, num4, 601, -1);
+                int num7 = BattleVaule.instance.SetGongFaValue(isActor, iD, true, num4, 601, -1);
                 float value3 = Mathf.Clamp((float)num7 / (float)Mathf.Max(1, (!isActor) ? Player_BolDef : AI_BolDef) * (float)Mathf.Max(attackMaxPower, 200 - int.Parse(DateFile.instance.gongFaDate[num4][611]) * 2) / 100f, 0f, 1f);
                 dictionary[num4][0] += ((num7 != -1) ? Convert.ToInt32(2500f * value3) : 2500);
                 if (isActor)
@@ -119,20 +119,20 @@ public partial class BattleSystem : MonoBehaviour
         Dictionary<int, int> dictionary = new Dictionary<int, int>();
         int num = ActorId(isActor);
         int num2 = ActorId(!isActor);
-        int deferDefuse = BattleVaule.instance.GetDeferDefuse(isActor, num, isAttack: true, 0);
-        int deferDefuse2 = BattleVaule.instance.GetDeferDefuse(isActor, num, isAttack: true, 1);
-        int deferDefuse3 = BattleVaule.instance.GetDeferDefuse(isActor, num, isAttack: true, 3);
-        int deferDefuse4 = BattleVaule.instance.GetDeferDefuse(isActor, num, isAttack: true, 4);
-        int deferDefuse5 = BattleVaule.instance.GetDeferDefuse(isActor, num, isAttack: true, 5);
+        int deferDefuse = BattleVaule.instance.GetDeferDefuse(isActor, num, true, 0, 0);
+        int deferDefuse2 = BattleVaule.instance.GetDeferDefuse(isActor, num, true, 1, 0);
+        int deferDefuse3 = BattleVaule.instance.GetDeferDefuse(isActor, num, true, 3, 0);
+        int deferDefuse4 = BattleVaule.instance.GetDeferDefuse(isActor, num, true, 4, 0);
+        int deferDefuse5 = BattleVaule.instance.GetDeferDefuse(isActor, num, true, 5, 0);
         List<int> list = new List<int>(BattleVaule.instance.GetWeaponCost(weaponId));
         int num3 = 0;
         int num4 = 0;
         int num5 = 0;
         if (useGongFaId != 0)
         {
-            num3 = BattleVaule.instance.SetGongFaValue(!isActor, num2, canUse: true, useGongFaId, 601, weaponId);
-            num4 = BattleVaule.instance.SetGongFaValue(!isActor, num2, canUse: true, useGongFaId, 602, weaponId);
-            num5 = BattleVaule.instance.SetGongFaValue(!isActor, num2, canUse: true, useGongFaId, 603, weaponId);
+            num3 = BattleVaule.instance.SetGongFaValue(!isActor, num2, true, useGongFaId, 601, weaponId);
+            num4 = BattleVaule.instance.SetGongFaValue(!isActor, num2, true, useGongFaId, 602, weaponId);
+            num5 = BattleVaule.instance.SetGongFaValue(!isActor, num2, true, useGongFaId, 603, weaponId);
         }
         bool flag = false;
         if (useGongFaId != 0)
@@ -211,7 +211,7 @@ public partial class BattleSystem : MonoBehaviour
             dictionary[num11] += ((!isActor) ? enemyDefGongFas : actorDefGongFas)[num11][2];
             if (magic < attackMaxPower && ((float.Parse(DateFile.instance.gongFaDate[num11][41]) > 0f) || (float.Parse(DateFile.instance.gongFaDate[num11][43]) > 0f && deferDefuse > 0)))
             {
-                int num13 = deferDefuse * (attackMaxPower + BattleVaule.instance.SetGongFaValue(isActor, num, canUse: true, num11, 43, -1)) / attackMaxPower + BattleVaule.instance.SetGongFaValue(isActor, num, canUse: true, num11, 41, -1);
+                int num13 = deferDefuse * (attackMaxPower + BattleVaule.instance.SetGongFaValue(isActor, num, true, num11, 43, -1)) / attackMaxPower + BattleVaule.instance.SetGongFaValue(isActor, num, true, num11, 41, -1);
                 dictionary[num11] += (num13 - deferDefuse) * defBaseDefScore;
                 // This bonus applies only when the attacker's HP damage exceeds its SP damage. It
                 // is larger the more lopsided the two are, and the guard also keeps num9 from
@@ -223,7 +223,7 @@ public partial class BattleSystem : MonoBehaviour
             }
             if (magic > 0 && ((float.Parse(DateFile.instance.gongFaDate[num11][42]) > 0f) || (float.Parse(DateFile.instance.gongFaDate[num11][44]) > 0f && deferDefuse2 > 0)))
             {
-                int num14 = deferDefuse2 * (attackMaxPower + BattleVaule.instance.SetGongFaValue(isActor, num, canUse: true, num11, 44, -1)) / attackMaxPower + BattleVaule.instance.SetGongFaValue(isActor, num, canUse: true, num11, 42, -1);
+                int num14 = deferDefuse2 * (attackMaxPower + BattleVaule.instance.SetGongFaValue(isActor, num, true, num11, 44, -1)) / attackMaxPower + BattleVaule.instance.SetGongFaValue(isActor, num, true, num11, 42, -1);
                 dictionary[num11] += (num14 - deferDefuse2) * defBaseDefScore;
                 if (num10 > num9)
                 {
@@ -234,10 +234,10 @@ public partial class BattleSystem : MonoBehaviour
             // True when the current range lies within the technique's reach. The table value is
             // divided by defBaseDefScore to bring it to range units.
             bool flag4 = battleRange <= int.Parse(DateFile.instance.gongFaDate[num11][55]) / defBaseDefScore;
-            int magicTransfigure = BattleVaule.instance.SetGongFaValue(isActor, num, canUse: true, num11, 51, -1);
+            int magicTransfigure = BattleVaule.instance.SetGongFaValue(isActor, num, true, num11, 51, -1);
             if (flag)
             {
-                int num15 = deferDefuse3 * (attackMaxPower + BattleVaule.instance.SetGongFaValue(isActor, num, canUse: true, num11, 48, -1)) / attackMaxPower + BattleVaule.instance.SetGongFaValue(isActor, num, canUse: true, num11, 45, -1);
+                int num15 = deferDefuse3 * (attackMaxPower + BattleVaule.instance.SetGongFaValue(isActor, num, true, num11, 48, -1)) / attackMaxPower + BattleVaule.instance.SetGongFaValue(isActor, num, true, num11, 45, -1);
                 // A 5000 bonus is given only if the technique lifts this defence above its base
                 // value and also beats the incoming hit.
                 if (num15 > deferDefuse3 && num15 > num6)
@@ -251,7 +251,7 @@ public partial class BattleSystem : MonoBehaviour
             }
             if (flag2)
             {
-                int num16 = deferDefuse4 * (attackMaxPower + BattleVaule.instance.SetGongFaValue(isActor, num, canUse: true, num11, 49, -1)) / attackMaxPower + BattleVaule.instance.SetGongFaValue(isActor, num, canUse: true, num11, 46, -1);
+                int num16 = deferDefuse4 * (attackMaxPower + BattleVaule.instance.SetGongFaValue(isActor, num, true, num11, 49, -1)) / attackMaxPower + BattleVaule.instance.SetGongFaValue(isActor, num, true, num11, 46, -1);
                 if (num16 > deferDefuse4 && num16 > num7)
                 {
                     dictionary[num11] += 5000;
@@ -263,7 +263,7 @@ public partial class BattleSystem : MonoBehaviour
             }
             if (flag3)
             {
-                int num17 = deferDefuse5 * (attackMaxPower + BattleVaule.instance.SetGongFaValue(isActor, num, canUse: true, num11, defBaseDetackScore, -1)) / attackMaxPower + BattleVaule.instance.SetGongFaValue(isActor, num, canUse: true, num11, 47, -1);
+                int num17 = deferDefuse5 * (attackMaxPower + BattleVaule.instance.SetGongFaValue(isActor, num, true, num11, defBaseDetackScore, -1)) / attackMaxPower + BattleVaule.instance.SetGongFaValue(isActor, num, true, num11, 47, -1);
                 if (num17 > deferDefuse5 && num17 > num8)
                 {
                     dictionary[num11] += 5000;
@@ -281,13 +281,13 @@ public partial class BattleSystem : MonoBehaviour
             }
             if (float.Parse(DateFile.instance.gongFaDate[num11][52]) > 0f && magic < attackMaxPower)
             {
-                int num18 = BattleVaule.instance.SetGongFaValue(isActor, num, canUse: true, num11, 52, -1);
+                int num18 = BattleVaule.instance.SetGongFaValue(isActor, num, true, num11, 52, -1);
                 dictionary[num11] += defBaseDetackScore * num18 / attackMaxPower;
                 dictionary[num11] += 2000 * (attackMaxPower - magic) / attackMaxPower;
             }
             if (float.Parse(DateFile.instance.gongFaDate[num11][53]) > 0f && magic > 0)
             {
-                int num19 = BattleVaule.instance.SetGongFaValue(isActor, num, canUse: true, num11, 53, -1);
+                int num19 = BattleVaule.instance.SetGongFaValue(isActor, num, true, num11, 53, -1);
                 dictionary[num11] += defBaseDetackScore * num19 / attackMaxPower;
                 dictionary[num11] += 2000 * magic / attackMaxPower;
             }
@@ -317,8 +317,8 @@ public partial class BattleSystem : MonoBehaviour
             return 0;
         }
         int num = ActorId(isActor);
-        int moveSpeed = BattleVaule.instance.GetMoveSpeed(isActor, num, isRun: true);
-        int moveRange = BattleVaule.instance.GetMoveRange(isActor, num, isRun: true);
+        int moveSpeed = BattleVaule.instance.GetMoveSpeed(isActor, num, true);
+        int moveRange = BattleVaule.instance.GetMoveRange(isActor, num, true);
         // A side that cannot run at all gets no movement technique.
         if (moveSpeed <= 0 || moveRange <= 0)
         {
@@ -334,8 +334,8 @@ public partial class BattleSystem : MonoBehaviour
             {
                 continue;
             }
-            int moveSpeed2 = BattleVaule.instance.GetMoveSpeed(isActor, num, isRun: true, num3);
-            int moveRange2 = BattleVaule.instance.GetMoveRange(isActor, num, isRun: true, num3);
+            int moveSpeed2 = BattleVaule.instance.GetMoveSpeed(isActor, num, true, num3);
+            int moveRange2 = BattleVaule.instance.GetMoveRange(isActor, num, true, num3);
             if (moveSpeed2 <= 0 || moveRange2 <= 0)
             {
                 continue;
@@ -528,21 +528,22 @@ public partial class BattleSystem : MonoBehaviour
         changeEnemyIndex = 0;
         // Pauses the fight while the swap animation plays. The pause includes whatever duration
         // ShowBaseGongFaState returns.
-        TimePause(1f, true, 5f + ShowBaseGongFaState(isActor: false, isReset: false));
+        TimePause(1f, true, 5f + ShowBaseGongFaState(isActor: false, false));
         CloseGongFaName(isActor: false);
-        ClearAllAnimation();
-        PlayAnimation(0, "C_005");
+        ClearAllAnimation(false);
+        PlayAnimation(0, "C_005", false, false);
         enemyChangeWeaponAddPower = -1;
         enemyChangeWeaponPowerText.text = "";
         enemyWeaponUp.SetActive(value: false);
-        // The outgoing portrait and body slide off first, and the new portrait enters after them.
-        // SetNewEnemy waits 2 seconds so that it runs once these tweens finish.
+        // The outgoing portrait and body slide off first; ChangeEnemyBattler waits 2.4 seconds,
+        // until these tweens finish, before it swaps the battlers and brings them back.
         enemyActorFace[0].transform.DOLocalMoveX(300f, 0.6f).SetDelay(1.2f).SetEase(Ease.InOutBack);
         enemyActorFace[index].transform.DOLocalMoveX(150f, 0.6f).SetDelay(1.8f).SetEase(Ease.InOutBack);
         enemy.transform.DOLocalMoveX(1800f, 0.6f).SetDelay(1.2f);
-        StartCoroutine(SetNewEnemy(index));
+        StartCoroutine(ChangeEnemyBattler(index));
     }
 
+#if false // copied from another code base (Config, SetEnemyActorEquipment, StartBattle.battleEnemyIdsByPower...); ChangeEnemyBattler (BattleSystem.22.cs) does this work
     IEnumerator SetNewEnemy(int index)
     {
         yield return new WaitForSeconds(2f);
@@ -598,6 +599,7 @@ public partial class BattleSystem : MonoBehaviour
         ReduceBut(0);
         StartCoroutine(ChangeEnemyWait());
     }
+#endif
 
     void Awake()
     {

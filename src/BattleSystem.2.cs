@@ -74,17 +74,17 @@ public partial class BattleSystem : MonoBehaviour
 		}
 		if (StartBattle.instance.useFirstTyp == 102)
 		{
-			this.maxEnemyHelpTime = this.defDefScore;
+			this.maxEnemyHelpTime = defDefScore;
 		}
 		this.battleRange = 90;
 		this.battleRangeLine.sizeDelta = new Vector2(0.5f * this.rangeLineXSize, 2f);
 		this.battlerActor.localScale = new Vector3(0.5f, 0.5f, 1f);
 		this.battlerEnemy.localScale = new Vector3(0.5f, 0.5f, 1f);
-		this.BattleBaseBack.localScale = new Vector3(this.baseFarSize, this.baseFarSize, 1f);
-		this.BattleMiddleBack.localScale = new Vector3(this.baseBackSize, this.baseBackSize, 1f);
-		this.BattleLeftBack.localScale = new Vector3(this.baseBackSize, this.baseBackSize, 1f);
-		this.BattleRightBack.localScale = new Vector3(-0.75f, this.baseBackSize, 1f);
-		this.BattleBottomBack.localScale = new Vector3(this.baseBackSize, this.baseBackSize, 1f);
+		this.BattleBaseBack.localScale = new Vector3(baseFarSize, baseFarSize, 1f);
+		this.BattleMiddleBack.localScale = new Vector3(baseBackSize, baseBackSize, 1f);
+		this.BattleLeftBack.localScale = new Vector3(baseBackSize, baseBackSize, 1f);
+		this.BattleRightBack.localScale = new Vector3(-0.75f, baseBackSize, 1f);
+		this.BattleBottomBack.localScale = new Vector3(baseBackSize, baseBackSize, 1f);
 		this.BattleLeftBack.localPosition = new Vector3(-500f, -220f, 0f);
 		this.BattleRightBack.localPosition = new Vector3(500f, -220f, 0f);
 		// A positive value in column 97 of the team data sets the starting distance directly.
@@ -97,7 +97,7 @@ public partial class BattleSystem : MonoBehaviour
 		}
 		else
 		{
-			num = int.Parse(DateFile.instance.battleTypDate[StartBattle.instance.useFirstTyp][2]) / this.defBaseDefScore;
+			num = int.Parse(DateFile.instance.battleTypDate[StartBattle.instance.useFirstTyp][2]) / defBaseDefScore;
 		}
 		this.UpdateBattleRange(num, true, 1f, -1);
 		this.SetNeedRange(true, num, true);
@@ -188,7 +188,7 @@ public partial class BattleSystem : MonoBehaviour
 		{
 			this.xxPoint[i].SetActive(false);
 		}
-		if (int.Parse(DateFile.instance.enemyTeamDate[StartBattle.instance.enemyTeamId][this.maxDoOtherTime]) == 1 && int.Parse(DateFile.instance.GetActorDate(enemyId, 6, false)) == 2)
+		if (int.Parse(DateFile.instance.enemyTeamDate[StartBattle.instance.enemyTeamId][maxDoOtherTime]) == 1 && int.Parse(DateFile.instance.GetActorDate(enemyId, 6, false)) == 2)
 		{
 			int num = int.Parse(DateFile.instance.GetActorDate(enemyId, 997, false));
 			for (int j = 0; j < this.xxPoint.Length; j++)
@@ -210,7 +210,7 @@ public partial class BattleSystem : MonoBehaviour
 		{
 			// When actorFirstTyp is 2, who moves first is a roll out of attackMaxPower, shifted by
 			// each team's luck.
-			this.battleFirst = UnityEngine.Random.Range(0, this.attackMaxPower) < this.defBaseDetackScore + this.actorLuck - this.enemyLuck;
+			this.battleFirst = UnityEngine.Random.Range(0, attackMaxPower) < defBaseDetackScore + this.actorLuck - this.enemyLuck;
 		}
 		else
 		{
@@ -231,7 +231,7 @@ public partial class BattleSystem : MonoBehaviour
 				int key2 = key;
 				// Effect 271 raises each heal size by 33/attackMaxPower, at least 1. With
 				// attackMaxPower 100, 50 becomes 66.
-				dictionary2[key] = dictionary[key2] + Mathf.Max(this.actorDoHealSize[list[i]] * 33 / this.attackMaxPower, 1);
+				dictionary2[key] = dictionary[key2] + Mathf.Max(this.actorDoHealSize[list[i]] * 33 / attackMaxPower, 1);
 			}
 		}
 		if (this.GetGongFaFEffect(5271, true, num, 0))
@@ -243,7 +243,7 @@ public partial class BattleSystem : MonoBehaviour
 				int key3 = list2[j];
 				dictionary = dictionary3;
 				int key4 = key3;
-				dictionary3[key3] = dictionary[key4] + Mathf.Max(this.actorDoRemovePoisonSize[list2[j]] * 33 / this.attackMaxPower, 1);
+				dictionary3[key3] = dictionary[key4] + Mathf.Max(this.actorDoRemovePoisonSize[list2[j]] * 33 / attackMaxPower, 1);
 			}
 		}
 		int num2 = this.ActorId(false, false);
@@ -256,7 +256,7 @@ public partial class BattleSystem : MonoBehaviour
 				int key5 = list3[k];
 				dictionary = dictionary4;
 				int key6 = key5;
-				dictionary4[key5] = dictionary[key6] + Mathf.Max(this.enemyDoHealSize[list3[k]] * 33 / this.attackMaxPower, 1);
+				dictionary4[key5] = dictionary[key6] + Mathf.Max(this.enemyDoHealSize[list3[k]] * 33 / attackMaxPower, 1);
 			}
 		}
 		if (this.GetGongFaFEffect(5271, false, num2, 0))
@@ -268,7 +268,7 @@ public partial class BattleSystem : MonoBehaviour
 				int key7 = list4[l];
 				dictionary = dictionary5;
 				int key8 = key7;
-				dictionary5[key7] = dictionary[key8] + Mathf.Max(this.enemyDoRemovePoisonSize[list4[l]] * 33 / this.attackMaxPower, 1);
+				dictionary5[key7] = dictionary[key8] + Mathf.Max(this.enemyDoRemovePoisonSize[list4[l]] * 33 / attackMaxPower, 1);
 			}
 		}
 		this.SetAddAttackRange(true);
@@ -540,15 +540,12 @@ public partial class BattleSystem : MonoBehaviour
 				break;
 			case "act1":
 				this.ActionEventDefWindow(isActor, 3);
-				base.StartCoroutine(this.CangeGongFaRange(isActor, animationName, 502));
 				return;
 			case "act2":
 				this.ActionEventDefWindow(isActor, 2);
-				base.StartCoroutine(this.CangeGongFaRange(isActor, animationName, 503));
 				return;
 			case "act3":
 				this.ActionEventDefWindow(isActor, 1);
-				base.StartCoroutine(this.CangeGongFaRange(isActor, animationName, 504));
 				return;
 			case "act4":
 				this.ActionEventGongFaAttack(isActor);
@@ -603,6 +600,7 @@ public partial class BattleSystem : MonoBehaviour
 		}
 	}
 
+#if false // copied from another code base (GetActIndex, GongFaChangeMoveRange, ActionEventCharge/Def, StopActionPoint, BattleVaule.GetActionPoint/AddAttTime...); ActionEventDefWindow resolves act1-act3 alone
 	private IEnumerator CangeGongFaRange(bool isActor, string animationName, int typ)
 	{
 		// The first wait takes the act index and scales it by 4/(18000 - move speed). After that
@@ -661,6 +659,7 @@ public partial class BattleSystem : MonoBehaviour
 		this.UpdateAttTime(isActor, true);
 		yield break;
 	}
+#endif
 
 	private void PlayAnimation(int index, string animationName, bool loop, bool isActor, bool other = false)
 	{
@@ -838,11 +837,11 @@ public partial class BattleSystem : MonoBehaviour
 		int num2 = 0;
 		if (this.GetGongFaFEffect(20005, isActor, num, 0))
 		{
-			int hp = ActorMenu.instance.Hp(num, true) * this.attackMaxPower / ActorMenu.instance.MaxHp(num, StartBattle.instance.battleLoseTyp);
-			int hp2 = ActorMenu.instance.Sp(num, true) * this.attackMaxPower / ActorMenu.instance.MaxSp(num, StartBattle.instance.battleLoseTyp);
+			int hp = ActorMenu.instance.Hp(num, true) * attackMaxPower / ActorMenu.instance.MaxHp(num, StartBattle.instance.battleLoseTyp);
+			int hp2 = ActorMenu.instance.Sp(num, true) * attackMaxPower / ActorMenu.instance.MaxSp(num, StartBattle.instance.battleLoseTyp);
 			// HP or SP is scaled to attackMaxPower, and the larger one sets the bonus. Effects
 			// 30006 and 40006 override it with the full 90.
-			int num3 = ((hp > hp2) ? hp : hp2) / this.maxDoOtherTime * 5;
+			int num3 = ((hp > hp2) ? hp : hp2) / maxDoOtherTime * 5;
 			if (num3 > num2)
 			{
 				num2 = num3;
@@ -866,7 +865,7 @@ public partial class BattleSystem : MonoBehaviour
 	{
 		// The distance is always kept within minDamagePower to 90. Every scale below assumes 90 is
 		// the farthest point, where the fighters sit at 0.5, the scale Initialize gives them.
-		this.battleRange = Mathf.Clamp(range, this.minDamagePower, 90);
+		this.battleRange = Mathf.Clamp(range, minDamagePower, 90);
 		// Moves briefly speed time up to 1.2. MoveTimeGo puts it back to 1 after the same duration
 		// as the tween.
 		if (moveTyp != -1)
@@ -883,13 +882,13 @@ public partial class BattleSystem : MonoBehaviour
 		this.battleRangeLine.DOSizeDelta(new Vector2((float)(this.battleRange * this.rangeLineXSize), 2f), time, false);
 		// Fighters grow by one unit of scale for every rangeSize steps closer than 90. If
 		// rangeSize were 80, range 50 would give 0.5 + 40/80 = 1.0.
-		float num = 0.5f + (float)(90 - this.battleRange) / (float)this.rangeSize;
+		float num = 0.5f + (float)(90 - this.battleRange) / (float)rangeSize;
 		this.battlerActor.DOScale(new Vector3(num, num, 1f), time);
 		this.battlerEnemy.DOScale(new Vector3(num, num, 1f), time);
 		this.UpdateBattleBack(this.battleRange, time);
 		this.UpdateStateSize(num);
 		// In that team's teaching fight, a move to 40 or closer starts the teaching step.
-		if (StartBattle.instance.enemyTeamId == 2 && DateFile.instance.teachingOpening == this.maxGongFaPower)
+		if (StartBattle.instance.enemyTeamId == 2 && DateFile.instance.teachingOpening == maxGongFaPower)
 		{
 			if (this.battleRange <= 40)
 			{
@@ -917,7 +916,7 @@ public partial class BattleSystem : MonoBehaviour
 		int num = (this.changeAttackRange != 0) ? this.changeAttackRange : this.battleRange;
 		this.changeAttackRange = range;
 		this.battleRangeLine.DOSizeDelta(new Vector2((float)(range * this.rangeLineXSize), 2f), time, false);
-		float num2 = 0.5f + (float)(90 - range) / (float)this.rangeSize;
+		float num2 = 0.5f + (float)(90 - range) / (float)rangeSize;
 		this.battlerActor.DOScale(new Vector3(num2, num2, 1f), time);
 		this.battlerEnemy.DOScale(new Vector3(num2, num2, 1f), time);
 		this.UpdateBattleBack(range, time);
@@ -931,7 +930,7 @@ public partial class BattleSystem : MonoBehaviour
 		{
 			// A shift no larger than minDamagePower plays the short step pair, and a larger one
 			// plays the other pair.
-			if (Mathf.Abs(num - range) <= this.minDamagePower)
+			if (Mathf.Abs(num - range) <= minDamagePower)
 			{
 				this.PlayAnimation(0, (num <= range) ? "C_002" : "C_001", false, isActor, false);
 			}
@@ -946,11 +945,11 @@ public partial class BattleSystem : MonoBehaviour
 	{
 		// The far backdrop grows one unit per rangeSize steps closer, capped at 1, so it never
 		// exceeds its natural size.
-		float num = Mathf.Min(this.baseFarSize + (float)(90 - range) / (float)this.rangeSize, 1f);
+		float num = Mathf.Min(baseFarSize + (float)(90 - range) / (float)rangeSize, 1f);
 		this.BattleBaseBack.DOScale(new Vector3(num, num, 1f), time);
 		// The near layers grow more slowly, by 1/280 per step, also capped at 1. Range 20 adds
 		// 70/280 = 0.25 to baseBackSize.
-		float num2 = Mathf.Min(this.baseBackSize + (float)(90 - range) / 280f, 1f);
+		float num2 = Mathf.Min(baseBackSize + (float)(90 - range) / 280f, 1f);
 		this.BattleMiddleBack.DOScale(new Vector3(num2, num2, 1f), time);
 		this.BattleLeftBack.DOScale(new Vector3(num2, num2, 1f), time);
 		// A negative x keeps the right piece mirrored while it scales.
@@ -987,11 +986,11 @@ public partial class BattleSystem : MonoBehaviour
 				// The timer drains from 18000 in proportion to move speed, power and timeScale, so
 				// a pause (timeScale 0) freezes it. When it reaches zero it refills and one move
 				// step is made.
-				this.actorMoveTime -= BattleVaule.instance.GetMoveSpeed(isActor, this.ActorId(isActor, false), true, 0) * power / this.attackMaxPower * Time.timeScale;
+				this.actorMoveTime -= BattleVaule.instance.GetMoveSpeed(isActor, this.ActorId(isActor, false), true, 0) * power / attackMaxPower * Time.timeScale;
 				if (this.actorMoveTime <= 0f)
 				{
 					this.actorMoveTime = 18000f;
-					this.UpdateBattlerMove(isActor, this.attackMaxPower);
+					this.UpdateBattlerMove(isActor, attackMaxPower);
 				}
 			}
 			this.actorMoveTimeBar.fillAmount = (18000f - this.actorMoveTime) / 18000f;
@@ -1004,11 +1003,11 @@ public partial class BattleSystem : MonoBehaviour
 			}
 			else
 			{
-				this.enemyMoveTime -= BattleVaule.instance.GetMoveSpeed(isActor, this.ActorId(isActor, false), true, 0) * power / this.attackMaxPower * Time.timeScale;
+				this.enemyMoveTime -= BattleVaule.instance.GetMoveSpeed(isActor, this.ActorId(isActor, false), true, 0) * power / attackMaxPower * Time.timeScale;
 				if (this.enemyMoveTime <= 0f)
 				{
 					this.enemyMoveTime = 18000f;
-					this.UpdateBattlerMove(isActor, this.attackMaxPower);
+					this.UpdateBattlerMove(isActor, attackMaxPower);
 				}
 			}
 			this.enemyMoveTimeBar.fillAmount = (18000f - this.enemyMoveTime) / 18000f;

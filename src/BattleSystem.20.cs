@@ -62,22 +62,22 @@ public partial class BattleSystem : MonoBehaviour
                     // A and Q raise the needed range, and D and E lower it. The result is always
                     // clamped to 20..90, so 88 + 5 becomes 90 and 21 - 5 becomes 20.
                     int myScore = Mathf.Clamp(actorNeedRange + 1, 20, 90);
-                    SetNeedRange(doTime: true, myScore);
+                    SetNeedRange(true, myScore);
                 }
                 else if (Input.GetKey(KeyCode.D))
                 {
                     int myScore2 = Mathf.Clamp(actorNeedRange - 1, 20, 90);
-                    SetNeedRange(doTime: true, myScore2);
+                    SetNeedRange(true, myScore2);
                 }
                 else if (Input.GetKey(KeyCode.Q))
                 {
                     int myScore3 = Mathf.Clamp(actorNeedRange + 5, 20, 90);
-                    SetNeedRange(doTime: true, myScore3);
+                    SetNeedRange(true, myScore3);
                 }
                 else if (Input.GetKey(KeyCode.E))
                 {
                     int myScore4 = Mathf.Clamp(actorNeedRange - 5, 20, 90);
-                    SetNeedRange(doTime: true, myScore4);
+                    SetNeedRange(true, myScore4);
                 }
             }
             else
@@ -85,22 +85,22 @@ public partial class BattleSystem : MonoBehaviour
                 if (Input.GetKeyDown(KeyCode.A))
                 {
                     int myScore5 = Mathf.Clamp(actorNeedRange + 1, 20, 90);
-                    SetNeedRange(doTime: true, myScore5);
+                    SetNeedRange(true, myScore5);
                 }
                 else if (Input.GetKeyDown(KeyCode.D))
                 {
                     int myScore6 = Mathf.Clamp(actorNeedRange - 1, 20, 90);
-                    SetNeedRange(doTime: true, myScore6);
+                    SetNeedRange(true, myScore6);
                 }
                 else if (Input.GetKeyDown(KeyCode.Q))
                 {
                     int myScore7 = Mathf.Clamp(actorNeedRange + 5, 20, 90);
-                    SetNeedRange(doTime: true, myScore7);
+                    SetNeedRange(true, myScore7);
                 }
                 else if (Input.GetKeyDown(KeyCode.E))
                 {
                     int myScore8 = Mathf.Clamp(actorNeedRange - 5, 20, 90);
-                    SetNeedRange(doTime: true, myScore8);
+                    SetNeedRange(true, myScore8);
                 }
             }
             if (Input.GetKeyDown(KeyCode.S))
@@ -131,7 +131,7 @@ public partial class BattleSystem : MonoBehaviour
             }
             if (!movePause && !attackPause && !gongFaPause && !otherActorInBattle && !otherEnemyInBattle)
             {
-                if (BattleVaule.instance.HaveMoveCost(isActor: true, showValue: true, useBattleValue: false) <= 0)
+                if (BattleVaule.instance.HaveMoveCost(isActor: true, true, false) <= 0)
                 {
                     actorMoveBattleTrun++;
                     // The counters count frames. Reset to 0 on a hit, the modulo just means the
@@ -162,12 +162,12 @@ public partial class BattleSystem : MonoBehaviour
                     if (GetGongFaFEffect(30004, isActor: false, ActorId(isActor: false)))
                     {
                         ShowBattleState(30004, isActor: false);
-                        ChangeActorSp(isActor: false, UnityEngine.Random.Range(0, 4));
+                        ChangeActorSp(isActor: false, UnityEngine.Random.Range(0, 4), 1);
                     }
                     if (GetGongFaFEffect(40004, isActor: true, ActorId(isActor: true)))
                     {
                         ShowBattleState(40004, isActor: true);
-                        ChangeActorSp(isActor: true, UnityEngine.Random.Range(0, 4));
+                        ChangeActorSp(isActor: true, UnityEngine.Random.Range(0, 4), 1);
                     }
                     int num = ActorId(isActor: true);
                     switch (NowDefEffectId(isActor: true, num))
@@ -211,7 +211,7 @@ public partial class BattleSystem : MonoBehaviour
             {
                 return;
             }
-            if (BattleVaule.instance.HaveMoveCost(isActor: false, showValue: true, useBattleValue: false) <= 0)
+            if (BattleVaule.instance.HaveMoveCost(isActor: false, true, false) <= 0)
             {
                 enemyMoveBattleTrun++;
                 if (enemyMoveBattleTrun % 180 == 0)
@@ -236,12 +236,12 @@ public partial class BattleSystem : MonoBehaviour
                 if (GetGongFaFEffect(30004, isActor: false, ActorId(isActor: false)))
                 {
                     ShowBattleState(30004, isActor: false);
-                    ChangeActorSp(isActor: false, UnityEngine.Random.Range(0, 4));
+                    ChangeActorSp(isActor: false, UnityEngine.Random.Range(0, 4), 1);
                 }
                 if (GetGongFaFEffect(40004, isActor: true, ActorId(isActor: true)))
                 {
                     ShowBattleState(40004, isActor: true);
-                    ChangeActorSp(isActor: true, UnityEngine.Random.Range(0, 4));
+                    ChangeActorSp(isActor: true, UnityEngine.Random.Range(0, 4), 1);
                 }
                 int num2 = ActorId(isActor: false);
                 switch (NowDefEffectId(isActor: false, num2))
@@ -329,20 +329,20 @@ public partial class BattleSystem : MonoBehaviour
             switch (StartBattle.instance.enemyTeamId)
             {
             case 2:
-                TimePause(0f, forceTimePause: true, 0f);
+                TimePause(0f, true, 0f);
                 showActorMenuButton[0].SetActive(value: false);
                 showActorMenuButton[1].SetActive(value: false);
                 MassageWindow.instance.SetEventWindow(new int[3] { 0, -1, 13207 });
                 break;
             case 3:
-                TimePause(0f, forceTimePause: true, 0f);
+                TimePause(0f, true, 0f);
                 showActorMenuButton[0].SetActive(value: false);
                 showActorMenuButton[1].SetActive(value: false);
                 MassageWindow.instance.SetEventWindow(new int[3] { 0, -1, 13411 });
                 break;
             case 1005:
                 {
-                    TimePause(0f, forceTimePause: true, 0f);
+                    TimePause(0f, true, 0f);
                     MassageWindow.instance.SetEventWindow(new int[3] { 0, -1, 1313 });
                     break;
                 }
@@ -358,8 +358,8 @@ public partial class BattleSystem : MonoBehaviour
         // This is set after the switch. That way the first call still sees false, and every call
         // ends with the battle running.
         battleGo = true;
-        UpdateActorHpSpBar();
-        UpdateActorHpSpBar(0, isActor: false);
+        UpdateActorHpSpBar(0, true, false);
+        UpdateActorHpSpBar(0, isActor: false, false);
     }
 
     private IEnumerator TeachingAttackDef(float waitTime)

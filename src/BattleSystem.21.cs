@@ -118,12 +118,12 @@ public partial class BattleSystem : MonoBehaviour
         if (!flag)
         {
             // When field 501 is nonzero and differs from the current range, the battler first
-            // moves to that range, and ChangGongFaRange plays the animation 0.5s later.
+            // moves to that range, and ChangGongFaTime plays the animation 0.5s later.
             int num2 = int.Parse(DateFile.instance.gongFaDate[gongFaId][501]);
             if (num2 != 0 && num2 != battleRange)
             {
                 ChangeAttackRange(num2, isActor, moveRunTime, false, false);
-                StartCoroutine(ChangGongFaRange(isActor, gongFaId, 0.5f));
+                StartCoroutine(ChangGongFaTime(0.5f, isActor, gongFaId));
             }
             else
             {

@@ -654,7 +654,7 @@ public partial class BattleSystem : MonoBehaviour
     /// 随机扣除指定数量的功法点数
     /// </summary>
     /// <returns>可扣除的点数</returns>
-    private int RandChangeSp(bool isActor, int size, bool change) {
+    private int RandChangeSp(bool isActor, int size, bool change = true) {
         int totalSp = 0;
         int changeSize = 0;
         int battlerId = ActorId(isActor, false);

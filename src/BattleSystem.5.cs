@@ -1,3 +1,5 @@
+using DG.Tweening;
+
 public partial class BattleSystem : UnityEngine.MonoBehaviour
 {
 	private void UpdateActorGongFaSp(bool isActor)
@@ -453,6 +455,22 @@ public partial class BattleSystem : UnityEngine.MonoBehaviour
 			}
 		}
 		UpdateWeaponImage(isActor, false, weaponId2);
+	}
+
+	/// <summary>
+	/// The weapon name window opens over waitTime, stays up for baseFarSize and then folds back to
+	/// its closed scale (0, 1, 1), as Initialize sets it.
+	/// </summary>
+	private System.Collections.IEnumerator CloseActorChanageWeaponWindow(float waitTime)
+	{
+		yield return new UnityEngine.WaitForSeconds(waitTime + baseFarSize);
+		DG.Tweening.ShortcutExtensions.DOScale(actorChanageWeaponWindow, new UnityEngine.Vector3(0f, 1f, 1f), moveTime).SetEase(DG.Tweening.Ease.OutBack);
+	}
+
+	private System.Collections.IEnumerator CloseEnemyChanageWeaponWindow(float waitTime)
+	{
+		yield return new UnityEngine.WaitForSeconds(waitTime + baseFarSize);
+		DG.Tweening.ShortcutExtensions.DOScale(enemyChanageWeaponWindow, new UnityEngine.Vector3(0f, 1f, 1f), moveTime).SetEase(DG.Tweening.Ease.OutBack);
 	}
 
 	private void UpdateWeaponToggle()

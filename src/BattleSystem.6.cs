@@ -645,6 +645,14 @@ public partial class BattleSystem : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// A side's battler is still there while the battle runs and its fighter in front is not down.
+    /// </summary>
+    private bool CheckBattler(bool isActor)
+    {
+        return !battleEnd && !BattlerIsDead(isActor, 0);
+    }
+
     private IEnumerator PlayAttackAnimation(float waitTime, bool isActor, bool other = false)
     {
         yield return new WaitForSecondsRealtime(waitTime);

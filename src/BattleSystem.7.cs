@@ -6,6 +6,39 @@ using Spine.Unity;
 
 public partial class BattleSystem : MonoBehaviour
 {
+    /// <summary>
+    /// Sends a helper fighter back to its slot after waitOutTime. changeRange marks the exit that
+    /// ends the exchange: the range then goes back to battleRange and the attack timers restart, as
+    /// at the end of ActionEventEndAttack, which returns early while a helper is in.
+    /// </summary>
+    IEnumerator OtherBattlerOut(bool isActor, int index, float waitOutTime, bool changeRange)
+    {
+        yield return new WaitForSeconds(waitOutTime);
+        BattlerOut(isActor, index);
+        // BattlerOut's tweens end after two colseGongFaNameTime; the side's in-battle flag, which
+        // holds the battle ticks, is cleared once the helper is out.
+        yield return new WaitForSeconds(colseGongFaNameTime * 2f);
+        if (isActor)
+        {
+            otherActorInBattle = false;
+        }
+        else
+        {
+            otherEnemyInBattle = false;
+        }
+        if (changeRange)
+        {
+            float waitAttackTime = 0.1f;
+            if (changeAttackRange != 0)
+            {
+                waitAttackTime += 0.35f;
+                ChangeAttackRange(battleRange, isActor, moveTime, true, true);
+            }
+            StartCoroutine(GoAttackTime(waitAttackTime));
+        }
+    }
+
+#if false // copied from another code base (StartBattle.allBattler/allMonst/startRange/..., bodySize, exChange, range_out, 3-D sorting); the OtherBattlerOut above does this work
     IEnumerator OtherBattlerOut(bool isActor, int index, float waitOutTime, bool changeRange)
     {
         //打断前摇
@@ -166,6 +199,7 @@ public partial class BattleSystem : MonoBehaviour
         }
         yield break;
     }
+#endif
 
     private bool MoreAttackTurn(bool isActor)
     {

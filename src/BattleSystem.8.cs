@@ -75,11 +75,11 @@ public partial class BattleSystem
         int num7 = (list.Count <= 0) ? 0 : list[Random.Range(0, list.Count)];
         if ((num7 == 0 || num7 == 1) && GetGongFaFEffect(273, isActor, actorId))
         {
-            ChangeDamagePart(!isActor, actorId2, num7);
+            ChangeDamagePart(!isActor, actorId2, num7, 1);
         }
         if (num7 == 2 && GetGongFaFEffect(275, isActor, actorId))
         {
-            ChangeActorSp(isActor, Random.Range(0, 4));
+            ChangeActorSp(isActor, Random.Range(0, 4), 1);
         }
         if (num7 == 2 && GetGongFaFEffect(5275, isActor, actorId))
         {
@@ -152,10 +152,10 @@ public partial class BattleSystem
                     switch (num18)
                     {
                         case 301:
-                            num16 += BattleVaule.instance.GetDeferDefuse(isActor, actorId2, true, 0) / 2;
+                            num16 += BattleVaule.instance.GetDeferDefuse(isActor, actorId2, true, 0, 0) / 2;
                             break;
                         case 304:
-                            num16 += BattleVaule.instance.GetDeferDefuse(isActor, actorId2, true, 1) / 2;
+                            num16 += BattleVaule.instance.GetDeferDefuse(isActor, actorId2, true, 1, 0) / 2;
                             break;
                     }
                 }
@@ -186,10 +186,10 @@ public partial class BattleSystem
                     switch (num18)
                     {
                         case 305:
-                            num17 += BattleVaule.instance.GetDeferDefuse(isActor, actorId2, true, 0) / 2;
+                            num17 += BattleVaule.instance.GetDeferDefuse(isActor, actorId2, true, 0, 0) / 2;
                             break;
                         case 308:
-                            num17 += BattleVaule.instance.GetDeferDefuse(isActor, actorId2, true, 1) / 2;
+                            num17 += BattleVaule.instance.GetDeferDefuse(isActor, actorId2, true, 1, 0) / 2;
                             break;
                     }
                 }
@@ -411,7 +411,7 @@ public partial class BattleSystem
         {
             // Qi-part damage needs power at or above the technique's column-37 threshold; parts
             // past 6 are replaced by a random part 0..6.
-            ChangeQiDamagePart(isActor, actorId, actorId2, (num7 <= 6) ? num7 : Random.Range(0, 7));
+            ChangeQiDamagePart(!isActor, actorId, actorId2, (num7 <= 6) ? num7 : Random.Range(0, 7), 1);
         }
         Dictionary<int, int> dictionary3 = new Dictionary<int, int>();
         Dictionary<int, int> dictionary4 = new Dictionary<int, int>();
@@ -481,11 +481,11 @@ public partial class BattleSystem
         List<string> list5 = new List<string>();
         if (num38 > 0)
         {
-            int num46 = BattleVaule.instance.GetAttackDef(isActor, actorId, actorId2, wuQiId, gongFaId);
+            int num46 = BattleVaule.instance.GetAttackDef(isActor, actorId, actorId2, wuQiId, gongFaId, 0);
             // Defence cuts damage by 20..300 percent before the power scaling; the result is at
             // least 1, e.g. 200 with def 30 at power 50 gives 70.
             int num47 = Mathf.Max(num38 * Mathf.Clamp(100 - num46, 20, 300) / 100 * basePower / 100, 1);
-            AI_SetDef(!isActor, num46);
+            AI_SetDef(!isActor, num46, 0);
             // Thresholds: power of 100 or more is a heavy hit, 50 or more medium, otherwise light.
             // Each picks its own injury list column and hit animation.
             if (basePower >= 100 || flag10)
@@ -593,10 +593,12 @@ public partial class BattleSystem
         // to swap in.
         if ((isActor && otherEnemyIndex != -1) || (!isActor && otherActorIndex != -1))
         {
-            StartCoroutine(DefGongFaBattlerOut(0.5f, !isActor));
+            StartCoroutine(OtherBattlerOut(!isActor, isActor ? otherEnemyIndex : otherActorIndex, 0.5f, false));
         }
-        StartCoroutine(CloseGongFaNameWindow(isActor));
+        StartCoroutine(StopGongFa(isActor));
     }
+
+#if false // copied from another code base (bodyRate, actor/enemyBodyRender, FindChildByName, battleBodyImageSprites, actor/enemyGongFaNameGo, actor/enemyGongFaButton); OtherBattlerOut and StopGongFa (BattleSystem.21.cs) do this work
 
     //防守者消失
     IEnumerator DefGongFaBattlerOut(float waitTime, bool isActor)
@@ -650,4 +652,5 @@ public partial class BattleSystem
             enemyGongFaButton.transform.GetComponent<RectTransform>().sizeDelta = new Vector2(enemyGongFaButton.transform.GetComponent<RectTransform>().sizeDelta.x, 0);
         }
     }
+#endif
 }

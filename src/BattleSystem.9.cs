@@ -3,11 +3,9 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using GetSpriteName;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 
 public partial class BattleSystem : MonoBehaviour {
     private void UpdateDoOtherButton()
@@ -34,7 +32,7 @@ public partial class BattleSystem : MonoBehaviour {
             {
                 // A flee (type 4) is cancelled as soon as the range closes to minDamagePower or
                 // less. The timer and power are cleared so it cannot complete later.
-                if (this.actorDoingOtherTyp == 4 && this.battleRange <= this.minDamagePower)
+                if (this.actorDoingOtherTyp == 4 && this.battleRange <= minDamagePower)
                 {
                     this.ShowBattleState(10004, isActor);
                     this.actorDoingOtherTyp = 0;
@@ -84,7 +82,7 @@ public partial class BattleSystem : MonoBehaviour {
         }
         else if (this.enemyDoingOtherTyp > 0)
         {
-            if (this.enemyDoingOtherTyp == 4 && this.battleRange <= this.minDamagePower)
+            if (this.enemyDoingOtherTyp == 4 && this.battleRange <= minDamagePower)
             {
                 this.ShowBattleState(10004, isActor);
                 this.enemyDoingOtherTyp = 0;
@@ -299,7 +297,7 @@ public partial class BattleSystem : MonoBehaviour {
                 {
                     // The label is highlighted only while the current range lies between
                     // minDamagePower and the reach; otherwise it gets the muted colour.
-                    this.actorDefRangeText.text = DateFile.instance.SetColoer((this.battleRange >= this.minDamagePower && this.battleRange <= num) ? 20008 : 20010, string.Format("{0}~{1}", "2.0", ((float)num / 10f).ToString("f1")), false);
+                    this.actorDefRangeText.text = DateFile.instance.SetColoer((this.battleRange >= minDamagePower && this.battleRange <= num) ? 20008 : 20010, string.Format("{0}~{1}", "2.0", ((float)num / 10f).ToString("f1")), false);
                 }
                 this.actorDefGongFaIcon.sprite = GetSprites.instance.gongFaSprites[int.Parse(DateFile.instance.gongFaDate[gongFaId][98])];
                 for (int i = 0; i < this.actorDefGongFaBar.Length; i++)
@@ -331,7 +329,7 @@ public partial class BattleSystem : MonoBehaviour {
                 int num2 = int.Parse(DateFile.instance.gongFaDate[gongFaId][55]) / BattleSystem.defBaseDefScore;
                 if (num2 > 0)
                 {
-                    this.enemyDefRangeText.text = DateFile.instance.SetColoer((this.battleRange >= this.minDamagePower && this.battleRange <= num2) ? 20008 : 20010, string.Format("{0}~{1}", "2.0", ((float)num2 / 10f).ToString("f1")), false);
+                    this.enemyDefRangeText.text = DateFile.instance.SetColoer((this.battleRange >= minDamagePower && this.battleRange <= num2) ? 20008 : 20010, string.Format("{0}~{1}", "2.0", ((float)num2 / 10f).ToString("f1")), false);
                 }
                 this.enemyDefGongFaIcon.sprite = GetSprites.instance.gongFaSprites[int.Parse(DateFile.instance.gongFaDate[gongFaId][98])];
                 for (int j = 0; j < this.enemyDefGongFaBar.Length; j++)
@@ -598,10 +596,10 @@ public partial class BattleSystem : MonoBehaviour {
         float num18 = this.teamActionWaitTime + 0.6f;
         if (DateFile.instance.gongFaDate[gongFaId][95] != "C_006")
         {
-            base.StartCoroutine(this.GongFaGoReady(isActor, gongFaId, num18));
+            base.StartCoroutine(this.UseGongFaStartTime(num18, isActor, gongFaId));
             num18 += 0.1f;
         }
-        base.StartCoroutine(this.GongFaGo(isActor, gongFaId, num18));
+        base.StartCoroutine(this.UseGongFaTime(num18, isActor, gongFaId));
     }
 
     private IEnumerator AttAndDefValueChange(bool isActor, float waitTime, int aBaseStr, int aBaseRel, int aBaseEve, int eBaseStr, int eBaseRel, int eBaseEve, int aStr, int aRel, int aEve, int eStr, int eRel, int eEve)
@@ -676,6 +674,7 @@ public partial class BattleSystem : MonoBehaviour {
         }
     }
 
+#if false // copied from another code base (AI_StartChangeRange, SetBattleFaceAnimation, maxRange/minRange/failRange, ShowGongFaDmRune, BuildData, NAudioType...); UseGongFaStartTime/UseGongFaTime (BattleSystem.21.cs) do this work
     private IEnumerator GongFaGoReady(bool isActor, int gongFaId, float waitTime)
     {
         yield return new WaitForSeconds(waitTime);
@@ -772,15 +771,15 @@ public partial class BattleSystem : MonoBehaviour {
         // After the exchange the fighters are pushed back inside minRange..maxRange, with 20 of
         // margin when they were outside it, or otherwise placed at whichever bound lies on their
         // side of minDamagePower.
-        if (this.battleRange > this.minDamagePower && this.battleRange > BattleSystem.maxRange)
+        if (this.battleRange > minDamagePower && this.battleRange > BattleSystem.maxRange)
         {
             this.BattlerIn(false, isActor, -1, this.battleRange - BattleSystem.maxRange - 20);
         }
-        else if (this.battleRange < this.minDamagePower && this.battleRange < BattleSystem.minRange)
+        else if (this.battleRange < minDamagePower && this.battleRange < BattleSystem.minRange)
         {
             this.BattlerIn(false, isActor, -1, this.battleRange - BattleSystem.minRange + 20);
         }
-        else if (this.battleRange < this.minDamagePower)
+        else if (this.battleRange < minDamagePower)
         {
             this.BattlerIn(false, isActor, -1, BattleSystem.minRange);
         }
@@ -792,7 +791,7 @@ public partial class BattleSystem : MonoBehaviour {
         this.ShowAttAndDefValueOver();
         // This is captured before range recovery because recovery moves battleRange and the later
         // close-in step needs the earlier position.
-        bool flag = this.battleRange > this.minDamagePower;
+        bool flag = this.battleRange > minDamagePower;
         this.BattleRangeRecover(false, 0);
         yield return new WaitForSeconds(0.2f);
         // Result 1 applies the full hit: the attacker closes to minDamagePower when it was farther
@@ -803,7 +802,7 @@ public partial class BattleSystem : MonoBehaviour {
             float num;
             if (flag)
             {
-                this.BattlerIn(false, isActor, -1, this.minDamagePower);
+                this.BattlerIn(false, isActor, -1, minDamagePower);
                 num = BattleSystem.moveRunTime + 0.2f;
             }
             else
@@ -858,4 +857,5 @@ public partial class BattleSystem : MonoBehaviour {
         // failRange.
         return value1 > value2 && value2 - BattleSystem.failRange <= value1;
     }
+#endif
 }

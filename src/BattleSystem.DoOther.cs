@@ -15,7 +15,7 @@ public partial class BattleSystem
             actorOtherDoBar.fillAmount = 0;
             // Flee time is 600 minus move speed, with at least 200 ticks no matter how fast the
             // fighter is.
-            actorDoOtherMaxTime = Mathf.Max(600 - BattleVaule.instance.GetMoveSpeed(isActor, ActorId(isActor, false)), 200);
+            actorDoOtherMaxTime = Mathf.Max(600 - BattleVaule.instance.GetMoveSpeed(isActor, ActorId(isActor, false), true), 200);
             actorDoOtherTime = 0;
         }
         else
@@ -23,7 +23,7 @@ public partial class BattleSystem
             enemyDoOtherTyp = 4;
             enemyOtherDoImage.sprite = GetSprites.instance.battleUseImage[enemyDoOtherTyp - 1];
             enemyOtherDoBar.fillAmount = 0;
-            enemyDoOtherMaxTime = Mathf.Max(600 - BattleVaule.instance.GetMoveSpeed(isActor, ActorId(isActor, false)), 200);
+            enemyDoOtherMaxTime = Mathf.Max(600 - BattleVaule.instance.GetMoveSpeed(isActor, ActorId(isActor, false), true), 200);
             enemyDoOtherTime = 0;
         }
     }

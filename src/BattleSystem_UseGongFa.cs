@@ -611,8 +611,8 @@ public partial class BattleSystem : MonoBehaviour
 							int poisonValue = DateFile.instance.battleActorsPoisons[actorId][poisonType];
 							// Integer division truncates, so small poison values can transfer
 							// nothing. The attacker loses the same amount the defender gains.
-							this.SetPoisonDamage(!isActor, enemyId, poisonType, poisonValue * this.minDamagePower / BattleSystem.attackMaxPower);
-							this.SetPoisonDamage(isActor, actorId, poisonType, -(poisonValue * this.minDamagePower / BattleSystem.attackMaxPower));
+							this.SetPoisonDamage(!isActor, enemyId, poisonType, poisonValue * minDamagePower / BattleSystem.attackMaxPower);
+							this.SetPoisonDamage(isActor, actorId, poisonType, -(poisonValue * minDamagePower / BattleSystem.attackMaxPower));
 						}
 					}
 					if (this.GetGongFaFEffect(20009, isActor, actorId, 0))
@@ -805,11 +805,11 @@ public partial class BattleSystem : MonoBehaviour
 						{
 							if (isActor)
 							{
-								this.enemyNeedRange = this.minDamagePower;
+								this.enemyNeedRange = minDamagePower;
 							}
 							else
 							{
-								this.actorNeedRange = this.minDamagePower;
+								this.actorNeedRange = minDamagePower;
 							}
 							this.UpdateBattlerMove(!isActor, BattleSystem.attackMaxPower);
 						}

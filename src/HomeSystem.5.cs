@@ -695,4 +695,18 @@ public partial class HomeSystem : MonoBehaviour
 			UnityEngine.Object.Destroy(this.gongFaHolder.GetChild(i).gameObject);
 		}
 	}
+
+	/// <summary>
+	/// Orders worker candidates by the sorted actor field, highest first. favorChange is handed on
+	/// to each list entry, which then shows the favour change instead of the skill.
+	/// </summary>
+	public class ActorSort
+	{
+		public bool favorChange;
+
+		public int Compare(KeyValuePair<int, int> x, KeyValuePair<int, int> y)
+		{
+			return y.Value.CompareTo(x.Value);
+		}
+	}
 }

@@ -24,7 +24,7 @@ public partial class HomeSystem : MonoBehaviour
 		{
 			SetMapChooseList();
 		}
-		UIMove.instance.HomeListUimove(isShow: true);
+		UIMove.instance.HomeListUimove(true);
 		// The world map is hidden after the home list is shown.
 		WorldMapSystem.instance.worldMapSystemHolder.gameObject.SetActive(value: false);
 	}

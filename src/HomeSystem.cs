@@ -344,7 +344,7 @@ public partial class HomeSystem : MonoBehaviour
 		// is drawn directly.
 		if (!baseHome)
 		{
-			MakeHomeMap(WorldMapSystem.instance.globalPartId, WorldMapSystem.instance.globalPlaceId);
+			MakeHomeMap(WorldMapSystem.instance.choosePartId, WorldMapSystem.instance.choosePlaceId);
 			UIMove.instance.HomeListUimove(false);
 		}
 		else

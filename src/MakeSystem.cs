@@ -557,8 +557,8 @@ public class MakeSystem : MonoBehaviour
             return 0;
         }
         int sameTypLevel = 0;
-        List<int> neighborIndexList = HomeSystem.instance.GetBuildingNeighbor(partId, placeId, buildingIndex, 1);
-        for (int i = 0; i < neighborIndexList.Count; i++)
+        int[] neighborIndexList = HomeSystem.instance.GetBuildingNeighbor(partId, placeId, buildingIndex, 1);
+        for (int i = 0; i < neighborIndexList.Length; i++)
         {
             if (DateFile.instance.homeBuildingsDate[partId][placeId].ContainsKey(neighborIndexList[i]))
             {
@@ -1441,8 +1441,8 @@ public class MakeSystem : MonoBehaviour
         DateFile.instance.SetHomeBuildingValue(homeMapPartId, homeMapPlaceId, homeMapbuildingIndex, 4, useTime);
         DateFile.instance.SetHomeBuildingValue(homeMapPartId, homeMapPlaceId, homeMapbuildingIndex, 9, makeItemTyp);
         bool addValue = false;
-        List<int> neighborIndexList = HomeSystem.instance.GetBuildingNeighbor(homeMapPartId, homeMapPlaceId, homeMapbuildingIndex, 1);
-        for (int i = 0; i < neighborIndexList.Count; i++)
+        int[] neighborIndexList = HomeSystem.instance.GetBuildingNeighbor(homeMapPartId, homeMapPlaceId, homeMapbuildingIndex, 1);
+        for (int i = 0; i < neighborIndexList.Length; i++)
         {
             if (DateFile.instance.homeBuildingsDate[homeMapPartId][homeMapPlaceId].ContainsKey(neighborIndexList[i]))
             {

@@ -247,6 +247,18 @@ public partial class MassageWindow : MonoBehaviour
     /// </summary>
     public void ChangeMassageWindow(int chooseId)
     {
+        // A reply first gives its booty (column 8) to the player. A column 7 of -1 or above 0 is
+        // the event that follows it (-1 closes); the other values keep the event and only change
+        // the replies offered (see SetMassageWindow).
+        if (chooseId > 0)
+        {
+            int nextEventId = int.Parse(DateFile.instance.eventDate[chooseId][7]);
+            if (nextEventId == -1 || nextEventId > 0)
+            {
+                this.mianEventDate[2] = nextEventId;
+            }
+            this.GetEventBooty(DateFile.instance.MianActorID(), chooseId);
+        }
         // EndEvent runs before mianEventDate is read, so eventId here is the event that follows
         // the choice, with -1 meaning none, which closes the window.
         this.EndEvent();

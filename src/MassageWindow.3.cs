@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using DG.Tweening;
-using UI_ScrollRect_Ex;
 using UnityEngine;
 using UnityEngine.Serialization;
 using UnityEngine.UI;

@@ -6,6 +6,176 @@ using UnityEngine.UI;
 
 public partial class MassageWindow : MonoBehaviour
 {
+    public static MassageWindow instance;
+
+    public GameObject massageWindow;
+    public GameObject massageWindowBack;
+    public GameObject allBlackMask;
+    public Image battleMask;
+    public Image eventBackImage;
+    public GameObject actorFavor;
+    public Image actorFavorBar1;
+    public Image actorFavorBar2;
+    public GameObject actorGoodIcon;
+    public GameObject actorWariness;
+    public Image actorWarinessBar1;
+    public GameObject actorLifeFace;
+    public Image actorLifeFaceBar;
+    public Text actorPartValue;
+    public GameObject mianActorName;
+    public Text mianActorNameText;
+    public Text mianActorGenerationText;
+    public ActorFace mianActorFace;
+    public GameObject showActorMenuButton;
+    public Text mianMassageText;
+    public Text mianMassageShowText;
+    public Text inputMassageText;
+    public InputField inputTextField;
+    public GameObject massageChoose1;
+    public GameObject massageChoose2;
+    public Transform chooseHolder;
+    public GameObject itemWindow;
+    public GameObject itemMask;
+    public Transform itemHolder;
+    public Button useItemButton;
+    public GameObject actorWindow;
+    public GameObject actorIcon;
+    public Transform actorHolder;
+    public Button useActorButton;
+    /// <summary>
+    /// The key label shown before each reply, one a reply button.
+    /// </summary>
+    public string[] massageKeyCodeName = new string[] { "1", "2", "3", "4", "5", "6", "7", "8", "9" };
+
+    public int[] mianEventDate = new int[] { 0, -1, -1 };
+    public List<int> eventValue = new List<int>();
+    public int eventActorId;
+    public int eventItmeId;
+    public List<int[]> eventItemIds = new List<int[]>();
+    public int eventMianActorId;
+    public int chooseActorId;
+    public int massageItemTyp;
+    public int robItemId;
+    public string inputText = "";
+    public bool evenIsShowing;
+    public bool battleMaskIsShow;
+    public bool itemWindowIsShow;
+    public int sizeDeltaChange;
+    public List<int> massageActors = new List<int>();
+    public List<int> removeChooseIds = new List<int>();
+    public Dictionary<int, int> massageGetGongFas = new Dictionary<int, int>();
+    /// <summary>
+    /// Event ids that run from the queue even while a new main actor is being chosen: event 11,
+    /// queued when the main actor dies, is the one that offers the choice of an heir.
+    /// </summary>
+    public List<int> deadEvents = new List<int>() { 11 };
+    /// <summary>
+    /// Event id to the tutorial windows that close when that event shows.
+    /// </summary>
+    public Dictionary<int, int[]> closeTeachingWindow = new Dictionary<int, int[]>();
+
+    /// <summary>
+    /// Binds the item and the actor the event names to the ITEM and ACTOR rewards of its replies:
+    /// the first item placeholder (types 2 and 5 in column 4) becomes eventItmeId and the first
+    /// actor placeholder (type 1) becomes eventActorId. Leftovers from an earlier event are cleared.
+    /// </summary>
+    private void SetMassageItem(int eventId)
+    {
+        this.eventItmeId = 0;
+        this.eventActorId = 0;
+        this.eventItemIds.Clear();
+        string[] typs = DateFile.instance.eventDate[eventId][4].Split('|');
+        for (int i = 0; i < typs.Length && i + 3 < this.mianEventDate.Length; i++)
+        {
+            int typ = int.Parse(typs[i]);
+            int id = this.mianEventDate[i + 3];
+            if (id <= 0)
+            {
+                continue;
+            }
+            if ((typ == 2 || typ == 5) && this.eventItmeId == 0)
+            {
+                this.eventItmeId = id;
+            }
+            else if (typ == 1 && this.eventActorId == 0)
+            {
+                this.eventActorId = id;
+            }
+        }
+    }
+
+    /// <summary>
+    /// After the item or actor picker has closed, reopens the message window on the result event:
+    /// the speaker stays, id (the picked item or actor) fills D0 and value fills D1. An event id of
+    /// 0 or less closes the window.
+    /// </summary>
+    private IEnumerator BackToMassageWindow(float wait, int id, int eventId, int value)
+    {
+        yield return new WaitForSeconds(wait);
+        if (eventId <= 0)
+        {
+            this.CloseMassageWindow();
+            yield break;
+        }
+        this.SetMassageWindow(new int[] { 0, this.mianEventDate[1], eventId, id, value }, -1);
+        this.sizeDeltaChange = 2;
+    }
+
+    /// <summary>
+    /// Tests the condition of a reply (eventDate[eventId][6]). Groups split by '|' must all hold; a
+    /// group holds when one of its '#' alternatives holds. An alternative is "TAG&amp;a&amp;b":
+    /// ATT&amp;key&amp;n the replying actor's value key is at least n, RES&amp;typ&amp;n the
+    /// replying actor's resource typ is at least n, ITEM&amp;itemId&amp;n the replying actor holds
+    /// n of the item, FAVOR&amp;n the event actor's favour level toward the main actor is at least
+    /// n, TIME&amp;n the day time left is at least n. GN (goodness label) and GTYP (gong fa type,
+    /// filtered by the reply builder) always hold; an empty or "0" condition holds.
+    /// </summary>
+    private bool GetEventIF(int replyActorId, int eventActorId, int eventId)
+    {
+        string condition = DateFile.instance.eventDate[eventId][6];
+        if (condition == "" || condition == "0")
+        {
+            return true;
+        }
+        foreach (string group in condition.Split('|'))
+        {
+            bool groupOk = false;
+            foreach (string alternative in group.Split('#'))
+            {
+                string[] need = alternative.Split('&');
+                bool ok = true;
+                switch (need[0])
+                {
+                    case "ATT":
+                        ok = DateFile.instance.GetActorValue(replyActorId, int.Parse(need[1]), true) >= int.Parse(need[2]);
+                        break;
+                    case "RES":
+                        ok = ActorMenu.instance.ActorResource(replyActorId)[int.Parse(need[1])] >= int.Parse(need[2]);
+                        break;
+                    case "ITEM":
+                        ok = DateFile.instance.GetItemNumber(replyActorId, int.Parse(need[1])) >= int.Parse(need[2]);
+                        break;
+                    case "FAVOR":
+                        ok = DateFile.instance.GetActorFavor(false, DateFile.instance.MianActorID(), eventActorId, true, false) >= int.Parse(need[1]);
+                        break;
+                    case "TIME":
+                        ok = DateFile.instance.dayTime >= int.Parse(need[1]);
+                        break;
+                }
+                if (ok)
+                {
+                    groupOk = true;
+                    break;
+                }
+            }
+            if (!groupOk)
+            {
+                return false;
+            }
+        }
+        return true;
+    }
+
     /// <summary>
     /// Rebuilds the whole dialogue window from an event record: mianEventDate[1] is the speaking
     /// actor, [2] the event id, and [3] onward fill the D0, D1… placeholders. chooseId is the reply

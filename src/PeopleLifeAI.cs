@@ -17,6 +17,248 @@ public class PeopleLifeAI : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The NPC turn, started by UIDate.DoChangeTrun. Every living actor (other than the player) at
+	/// every place of every world runs DoTrunAIChange, with DoYearAIChange on the first turn of a
+	/// year; the queued results are applied afterwards, in order: random resource wins and losses,
+	/// book grants, mood, fame, sect changes, moves of actors not marked busy, one player event per
+	/// event type, and the refresh of places that turned bad. The actors that ran are queued in
+	/// UIDate.doEquipActors for the gong fa re-equip, maxXXValue is set to the highest rival value
+	/// in tenths of ConstValue.maxXXValue, and UIDate.doAIChange is cleared at the end.
+	/// </summary>
+	public System.Collections.IEnumerator DoPeopleTrunChange()
+	{
+		this.aiTrunEvents.Clear();
+		this.getRActorId.Clear();
+		this.loseRActorId.Clear();
+		this.getGongFaId.Clear();
+		this.needUpdatePlace.Clear();
+		this.disasters.Clear();
+		this.actorMoodChange.Clear();
+		this.actorFameChange.Clear();
+		this.actorNeedMove.Clear();
+		this.actorNeedChangeGong.Clear();
+		this.actorNeedChangeGongLevel.Clear();
+		this.eventDate.Clear();
+		this.cantMoveActor.Clear();
+		this.cantDoEventActor.Clear();
+		this.maxXXValue = 0;
+		UIDate.instance.doEquipActors = new Dictionary<int, List<int>>();
+		int mianActorId = DateFile.instance.MianActorID();
+		this.allFamily = new List<int>(DateFile.instance.GetFamily(true, true));
+		Dictionary<int, List<int>> mianActorItem = this.GetMianActorItem(mianActorId);
+		bool newYear = DateFile.instance.dayTrun == DateFile.instance.GetMaxTrun();
+		List<int> doneActors = new List<int>();
+		int xxValue = 0;
+		List<int> worldIds = new List<int>(DateFile.instance.baseWorldDate.Keys);
+		for (int i = 0; i < worldIds.Count; i++)
+		{
+			int worldId = worldIds[i];
+			List<int> partIds = new List<int>(DateFile.instance.baseWorldDate[worldId].Keys);
+			for (int j = 0; j < partIds.Count; j++)
+			{
+				int partId = partIds[j];
+				if (!DateFile.instance.newWorldDate.ContainsKey(partId))
+				{
+					continue;
+				}
+				List<int> placeIds = new List<int>(DateFile.instance.newWorldDate[partId].Keys);
+				for (int k = 0; k < placeIds.Count; k++)
+				{
+					int placeId = placeIds[k];
+					List<int> actors = new List<int>(DateFile.instance.HaveActor(partId, placeId, true, true, true, false));
+					if (actors.Count <= 0)
+					{
+						continue;
+					}
+					this.baseActors = new List<int>();
+					this.dieActors = new List<int>();
+					for (int l = 0; l < actors.Count; l++)
+					{
+						if (int.Parse(DateFile.instance.GetActorDate(actors[l], 26, false)) > 0)
+						{
+							this.dieActors.Add(actors[l]);
+						}
+						else
+						{
+							this.baseActors.Add(actors[l]);
+						}
+					}
+					List<int> placeActors = new List<int>(this.baseActors);
+					for (int m = 0; m < placeActors.Count; m++)
+					{
+						int actorId = placeActors[m];
+						// Each actor acts once a turn, even if an earlier place moved it here.
+						if (actorId == mianActorId || doneActors.Contains(actorId) || int.Parse(DateFile.instance.GetActorDate(actorId, 8, false)) != 1 || int.Parse(DateFile.instance.GetActorDate(actorId, 26, false)) > 0)
+						{
+							continue;
+						}
+						doneActors.Add(actorId);
+						if (newYear)
+						{
+							this.DoYearAIChange(actorId, partId, placeId);
+						}
+						this.DoTrunAIChange(actorId, partId, placeId, mianActorId, worldId, mianActorItem);
+						xxValue = Mathf.Max(xxValue, Mathf.Clamp(DateFile.instance.GetLifeDate(actorId, 501, 0), 0, ConstValue.maxXXValue));
+						if (doneActors.Count % 100 == 0)
+						{
+							yield return DateFile.instance.waitForFrame;
+						}
+					}
+				}
+			}
+		}
+		for (int i = 0; i < this.getRActorId.Count; i++)
+		{
+			int[] array = this.getRActorId[i];
+			this.GetRandResource(array[0], array[1], array[2], array[3]);
+		}
+		for (int i = 0; i < this.loseRActorId.Count; i++)
+		{
+			int[] array = this.loseRActorId[i];
+			this.LoseRandResource(array[0], array[1], array[2], array[3]);
+		}
+		this.GetRandGongFaBook(this.getGongFaId, false);
+		foreach (KeyValuePair<int, int> mood in this.actorMoodChange)
+		{
+			DateFile.instance.SetActorMood(mood.Key, mood.Value, 100, false);
+		}
+		foreach (KeyValuePair<int, List<int[]>> fames in this.actorFameChange)
+		{
+			for (int i = 0; i < fames.Value.Count; i++)
+			{
+				DateFile.instance.SetActorFameList(fames.Key, fames.Value[i][0], fames.Value[i][1], fames.Value[i][2]);
+			}
+		}
+		// Gang changes: {baseGangId, baseLevel, toGangId, toLevel} and {gangId, baseLevel, toLevel}.
+		foreach (KeyValuePair<int, List<int[]>> gongs in this.actorNeedChangeGong)
+		{
+			for (int i = 0; i < gongs.Value.Count; i++)
+			{
+				int[] array = gongs.Value[i];
+				DateFile.instance.RemoveGangActor(array[0], array[1], gongs.Key);
+				DateFile.instance.AddGangDate(array[2], array[3], gongs.Key, true);
+			}
+		}
+		foreach (KeyValuePair<int, int[]> gongLevel in this.actorNeedChangeGongLevel)
+		{
+			DateFile.instance.RemoveGangActor(gongLevel.Value[0], gongLevel.Value[1], gongLevel.Key);
+			DateFile.instance.AddGangDate(gongLevel.Value[0], gongLevel.Value[2], gongLevel.Key, true);
+		}
+		// Moves: {toPartId, toPlaceId, toActorId}; actors busy this turn stay where they are.
+		foreach (KeyValuePair<int, int[]> move in this.actorNeedMove)
+		{
+			if (!this.cantMoveActor.Contains(move.Key))
+			{
+				DateFile.instance.MoveToPlace(move.Value[0], move.Value[1], move.Key, false);
+			}
+		}
+		foreach (KeyValuePair<int, Dictionary<int, List<int[]>>> events in this.eventDate)
+		{
+			List<int[]> canDoEvents = new List<int[]>();
+			foreach (KeyValuePair<int, List<int[]>> actorEvents in events.Value)
+			{
+				if (!this.cantDoEventActor.Contains(actorEvents.Key))
+				{
+					canDoEvents.AddRange(actorEvents.Value);
+				}
+			}
+			if (canDoEvents.Count > 0)
+			{
+				DateFile.instance.SetEvent(canDoEvents[UnityEngine.Random.Range(0, canDoEvents.Count)]);
+			}
+		}
+		if (WorldMapSystem.instance != null)
+		{
+			for (int i = 0; i < this.needUpdatePlace.Count; i++)
+			{
+				WorldMapSystem.instance.worldMapPlaces[this.needUpdatePlace[i]].Initialize(this.needUpdatePlace[i]);
+			}
+		}
+		this.maxXXValue = xxValue * 10 / ConstValue.maxXXValue;
+		// Re-equip batches of up to 100 actors, keyed 0, 1, 2 ... as UIDate walks them.
+		for (int i = 0; i < doneActors.Count; i++)
+		{
+			if (i % 100 == 0)
+			{
+				UIDate.instance.doEquipActors.Add(i / 100, new List<int>());
+			}
+			UIDate.instance.doEquipActors[i / 100].Add(doneActors[i]);
+		}
+		UIDate.instance.doAIChange = false;
+	}
+
+	/// <summary>
+	/// The player's tradeable items (field 3 not 0) under the keys DoTrunAIChange asks for: kinds
+	/// (field 5) 30, 34, 35 and 37 under their own number; 0 every item except kinds 35 and 37; 17
+	/// gong fa books (kind 21 with field 31 = 17); and medicines (kind 31) under 11, 12, 39 and
+	/// 61-66 when that field is negative, and under 13 when field 13 is positive.
+	/// </summary>
+	private Dictionary<int, List<int>> GetMianActorItem(int mianActorId)
+	{
+		Dictionary<int, List<int>> mianActorItem = new Dictionary<int, List<int>>();
+		int[] keys = new int[] { 0, 11, 12, 13, 17, 30, 34, 35, 37, 39, 61, 62, 63, 64, 65, 66 };
+		for (int i = 0; i < keys.Length; i++)
+		{
+			mianActorItem.Add(keys[i], new List<int>());
+		}
+		List<int> items = new List<int>(DateFile.instance.actorItemsDate[mianActorId].Keys);
+		for (int i = 0; i < items.Count; i++)
+		{
+			int itemId = items[i];
+			if (itemId <= 0 || int.Parse(DateFile.instance.GetItemDate(itemId, 3, true)) == 0)
+			{
+				continue;
+			}
+			int itemTyp = int.Parse(DateFile.instance.GetItemDate(itemId, 5, true));
+			switch (itemTyp)
+			{
+			case 21:
+				if (int.Parse(DateFile.instance.GetItemDate(itemId, 31, true)) == 17)
+				{
+					mianActorItem[17].Add(itemId);
+				}
+				break;
+			case 31:
+				if (int.Parse(DateFile.instance.GetItemDate(itemId, 11, true)) < 0)
+				{
+					mianActorItem[11].Add(itemId);
+				}
+				if (int.Parse(DateFile.instance.GetItemDate(itemId, 12, true)) < 0)
+				{
+					mianActorItem[12].Add(itemId);
+				}
+				if (int.Parse(DateFile.instance.GetItemDate(itemId, 13, true)) > 0)
+				{
+					mianActorItem[13].Add(itemId);
+				}
+				if (int.Parse(DateFile.instance.GetItemDate(itemId, 39, true)) < 0)
+				{
+					mianActorItem[39].Add(itemId);
+				}
+				for (int j = 0; j < 6; j++)
+				{
+					if (int.Parse(DateFile.instance.GetItemDate(itemId, 61 + j, true)) < 0)
+					{
+						mianActorItem[61 + j].Add(itemId);
+					}
+				}
+				break;
+			case 30:
+			case 34:
+			case 35:
+			case 37:
+				mianActorItem[itemTyp].Add(itemId);
+				break;
+			}
+			if (itemTyp != 35 && itemTyp != 37)
+			{
+				mianActorItem[0].Add(itemId);
+			}
+		}
+		return mianActorItem;
+	}
+
+	/// <summary>
 	/// Plays one turn for actorId and returns a running score. The score starts at 100 minus
 	/// resource 6, loses one per distinct social contact, is forced to 0 in some branches and loses
 	/// 50 whenever a pregnancy is set. mianActorItem maps an item-category key to a list of item

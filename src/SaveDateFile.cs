@@ -582,7 +582,7 @@ public class SaveDateFile : MonoBehaviour
 	void Awake()
 	{
 		instance = this;
-		datePath = Application.dataPath;
+		datePath = Application.persistentDataPath;
 		saveDateName = "/TW_Save_Date_0";
 		GameSettingName = "/TW_Save_Date_1";
 		homeBuildingName = "/TW_Save_Date_2";

@@ -2279,8 +2279,8 @@ public class StorySystem : MonoBehaviour {
 
 	/// <summary>
 	/// reset=true clears the active plan (this is called after each move). reset=false spends one
-	/// point and activates the plan chosen in UsePlanCost, which the confirmation window presumably
-	/// triggers.
+	/// point and activates the plan chosen in UsePlanCost, on the Yes of its confirm (OnClick, id
+	/// 403).
 	/// </summary>
 	public void SetPlanCost(bool reset = true) {
 		if (reset) {

@@ -128,7 +128,7 @@ public class UIMove : MonoBehaviour
 		}
 	}
 
-	public void MiniMapUimove(bool inTo)
+	public void MiniMapUimove(bool inTo = true)
 	{
 		if (moveMiniMapIn == inTo)
 		{
@@ -150,7 +150,7 @@ public class UIMove : MonoBehaviour
 		}
 	}
 
-	public void StoryUimove(bool inTo)
+	public void StoryUimove(bool inTo = true)
 	{
 		if (moveStoryIn == inTo)
 		{
@@ -194,7 +194,7 @@ public class UIMove : MonoBehaviour
 		}
 	}
 
-	public void ChoosePlaceUimove(bool inTo)
+	public void ChoosePlaceUimove(bool inTo = true)
 	{
 		if (moveChoosePlaceIn == inTo)
 		{
@@ -221,7 +221,7 @@ public class UIMove : MonoBehaviour
 		}
 	}
 
-	public void PlaceActorUimove(bool inTo)
+	public void PlaceActorUimove(bool inTo = true)
 	{
 		// This runs before the flag check, so the panel's active state follows the world map
 		// holder on every call, even when no tween starts.

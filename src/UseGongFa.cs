@@ -8,6 +8,6 @@ public class UseGongFa : MonoBehaviour
 	{
 		// The GameObject name must look like "prefix,id". The part after the first comma is parsed
 		// as the skill id. A name without a comma throws.
-		BattleSystem.instance.SetUseGongFa(useGongFa: true, int.Parse(name.Split(',')[1]));
+		BattleSystem.instance.SetUseGongFa(true, int.Parse(name.Split(',')[1]));
 	}
 }

@@ -39,6 +39,8 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObjectValue.GetComponentsInChildren<T>(includeInactive); }
 
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return gameObjectValue.GetComponentsInChildren(type, includeInactive); }
+
         public T GetComponentInParent<T>() { return gameObjectValue.GetComponentInParent<T>(); }
 
         public T[] GetComponentsInParent<T>() { return gameObjectValue.GetComponentsInParent<T>(); }

@@ -18,6 +18,9 @@ namespace UnityEngine
         static readonly List<(Object obj, float time)> destroys = new List<(Object, float)>();
         internal static int activeSceneId;
 
+        /// <summary>Real milliseconds each frame yields to the game's worker threads (loading, saving), which run in real time.</summary>
+        public static int frameSleepMilliseconds;
+
         /// <summary>Runs once a frame after LateUpdate (tweens, skeleton animations).</summary>
         public static event Action FrameHooks;
 
@@ -45,6 +48,7 @@ namespace UnityEngine
         /// <summary>Runs one frame.</summary>
         public static void Step()
         {
+            if (frameSleepMilliseconds > 0) System.Threading.Thread.Sleep(frameSleepMilliseconds);
             Time.unscaledDeltaTime = FrameTime;
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.unscaledTime += Time.unscaledDeltaTime;

@@ -59,7 +59,7 @@ namespace UnityEngine
             activeSelfValue = value;
             bool now = activeInHierarchy;
             if (!was && now) Activate();
-            else if (was && !now) Deactivate();
+            else if (was && !now) DeactivateTree();
         }
 
         internal void Activate()
@@ -73,6 +73,12 @@ namespace UnityEngine
         internal void Deactivate()
         {
             if (!activeSelfValue) return;
+            DeactivateTree();
+        }
+
+        /// <summary>Sends OnDisable to this object (active until now) and its active children.</summary>
+        void DeactivateTree()
+        {
             foreach (Component c in components.ToArray())
                 if (c is Behaviour b) b.OnDeactivated();
             foreach (Transform child in transform.children.ToArray()) child.gameObject.Deactivate();
@@ -149,6 +155,14 @@ namespace UnityEngine
         {
             List<T> found = new List<T>();
             Collect(found, includeInactive);
+            return found.ToArray();
+        }
+
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+        {
+            List<Component> found = new List<Component>();
+            foreach (Component c in GetComponentsInChildren<Component>(includeInactive))
+                if (type.IsInstanceOfType(c)) found.Add(c);
             return found.ToArray();
         }
 
@@ -229,8 +243,10 @@ namespace UnityEngine
             if (destroyed) return;
             if (activeInHierarchy) Deactivate();
             foreach (Transform child in transform.children.ToArray()) child.gameObject.DestroyNow();
-            foreach (Component c in components.ToArray()) c.DestroyNow();
+            // Detached before the components go: the Transform is one of them.
             transform.SetParentRaw(null);
+            foreach (Component c in components.ToArray()) if (!(c is Transform)) c.DestroyNow();
+            transform.destroyed = true;
             Engine.roots.Remove(this);
             destroyed = true;
         }

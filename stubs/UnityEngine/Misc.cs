@@ -215,6 +215,7 @@ namespace UnityEngine
         public RenderMode renderMode;
         public Camera worldCamera;
         public int sortingOrder;
+        public string sortingLayerName = "Default";
         public bool overrideSorting;
         public float scaleFactor = 1f;
     }

@@ -140,7 +140,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.Name == "gameObjectValue" || f.Name == "children" || f.Name == "parentValue" || f.Name == "started" || f.Name == "awoken" || f.Name == "coroutines") continue;
+                    if (f.Name == "gameObjectValue" || f.Name == "children" || f.Name == "parentValue" || f.Name == "started" || f.Name == "awoken" || f.Name == "onEnableCalled" || f.Name == "coroutines") continue;
                     bool engineType = t.Assembly == typeof(Object).Assembly;
                     if (!engineType && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     if (f.IsNotSerialized || f.IsInitOnly) continue;

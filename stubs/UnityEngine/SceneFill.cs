@@ -18,6 +18,10 @@ namespace UnityEngine
         public readonly Dictionary<string, string> names = new Dictionary<string, string>();
         /// <summary>"Class.field" → a prefab's parts: "Toggle", "NameText/Text", "FaceMask/MianActorFace/ActorFace".</summary>
         public readonly Dictionary<string, string[]> prefabs = new Dictionary<string, string[]>();
+        /// <summary>"Class.field" → the extra components and children of a scene object, as for prefabs.</summary>
+        public readonly Dictionary<string, string[]> parts = new Dictionary<string, string[]>();
+        /// <summary>"Class.field" → where its object stands: another field of the class, and a path below it ("window/Holder").</summary>
+        public readonly Dictionary<string, string> parents = new Dictionary<string, string>();
         /// <summary>Resolves a component class name of the game or the engine.</summary>
         public Func<string, Type> findType = name => Type.GetType("UnityEngine." + name) ?? Type.GetType("UnityEngine.UI." + name);
     }
@@ -44,18 +48,61 @@ namespace UnityEngine
         public static void Fill(Component c, SceneTable table, int depth)
         {
             if (depth > MaxDepth) return;
-            Type type = c.GetType();
+            HashSet<FieldInfo> done = new HashSet<FieldInfo>();
+            foreach (FieldInfo f in InspectorFields(c.GetType())) FillField(c, f, table, depth, done);
+        }
+
+        static IEnumerable<FieldInfo> InspectorFields(Type type)
+        {
             for (Type t = type; t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
-            {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-                    if (f.IsInitOnly || f.GetCustomAttribute<NonSerializedAttribute>() != null) continue;
-                    if (f.GetValue(c) != null && !(f.GetValue(c) is Array a0 && a0.Length == 0 && Length(table, type, f) > 0)) continue;
-                    string key = type.Name + "." + f.Name;
-                    object value = Make(f.FieldType, f.Name, key, c.transform, table, depth, Length(table, type, f));
-                    if (value != null) f.SetValue(c, value);
-                }
+                    if ((f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && !f.IsInitOnly && f.GetCustomAttribute<NonSerializedAttribute>() == null)
+                        yield return f;
+        }
+
+        static void FillField(Component c, FieldInfo f, SceneTable table, int depth, HashSet<FieldInfo> done)
+        {
+            if (!done.Add(f)) return;
+            Type type = c.GetType();
+            int length = Length(table, type, f);
+            object current = f.GetValue(c);
+            if (current != null && !(current is Array a0 && a0.Length == 0 && length > 0)) return;
+            string key = type.Name + "." + f.Name;
+            Transform owner = c.transform;
+            if (table.parents.TryGetValue(key, out string parentPath))
+            {
+                string[] path = parentPath.Split('/');
+                foreach (FieldInfo pf in InspectorFields(type))
+                    if (pf.Name == path[0]) FillField(c, pf, table, depth, done);
+                object holder = type.GetField(path[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy)?.GetValue(c);
+                owner = (holder as GameObject)?.transform ?? (holder as Component)?.transform ?? owner;
+                for (int i = 1; i < path.Length; i++) owner = Child(owner, path[i]);
+            }
+            object value = Make(f.FieldType, f.Name, key, owner, table, depth, length);
+            if (value != null) f.SetValue(c, value);
+        }
+
+        static Transform Child(Transform at, string name)
+        {
+            Transform next = at.Find(name);
+            if (next != null) return next;
+            GameObject child = new GameObject(name, false);
+            child.transform.SetParentRaw(at);
+            return child.transform.ReplaceWith(typeof(RectTransform));
+        }
+
+        static void AddParts(GameObject go, string[] parts, SceneTable table, int depth)
+        {
+            foreach (string part in parts)
+            {
+                string[] path = part.Split('/');
+                Transform at = go.transform;
+                for (int i = 0; i < path.Length - 1; i++) at = Child(at, path[i]);
+                Type type = table.findType(path[path.Length - 1]);
+                if (type == null) throw new ArgumentException("No component type " + path[path.Length - 1] + " for " + go.name);
+                if (at.gameObject.GetComponent(type) != null) continue;
+                Component comp = typeof(Transform).IsAssignableFrom(type) ? at : at.gameObject.AttachComponent(type, false);
+                if (comp.GetType().Assembly != typeof(Object).Assembly) Fill(comp, table, depth + 1);
             }
         }
 
@@ -91,11 +138,10 @@ namespace UnityEngine
             if (t == typeof(GameObject) && table.prefabs.TryGetValue(key, out string[] parts)) return MakePrefab(name, parts, table, depth);
             if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
             {
-                GameObject child = new GameObject(name, false);
-                child.transform.SetParentRaw(owner);
-                child.transform.ReplaceWith(typeof(RectTransform));
+                GameObject child = Child(owner, name).gameObject;
+                if (table.parts.TryGetValue(key, out string[] extra)) AddParts(child, extra, table, depth);
                 if (t == typeof(GameObject)) return child;
-                Component comp = typeof(Transform).IsAssignableFrom(t) ? child.transform : child.AttachComponent(t, false);
+                Component comp = typeof(Transform).IsAssignableFrom(t) ? child.transform : child.GetComponent(t) ?? child.AttachComponent(t, false);
                 if (comp.GetType().Assembly != typeof(Object).Assembly) Fill(comp, table, depth + 1);
                 return comp;
             }
@@ -114,28 +160,7 @@ namespace UnityEngine
         {
             GameObject prefab = new GameObject(name, false);
             prefab.transform.ReplaceWith(typeof(RectTransform));
-            foreach (string part in parts)
-            {
-                string[] path = part.Split('/');
-                Transform at = prefab.transform;
-                for (int i = 0; i < path.Length - 1; i++)
-                {
-                    Transform next = at.Find(path[i]);
-                    if (next == null)
-                    {
-                        GameObject child = new GameObject(path[i], false);
-                        child.transform.SetParentRaw(at);
-                        child.transform.ReplaceWith(typeof(RectTransform));
-                        next = child.transform;
-                    }
-                    at = next;
-                }
-                Type type = table.findType(path[path.Length - 1]);
-                if (type == null) throw new ArgumentException("No component type " + path[path.Length - 1] + " for " + name);
-                if (at.gameObject.GetComponent(type) != null) continue;
-                Component comp = typeof(Transform).IsAssignableFrom(type) ? at : at.gameObject.AttachComponent(type, false);
-                if (comp.GetType().Assembly != typeof(Object).Assembly) Fill(comp, table, depth + 1);
-            }
+            AddParts(prefab, parts, table, depth);
             return prefab;
         }
     }

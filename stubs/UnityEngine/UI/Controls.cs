@@ -40,9 +40,20 @@ namespace UnityEngine.UI
 
         public virtual void Select() { }
 
-        public virtual void OnPointerDown(PointerEventData eventData) { }
+        [System.NonSerialized] bool isPointerDown;
 
-        public virtual void OnPointerUp(PointerEventData eventData) { }
+        /// <summary>Whether the pointer went down on this active, interactable control and is still held.</summary>
+        protected bool IsPressed() { return IsActive() && IsInteractable() && isPointerDown; }
+
+        public virtual void OnPointerDown(PointerEventData eventData) { if (eventData.button == PointerEventData.InputButton.Left) isPointerDown = true; }
+
+        public virtual void OnPointerUp(PointerEventData eventData) { if (eventData.button == PointerEventData.InputButton.Left) isPointerDown = false; }
+
+        protected internal override void OnDisableMessage()
+        {
+            isPointerDown = false;
+            base.OnDisableMessage();
+        }
 
         public virtual void OnPointerEnter(PointerEventData eventData) { }
 
@@ -75,14 +86,16 @@ namespace UnityEngine.UI
         public ToggleGroup group
         {
             get { return groupValue; }
-            set
-            {
-                groupValue?.UnregisterToggle(this);
-                groupValue = value;
-                if (value == null) return;
-                value.RegisterToggle(this);
-                if (isOnValue) value.NotifyToggleOn(this);
-            }
+            set { SetToggleGroup(value, true); }
+        }
+
+        /// <summary>As the engine does: only an active toggle is registered with its group.</summary>
+        void SetToggleGroup(ToggleGroup newGroup, bool setMemberValue)
+        {
+            groupValue?.UnregisterToggle(this);
+            if (setMemberValue) groupValue = newGroup;
+            if (newGroup != null && IsActive()) newGroup.RegisterToggle(this);
+            if (newGroup != null && isOnValue && IsActive()) newGroup.NotifyToggleOn(this);
         }
 
         public bool isOn { get { return isOnValue; } set { Set(value, true); } }
@@ -92,17 +105,28 @@ namespace UnityEngine.UI
         void Set(bool value, bool notify)
         {
             if (isOnValue == value) return;
-            if (groupValue != null && groupValue.isActiveAndEnabled && isActiveAndEnabled && !value && !groupValue.allowSwitchOff && !groupValue.AnyOtherOn(this)) return;
             isOnValue = value;
-            if (value && groupValue != null && groupValue.isActiveAndEnabled && isActiveAndEnabled) groupValue.NotifyToggleOn(this, notify);
-            if (graphic != null) graphic.CrossFadeAlpha(value ? 1f : 0f, 0f, true);
-            if (notify) onValueChanged.Invoke(value);
+            // The last toggle on in a group that may not be all off turns back on, and still
+            // reports its value (a click on the chosen toggle calls its listeners with true again).
+            if (groupValue != null && groupValue.isActiveAndEnabled && IsActive() && (isOnValue || (!groupValue.AnyTogglesOn() && !groupValue.allowSwitchOff)))
+            {
+                isOnValue = true;
+                groupValue.NotifyToggleOn(this, notify);
+            }
+            if (graphic != null) graphic.CrossFadeAlpha(isOnValue ? 1f : 0f, 0f, true);
+            if (notify) onValueChanged.Invoke(isOnValue);
         }
 
         protected internal override void OnEnableMessage()
         {
             base.OnEnableMessage();
-            if (groupValue != null && isOnValue) groupValue.NotifyToggleOn(this);
+            SetToggleGroup(groupValue, false);
+        }
+
+        protected internal override void OnDisableMessage()
+        {
+            SetToggleGroup(null, false);
+            base.OnDisableMessage();
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)
@@ -132,12 +156,6 @@ namespace UnityEngine.UI
                 if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false);
                 allowSwitchOff = allow;
             }
-        }
-
-        internal bool AnyOtherOn(Toggle toggle)
-        {
-            foreach (Toggle t in toggles) if (t != toggle && t.isOn) return true;
-            return false;
         }
 
         public bool AnyTogglesOn() { foreach (Toggle t in toggles) if (t.isOn) return true; return false; }
@@ -242,7 +260,23 @@ namespace UnityEngine.UI
 
         public DropdownEvent onValueChanged = new DropdownEvent();
         public List<OptionData> options = new List<OptionData>();
-        public Text captionText;
+        Text caption;
+
+        /// <summary>The label that shows the chosen option: the control's own child, as the engine's default dropdown has.</summary>
+        public Text captionText
+        {
+            get
+            {
+                if (caption == null)
+                {
+                    GameObject label = new GameObject("Label", false);
+                    label.transform.SetParentRaw(transform);
+                    caption = label.AddComponent<Text>();
+                }
+                return caption;
+            }
+            set { caption = value; }
+        }
         int valueField;
 
         public int value
@@ -260,7 +294,7 @@ namespace UnityEngine.UI
 
         public void SetValueWithoutNotify(int input) { valueField = input; RefreshShownValue(); }
 
-        public void RefreshShownValue() { if (captionText != null && valueField < options.Count) captionText.text = options[valueField].text; }
+        public void RefreshShownValue() { if (valueField < options.Count) captionText.text = options[valueField].text; }
 
         public void AddOptions(List<string> list) { foreach (string s in list) options.Add(new OptionData(s)); RefreshShownValue(); }
 
