@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 /// components, and the scene table (array lengths, element names, prefab parts) that the engine
 /// stand-in fills their fields from (see ../shared/gaps/scenes.md).
 /// </summary>
-public static class Scenes
+public static partial class Scenes
 {
     /// <summary>Scene id → its objects in creation order: name and component class names.</summary>
     public static readonly Dictionary<int, string[][]> objects = new Dictionary<int, string[][]>
@@ -102,14 +102,34 @@ public static class Scenes
         Lengths(t, "SystemSetting", 4, "itemSortToggle");
         Under(t, "SystemSetting", "SystemSettingWindow", "windowText", "setResolution", "setFullScreen", "exitButton", "BGMVolumeSlider", "SEVolumeSlider", "BGMOffToggle", "SEOffToggle",
             "BGMVolumeText", "SEVolumeText", "DamageValueToggle", "DamagePartToggle", "ShowTaiwuToggle", "HeidTaiwuToggle", "itemSortToggle");
-        // Cricket boxes: one a box row that a new game makes.
-        t.lengths["QuquBox.*"] = 3;
         // The yes-or-no window.
         Parts(t, "YesOrNoWindow.windowMask", "Image");
         Parts(t, "YesOrNoWindow.getItemWindowMask", "Image");
         Under(t, "YesOrNoWindow", "yesOrNoWindow", "yesOrNoTitle", "yesOrNoMassage", "yes", "no");
+        NewGameScene(t);
+        WorldScene(t);
+        ActorScene(t);
+        HomeScene(t);
+        StudyScene(t);
+        ShopScene(t);
+        StoryScene(t);
+        BattleScene(t);
+        DuelScene(t);
+        ScoreScene(t);
         return t;
     }
+
+    // Each area of the scenes' contents, in a file of its own (Scenes.<Area>.cs).
+    static partial void NewGameScene(SceneTable t);
+    static partial void WorldScene(SceneTable t);
+    static partial void ActorScene(SceneTable t);
+    static partial void HomeScene(SceneTable t);
+    static partial void StudyScene(SceneTable t);
+    static partial void ShopScene(SceneTable t);
+    static partial void StoryScene(SceneTable t);
+    static partial void BattleScene(SceneTable t);
+    static partial void DuelScene(SceneTable t);
+    static partial void ScoreScene(SceneTable t);
 
     static void Lengths(SceneTable t, string type, int length, params string[] fields)
     {

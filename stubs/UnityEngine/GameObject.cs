@@ -11,6 +11,7 @@ namespace UnityEngine
         internal bool activeSelfValue = true;
         internal bool keepAlive;
         internal int sceneId;
+        internal Action<GameObject> onCloned;
         public string tag = "Untagged";
         public int layer;
 

@@ -110,7 +110,9 @@ namespace UnityEngine
                 if (pair.Key is Component c) CopyFields(c, (Component)pair.Value, map);
             if (parent != null) copy.transform.SetParent(parent, worldPositionStays);
             copy.transform.root.gameObject.sceneId = copy.transform.parent != null ? copy.transform.root.gameObject.sceneId : Engine.activeSceneId;
+            copy.onCloned = source.onCloned;
             copy.AwakeTree();
+            source.onCloned?.Invoke(copy);
             return original is GameObject ? copy : map[original];
         }
 

@@ -22,6 +22,9 @@ namespace UnityEngine
         public readonly Dictionary<string, string[]> parts = new Dictionary<string, string[]>();
         /// <summary>"Class.field" → where its object stands: another field of the class, and a path below it ("window/Holder").</summary>
         public readonly Dictionary<string, string> parents = new Dictionary<string, string>();
+        /// <summary>"Class.field" → the wiring a scene file gives its object (a button's or toggle's
+        /// listeners): called with the owning component and the object, or for a prefab with each clone.</summary>
+        public readonly Dictionary<string, Action<Component, GameObject>> wiring = new Dictionary<string, Action<Component, GameObject>>();
         /// <summary>Resolves a component class name of the game or the engine.</summary>
         public Func<string, Type> findType = name => Type.GetType("UnityEngine." + name) ?? Type.GetType("UnityEngine.UI." + name);
     }
@@ -82,6 +85,17 @@ namespace UnityEngine
             if (value != null) f.SetValue(c, value);
         }
 
+        /// <summary>The component that declares the field named by key ("Class.field"), at or above the object.</summary>
+        static Component OwnerOf(Transform at, string key)
+        {
+            string type = key.Substring(0, key.IndexOf('.'));
+            for (Transform t = at; t != null; t = t.parentValue)
+                foreach (Component c in t.gameObject.components)
+                    for (Type ct = c.GetType(); ct != null; ct = ct.BaseType)
+                        if (ct.Name == type) return c;
+            return null;
+        }
+
         static Transform Child(Transform at, string name)
         {
             Transform next = at.Find(name);
@@ -135,11 +149,17 @@ namespace UnityEngine
 
         static Object MakeOne(Type t, string name, string key, Transform owner, SceneTable table, int depth)
         {
-            if (t == typeof(GameObject) && table.prefabs.TryGetValue(key, out string[] parts)) return MakePrefab(name, parts, table, depth);
+            if (t == typeof(GameObject) && table.prefabs.TryGetValue(key, out string[] parts))
+            {
+                GameObject prefab = MakePrefab(name, parts, table, depth);
+                if (table.wiring.TryGetValue(key, out Action<Component, GameObject> wireClone)) prefab.onCloned = clone => wireClone(OwnerOf(owner, key), clone);
+                return prefab;
+            }
             if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
             {
                 GameObject child = Child(owner, name).gameObject;
                 if (table.parts.TryGetValue(key, out string[] extra)) AddParts(child, extra, table, depth);
+                if (table.wiring.TryGetValue(key, out Action<Component, GameObject> wire)) wire(OwnerOf(owner, key), child);
                 if (t == typeof(GameObject)) return child;
                 Component comp = typeof(Transform).IsAssignableFrom(t) ? child.transform : child.GetComponent(t) ?? child.AttachComponent(t, false);
                 if (comp.GetType().Assembly != typeof(Object).Assembly) Fill(comp, table, depth + 1);
