@@ -108,6 +108,8 @@ public static partial class Scenes
         Under(t, "YesOrNoWindow", "yesOrNoWindow", "yesOrNoTitle", "yesOrNoMassage", "yes", "no");
         NewGameScene(t);
         WorldScene(t);
+        MapScene(t);
+        TurnScene(t);
         ActorScene(t);
         HomeScene(t);
         StudyScene(t);
@@ -122,6 +124,8 @@ public static partial class Scenes
     // Each area of the scenes' contents, in a file of its own (Scenes.<Area>.cs).
     static partial void NewGameScene(SceneTable t);
     static partial void WorldScene(SceneTable t);
+    static partial void MapScene(SceneTable t);
+    static partial void TurnScene(SceneTable t);
     static partial void ActorScene(SceneTable t);
     static partial void HomeScene(SceneTable t);
     static partial void StudyScene(SceneTable t);
