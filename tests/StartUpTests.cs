@@ -8,6 +8,7 @@ public class StartUpTests
     {
         TestGame.Start();
         TestGame.RunUntilShown("Loading/LoadingWindow/loadingText: ");
+        TestGame.RunUntil(() => MainMenu.instance != null && MainMenu.instance.logo.alpha > 0.9f);
         TestGame.RunUntilShown("MainMenu/mainMenu/buttonText,0: Start Game");
         Program.Run("call MainMenu.ShowStartGameWindow");
         string screen = Program.Show(null);
