@@ -53,6 +53,10 @@ public static class Program
                 ExecuteEvents.Click(Find(rest) ?? throw new ArgumentException("no object " + rest));
                 Engine.Step();
                 return "";
+            case "drag":
+                ExecuteEvents.DragTo(Find(words[1]) ?? throw new ArgumentException("no object " + words[1]), Find(words[2]) ?? throw new ArgumentException("no object " + words[2]));
+                Engine.Step();
+                return "";
             case "wait":
                 Engine.Run(float.Parse(rest, CultureInfo.InvariantCulture));
                 return "";
@@ -104,10 +108,22 @@ public static class Program
         string[] parts = path.Split('/');
         foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<Transform>().ConvertAll())
         {
-            if (go.transform.parent != null || go.name != parts[0]) continue;
-            if (parts.Length == 1) return go;
-            Transform found = go.transform.Find(string.Join("/", parts, 1, parts.Length - 1));
+            if (go.transform.parent != null) continue;
+            Transform found = Find(go.transform, parts, 0);
             if (found != null) return found.gameObject;
+        }
+        return null;
+    }
+
+    /// <summary>The first object down the path; where children share a name, each is tried.</summary>
+    static Transform Find(Transform at, string[] parts, int index)
+    {
+        if (at.name != parts[index]) return null;
+        if (index == parts.Length - 1) return at;
+        foreach (Transform child in at)
+        {
+            Transform found = Find(child, parts, index + 1);
+            if (found != null) return found;
         }
         return null;
     }

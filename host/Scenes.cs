@@ -85,7 +85,8 @@ public static partial class Scenes
         Under(t, "Loading", "LoadingWindow", "loadingImageBack", "loadingText", "loadingBar", "loadingNameText", "loadingTipsText", "loadingMassageText");
         Under(t, "Loading", "loadingImageBack", "loadingImage");
         // Main menu (gaps/scenes.md §6, §7).
-        Lengths(t, "MainMenu", 2, "scrollMid", "scrollEdge1", "scrollEdge2", "buttonText");
+        Lengths(t, "MainMenu", 2, "scrollMid", "scrollEdge1", "scrollEdge2");
+        Lengths(t, "MainMenu", 4, "buttonText");
         Lengths(t, "MainMenu", 3, "startGameImage");
         Lengths(t, "MainMenu", 6, "loadSetText1", "loadSetText2", "loadSetText3", "teachingBack", "teachingEnd", "teachingNameText", "teachingMassageText", "teachingTypText", "teachingEndText");
         Parts(t, "MainMenu.startText", "CanvasGroup", "Text");
@@ -97,15 +98,54 @@ public static partial class Scenes
             "loadSetText1", "loadSetText2", "loadSetText3");
         Under(t, "MainMenu", "teachingWindow", "teachingBack", "teachingEnd", "teachingNameText", "teachingMassageText", "teachingTypText", "teachingEndText", "offTeaching");
         foreach (string face in new[] { "actor1Face", "actor2Face", "actor3Face" }) Parts(t, "MainMenu." + face, "ActorFace");
+        // The menu's buttons in the order of their labels (massageDate[14][0]); a slot's picture loads it, its delete button asks to delete it.
+        Parts(t, "MainMenu.buttonText", "Text", "Button");
+        t.wiring["MainMenu.buttonText"] = (o, go) => go.GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(new UnityEngine.Events.UnityAction[] {
+            ((MainMenu)o).ShowStartGameWindow, ((MainMenu)o).CloseGame, ((MainMenu)o).ShowTeachingWindow, ((MainMenu)o).ShowSystemSetting }[int.Parse(go.name.Split(',')[1])]);
+        Parts(t, "MainMenu.startGameImage", "Image", "Button");
+        t.wiring["MainMenu.startGameImage"] = (o, go) => go.GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(() => ((MainMenu)o).SetLoadIndex(int.Parse(go.name.Split(',')[1]) + 1));
+        for (int n = 1; n <= 3; n++)
+        {
+            int slot = n;
+            Parts(t, "MainMenu.deleteButton" + slot, "Button");
+            t.wiring["MainMenu.deleteButton" + slot] = (o, go) => go.GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(() => ((MainMenu)o).DeleteSaveFile(slot));
+        }
         // System settings window.
         Lengths(t, "SystemSetting", 8, "windowText");
         Lengths(t, "SystemSetting", 4, "itemSortToggle");
         Under(t, "SystemSetting", "SystemSettingWindow", "windowText", "setResolution", "setFullScreen", "exitButton", "BGMVolumeSlider", "SEVolumeSlider", "BGMOffToggle", "SEOffToggle",
             "BGMVolumeText", "SEVolumeText", "DamageValueToggle", "DamagePartToggle", "ShowTaiwuToggle", "HeidTaiwuToggle", "itemSortToggle");
+        // The sliders run 0-10 (the code keeps volume = slider / 10); the controls call the window's handlers, a close button closes and saves.
+        Parts(t, "SystemSetting.BGMVolumeSlider", "Slider");
+        Parts(t, "SystemSetting.SEVolumeSlider", "Slider");
+        t.wiring["SystemSetting.BGMVolumeSlider"] = (o, go) => { var s = go.GetComponent<UnityEngine.UI.Slider>(); s.maxValue = 10; s.wholeNumbers = true; s.onValueChanged.AddPersistentListener(v => ((SystemSetting)o).SetBGMVolume()); };
+        t.wiring["SystemSetting.SEVolumeSlider"] = (o, go) => { var s = go.GetComponent<UnityEngine.UI.Slider>(); s.maxValue = 10; s.wholeNumbers = true; s.onValueChanged.AddPersistentListener(v => ((SystemSetting)o).SetSEVolume()); };
+        Parts(t, "SystemSetting.BGMOffToggle", "Toggle");
+        Parts(t, "SystemSetting.SEOffToggle", "Toggle");
+        t.wiring["SystemSetting.BGMOffToggle"] = (o, go) => go.GetComponent<UnityEngine.UI.Toggle>().onValueChanged.AddPersistentListener(on => ((SystemSetting)o).SetBGMOff());
+        t.wiring["SystemSetting.SEOffToggle"] = (o, go) => go.GetComponent<UnityEngine.UI.Toggle>().onValueChanged.AddPersistentListener(on => ((SystemSetting)o).SetSEOff());
+        Parts(t, "SystemSetting.exitButton", "Button");
+        t.wiring["SystemSetting.exitButton"] = (o, go) => go.GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(((SystemSetting)o).BackToStartMenu);
+        Parts(t, "SystemSetting.SystemSettingWindow", "CloseButton/Button");
+        t.wiring["SystemSetting.SystemSettingWindow"] = (o, go) => go.transform.Find("CloseButton").GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(((SystemSetting)o).CloseSettingWindow);
+        // Each pair of choices is a toggle group held by its first toggle, which sets the choice; each item-sort toggle flips its sort.
+        Parts(t, "SystemSetting.DamageValueToggle", "Toggle", "ToggleGroup");
+        Parts(t, "SystemSetting.ShowTaiwuToggle", "Toggle", "ToggleGroup");
+        Parts(t, "SystemSetting.DamagePartToggle", "Toggle");
+        Parts(t, "SystemSetting.HeidTaiwuToggle", "Toggle");
+        t.wiring["SystemSetting.DamageValueToggle"] = (o, go) => { var tg = go.GetComponent<UnityEngine.UI.Toggle>(); tg.group = go.GetComponent<UnityEngine.UI.ToggleGroup>(); tg.onValueChanged.AddPersistentListener(on => DateFile.instance.SetShowDamage(on)); };
+        t.wiring["SystemSetting.ShowTaiwuToggle"] = (o, go) => { var tg = go.GetComponent<UnityEngine.UI.Toggle>(); tg.group = go.GetComponent<UnityEngine.UI.ToggleGroup>(); tg.onValueChanged.AddPersistentListener(on => DateFile.instance.SetShowTaiwuName(on)); };
+        t.wiring["SystemSetting.DamagePartToggle"] = (o, go) => go.GetComponent<UnityEngine.UI.Toggle>().group = ((SystemSetting)o).DamageValueToggle.GetComponent<UnityEngine.UI.ToggleGroup>();
+        t.wiring["SystemSetting.HeidTaiwuToggle"] = (o, go) => go.GetComponent<UnityEngine.UI.Toggle>().group = ((SystemSetting)o).ShowTaiwuToggle.GetComponent<UnityEngine.UI.ToggleGroup>();
+        Parts(t, "SystemSetting.itemSortToggle", "Toggle");
+        t.wiring["SystemSetting.itemSortToggle"] = (o, go) => go.GetComponent<UnityEngine.UI.Toggle>().onValueChanged.AddPersistentListener(on => DateFile.instance.SetItemSort(int.Parse(go.name.Split(',')[1])));
         // The yes-or-no window.
         Parts(t, "YesOrNoWindow.windowMask", "Image");
         Parts(t, "YesOrNoWindow.getItemWindowMask", "Image");
         Under(t, "YesOrNoWindow", "yesOrNoWindow", "yesOrNoTitle", "yesOrNoMassage", "yes", "no");
+        // No closes the window; OnClick.Start gives Yes its listener.
+        Parts(t, "YesOrNoWindow.no", "Button");
+        t.wiring["YesOrNoWindow.no"] = (o, go) => go.GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(((YesOrNoWindow)o).CloseYesOrNoWindow);
         NewGameScene(t);
         WorldScene(t);
         MapScene(t);

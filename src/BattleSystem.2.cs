@@ -278,7 +278,10 @@ public partial class BattleSystem : MonoBehaviour
 		this.BattleAudioPlay();
 		// The opening pause runs at timeScale 1 and ends on its own after 2 seconds plus the
 		// longer of the two opening skill displays.
-		this.TimePause(1f, true, 2f + Mathf.Max(this.ShowBaseGongFaState(true, true), this.ShowBaseGongFaState(false, true)));
+		float startTime = 2f + Mathf.Max(this.ShowBaseGongFaState(true, true), this.ShowBaseGongFaState(false, true));
+		this.TimePause(1f, true, startTime);
+		// The fight itself starts when the opening pause ends (TeachingMove sets battleGo).
+		base.StartCoroutine(this.TeachingMove(startTime));
 		this.useGongFaMask.CrossFadeAlpha(1f, 0f, true);
 		this.useGongFaMask.CrossFadeAlpha(0f, 2f, true);
 	}

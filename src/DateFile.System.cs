@@ -395,6 +395,9 @@ public partial class DateFile
         {
             cricketBoxDate.Add(i, new int[3] { -1, -1, 0 });
         }
+        // The warehouse (actor -999) and the shops' cash exist from the first day.
+        actorItemsDate.Add(-999, new Dictionary<int, int>());
+        UpdateShopMoney();
     }
 
     private static void Renew<T>(ref T date) where T : new()

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// <summary>
 /// The drag side of DropObject: an icon that can be dragged onto the drop targets whose
 /// dropDesImage is listed in dragDes. While it is dragged it is eventData.pointerDrag, which is
-/// how DropObject finds it. An icon with type 0 or with no target cannot be dragged.
+/// how DropObject finds it. An icon with no target cannot be dragged.
 /// </summary>
 public class DragObject : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler, IEventSystemHandler
 {
@@ -18,7 +18,7 @@ public class DragObject : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 
 	public void OnBeginDrag(PointerEventData eventData)
 	{
-		if (this.dragObjectTyp == 0 || this.dragDes.Count == 0)
+		if (this.dragDes.Count == 0)
 		{
 			eventData.pointerDrag = null;
 			return;

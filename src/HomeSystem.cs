@@ -268,7 +268,7 @@ public partial class HomeSystem : MonoBehaviour
 	public void ShowHomeSystem(bool baseHome)
 	{
 		// Opening is refused while the player is moving on the world map, and a second open is
-		// ignored until the flag is reset.
+		// ignored until CloseHomeSystem resets the flag.
 		if (DateFile.instance.playerMoveing)
 		{
 			return;
@@ -364,6 +364,8 @@ public partial class HomeSystem : MonoBehaviour
 			ShowSkillView();
 		}
 		homeSystem.SetActive(false);
+		isShowHomeSystem = false;
+		YesOrNoWindow.instance.ShwoWindowMask(homeSystem.GetComponent<RectTransform>(), false, 0.75f, 0.2f, false);
 		DateFile.instance.UpdateHomeMapShow();
 		WorldMapSystem.instance.worldMapSystemHolder.gameObject.SetActive(true);
 		UIMove.instance.MiniMapUimove(true);

@@ -216,24 +216,24 @@ public class Loading : MonoBehaviour
     {
         //线程调用
         Thread thread = new Thread(LoadingDate1);
-        thread.Start();
-        // IsBackground is set after Start, so the thread is already running. A background thread
-        // does not keep the process alive on exit.
+        // IsBackground is set before Start: a thread that has already ended refuses it. A
+        // background thread does not keep the process alive on exit.
         thread.IsBackground = true;
+        thread.Start();
     }
     private void LoadGameDateStart2()
     {
         //线程调用
         Thread thread = new Thread(LoadingDate2);
-        thread.Start();
         thread.IsBackground = true;
+        thread.Start();
     }
     private void LoadGameBaseDateStart()
     {
         //线程调用
         Thread thread = new Thread(LoadingBaseDate);
-        thread.Start();
         thread.IsBackground = true;
+        thread.Start();
     }
     private void LoadingDate1()
     {

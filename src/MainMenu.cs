@@ -243,9 +243,9 @@ public class MainMenu : MonoBehaviour
 
     public void ShowStartGameWindow()
     {
-        // The tutorial settings file is looked for under the save folder with the save-file
-        // suffix. If it is missing, a notice is shown but the window still opens.
-        string fileChildPath = string.Format("{0}/SaveFiles{1}{2}.tw", new object[] {UnityEngine.Application.dataPath, SaveDateFile.instance.GetSaveFilesSuffix(), "/New_Setting"});
+        // The new-game settings file is looked for where SaveNewGameSetting writes it. If it is
+        // missing, a notice is shown but the window still opens.
+        string fileChildPath = string.Format("{0}/SaveFiles{1}{2}{3}", new object[] {SaveDateFile.instance.datePath, SaveDateFile.instance.GetSaveFilesSuffix(), SaveDateFile.instance.NewGameSettingName, SaveDateFile.instance.saveVersionName});
         if (!System.IO.File.Exists(fileChildPath))
         {
 			YesOrNoWindow.instance.SetYesOrNoWindow(-1, DateFile.instance.massageDate[8012][3].Split('|')[0], DateFile.instance.massageDate[8012][3].Split('|')[1], false, true);

@@ -836,7 +836,7 @@ public partial class MassageWindow : MonoBehaviour
         int mianActorId = DateFile.instance.MianActorID();
         int actorAge = int.Parse(DateFile.instance.GetActorDate(actId, 14, false))-1;
         int actorGoodness = DateFile.instance.GetActorGoodness(actId);
-        int favor = DateFile.instance.GetActorFavor(false, DateFile.instance.MianActorID(), actId);
+        int favor = DateFile.instance.GetActorFavor(false, DateFile.instance.MianActorID(), actId, true);
         // A field 11 value of 3 or less counts as dead and leads to event 12000 before any other
         // check.
         if (int.Parse(DateFile.instance.GetActorDate(actId, 11, false)) <= 3)//死亡

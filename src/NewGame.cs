@@ -1122,7 +1122,7 @@ public class NewGame : MonoBehaviour
         if (!this.showSettingMassage && this.settingView.activeSelf)
         {
             this.showSettingMassage = true;
-            string path = string.Format("{0}/SaveFiles{1}{2}.tw", Application.dataPath, SaveDateFile.instance.GetSaveFilesSuffix(), "/New_Setting");
+            string path = string.Format("{0}/SaveFiles{1}{2}{3}", SaveDateFile.instance.datePath, SaveDateFile.instance.GetSaveFilesSuffix(), SaveDateFile.instance.NewGameSettingName, SaveDateFile.instance.saveVersionName);
             if (!File.Exists(path))
             {
                 YesOrNoWindow.instance.SetYesOrNoWindow(-1, DateFile.instance.massageDate[8013][1].Split(new char[]

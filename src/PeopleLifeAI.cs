@@ -22,7 +22,8 @@ public class PeopleLifeAI : MonoBehaviour
 	/// year; the queued results are applied afterwards, in order: random resource wins and losses,
 	/// book grants, mood, fame, sect changes, moves of actors not marked busy, one player event per
 	/// event type, and the refresh of places that turned bad. The actors that ran are queued in
-	/// UIDate.doEquipActors for the gong fa re-equip, maxXXValue is set to the highest rival value
+	/// UIDate.doEquipActors for the gong fa re-equip, the family and the people on places in
+	/// UIDate.allActors for AgeChanage, maxXXValue is set to the highest rival value
 	/// in tenths of ConstValue.maxXXValue, and UIDate.doAIChange is cleared at the end.
 	/// </summary>
 	public System.Collections.IEnumerator DoPeopleTrunChange()
@@ -49,6 +50,28 @@ public class PeopleLifeAI : MonoBehaviour
 		bool newYear = DateFile.instance.dayTrun == DateFile.instance.GetMaxTrun();
 		List<int> doneActors = new List<int>();
 		int xxValue = 0;
+		// Everyone AgeChanage ages this turn: the family (off the map), then the people on places.
+		UIDate.instance.allActors.AddRange(this.allFamily);
+		HashSet<int> agingActors = new HashSet<int>(this.allFamily);
+		// The dead keep their place (DateFile.RemoveActor) but HaveActor leaves them out, so the
+		// dieActors of each place are gathered here.
+		Dictionary<int, Dictionary<int, List<int>>> deadAtPlace = new Dictionary<int, Dictionary<int, List<int>>>();
+		foreach (KeyValuePair<int, Dictionary<int, List<int>>> life in DateFile.instance.actorLife)
+		{
+			if (life.Value.ContainsKey(11) && int.Parse(DateFile.instance.GetActorDate(life.Key, 26, false)) > 0)
+			{
+				List<int> place = life.Value[11];
+				if (!deadAtPlace.ContainsKey(place[0]))
+				{
+					deadAtPlace.Add(place[0], new Dictionary<int, List<int>>());
+				}
+				if (!deadAtPlace[place[0]].ContainsKey(place[1]))
+				{
+					deadAtPlace[place[0]].Add(place[1], new List<int>());
+				}
+				deadAtPlace[place[0]][place[1]].Add(life.Key);
+			}
+		}
 		List<int> worldIds = new List<int>(DateFile.instance.baseWorldDate.Keys);
 		for (int i = 0; i < worldIds.Count; i++)
 		{
@@ -70,17 +93,13 @@ public class PeopleLifeAI : MonoBehaviour
 					{
 						continue;
 					}
-					this.baseActors = new List<int>();
-					this.dieActors = new List<int>();
+					this.baseActors = actors;
+					this.dieActors = (deadAtPlace.ContainsKey(partId) && deadAtPlace[partId].ContainsKey(placeId)) ? deadAtPlace[partId][placeId] : new List<int>();
 					for (int l = 0; l < actors.Count; l++)
 					{
-						if (int.Parse(DateFile.instance.GetActorDate(actors[l], 26, false)) > 0)
+						if (int.Parse(DateFile.instance.GetActorDate(actors[l], 8, false)) == 1 && agingActors.Add(actors[l]))
 						{
-							this.dieActors.Add(actors[l]);
-						}
-						else
-						{
-							this.baseActors.Add(actors[l]);
+							UIDate.instance.allActors.Add(actors[l]);
 						}
 					}
 					List<int> placeActors = new List<int>(this.baseActors);

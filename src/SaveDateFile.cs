@@ -515,21 +515,21 @@ public class SaveDateFile : MonoBehaviour
 	void SaveThreadStart1()
 	{
 		Thread thread = new Thread(UpdateSave1);
-		thread.Start();
 		thread.IsBackground = true;
+		thread.Start();
 	}
 
 	void SaveThreadStart2()
 	{
 		Thread thread = new Thread(UpdateSave2);
-		thread.Start();
 		thread.IsBackground = true;
+		thread.Start();
 	}
 	void WorldThreadStart()
 	{
 		Thread thread = new Thread(UpdateWorld);
-		thread.Start();
 		thread.IsBackground = true;
+		thread.Start();
 	}
 
 	void UpdateSave1()

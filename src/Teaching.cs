@@ -5,8 +5,8 @@ using UnityEngine.UI;
 using DG.Tweening;
 
 /// <summary>
-/// Each tutorial group (0 to 5) pairs a prefab array with a holder array; entry i of one goes with
-/// entry i of the other.
+/// Each tutorial group (0 outside tutorials, then 1 to 6 for tutorials 0 to 5) pairs a prefab
+/// array with a holder array; entry i of one goes with entry i of the other.
 /// </summary>
 public class Teaching : MonoBehaviour
 {
@@ -35,6 +35,10 @@ public class Teaching : MonoBehaviour
     public GameObject[] teaching5Object;
 
     public Transform[] teaching5Holder;
+
+    public GameObject[] teaching6Object;
+
+    public Transform[] teaching6Holder;
 
     private Dictionary<int, GameObject[]> teachingObject;
 
@@ -73,12 +77,16 @@ public class Teaching : MonoBehaviour
         teachingObject.Add(5, teaching5Object);
         teachingHolder.Add(5, teaching5Holder);
         removeObject.Add(5, new GameObject[teaching5Object.Length]);
+
+        teachingObject.Add(6, teaching6Object);
+        teachingHolder.Add(6, teaching6Holder);
+        removeObject.Add(6, new GameObject[teaching6Object.Length]);
     }
 
     public void SetTeachingWindow(int index)
     {
         // The group is the hundreds part of teachingOpening; for example, 312 selects group 3.
-        // Only groups 0 to 5 exist.
+        // Tutorial n runs as group n + 1 (MainMenu.OpenTeaching), so groups 0 to 6 exist.
         var type = DateFile.instance.teachingOpening / 100;
         // Any copy already shown at this slot is replaced, so a slot never holds two copies.
         Destroy(removeObject[type][index]);

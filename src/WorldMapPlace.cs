@@ -22,6 +22,8 @@ public class WorldMapPlace : MonoBehaviour, IPointerClickHandler, IEventSystemHa
 
 	public int placeId;
 
+	private int drawnShow;
+
 	private readonly Color hideColor = new Color(0.2f, 0.2f, 0.2f, 1f);
 
 	private readonly Color badColor = new Color(0.6f, 0.6f, 0.6f, 1f);
@@ -39,7 +41,8 @@ public class WorldMapPlace : MonoBehaviour, IPointerClickHandler, IEventSystemHa
 	public void UpdatePlaceImage()
 	{
 		int partId = this.GetPartId();
-		bool show = DateFile.instance.HaveShow(partId, this.placeId) > 0;
+		this.drawnShow = DateFile.instance.HaveShow(partId, this.placeId);
+		bool show = this.drawnShow > 0;
 		this.placeImage.sprite = GetSprites.instance.placeBack[int.Parse(DateFile.instance.GetNewMapDate(partId, this.placeId, 83))][0];
 		this.placeImage.color = (!show) ? this.hideColor : (DateFile.instance.PlaceIsBad(partId, this.placeId) ? this.badColor : Color.white);
 		this.placeNameText.text = (!show) ? "" : DateFile.instance.GetNewMapDate(partId, this.placeId, 0);
@@ -54,6 +57,19 @@ public class WorldMapPlace : MonoBehaviour, IPointerClickHandler, IEventSystemHa
 		int count = (DateFile.instance.HaveShow(partId, this.placeId) > 0) ? DateFile.instance.HaveActor(partId, this.placeId, true, true, true, true).Count : 0;
 		this.placeActorIcon.SetActive(count > 0);
 		this.placeActorText.text = (count > 0) ? count.ToString() : "";
+	}
+
+	/// <summary>
+	/// A place shown or hidden since it was drawn (the hero's arrival reveals it and its
+	/// neighbours) is drawn again.
+	/// </summary>
+	private void LateUpdate()
+	{
+		if (base.name.Split(',').Length == 4 && DateFile.instance.HaveShow(this.GetPartId(), this.placeId) != this.drawnShow)
+		{
+			this.UpdatePlaceImage();
+			this.UpdatePlaceActors();
+		}
 	}
 
 	public void OnPointerClick(PointerEventData eventData)

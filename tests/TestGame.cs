@@ -21,6 +21,30 @@ public static class TestGame
             if (Time.unscaledTime > end) throw new TimeoutException("still waiting after " + seconds + " s");
     }
 
+    /// <summary>
+    /// After Start(): makes a new hero on an empty slot as a player does (the slot in the menu, the
+    /// creation screen with its defaults and a random name, Begin, Yes on confirm 305) and returns
+    /// once scene 3's world map runs with the opening event 1001 in the message window.
+    /// </summary>
+    public static void NewGame(int slot = 1)
+    {
+        RunUntil(() => LoadedScene(1) && MainMenu.instance != null);
+        Program.Run("call MainMenu.ShowStartGameWindow");
+        Program.Run("call MainMenu.SetLoadIndex " + slot);
+        RunUntil(() => LoadedScene(2) && global::NewGame.instance != null);
+        Program.Run("call NewGame.RandName");
+        Program.Run("click NewGame/newGameButton");
+        RunUntil(() => !OnClick.instance.Over);
+        Program.Run("click YesOrNoWindow/yesOrNoWindow/yes");
+        RunUntil(() => LoadedScene(3) && WorldMapSystem.instance != null && MassageWindow.instance.evenIsShowing, 300f);
+    }
+
+    /// <summary>The scene is active and its loading curtain is gone.</summary>
+    public static bool LoadedScene(int scene)
+    {
+        return UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == scene && !Loading.instance.LoadingWindow.activeSelf;
+    }
+
     /// <summary>Runs frames until the screen shows the text.</summary>
     public static void RunUntilShown(string text, float seconds = 120f)
     {

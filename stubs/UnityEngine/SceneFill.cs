@@ -20,7 +20,8 @@ namespace UnityEngine
         public readonly Dictionary<string, string[]> prefabs = new Dictionary<string, string[]>();
         /// <summary>"Class.field" → the extra components and children of a scene object, as for prefabs.</summary>
         public readonly Dictionary<string, string[]> parts = new Dictionary<string, string[]>();
-        /// <summary>"Class.field" → where its object stands: another field of the class, and a path below it ("window/Holder").</summary>
+        /// <summary>"Class.field" → where its object stands: another field of the class, and a path below it ("window/Holder");
+        /// an array under an array stands element by element (element i under element i).</summary>
         public readonly Dictionary<string, string> parents = new Dictionary<string, string>();
         /// <summary>"Class.field" → the wiring a scene file gives its object (a button's or toggle's
         /// listeners): called with the owning component and the object, or for a prefab with each clone.</summary>
@@ -72,6 +73,7 @@ namespace UnityEngine
             if (current != null && !(current is Array a0 && a0.Length == 0 && length > 0)) return;
             string key = type.Name + "." + f.Name;
             Transform owner = c.transform;
+            Func<int, Transform> ownerOf = null;
             if (table.parents.TryGetValue(key, out string parentPath))
             {
                 string[] path = parentPath.Split('/');
@@ -80,8 +82,15 @@ namespace UnityEngine
                 object holder = type.GetField(path[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy)?.GetValue(c);
                 owner = (holder as GameObject)?.transform ?? (holder as Component)?.transform ?? owner;
                 for (int i = 1; i < path.Length; i++) owner = Child(owner, path[i]);
+                if (holder is Array holders) ownerOf = e =>
+                {
+                    object h = e < holders.Length ? holders.GetValue(e) : null;
+                    Transform at = (h as GameObject)?.transform ?? (h as Component)?.transform ?? c.transform;
+                    for (int i = 1; i < path.Length; i++) at = Child(at, path[i]);
+                    return at;
+                };
             }
-            object value = Make(f.FieldType, f.Name, key, owner, table, depth, length);
+            object value = Make(f.FieldType, f.Name, key, owner, table, depth, length, ownerOf);
             if (value != null) f.SetValue(c, value);
         }
 
@@ -130,13 +139,13 @@ namespace UnityEngine
             return table.lengths.TryGetValue("*", out int d) ? d : 0;
         }
 
-        static object Make(Type ft, string name, string key, Transform owner, SceneTable table, int depth, int length)
+        static object Make(Type ft, string name, string key, Transform owner, SceneTable table, int depth, int length, Func<int, Transform> ownerOf = null)
         {
             if (ft.IsArray && IsEngineObject(ft.GetElementType()))
             {
                 Array array = Array.CreateInstance(ft.GetElementType(), length);
                 string format = table.names.TryGetValue(key, out string fmt) ? fmt : name + ",{0}";
-                for (int i = 0; i < length; i++) array.SetValue(MakeOne(ft.GetElementType(), string.Format(format, i), key, owner, table, depth), i);
+                for (int i = 0; i < length; i++) array.SetValue(MakeOne(ft.GetElementType(), string.Format(format, i), key, ownerOf?.Invoke(i) ?? owner, table, depth), i);
                 return array;
             }
             if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsEngineObject(ft.GetGenericArguments()[0]))
@@ -159,9 +168,10 @@ namespace UnityEngine
             {
                 GameObject child = Child(owner, name).gameObject;
                 if (table.parts.TryGetValue(key, out string[] extra)) AddParts(child, extra, table, depth);
+                // The object carries its own component before its wiring runs, as in a scene file.
+                Component comp = t == typeof(GameObject) ? null : typeof(Transform).IsAssignableFrom(t) ? child.transform : child.GetComponent(t) ?? child.AttachComponent(t, false);
                 if (table.wiring.TryGetValue(key, out Action<Component, GameObject> wire)) wire(OwnerOf(owner, key), child);
-                if (t == typeof(GameObject)) return child;
-                Component comp = typeof(Transform).IsAssignableFrom(t) ? child.transform : child.GetComponent(t) ?? child.AttachComponent(t, false);
+                if (comp == null) return child;
                 if (comp.GetType().Assembly != typeof(Object).Assembly) Fill(comp, table, depth + 1);
                 return comp;
             }

@@ -1,0 +1,274 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+/// <summary>The skill duel, catching crickets and the cricket fight (jobs 41-43).</summary>
+public class DuelTests
+{
+    const string Duel = "SkillBattleSystem/skillBattleWindow/";
+    const string Fight = "QuquBattleSystem/ququBattleWindow/";
+    const string Replies = "MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose,";
+
+    static DateFile Df { get { return DateFile.instance; } }
+
+    static void Click(GameObject go) { ExecuteEvents.Click(go); Engine.Step(); }
+
+    static int Fame(int actorId) { return ActorMenu.instance.ActorResource(actorId)[6]; }
+
+    static int Shown(UnityEngine.UI.Image[] points)
+    {
+        int n = 0;
+        foreach (UnityEngine.UI.Image p in points) if (p.gameObject.activeSelf) n++;
+        return n;
+    }
+
+    /// <summary>A new game, then the duel with team 111 on a field drawn at random, up to its first question.</summary>
+    static SkillBattleSystem StartDuel(int seed)
+    {
+        TestGame.Start();
+        Random.InitState(seed);
+        TestGame.NewGame();
+        Random.InitState(seed);
+        Program.Run("call SkillBattleSystem.ShowSkillBattleWindow 111");
+        Program.Run("wait 1");
+        Program.Run("click " + Duel + "randChooseBack");
+        TestGame.RunUntil(() => SkillBattleSystem.instance.questionWindow.activeSelf);
+        return SkillBattleSystem.instance;
+    }
+
+    [Fact]
+    public void SkillDuelIsPlayedToItsResult()
+    {
+        SkillBattleSystem s = StartDuel(41);
+        int hero = Df.MianActorID(), enemy = Df.enemyBattlerIdDate[0], fame = Fame(hero), exp = Df.gongFaExperienceP;
+        string move = "click " + Duel + "questionWindow/actorChooseQuestion,";
+        // The player answers what it can, else counters, asks with its own value on its turn, and concedes when nothing else is open.
+        for (int i = 0; i < 300 && !s.battleEndWindow.activeSelf; i++)
+        {
+            if (YesOrNoWindow.instance.yesOrNoIsShow) Program.Run("click YesOrNoWindow/yesOrNoWindow/yes");
+            else if (s.actorChooseQuestion[2].interactable) Program.Run(move + "2");
+            else if (s.actorChooseQuestion[1].interactable) Program.Run(move + "1");
+            else if (s.actorChooseQuestion[0].interactable)
+            {
+                for (int k = 0; k < 9; k++)
+                    if (s.actorChooseSkill[k].interactable) { Program.Run("click " + Duel + "skill9Back/actorChooseSkill," + k); break; }
+                Program.Run(move + "0");
+            }
+            else if (s.actorChooseQuestion[3].interactable) Program.Run(move + "3");
+            Program.Run("wait 1");
+        }
+        TestGame.RunUntil(() => s.battleEndBodyText.text.Length > 0);
+        bool won = Shown(s.enemySkillP) == 0;
+        Assert.True(won || Shown(s.actorSkillP) == 0);
+        int reward = (10 - Mathf.Abs(int.Parse(Df.GetActorDate(enemy, 20, false)))) * 20 * (Df.GetActorGoodness(hero) == 4 ? 150 : 100) / 100;
+        Assert.Equal(fame + (won ? reward : 0), Fame(hero));
+        Assert.True(!won || Df.gongFaExperienceP > exp);
+        Program.Run("click " + Duel + "battleEndWindow/closeBattleButton");
+        Assert.False(s.skillBattleWindow.activeSelf);
+    }
+
+    [Fact]
+    public void DuelPointsFallByTheMoveAndFourConcessionsWin()
+    {
+        SkillBattleSystem s = StartDuel(7);
+        if (YesOrNoWindow.instance.yesOrNoIsShow && OnClick.instance.ID == 801)
+        {
+            // The rival asks first; conceding gives the question back to the player.
+            Program.Run("click YesOrNoWindow/yesOrNoWindow/yes");
+            TestGame.RunUntil(() => s.actorChooseQuestion[3].interactable);
+            Program.Run("click " + Duel + "questionWindow/actorChooseQuestion,3");
+            Assert.Equal(7, Shown(s.actorSkillP));
+            TestGame.RunUntil(() => s.actorChooseQuestion[0].interactable);
+        }
+        int hero = Df.MianActorID(), enemy = Df.enemyBattlerIdDate[0], fame = Fame(hero), left = Shown(s.actorSkillP);
+        // A question at strength 0 is always answered, and the asker loses one point.
+        Program.Run("call SkillBattleSystem.QuestionPowerChange -1000");
+        Program.Run("click " + Duel + "questionWindow/actorChooseQuestion,0");
+        TestGame.RunUntil(() => Shown(s.actorSkillP) == left - 1, 10);
+        // Each concession of the rival costs it three points; the fourth ends the duel in the player's favour.
+        for (int i = 1; i <= 4; i++)
+        {
+            s.LoseQusetion(false);
+            Assert.Equal(Mathf.Max(10 - 3 * i, 0), Shown(s.enemySkillP));
+            Program.Run("wait 3.5");
+        }
+        TestGame.RunUntil(() => s.battleEndBodyText.text.Length > 0);
+        int reward = (10 - Mathf.Abs(int.Parse(Df.GetActorDate(enemy, 20, false)))) * 20 * (Df.GetActorGoodness(hero) == 4 ? 150 : 100) / 100;
+        Assert.Equal(fame + reward, Fame(hero));
+        Assert.Contains("Victory", Program.Show(s.battleEndWindow));
+    }
+
+    [Fact]
+    public void CaughtCricketComesIntoTheBag()
+    {
+        TestGame.Start();
+        Random.InitState(42);
+        TestGame.NewGame();
+        Random.InitState(42);
+        GetQuquWindow g = GetQuquWindow.instance;
+        int hero = Df.MianActorID();
+        List<int> had = new List<int>(Df.actorItemsDate[hero].Keys);
+        Program.Run("call GetQuquWindow.ShowGetQuquWindow 120");
+        TestGame.RunUntil(() => g.getQuquWindow.activeSelf);
+        Program.Run("call GetQuquWindow.FastStart");
+        // The player waits for a cage to call at its loudest and reaches into it.
+        int cage = -1;
+        TestGame.RunUntil(() =>
+        {
+            for (int k = 0; k < g.placeImage.Length; k++) if (g.cricketDate[k][6] >= g.highLevel) cage = k;
+            return cage >= 0;
+        }, 70);
+        Program.Run("click GetQuquWindow/getQuquWindow/placeImage," + cage);
+        TestGame.RunUntil(() => !g.getQuquWindow.activeSelf);
+        int caught = 0;
+        foreach (int id in Df.actorItemsDate[hero].Keys)
+        {
+            if (had.Contains(id) || Df.GetItemDate(id, 2001) != "1") continue;
+            caught++;
+            int colour = int.Parse(Df.GetItemDate(id, 2002)), part = int.Parse(Df.GetItemDate(id, 2003));
+            Assert.Equal(colour, g.cricketDate[cage][1]);
+            Assert.Equal(part, g.cricketDate[cage][2]);
+            Assert.Equal(Mathf.Max(int.Parse(Df.cricketDate[colour][1]), int.Parse(Df.cricketDate[part][1])).ToString(), Df.GetItemDate(id, 8));
+            Assert.Equal(Df.cricketDate[part][0] + Df.cricketDate[colour][0], Df.GetItemDate(id, 0));
+        }
+        Assert.Equal(1, caught);
+    }
+
+    [Fact]
+    public void CricketValuesComeFromItsPartsAndInjuriesCutThem()
+    {
+        TestGame.Start();
+        TestGame.NewGame();
+        int id = Df.MakeNewItem(10000);
+        GetQuquWindow.instance.MakeQuqu(id, 1, 3);
+        // Grade is the higher of the two rows', strength their sum, the name part then colour.
+        Assert.Equal("2", Df.GetItemDate(id, 8));
+        Assert.Equal("Red CricketBlack Cricket", Df.GetItemDate(id, 0));
+        Assert.Equal(50, GetQuquWindow.instance.GetQuquDate(id, 11));
+        Df.itemsDate[id][2004] = "0|11|21";
+        Assert.Equal(45, GetQuquWindow.instance.GetQuquDate(id, 11));
+        Assert.Equal(12, GetQuquWindow.instance.GetQuquDate(id, 21));
+        Assert.Equal(50, GetQuquWindow.instance.GetQuquDate(id, 11, false));
+    }
+
+    /// <summary>
+    /// A new game with three crickets of the given rows in the bag; a person met at the hero's place is
+    /// offered a cricket fight (replies "I have something for you", 900200003, then 912300001 of event 9123).
+    /// </summary>
+    static QuquBattleSystem OpenFight(int colour, int part, out int[] crickets, out int enemy)
+    {
+        TestGame.Start();
+        Random.InitState(43);
+        TestGame.NewGame();
+        Random.InitState(43);
+        int hero = Df.MianActorID();
+        crickets = new int[3];
+        for (int i = 0; i < 3; i++)
+        {
+            crickets[i] = Df.MakeNewItem(10000);
+            GetQuquWindow.instance.MakeQuqu(crickets[i], colour, part);
+            Df.GetItem(hero, crickets[i], 1, false);
+        }
+        Program.Run("click " + Replies + "900700001");
+        enemy = -1;
+        foreach (int id in Df.actorsDate.Keys)
+            if (enemy < 0 && id != hero && Df.GetActorDate(id, 8, false) == "1" && int.Parse(Df.GetActorDate(id, 11, false)) > 14) enemy = id;
+        Df.MoveToPlace(Df.mianPartId, Df.mianPlaceId, enemy);
+        Program.Run("click WorldMapSystem/worldMapSystemHolder/worldMapView/worldMapPlaceHolder/WorldMapPlace," + Df.mianWorldId + "," + Df.mianPartId + "," + Df.mianPlaceId);
+        Program.Run("click WorldMapSystem/actorHolder/Actor," + enemy);
+        foreach (int reply in new[] { 900000002, 900200003, 912300001 })
+        {
+            Program.Run("wait 0.5");
+            Program.Run("click " + Replies + reply);
+        }
+        Program.Run("wait 1");
+        return QuquBattleSystem.instance;
+    }
+
+    /// <summary>Puts the crickets in the slots and matches the rival's stake with the same resource.</summary>
+    static void SetUpFight(QuquBattleSystem q, int[] crickets)
+    {
+        for (int i = 0; i < crickets.Length; i++)
+        {
+            Click(q.actorQuquIcon[i].gameObject);
+            Program.Run("click " + Fight + "itemWindow/itemHolder/Item," + crickets[i]);
+            Program.Run("click " + Fight + "itemWindow/useItemButton");
+        }
+        Click(q.actorBodyImage.gameObject);
+        Program.Run("click " + Fight + "startBattleWindow/chooseBodyWindow/useResourceButton");
+    }
+
+    static void FightToTheEnd(QuquBattleSystem q)
+    {
+        Program.Run("click " + Fight + "startBattleWindow/startBattleButton");
+        TestGame.RunUntil(() => !OnClick.instance.Over);
+        Program.Run("click YesOrNoWindow/yesOrNoWindow/yes");
+        while (!q.closeBattleButton.activeSelf)
+        {
+            TestGame.RunUntil(() => q.closeBattleButton.activeSelf || System.Array.Exists(q.nextButton, b => b.gameObject.activeSelf), 90);
+            for (int k = 0; k < 3; k++) if (q.nextButton[k].gameObject.activeSelf) Click(q.nextButton[k].gameObject);
+        }
+    }
+
+    [Fact]
+    public void CricketFightWonTakesTheStake()
+    {
+        QuquBattleSystem q = OpenFight(3, 4, out int[] crickets, out int enemy);
+        // The rival stakes the row's column-5 percent of its largest resource; the player matches it.
+        int hero = Df.MianActorID(), res = int.Parse(q.enemyBodyImage.name.Split(',')[1]);
+        int have = ActorMenu.instance.ActorResource(hero)[res], enemyHas = ActorMenu.instance.ActorResource(enemy)[res];
+        int stake = enemyHas * int.Parse(Df.cricketBattleDate[q.ququBattleId][5]) / 100;
+        SetUpFight(q, crickets);
+        Assert.True(q.startBattleButton.interactable);
+        FightToTheEnd(q);
+        Assert.Contains("Victory", Program.Show(q.battleEndWindow));
+        Assert.Equal(have + stake, ActorMenu.instance.ActorResource(hero)[res]);
+        Assert.Equal(enemyHas - stake, ActorMenu.instance.ActorResource(enemy)[res]);
+        Assert.Equal("1", Df.GetItemDate(crickets[0], 2006));
+        Program.Run("click " + Fight + "battleEndWindow/closeBattleButton");
+        Program.Run("wait 1");
+        Assert.False(q.ququBattleWindow.activeSelf);
+    }
+
+    [Fact]
+    public void WeakerCricketsLoseEveryRoundAndTheStake()
+    {
+        // Black with Yellow (strength 40, bite 10) against the rival's fixed crickets (50, 13).
+        QuquBattleSystem q = OpenFight(1, 2, out int[] crickets, out int enemy);
+        int hero = Df.MianActorID(), res = int.Parse(q.enemyBodyImage.name.Split(',')[1]);
+        int have = ActorMenu.instance.ActorResource(hero)[res], enemyHas = ActorMenu.instance.ActorResource(enemy)[res];
+        int stake = enemyHas * int.Parse(Df.cricketBattleDate[q.ququBattleId][5]) / 100;
+        SetUpFight(q, crickets);
+        FightToTheEnd(q);
+        Assert.Contains("Defeat", Program.Show(q.battleEndWindow));
+        Assert.Equal(have - stake, ActorMenu.instance.ActorResource(hero)[res]);
+        Assert.Equal(enemyHas + stake, ActorMenu.instance.ActorResource(enemy)[res]);
+        Assert.Equal("1", Df.GetItemDate(crickets[1], 2009));
+        Assert.Equal("0", Df.GetItemDate(crickets[2], 2009));
+    }
+
+    [Fact]
+    public void FightNeedsThreeCricketsAndAStakeAndGivingUpCosts()
+    {
+        QuquBattleSystem q = OpenFight(3, 4, out int[] crickets, out int enemy);
+        int hero = Df.MianActorID();
+        UIDate.instance.ChangeResource(hero, 6, 50);
+        SetUpFight(q, new[] { crickets[0], crickets[1] });
+        Assert.False(q.startBattleButton.interactable);
+        // A dead cricket stays in the bag at 0 and is not offered for a slot.
+        Df.ChangeItemHp(hero, crickets[2], -1000);
+        Assert.True(Df.actorItemsDate[hero].ContainsKey(crickets[2]));
+        Assert.Equal("0", Df.GetItemDate(crickets[2], 901));
+        Click(q.actorQuquIcon[2].gameObject);
+        Assert.Null(Program.Find(Fight + "itemWindow/itemHolder/Item," + crickets[2]));
+        Program.Run("call QuquBattleSystem.CloseItemWindow");
+        // Giving up asks 516 and pays the row's column 9 (10) of resource 6.
+        Program.Run("click " + Fight + "startBattleWindow/loseBattleButton");
+        TestGame.RunUntil(() => !OnClick.instance.Over);
+        Program.Run("click YesOrNoWindow/yesOrNoWindow/yes");
+        Program.Run("wait 1");
+        Assert.Equal(40, Fame(hero));
+        Assert.False(q.ququBattleWindow.activeSelf);
+    }
+}

@@ -1,0 +1,307 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+/// <summary>Jobs 26-30, 34, 35: the home village, its buildings, workers and shops, study, the warehouse and the cricket box.</summary>
+public class HomeTests
+{
+    static DateFile D => DateFile.instance;
+    static HomeSystem H => HomeSystem.instance;
+    const string Map = "HomeSystem/homeSystem/homeMapHolder/";
+    const string Window = "HomeSystem/buildingWindow/";
+
+    int part, place, hero;
+
+    /// <summary>A new game whose hero has founded the home village, with its home list open.</summary>
+    void Home()
+    {
+        TestGame.Start();
+        TestGame.NewGame();
+        const string choices = "MassageWindow/massageWindowBack/massageWindow/chooseHolder/";
+        Program.Run("click " + choices + Program.Find(choices.TrimEnd('/')).transform.GetChild(0).name);
+        // Until the opening leads home, its end (event 1263: the village is founded) is played here.
+        if (!D.baseHomeDate.Values.Any(p => p.Values.Any(v => v != 0)))
+            typeof(MassageWindow).GetMethod("EndEvent1263_1", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(MassageWindow.instance, null);
+        part = D.mianPartId;
+        place = D.mianPlaceId;
+        hero = D.MianActorID();
+        Open();
+    }
+
+    void Open()
+    {
+        Program.Run("click HomeSystem/homeSystemButton");
+        Program.Run("wait 1");
+    }
+
+    /// <summary>Clicks a building slot of the map (4 is the centre, the Main Hall).</summary>
+    void Slot(int index)
+    {
+        Program.Run("click " + Map + string.Format("HomeMapPlace,{0},{1},{2}/buildingButton", part, place, index));
+        Program.Run("wait 1");
+    }
+
+    static void Yes()
+    {
+        TestGame.RunUntil(() => !OnClick.instance.Over);
+        Program.Run("click YesOrNoWindow/yesOrNoWindow/yes");
+        Program.Run("wait 1");
+    }
+
+    /// <summary>Closes the home windows, ends the turn as the player does and opens the home list again.</summary>
+    void EndTurn()
+    {
+        Program.Run("call HomeSystem.CloseBuildingWindow");
+        Program.Run("call HomeSystem.CloseHomeSystem");
+        Program.Run("wait 1");
+        Program.Run("call UIDate.ChangeTrunButton");
+        if (YesOrNoWindow.instance.yesOrNoWindow.gameObject.activeSelf) Yes();
+        TestGame.RunUntil(() => UIDate.instance.trunChangeWindow.activeSelf, 60f);
+        Program.Run("click UIDate/trunChangeWindow");
+        Program.Run("wait 1");
+        Open();
+    }
+
+    /// <summary>Builds a building from its plan on a slot next to the Main Hall, with the least manpower, and waits its turns out.</summary>
+    void Build(int index, int plan)
+    {
+        D.GetItem(hero, plan, 1);
+        Slot(index);
+        Program.Run("click " + Window + "buildingTypHolder/buildingTyp,1");
+        Program.Run("click " + Window + "newBuildingWindowBack/itemHolder/Item," + ActorMenu.instance.GetActorItems(hero, 0, false).Keys.First(id => D.GetItemDate(id, 999) == plan.ToString()));
+        Program.Run("call HomeSystem.StartNewBuilding");
+        Yes();
+        while (D.homeBuildingsDate[part][place][index][3] > 0) EndTurn();
+    }
+
+    [Fact]
+    public void TheVillageListAndMapOpenFromTheHomeButtonAndThePlaceMenu()
+    {
+        Home();
+        string screen = Program.Show(Program.Find("HomeSystem"));
+        Assert.Contains(string.Format("homeListHolder/ListHome,{0},{1}/ListHomeSizeText: 1/8", part, place), screen);
+        Assert.Contains(string.Format("HomeMapPlace,{0},{1},4/placeImage/placeName: ", part, place), screen);
+        Assert.Contains("Main Hall", screen);
+        // Closed and opened again, now from the place menu: the map of the chosen place.
+        Program.Run("call HomeSystem.CloseHomeSystem");
+        Program.Run("wait 1");
+        Assert.False(H.homeSystem.activeSelf);
+        Assert.False(YesOrNoWindow.instance.MaskShow());
+        Program.Run("call WorldMapSystem.InToPlaceHome");
+        Program.Run("wait 1");
+        Assert.True(H.homeSystem.activeSelf);
+        Assert.Equal(WorldMapSystem.instance.choosePlaceId, H.homeMapPlaceId);
+    }
+
+    [Fact]
+    public void ANewBuildingIsPaidQueuedWithItsManpowerAndFinishesAfterItsTurns()
+    {
+        Home();
+        int free = UIDate.instance.UpdateManpower(), food = ActorMenu.instance.ActorResource(hero)[0];
+        D.GetItem(hero, 5101, 1);
+        Slot(1);
+        Program.Run("click " + Window + "buildingTypHolder/buildingTyp,1");
+        string page = Program.Show(Program.Find(Window + "newBuildingWindowBack"));
+        Assert.Contains("Study Room", page);
+        Assert.Contains("newNeedTimeText: 2", page);
+        // One hand more than needed takes a turn off; fewer than needed are not allowed.
+        Program.Run("click " + Window + "newBuildingWindowBack/useMenpowerUpButton");
+        Program.Run("click " + Window + "newBuildingWindowBack/useMenpowerDownButton");
+        Program.Run("click " + Window + "newBuildingWindowBack/useMenpowerDownButton");
+        Assert.Contains("newNeedTimeText: 2", Program.Show(Program.Find(Window + "newBuildingWindowBack")));
+        Program.Run("click " + Window + "newBuildingWindowBack/useMenpowerUpButton");
+        Assert.Contains("newNeedTimeText: 1", Program.Show(Program.Find(Window + "newBuildingWindowBack")));
+        Program.Run("call HomeSystem.StartNewBuilding");
+        Yes();
+        Assert.Equal(new[] { 1002, 1, 1, 1 }, D.homeBuildingsDate[part][place][1].Take(4));
+        Assert.Equal(free - 3, UIDate.instance.UpdateManpower());
+        Assert.Equal(food - 20, ActorMenu.instance.ActorResource(hero)[0]);
+        Assert.DoesNotContain(ActorMenu.instance.GetActorItems(hero, 0, false).Keys, id => D.GetItemDate(id, 301) == "1002");
+        Assert.Contains("buildingText: Building", Program.Show(Program.Find(Map)));
+        EndTurn();
+        Assert.Equal(0, D.homeBuildingsDate[part][place][1][3]);
+        Assert.Equal(free, UIDate.instance.UpdateManpower());
+    }
+
+    [Fact]
+    public void BuildingIsRefusedWithoutItsCostOrOnAFullVillage()
+    {
+        Home();
+        D.GetItem(hero, 5101, 1);
+        string plan = "click " + Window + "newBuildingWindowBack/itemHolder/Item," + ActorMenu.instance.GetActorItems(hero, 0, false).Keys.First(id => D.GetItemDate(id, 301) == "1002");
+        D.actorsDate[hero][401] = "10";
+        Slot(1);
+        Program.Run("click " + Window + "buildingTypHolder/buildingTyp,1");
+        Assert.False(H.canBuildingButton.interactable);
+        Assert.Equal(D.massageDate[642][2].Split('|')[0] + "\n", H.UpdateCanBuildingButtonMassage());
+        D.actorsDate[hero][401] = "100";
+        Program.Run(plan);
+        Assert.True(H.canBuildingButton.interactable);
+        // Every standing building takes a place of the village's size (favour / 5 + 8).
+        for (int i = 0; i < 9; i++) if (i != 1 && i != 4) D.homeBuildingsDate[part][place][i][2] = 1;
+        Program.Run(plan);
+        Assert.False(H.canBuildingButton.interactable);
+        Assert.Equal(D.massageDate[642][2].Split('|')[3] + "\n", H.UpdateCanBuildingButtonMassage());
+    }
+
+    [Fact]
+    public void ABuildingIsUpgradedThenDemolishingIsStartedAndStopped()
+    {
+        Home();
+        Build(1, 5101);
+        int free = UIDate.instance.UpdateManpower();
+        Slot(1);
+        Program.Run("click " + Window + "buildingTypHolder/buildingTyp,2");
+        Assert.Contains("levelChanageText: ", Program.Show(Program.Find(Window + "buildingUPWindowBack")));
+        Program.Run("call HomeSystem.StartBuildingUp");
+        Yes();
+        Assert.Equal(2, D.homeBuildingsDate[part][place][1][5]);
+        EndTurn();
+        EndTurn();
+        Assert.Equal(2, D.homeBuildingsDate[part][place][1][1]);
+        Assert.Equal(free, UIDate.instance.UpdateManpower());
+        Slot(1);
+        Program.Run("click " + Window + "buildingTypHolder/buildingTyp,3");
+        Program.Run("call HomeSystem.StartBuildingRemove");
+        Yes();
+        Assert.True(D.homeBuildingsDate[part][place][1][6] > 0);
+        Assert.Equal(free - 2, UIDate.instance.UpdateManpower());
+        Slot(1);
+        Program.Run("click " + Window + "buildingMassageWindow/stopRemoveButton");
+        Yes();
+        Assert.Equal(0, D.homeBuildingsDate[part][place][1][6]);
+        Assert.Equal(free, UIDate.instance.UpdateManpower());
+        Assert.Equal(1002, D.homeBuildingsDate[part][place][1][0]);
+    }
+    [Fact]
+    public void AVillagerWorksInTheMarketAndItsOutputIsTaken()
+    {
+        Home();
+        Build(5, 5102);
+        Slot(5);
+        Program.Run("call HomeSystem.ShowWorkingAcotrWindow");
+        int worker = D.GetGangActor(16, 9).First(id => !D.GetFamily(true, true).Contains(id) && int.Parse(D.GetActorDate(id, 11, false)) > 14);
+        Program.Run("click HomeSystem/actorListWindow/listActorsHolder/Actor," + worker);
+        Assert.True(H.canChanageActorButton.interactable);
+        Program.Run("call HomeSystem.ChanageWorkingAcotr");
+        Assert.Equal(worker, D.actorsWorkingDate[part][place][5]);
+        Assert.Contains("actorName: " + D.GetActorName(worker, false, false), Program.Show(Program.Find(Window + "workingActor")));
+        // Someone who already works can be looked at but not put to work.
+        Program.Run("call HomeSystem.ShowWorkingAcotrWindow");
+        Program.Run("click HomeSystem/actorListWindow/listActorsHolder/Actor," + worker);
+        Assert.False(H.canChanageActorButton.interactable);
+        Random.InitState(3);
+        for (int turn = 0; turn < 3 && !D.homeShopBootysDate.ContainsKey(part); turn++) EndTurn();
+        int[] booty = D.homeShopBootysDate[part][place][5][0];
+        int before = ActorMenu.instance.ActorResource(hero)[booty[1]], count = D.homeShopBootysDate[part][place][5].Count;
+        Slot(5);
+        Program.Run("click " + Window + "shopWindowBack/shopBootyHolder/ShopBooty,0");
+        Assert.Equal(before + booty[2], ActorMenu.instance.ActorResource(hero)[booty[1]]);
+        Assert.Equal(count - 1, D.homeShopBootysDate[part][place][5].Count);
+    }
+
+    [Fact]
+    public void AVillagerIsSentToStudyForFame()
+    {
+        Home();
+        Build(5, 5102);
+        int pupil = D.GetGangActor(16, 9)[0];
+        D.actorFamilyDate.Add(pupil);
+        D.ChangeMianSkill(2, 20, 0);
+        Slot(5);
+        Program.Run("click " + Window + "buildingMassageWindow/templeWindowButton");
+        string study = "click HomeSystem/studyWindow/templeBack/studyActorHolder/StudyActor," + pupil + "/StudySkill,";
+        Program.Run(study + 2);
+        Program.Run("click HomeSystem/setStudyWindow/skillHolder/Skill,2");
+        Program.Run("call HomeSystem.StartStudy");
+        Yes();
+        Assert.Equal(new[] { 2, 2, 30 }, D.actorStudyDate[pupil][2]);
+        Assert.Equal(800, ActorMenu.instance.ActorResource(hero)[6]);
+        Assert.Contains("StudySkill,2/StudyEffectText: ", Program.Show(Program.Find("HomeSystem/studyWindow")));
+        // A filled place, or less fame than the price of the studies bought so far (200), opens nothing.
+        Program.Run(study + 2);
+        D.actorsDate[hero][407] = "199";
+        Program.Run(study + 3);
+        Assert.False(H.setStudyWindow.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ASkillIsPractisedWithExperienceAndTheGongFaWindowIsHandedOver()
+    {
+        Home();
+        Build(3, 5101);
+        D.ChangeMianSkill(1, 30, 0);
+        D.gongFaExperienceP = 4;
+        Slot(3);
+        Program.Run("click " + Window + "buildingMassageWindow/openStudyWindowButton");
+        Program.Run("call HomeSystem.MoveStudyImage 0");
+        Program.Run("call HomeSystem.SetStudySkill");
+        Program.Run("click HomeSystem/setStudyWindow/skillHolder/Skill,1");
+        Program.Run("call HomeSystem.StartStudy");
+        Assert.Contains("gongFaNameText: Music 1", Program.Show(Program.Find("HomeSystem/studyWindow")));
+        // Too little experience: refused, nothing spent.
+        int day = D.dayTime;
+        Program.Run("call HomeSystem.StudySkillUp");
+        Assert.Equal(D.massageDate[7006][3].Split('|')[1], YesOrNoWindow.instance.yesOrNoMassage.text);
+        Assert.Equal(30, D.GetSkillLevel(1));
+        Yes();
+        D.gongFaExperienceP = 1000;
+        Random.InitState(1);
+        Program.Run("call HomeSystem.StudySkillUp");
+        Assert.InRange(D.GetSkillLevel(1), 31, 32);
+        Assert.Equal(995, D.gongFaExperienceP);
+        Assert.Equal(day - 1, D.dayTime);
+        Program.Run("call HomeSystem.StartStudyGongFa");
+        Assert.Equal(506, OnClick.instance.ID);
+    }
+
+    [Fact]
+    public void AnItemMovedToTheWarehouseLeavesTheBagAndComesBack()
+    {
+        Home();
+        Slot(4);
+        Program.Run("click " + Window + "buildingMassageWindow/warehouseButton");
+        int item = ActorMenu.instance.GetActorItems(hero, 0, false).Keys.First();
+        ExecuteEvents.DragTo(Program.Find("Warehouse/warehouseWindow/actorItemHolder,0/ActorItem," + item), Program.Find("Warehouse/warehouseWindow/warehouseItemDes"));
+        Program.Run("wait 1");
+        Assert.False(ActorMenu.instance.GetActorItems(hero, 0, false).ContainsKey(item));
+        Assert.True(ActorMenu.instance.GetActorItems(-999, 0, false).ContainsKey(item));
+        string screen = Program.Show(Program.Find("Warehouse"));
+        Assert.Contains("warehouseItemHolder,0/WarehouseItem," + item, screen);
+        Assert.DoesNotContain("actorItemHolder,0/ActorItem," + item, screen);
+        ExecuteEvents.DragTo(Program.Find("Warehouse/warehouseWindow/warehouseItemHolder,0/WarehouseItem," + item), Program.Find("Warehouse/warehouseWindow/actorItemDes"));
+        Assert.True(ActorMenu.instance.GetActorItems(hero, 0, false).ContainsKey(item));
+        Assert.False(ActorMenu.instance.GetActorItems(-999, 0, false).ContainsKey(item));
+    }
+
+    [Fact]
+    public void CricketsAndJarsAreKeptInTheCricketBoxOnlyAtHome()
+    {
+        Home();
+        Slot(4);
+        Program.Run("click " + Window + "buildingMassageWindow/showQuquBoxButton");
+        // The jar of slot 0 goes back to the bag and into slot 2; then a cricket goes into it.
+        Program.Run("call QuquBox.SetQuquBox 0");
+        Program.Run("call QuquBox.RemoveQuquBoxId");
+        Program.Run("call QuquBox.SetQuquBox 2");
+        Program.Run("click QuquBox/ququBoxWindow/itemWindow/itemHolder/Item,71");
+        Program.Run("call QuquBox.SetQuquBoxId");
+        int cricket = D.GetItem(hero, D.MakRandQuqu(3), 1, false);
+        Program.Run("click QuquBox/ququBoxWindow/setQuquButton,2");
+        Program.Run("click QuquBox/ququBoxWindow/itemWindow/itemHolder/Item," + cricket);
+        Program.Run("call QuquBox.SetQuquBoxId");
+        Assert.Equal(new[] { cricket, 71, 0 }, D.cricketBoxDate[2]);
+        Assert.Equal(-96, D.cricketBoxDate[0][1]);
+        Assert.False(ActorMenu.instance.GetActorItems(hero, 0, false).ContainsKey(cricket));
+        Assert.Contains("ququNameText,2: ", Program.Show(Program.Find("QuquBox")));
+        Assert.Contains(QuquBox.instance.GetAllQuquPrestige().ToString(), QuquBox.instance.allQuquPrestigeText.text);
+        Assert.True(QuquBox.instance.GetAllQuquPrestige() > 0);
+        // Away from the village the box can't be changed.
+        D.mianPlaceId = place + 1;
+        Program.Run("call QuquBox.CloseItemWindow");
+        Program.Run("click QuquBox/ququBoxWindow/setQuquButton,2");
+        Assert.False(QuquBox.instance.itemWindowIsShow);
+        Assert.Equal(D.massageDate[1004][2], YesOrNoWindow.instance.yesOrNoMassage.text);
+    }
+}

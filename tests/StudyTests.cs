@@ -1,0 +1,274 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs 31-33: learning a gong-fa on the study disk, reading a book, and making, repairing, refining and poisoning items.</summary>
+public class StudyTests
+{
+    static DateFile D => DateFile.instance;
+    static StudyWindow S => StudyWindow.instance;
+    const string Make = "MakeSystem/makeWindowBack/";
+    const string Building = "HomeSystem/buildingWindow/buildingMassageWindow/";
+
+    int part, place, hero;
+
+    /// <summary>A new game whose hero has founded the home village, with the building standing on the slot and its window open.</summary>
+    void Home(int building, int slot = 3)
+    {
+        TestGame.Start();
+        TestGame.NewGame();
+        const string choices = "MassageWindow/massageWindowBack/massageWindow/chooseHolder/";
+        Program.Run("click " + choices + Program.Find(choices.TrimEnd('/')).transform.GetChild(0).name);
+        if (!D.baseHomeDate.Values.Any(p => p.Values.Any(v => v != 0)))
+            typeof(MassageWindow).GetMethod("EndEvent1263_1", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(MassageWindow.instance, null);
+        part = D.mianPartId;
+        place = D.mianPlaceId;
+        hero = D.MianActorID();
+        Program.Run("click HomeSystem/homeSystemButton");
+        Open(building, slot);
+    }
+
+    void Open(int building, int slot)
+    {
+        D.homeBuildingsDate[part][place][slot][0] = building;
+        D.homeBuildingsDate[part][place][slot][1] = 1;
+        Program.Run("wait 1");
+        Program.Run(string.Format("click HomeSystem/homeSystem/homeMapHolder/HomeMapPlace,{0},{1},{2}/buildingButton", part, place, slot));
+        Program.Run("wait 1");
+    }
+
+    static void Yes()
+    {
+        TestGame.RunUntil(() => !OnClick.instance.Over);
+        Program.Run("click YesOrNoWindow/yesOrNoWindow/yes");
+        Program.Run("wait 1");
+    }
+
+    /// <summary>The gong-fa chosen for practice at the Training Hall and its study disk opened (confirm 506).</summary>
+    void StudyDisk(int gongFa)
+    {
+        Home(1003);
+        D.ChangeActorGongFa(hero, gongFa, 0, 0);
+        D.gongFaExperienceP = 1000;
+        Program.Run("click " + Building + "openStudyWindowButton");
+        Program.Run("call HomeSystem.MoveStudyImage 1");
+        Program.Run("call HomeSystem.SetStudySkill");
+        Program.Run("click HomeSystem/setStudyWindow/gongFaHolder/GongFa," + gongFa);
+        Program.Run("call HomeSystem.StartStudy");
+        Program.Run("call HomeSystem.StartStudyGongFa");
+        Yes();
+        Program.Run("wait 4");
+    }
+
+    /// <summary>Clicks the tile of the disk whose name starts with "studyGameobject,i|".</summary>
+    static void Tile(int i)
+    {
+        Program.Run("click StudyWindow/studyWindow/" + S.studyGameobject[i].name + "/ChooseButton," + i);
+    }
+
+    /// <summary>A tile's place on the board: the 56 tiles in columns of 8, the 42 between them in columns of 7.</summary>
+    static Vector2 At(int i) => i < 56 ? new Vector2(i / 8 * 2, i % 8 * 2) : new Vector2((i - 56) / 7 * 2 + 1, (i - 56) % 7 * 2 + 1);
+
+    [Fact]
+    public void AGongFaIsLearnedOnTheStudyDiskUpToItsGoal()
+    {
+        StudyDisk(40801);
+        int goal = Enumerable.Range(0, 98).First(i => S.studyDiskId[i][0] == 1);
+        Random.InitState(7);
+        // Each pick goes to the open tile nearest the goal, until the goal opens.
+        while (S.studyDiskId[goal][3] != 2)
+        {
+            int[] open = Enumerable.Range(0, 98).Where(i => S.studyDiskId[i][3] == 2).ToArray();
+            Assert.NotEmpty(open);
+            Tile(open.OrderBy(i => Vector2.Distance(At(i), At(goal))).First());
+        }
+        int gain = S.studyDiskOk.Where(i => S.studyDiskId[i][3] == 3).Sum(i => S.GetStudyPower(i));
+        Assert.True(gain > 0);
+        Assert.Contains("+" + gain, S.skillLevelText.text);
+        Tile(goal);
+        Assert.Equal(508, OnClick.instance.ID);
+        Yes();
+        Assert.Equal(gain, D.GetGongFaLevel(hero, 40801));
+        Assert.Equal(1000 - HomeSystem.instance.useValue, D.gongFaExperienceP);
+        Assert.Equal(0, D.addGongFaStudyValue);
+    }
+
+    [Fact]
+    public void TilesOpenTheirNeighboursAndLeavingTheDiskKeepsNothing()
+    {
+        StudyDisk(40801);
+        int start = Enumerable.Range(0, 98).First(i => S.studyDiskId[i][0] == 0 && S.studyDiskId[i][3] == 3);
+        int[] open = Enumerable.Range(0, 98).Where(i => S.studyDiskId[i][3] == 2).ToArray();
+        Assert.All(open, i => Assert.True(Vector2.Distance(At(i), At(start)) < 2.1f));
+        // A closed tile does not react; an open one is won or lost and costs a turn.
+        Tile(Enumerable.Range(0, 98).First(i => S.studyDiskId[i][3] == 1 && S.studyDiskId[i][0] != 1));
+        Assert.Empty(S.studyDiskOk);
+        Tile(open[0]);
+        Assert.Equal(new[] { open[0] }, S.studyDiskOk);
+        Assert.Contains(S.studyDiskId[open[0]][3], new[] { 3, 4 });
+        Assert.StartsWith("<color=#", S.studyTurnText.text);
+        Assert.Contains(">1</color> / 20", S.studyTurnText.text);
+        Program.Run("call StudyWindow.CloseStudyWindowButton");
+        Assert.Equal(507, OnClick.instance.ID);
+        Yes();
+        Program.Run("wait 5");
+        Assert.Equal(0, D.GetGongFaLevel(hero, 40801));
+        Assert.Equal(1000, D.gongFaExperienceP);
+    }
+
+    /// <summary>The book chosen at the building's study window and opened for reading (confirm 509).</summary>
+    void Read(int book)
+    {
+        Program.Run("click " + Building + "openStudyWindowButton");
+        Program.Run("call HomeSystem.MoveStudyImage 2");
+        Program.Run("call HomeSystem.SetChooseBookWindow");
+        Program.Run("click HomeSystem/bookWindow/bookHolder/Item," + book);
+        Program.Run("call HomeSystem.SetReadBookId");
+        Program.Run("call HomeSystem.StartReadBook");
+        Yes();
+        Program.Run("wait 4");
+    }
+
+    [Fact]
+    public void ABookIsReadPageByPageAndTeachesItsSkill()
+    {
+        Home(1002);
+        int book = D.GetItem(hero, 400001, 1);
+        Random.InitState(3);
+        Read(book);
+        Assert.Contains("bookNameText: Reading Skill Book 1", Program.Show(Program.Find("ReadBook")));
+        // A tactic is paid from focus and marks the page.
+        string focus = ReadBook.instance.actorIntText.text;
+        Program.Run("call ReadBook.UseIntPower 1");
+        Assert.NotEqual(focus, ReadBook.instance.actorIntText.text);
+        Assert.Equal("PageState,1", ReadBook.instance.pageStateHolder[0].GetChild(0).name);
+        TestGame.RunUntil(() => D.skillBookPages.ContainsKey(1) && D.skillBookPages[1][0] == 1, 60f);
+        Assert.True(D.actorSkills.ContainsKey(1));
+        Assert.Equal(1, D.GetSkillFLevel(1));
+        Assert.Equal(100, D.gongFaExperienceP);
+        Program.Run("call ReadBook.CloseReadBookWindowButton");
+        Assert.Equal(510, OnClick.instance.ID);
+        Yes();
+        Program.Run("wait 5");
+        Assert.False(ReadBook.instance.startRead);
+        Assert.Equal(int.Parse(D.GetItemDate(book, 902)) - 1, int.Parse(D.GetItemDate(book, 901)));
+    }
+
+    [Fact]
+    public void AGongFaBooksPagesRaiseItsLevelAndAReadPageGivesATenth()
+    {
+        Home(1003);
+        int book = D.GetItem(hero, 540801, 1);
+        // Page 1 is read, page 2 half read from an earlier sitting.
+        D.gongFaBookPages[40801] = new[] { 0, 1, -50, 0, 0, 0, 0, 0, 0, 0 };
+        Read(book);
+        Program.Run("call ReadBook.UseIntPower 6");
+        Assert.Equal("0%", ReadBook.instance.readLevelText.text);
+        TestGame.RunUntil(() => D.gongFaBookPages[40801][2] == 1, 60f);
+        Assert.True(D.actorGongFas[hero].ContainsKey(40801));
+        Assert.Equal(2, D.GetGongFaFLevel(hero, 40801));
+        Assert.Equal(0, D.gongFaBookPages[40801][0]);
+        // The read page gave a tenth of the book's 100; the new one all of it.
+        Assert.Equal(110, D.gongFaExperienceP);
+    }
+
+    [Fact]
+    public void AnItemIsMadeFromAToolAndAMaterialAndCollected()
+    {
+        Home(1004);
+        int tool = D.GetItem(hero, 3003, 1);
+        D.GetItem(hero, 5006, 2);
+        D.actorsDate[hero][403] = "60";
+        int hp = int.Parse(D.GetItemDate(tool, 901)), money = ActorMenu.instance.ActorResource(hero)[5];
+        Program.Run("click " + Building + "openMakeWindowButton");
+        Program.Run("click " + Make + "mianItemHolder/Item," + tool);
+        Program.Run("click " + Make + "secondItemHolder/Item,5006");
+        Program.Run("click " + Make + "MakeWindow,0/addResourceLevelButton,0");
+        Assert.Contains("useResourceText,2: <color=#8FBAE7FF>60</color> / 50", Program.Show(Program.Find(Make)));
+        Program.Run("click " + Make + "MakeWindow,0/startWorkButton,0");
+        Yes();
+        // The tool wears, one ingot and the stone and money are spent; the goods wait in the building.
+        Assert.Equal(hp - 1, int.Parse(D.GetItemDate(tool, 901)));
+        Assert.Equal(1, D.GetItemNumber(hero, 5006));
+        Assert.Equal(10, ActorMenu.instance.ActorResource(hero)[2]);
+        Assert.Equal(money - 20, ActorMenu.instance.ActorResource(hero)[5]);
+        Assert.Contains("makeingStateText: Done", Program.Show(Program.Find(Make + "makeingImage")));
+        Program.Run("click " + Make + "makeingImage/getItemButton");
+        Assert.Contains(ActorMenu.instance.GetActorItems(hero, 0, false).Keys, id => D.GetItemDate(id, 999) == "5004");
+        Assert.Equal(0, D.homeBuildingsDate[part][place][3][10]);
+    }
+
+    [Fact]
+    public void AMakeWithoutItsMaterialOrResourcesIsRefused()
+    {
+        Home(1004);
+        int tool = D.GetItem(hero, 3003, 1);
+        D.GetItem(hero, 5006, 1);
+        D.actorsDate[hero][403] = "49";
+        Program.Run("click " + Building + "openMakeWindowButton");
+        Program.Run("click " + Make + "mianItemHolder/Item," + tool);
+        Program.Run("click " + Make + "MakeWindow,0/addResourceLevelButton,0");
+        Assert.Contains("makeStateText,2: <color=#E3C66DFF>No material</color>", Program.Show(Program.Find(Make)));
+        Assert.False(MakeSystem.instance.startWorkButton[0].interactable);
+        Program.Run("click " + Make + "secondItemHolder/Item,5006");
+        Program.Run("click " + Make + "MakeWindow,0/addResourceLevelButton,0");
+        Assert.Contains("makeStateText,3: <color=#E4504DFF>Short of resources</color>", Program.Show(Program.Find(Make)));
+        Program.Run("click " + Make + "MakeWindow,0/startWorkButton,0");
+        Assert.False(YesOrNoWindow.instance.yesOrNoWindow.gameObject.activeSelf);
+        Assert.Equal(1, D.GetItemNumber(hero, 5006));
+        Assert.Equal(49, ActorMenu.instance.ActorResource(hero)[2]);
+    }
+
+    [Fact]
+    public void AnItemIsRepairedRefinedAndPoisoned()
+    {
+        Home(1004);
+        int tool = D.GetItem(hero, 3003, 1), mortar = D.GetItem(hero, 3004, 1), blade = D.GetItem(hero, 5005, 1), venom = D.GetItem(hero, 8301, 1);
+        D.GetItem(hero, 5007, 1);
+        D.actorsDate[hero][403] = "100";
+        D.actorsDate[hero][405] = "100";
+        D.ChangeItemHp(hero, blade, -5);
+        int hp = int.Parse(D.GetItemDate(blade, 901)), max = int.Parse(D.GetItemDate(blade, 902));
+        Program.Run("click " + Building + "openMakeWindowButton");
+        // Repair at level 2 restores 20% of the durability for (5 + 5 + 2 * 5) * 100 / 500 * 5 stone and money.
+        Program.Run("click " + Make + "makeToggle,1");
+        Program.Run("click " + Make + "mianItemHolder/Item," + tool);
+        Program.Run("click " + Make + "secondItemHolder/Item," + blade);
+        Program.Run("click " + Make + "MakeWindow,1/addResourceLevelButton,1");
+        Program.Run("click " + Make + "MakeWindow,1/addResourceLevelButton,1");
+        Program.Run("click " + Make + "MakeWindow,1/startWorkButton,1");
+        Assert.Equal(512, OnClick.instance.ID);
+        Yes();
+        Assert.Equal(hp + max * 2 * 10 / 100, int.Parse(D.GetItemDate(blade, 901)));
+        Assert.Equal(65, ActorMenu.instance.ActorResource(hero)[2]);
+        // Refining with a whetstone (grade 1, Sharpen 5 a grade) adds 5 to field 50092 and 10 to the refine count.
+        Program.Run("click " + Make + "makeToggle,2");
+        Program.Run("click " + Make + "mianItemHolder/Item," + tool);
+        Program.Run("click " + Make + "secondItemHolder/Item," + blade);
+        Program.Run("click " + Make + "thirdItemHolder,0/Item,5007");
+        Program.Run("click " + Make + "MakeWindow,2/startWorkButton,2");
+        Assert.Equal(513, OnClick.instance.ID);
+        Yes();
+        Assert.Equal("5", D.GetItemDate(blade, 50092));
+        Assert.Equal("10", D.GetItemDate(blade, 996));
+        Assert.Equal(0, D.GetItemNumber(hero, 5007));
+        Assert.Equal(55, ActorMenu.instance.ActorResource(hero)[2]);
+        // Poison is coated at the Apothecary with a mortar: the venom's 10 a grade, times 10, on field 71, paid in herbs.
+        Program.Run("click " + Make + "CloseButton");
+        Program.Run("call HomeSystem.CloseBuildingWindow");
+        Open(1006, 5);
+        int venomHp = int.Parse(D.GetItemDate(venom, 901));
+        Program.Run("click " + Building + "openMakeWindowButton");
+        Program.Run("click " + Make + "makeToggle,3");
+        Program.Run("click " + Make + "mianItemHolder/Item," + mortar);
+        Program.Run("click " + Make + "secondItemHolder/Item," + blade);
+        Program.Run("click " + Make + "thirdItemHolder,1/Item," + venom);
+        Program.Run("click " + Make + "MakeWindow,3/startWorkButton,3");
+        Assert.Equal(514, OnClick.instance.ID);
+        Yes();
+        Assert.Equal("100", D.GetItemDate(blade, 71));
+        Assert.Equal(venomHp - 1, int.Parse(D.GetItemDate(venom, 901)));
+        Assert.Equal(90, ActorMenu.instance.ActorResource(hero)[4]);
+        Assert.Contains(blade, ActorMenu.instance.GetActorItems(hero, 0, false).Keys);
+    }
+}
