@@ -57,6 +57,10 @@ public static class Program
                 ExecuteEvents.DragTo(Find(words[1]) ?? throw new ArgumentException("no object " + words[1]), Find(words[2]) ?? throw new ArgumentException("no object " + words[2]));
                 Engine.Step();
                 return "";
+            case "set":
+                Set(Find(words[1]) ?? throw new ArgumentException("no object " + words[1]), line.Substring(line.IndexOf(words[1]) + words[1].Length).Trim());
+                Engine.Step();
+                return "";
             case "wait":
                 Engine.Run(float.Parse(rest, CultureInfo.InvariantCulture));
                 return "";
@@ -92,6 +96,16 @@ public static class Program
             return result is System.Collections.IEnumerator ? null : result;
         }
         throw new ArgumentException("no method " + target + " taking " + args.Length + " arguments");
+    }
+
+    /// <summary>What a player's hand does to a control: moves a slider, picks an option, types a text, ticks a box.</summary>
+    static void Set(GameObject go, string value)
+    {
+        if (go.GetComponent<Slider>() is Slider slider) slider.value = float.Parse(value, CultureInfo.InvariantCulture);
+        else if (go.GetComponent<Dropdown>() is Dropdown dropdown) dropdown.value = int.Parse(value);
+        else if (go.GetComponent<InputField>() is InputField input) input.text = value;
+        else if (go.GetComponent<Toggle>() is Toggle toggle) toggle.isOn = bool.Parse(value);
+        else throw new ArgumentException(go.name + " takes no value");
     }
 
     static object Convert(string arg, Type type)

@@ -52,28 +52,28 @@ public static partial class Scenes
         // contests of its moves (act1-act3, ActionEventDefWindow), then lands on act4.
         Spine.AnimationState.EventsOf = name => name.StartsWith("S_") ? new[] { "act1", "act2", "act3", "act4" } : name.StartsWith("A_") ? new[] { "act0" } : new string[0];
 
-        // The battle window (gaps/scenes.md §7).
-        Lengths(t, "BattleSystem", 2, "showActorMenuButton", "actorUseGongFaTimeBar", "enemyUseGongFaTimeBar", "battleState");
-        Lengths(t, "BattleSystem", 3, "xxPoint", "actorValueName", "enemyValueName", "valueArorr", "actorBattleStateIcon", "enemyBattleStateIcon", "weaponBreakImage");
+        // The battle window (gaps/scenes.md §7): two sides, two poisons that count down, three bars of gong-fa
+        // (attack, move, defence), four qi kinds, five team slots, six weapons and cost slots, seven body parts to aim at,
+        // eight parts that take marks (battlerDamagePart) and eight end titles (massageDate[5005][0]).
+        Lengths(t, "BattleSystem", 2, "showActorMenuButton", "actorUseGongFaTimeBar", "enemyUseGongFaTimeBar", "battleState", "actorPoisonIcon", "enemyPoisonIcon",
+            "actorPoisonTrunText", "enemyPoisonTrunText");
+        Lengths(t, "BattleSystem", 3, "xxPoint", "actorValueName", "enemyValueName", "valueArorr", "actorBattleStateIcon", "enemyBattleStateIcon", "weaponBreakImage",
+            "actorMoveCostIcon", "enemyMoveCostIcon", "battleGongFa", "actorGongFaHolder");
         Lengths(t, "BattleSystem", 4, "actorGongFaSpText", "enemyGongFaSpText", "actorMaxSpText", "enemyMaxSpText");
         Lengths(t, "BattleSystem", 5, "actorActorFace", "enemyActorFace", "teamActors", "teamActorName", "teamActorAttackStarHolder", "teamActorDefStarHolder", "teamActorHpBar", "teamActorSpBar",
             "teamEnemys", "teamEnemyName", "teamEnemyAttackStarHolder", "teamEnemyDefStarHolder", "teamEnemyHpBar", "teamEnemySpBar",
             "teamActorActionIcon", "teamActorActionCdMask", "teamEnemyActionIcon", "teamEnemyActionCDMask");
         Lengths(t, "BattleSystem", 6, "actorWeapons", "actorWeaponIcon", "chanageWeaponCdMask", "actorWeaponMoveObbsText", "enemyWeaponMoveObbsText", "actorWeaponCostIcon", "enemyWeaponCostIcon",
             "actorBattleStateHolder", "enemyBattleStateHolder", "actorCostIconBack", "enemyCostIconBack");
-        Lengths(t, "BattleSystem", 2, "actorPoisonIcon", "enemyPoisonIcon", "actorPoisonTrunText", "enemyPoisonTrunText");
-        Lengths(t, "BattleSystem", 3, "actorMoveCostIcon", "enemyMoveCostIcon");
-        // The injury and qi-injury marks of eight body parts (battlerDamagePart), with their hover sizes.
+        Lengths(t, "BattleSystem", 7, "attackPartChooseButton", "attackPartChooseText", "chooseCostIcons");
+        Lengths(t, "BattleSystem", 8, "battleEndName");
         foreach (string f in new[] { "actorDamagePart", "otherActorDamagePart", "enemyDamagePart", "otherEnemyDamagePart", "actorQiDamagePart", "otherActorQiDamagePart", "enemyQiDamagePart", "otherEnemyQiDamagePart" })
         {
             Lengths(t, "BattleSystem", 8, f);
             Parts(t, "BattleSystem." + f, "PointerEnter");
         }
-        Lengths(t, "BattleSystem", 7, "attackPartChooseButton", "attackPartChooseText", "chooseCostIcons");
-        Lengths(t, "BattleSystem", 8, "battleEndName");
-        Lengths(t, "BattleSystem", 3, "battleGongFa", "actorGongFaHolder");
-        Parts(t, "BattleSystem.timePauseButton", "Image");
         // The fight's buttons, toggles and the range slider.
+        Parts(t, "BattleSystem.timePauseButton", "Image", "Button");
         BattleButton(t, "BattleSystem.timePauseButton", o => ((BattleSystem)o).TimePauseButton());
         BattleButton(t, "BattleSystem.showActorMenuButton", (o, go) => ((BattleSystem)o).ShowBattleActorMenu(go.name.EndsWith(",1")));
         BattleButton(t, "BattleSystem.attackPartChooseButton", (o, go) => ((BattleSystem)o).SetChooseAttackPart(int.Parse(go.name.Split(',')[1])));
@@ -120,7 +120,6 @@ public static partial class Scenes
     static void BattleButton(SceneTable t, string key, System.Action<Component, GameObject> handler)
     {
         if (!t.parts.ContainsKey(key)) Parts(t, key, "Button");
-        else if (System.Array.IndexOf(t.parts[key], "Button") < 0) Parts(t, key, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Append(t.parts[key], "Button")));
         t.wiring[key] = (o, go) => go.GetComponent<Button>().onClick.AddPersistentListener(() => handler(o, go));
     }
 }

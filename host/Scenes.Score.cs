@@ -23,6 +23,13 @@ public static partial class Scenes
             t.wiring["Teaching.teaching" + g + "Object"] = (o, go) => go.GetComponent<Text>().text = "Tip " + go.name.Substring(8).Replace("Object", "").Replace("(Clone)", "");
         }
 
+        // Tutorial 3 locks the practice window's tabs by their buttons "Image" (HomeSystem.OpenStudyWindow at 400-402); a tab's button shows its panel.
+        if (!t.parts.ContainsKey("HomeSystem.studyWindowImage"))
+        {
+            Parts(t, "HomeSystem.studyWindowImage", "Image/Button");
+            t.wiring["HomeSystem.studyWindowImage"] = (o, go) => go.transform.Find("Image").GetComponent<Button>().onClick.AddPersistentListener(() => ((HomeSystem)o).MoveStudyImage(int.Parse(go.name.Split(',')[1])));
+        }
+
         // The score window: the life's score (massageDate[15][3] has 8 labels), the 6 perks of ScoreBooty_Date, the 4 choices of each world setting.
         Under(t, "ActorScore", "actorScoreWindow", "getScoreMassageText", "uiText", "scoreBootyName", "scoreBootyValue", "scoreBaseMassage", "scoreBootyButton", "actorName", "actorFace",
             "setAgeTimeToggles", "setEnemyBornToggles", "setEnemySizeToggles", "setXXSpeedToggles", "setWorldResourceToggles", "allGetScoreText", "setStudyWindow", "setStudyWindowMask", "getImageHolder");

@@ -5,8 +5,8 @@ using UnityEngine.UI;
 public class MoveToNewMap : MonoBehaviour
 {
 	/// <summary>
-	/// The object name is read as "x,partId,placeId". Field 1 of the place data is passed as the
-	/// travel time.
+	/// The object name is read as "x,worldId,partId" (the locals below are named one level
+	/// down); the region's station place (baseWorldDate slot 1) is the target.
 	/// </summary>
 	public void moveToNewMapButton()
 	{

@@ -1529,7 +1529,7 @@ public class WorldMapSystem : MonoBehaviour
                 Teaching.instance.SetTeachingWindow(3);
             }
         }
-        // Each timed work lowers that resource at the place by 25.
+        // Each timed work lowers that resource at the place by 25% of its cap.
         UIDate.instance.ChangePlaceResource(false, -25, choosePartId, choosePlaceId, chooseWorkTyp, true);
         UpdateWorkWindow();
 

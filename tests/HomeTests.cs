@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 /// <summary>Jobs 26-30, 34, 35: the home village, its buildings, workers and shops, study, the warehouse and the cricket box.</summary>
@@ -19,10 +18,8 @@ public class HomeTests
         TestGame.Start();
         TestGame.NewGame();
         const string choices = "MassageWindow/massageWindowBack/massageWindow/chooseHolder/";
-        Program.Run("click " + choices + Program.Find(choices.TrimEnd('/')).transform.GetChild(0).name);
-        // Until the opening leads home, its end (event 1263: the village is founded) is played here.
-        if (!D.baseHomeDate.Values.Any(p => p.Values.Any(v => v != 0)))
-            typeof(MassageWindow).GetMethod("EndEvent1263_1", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(MassageWindow.instance, null);
+        // The opening's first reply makes the hut the home village (event 1263's end).
+        Program.Run("click " + choices + "Choose,100100001");
         part = D.mianPartId;
         place = D.mianPlaceId;
         hero = D.MianActorID();
@@ -263,14 +260,14 @@ public class HomeTests
         Slot(4);
         Program.Run("click " + Window + "buildingMassageWindow/warehouseButton");
         int item = ActorMenu.instance.GetActorItems(hero, 0, false).Keys.First();
-        ExecuteEvents.DragTo(Program.Find("Warehouse/warehouseWindow/actorItemHolder,0/ActorItem," + item), Program.Find("Warehouse/warehouseWindow/warehouseItemDes"));
+        Program.Run("drag Warehouse/warehouseWindow/actorItemHolder,0/ActorItem," + item + " Warehouse/warehouseWindow/warehouseItemDes");
         Program.Run("wait 1");
         Assert.False(ActorMenu.instance.GetActorItems(hero, 0, false).ContainsKey(item));
         Assert.True(ActorMenu.instance.GetActorItems(-999, 0, false).ContainsKey(item));
         string screen = Program.Show(Program.Find("Warehouse"));
         Assert.Contains("warehouseItemHolder,0/WarehouseItem," + item, screen);
         Assert.DoesNotContain("actorItemHolder,0/ActorItem," + item, screen);
-        ExecuteEvents.DragTo(Program.Find("Warehouse/warehouseWindow/warehouseItemHolder,0/WarehouseItem," + item), Program.Find("Warehouse/warehouseWindow/actorItemDes"));
+        Program.Run("drag Warehouse/warehouseWindow/warehouseItemHolder,0/WarehouseItem," + item + " Warehouse/warehouseWindow/actorItemDes");
         Assert.True(ActorMenu.instance.GetActorItems(hero, 0, false).ContainsKey(item));
         Assert.False(ActorMenu.instance.GetActorItems(-999, 0, false).ContainsKey(item));
     }

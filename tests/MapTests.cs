@@ -2,16 +2,21 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
+/// <summary>Jobs 9-14 and 18-20: walking and travel, places and their people, work, manpower, healing, the gong-fa tree, tips, missions.</summary>
 public class MapTests
 {
     static DateFile D => DateFile.instance;
+    static WorldMapSystem W => WorldMapSystem.instance;
+    const string Cells = "WorldMapSystem/worldMapSystemHolder/worldMapView/worldMapPlaceHolder/";
 
+    /// <summary>A new game in the opening valley (3×3, the hero on its centre 4), the opening event answered.</summary>
     static void NewGame()
     {
         TestGame.Start();
         TestGame.NewGame();
         Program.Run("click MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose,900700001");
         TestGame.RunUntil(() => !MassageWindow.instance.evenIsShowing && !YesOrNoWindow.instance.MaskShow());
+        Random.InitState(5);
     }
 
     static void Yes()
@@ -21,21 +26,314 @@ public class MapTests
         TestGame.RunUntil(() => !YesOrNoWindow.instance.yesOrNoIsShow, 10f);
     }
 
+    static void Click(int place) { Program.Run("click " + Cells + string.Format("WorldMapPlace,{0},{1},{2}", D.mianWorldId, D.mianPartId, place)); }
+
+    /// <summary>Clicks a place twice (select, then go) and waits until the hero stands.</summary>
+    static void Go(int place)
+    {
+        Click(place);
+        Click(place);
+        TestGame.RunUntil(() => !D.playerMoveing && !W.startPathMove, 30f);
+    }
+
+    static int Resource(int index) { return ActorMenu.instance.ActorResource(D.MianActorID())[index]; }
+
+    /// <summary>Picks a region in the region window and confirms; turn reports on the way are closed.</summary>
+    static void Travel(int world, int part)
+    {
+        Program.Run("call WorldMapSystem.ShowPartWorldMapWindow -1");
+        Program.Run("click WorldMapSystem/partWorldMapWindow/partWorldView/placeToggles," + world);
+        Program.Run(string.Format("click WorldMapSystem/partWorldMapWindow/partWorldView/partWorldButton,{0},{1},{2}", world, part, new List<int>(D.baseWorldDate[world].Keys).IndexOf(part)));
+    }
+
+    /// <summary>Travels to a region whose station (built with building 1006) stands on the place.</summary>
+    static void TravelTo(int world, int part, int place)
+    {
+        D.baseWorldDate[world][part][1] = place;
+        Travel(world, part);
+        Yes();
+        TestGame.RunUntil(() =>
+        {
+            if (UIDate.instance.trunChangeWindow.activeSelf) Program.Run("click UIDate/trunChangeWindow");
+            return D.mianPartId == part && !D.doMapMoveing && TestGame.LoadedScene(3);
+        }, 120f);
+    }
+
+    /// <summary>The place of a part that a template (PalceWorld id) was put on.</summary>
+    static int PlaceOf(int part, int template)
+    {
+        foreach (KeyValuePair<int, Dictionary<int, string>> place in D.newWorldDate[part])
+            if (place.Value[999] == template.ToString()) return place.Key;
+        return -1;
+    }
+
     [Fact]
-    public void Debug()
+    public void WalkingStepsToANeighbourFollowsARouteAndTakesKeysSpendingDayTime()
+    {
+        NewGame();
+        D.mapPlaceShowDate[9999][8] = 0;
+        Engine.Step();
+        Assert.DoesNotContain("WorldMapPlace,15,9999,8/placeNameText", Program.Show(null));
+        // The first click selects the place and draws the route with its cost; the second goes.
+        Click(5);
+        Assert.Contains("WorldMapPlace,15,9999,5/placeImage/movePathIcon(Clone)/MovePathCostText: <color=#6DB75FFF>1</color>", Program.Show(null));
+        Click(5);
+        TestGame.RunUntil(() => !D.playerMoveing);
+        Assert.Equal((5, 29), (D.mianPlaceId, D.dayTime));
+        // Its neighbour 8 is revealed and drawn.
+        Assert.Equal(1, D.HaveShow(9999, 8));
+        Assert.Contains("WorldMapPlace,15,9999,8/placeNameText: ", Program.Show(null));
+        // A far place: three steps along the route.
+        Go(0);
+        Assert.Equal((0, 26), (D.mianPlaceId, D.dayTime));
+        // D steps right.
+        Input.Press(KeyCode.D);
+        TestGame.RunUntil(() => D.mianPlaceId == 1 && !D.playerMoveing, 5f);
+        Assert.Equal(25, D.dayTime);
+        Assert.Contains("moveMapPlaceName: Home Valley / ", Program.Show(Program.Find("UIDate")));
+    }
+
+    [Fact]
+    public void RoutesTakeTheCheapestWayAndStopWhereDayTimeRunsOut()
+    {
+        NewGame();
+        D.newWorldDate[9999][1][86] = "4";
+        Assert.Equal(4, D.GetMapMoveNeed(9999, 1));
+        // Around the steep place 1; each node holds the day time spent up to it, the start left out.
+        Assert.Equal(new[] { "3:1", "0:2" }, Pathfinding.FindPath(4, 0, true).ConvertAll(n => n.placeId + ":" + n.costToHere));
+        Assert.Equal(new[] { "5:1", "2:2" }, Pathfinding.FindPath(4, 2, true).ConvertAll(n => n.placeId + ":" + n.costToHere));
+        Assert.Equal(new[] { "1:1", "0:2" }, Pathfinding.FindPath(4, 0, false).ConvertAll(n => n.placeId + ":" + n.costToHere));
+        Assert.Empty(Pathfinding.FindPath(4, 4, true));
+        // With one unit left the route stops after its first step and asks to end the turn.
+        D.dayTime = 1;
+        Click(0);
+        Click(0);
+        TestGame.RunUntil(() => YesOrNoWindow.instance.yesOrNoIsShow, 10f);
+        Assert.Equal((201, 3, 0), (OnClick.instance.ID, D.mianPlaceId, D.dayTime));
+        // A step with no day time asks the same and does not move; Yes ends the turn.
+        Program.Run("click YesOrNoWindow/yesOrNoWindow/no");
+        TestGame.RunUntil(() => !YesOrNoWindow.instance.yesOrNoIsShow, 10f);
+        Go(4);
+        Assert.Equal((201, 3), (OnClick.instance.ID, D.mianPlaceId));
+        int dayTrun = D.dayTrun;
+        Yes();
+        TestGame.RunUntil(() => UIDate.instance.trunChangeWindow.activeSelf, 60f);
+        Assert.Equal((dayTrun - 2, D.GetMaxDayTime()), (D.dayTrun, D.dayTime));
+    }
+
+    [Fact]
+    public void TravelToAnotherRegionSpendsTimeAndMoneyAndBuildsItsMap()
+    {
+        NewGame();
+        // A region without a station cannot be reached.
+        Travel(15, 9998);
+        Assert.Equal((-1, "That region has no station."), (OnClick.instance.ID, YesOrNoWindow.instance.yesOrNoMassage.text));
+        Yes();
+        int money = Resource(5), time = D.dayTime, town = PlaceOf(21, 3);
+        TravelTo(2, 21, town);
+        Assert.Equal((2, 21, town), (D.mianWorldId, D.mianPartId, D.mianPlaceId));
+        // 36 days from the opening land to Jade Lake (a turn passes on the way) and 36×1×5 money.
+        Assert.Equal((money - 180, D.GetMaxDayTime() - (36 - time)), (Resource(5), D.dayTime));
+        string screen = Program.Show(null);
+        Assert.Contains("WorldMapPlace,2,21," + town + "/placeNameText: Jade Lake Town", screen);
+        Assert.Contains("worldMapNameText: <color=#FBFBFBFF>Jade Lake</color><color=#E1CDAAFF>[Jade Lake Town Side]</color>", screen);
+    }
+
+    [Fact]
+    public void TravelCostsTimeMoneyAndFameAndIsRefusedWithoutThem()
+    {
+        NewGame();
+        // Inside a world: ten days. To another: its days and days × factor × 5 money.
+        Assert.Equal(new[] { 10, 0, 0 }, W.GetMoveTime(15, 9998));
+        Assert.Equal(new[] { 36, 180, 0 }, W.GetMoveTime(2, 21));
+        // Fame: 50 for each station held beyond the first, for a region that is none yet.
+        D.baseWorldDate[0][1][0] = D.baseWorldDate[1][11][0] = 1;
+        Assert.Equal(new[] { 36, 180, 100 }, W.GetMoveTime(2, 21));
+        Assert.Equal(new[] { 38, 190, 0 }, W.GetMoveTime(1, 11));
+        // Refusals: not enough fame, not enough money, not setting out from a station.
+        D.baseWorldDate[2][21][1] = 0;
+        Program.Run("call WorldMapSystem.MoveToMap 2 21 0 False True True");
+        Assert.Equal((-1, "Not enough fame to travel there."), (OnClick.instance.ID, YesOrNoWindow.instance.yesOrNoMassage.text));
+        Yes();
+        UIDate.instance.ChangeResource(D.MianActorID(), 5, -Resource(5));
+        Program.Run("call WorldMapSystem.MoveToMap 1 11 0 False True True");
+        Assert.Equal("Not enough money to travel there.", YesOrNoWindow.instance.yesOrNoMassage.text);
+        Yes();
+        D.baseWorldDate[15][9999][0] = 0;
+        Program.Run("call WorldMapSystem.MoveToMap 1 11 0 False True True");
+        Assert.Equal("You can set out only from a station.", YesOrNoWindow.instance.yesOrNoMassage.text);
+    }
+
+    [Fact]
+    public void LookingAtAPlaceListsItsPeopleByKindAndTalksToThemThere()
+    {
+        NewGame();
+        int town = PlaceOf(21, 3);
+        List<int> people = D.HaveActor(21, town, true);
+        D.actorsDate[people[0]][6] = "1";
+        TravelTo(2, 21, town);
+        // The own tab lists those at peace, the enemy tab the hostile one.
+        Assert.True(W.placeActorToggle[0].isOn && !W.placeActorToggle[2].interactable);
+        Assert.Contains("actorHolder/Actor," + people[1] + "/listActorNameText: " + D.GetActorName(people[1]), Program.Show(null));
+        Program.Run("click WorldMapSystem/placeActorToggle,1");
+        string list = Program.Show(Program.Find("WorldMapSystem/actorHolder"));
+        Assert.Contains("Actor," + people[0] + "/listActorNameText: ", list);
+        Assert.DoesNotContain("Actor," + people[1], list);
+        // The place menu opens its work window; a click on a person here opens a talk.
+        Program.Run("click WorldMapSystem/lookToChoosePlaceButton");
+        Assert.True(W.workWindowIsShow && W.allworkButton[0].interactable);
+        Program.Run("click WorldMapSystem/actorHolder/Actor," + people[0]);
+        TestGame.RunUntil(() => MassageWindow.instance.evenIsShowing, 10f);
+        Assert.Contains("mianActorNameText: " + D.GetActorName(people[0]), Program.Show(Program.Find("MassageWindow")));
+    }
+
+    [Fact]
+    public void TimedWorkSpendsADayUnitAndGainsThePlacesResource()
+    {
+        NewGame();
+        Go(5);
+        int stock = D.GetPlaceResource(9999, 5)[1], cap = int.Parse(D.GetNewMapDate(9999, 5, 2)), wood = Resource(1), time = D.dayTime, power = D.worldResource != 0 ? 2 : 4;
+        Program.Run("click WorldMapSystem/lookToChoosePlaceButton");
+        Program.Run("click WorldMapSystem/workWindow/allworkButton,1");
+        Assert.True(W.timeWorkWindow.activeSelf);
+        TestGame.RunUntil(() => !W.timeWorkWindow.activeSelf, 30f);
+        int got = stock * 40 / 100;
+        Assert.InRange(Resource(1) - wood, (got - got * 20 / 100) * power, (got + got * 20 / 100) * power);
+        // The place loses a quarter of its cap.
+        Assert.Equal((Mathf.Max(stock - Mathf.Max(cap / 4, 1), 0), time - 1), (D.GetPlaceResource(9999, 5)[1], D.dayTime));
+        // Without day time it is refused.
+        D.dayTime = 0;
+        Program.Run("click WorldMapSystem/workWindow/allworkButton,1");
+        Assert.Equal((-1, "Not enough day time."), (OnClick.instance.ID, YesOrNoWindow.instance.yesOrNoMassage.text));
+    }
+
+    [Fact]
+    public void ManpowerIsSentToAPlaceAndCalledBack()
     {
         NewGame();
         D.SetGameLine(10);
+        Go(5);
         Program.Run("click WorldMapSystem/lookToChoosePlaceButton");
         Program.Run("click WorldMapSystem/workWindow/allworkButton,1");
-        System.Console.WriteLine(Program.Show(Program.Find("WorldMapSystem/workWindow")));
+        Assert.True(W.workTypWindow.activeSelf);
         Program.Run("click WorldMapSystem/workWindow/workTypWindow/workNeedManpowerText");
-        System.Console.WriteLine("ID " + OnClick.instance.ID);
+        Assert.Equal((152, "Send workers here?"), (OnClick.instance.ID, YesOrNoWindow.instance.yesOrNoMassage.text));
         Yes();
-        System.Console.WriteLine("work " + D.HaveWork(D.mianPartId, D.mianPlaceId));
+        Assert.Equal((2, 1, 1, 4), (D.worldMapWorkState[9999][5], D.manpowerUseList[9999][5][0], D.manpowerUseList[9999][5][1], UIDate.instance.UpdateManpower()));
+        Assert.True(D.woodUPList[9999].ContainsKey(5));
+        Assert.Contains("workingText: Cut wood", Program.Show(Program.Find("WorldMapSystem/workWindow")));
+        // Called back: the work ends and the workers walk home (away from the home village).
         Program.Run("click WorldMapSystem/workWindow/removeWorkButton");
-        System.Console.WriteLine("ID " + OnClick.instance.ID + " " + YesOrNoWindow.instance.yesOrNoIsShow);
+        Assert.Equal(151, OnClick.instance.ID);
         Yes();
-        System.Console.WriteLine("work " + D.HaveWork(D.mianPartId, D.mianPlaceId));
+        Assert.False(D.HaveWork(9999, 5) || D.woodUPList.ContainsKey(9999));
+        Assert.Equal((1, 4), (D.backManpowerList[9999][5][0], UIDate.instance.UpdateManpower()));
+        Assert.DoesNotContain("workingText", Program.Show(Program.Find("WorldMapSystem/workWindow")));
+        // From the icon of a working place.
+        Program.Run("click WorldMapSystem/workWindow/allworkButton,0");
+        Program.Run("click WorldMapSystem/workWindow/workTypWindow/workNeedManpowerText");
+        Yes();
+        Program.Run("call WorldMapSystem.IconRemoveWorking 9999 5");
+        Assert.Equal(155, OnClick.instance.ID);
+        Yes();
+        Assert.False(D.HaveWork(9999, 5) || D.foodUPList.ContainsKey(9999));
+        // A place that needs more workers than are free is refused.
+        D.newWorldDate[9999][5][12] = "9";
+        Program.Run("click WorldMapSystem/workWindow/allworkButton,2");
+        Program.Run("click WorldMapSystem/workWindow/workTypWindow/workNeedManpowerText");
+        Assert.Equal((-1, "Not enough workers."), (OnClick.instance.ID, YesOrNoWindow.instance.yesOrNoMassage.text));
+    }
+
+    /// <summary>The healer's power: 100 plus half of the hero's skill and of half the family's others', at most 350.</summary>
+    static int Healing(int skill)
+    {
+        int value = 0;
+        foreach (int actor in D.GetFamily(false, true)) value += actor == D.MianActorID() ? D.GetActorValue(actor, skill) : D.GetActorValue(actor, skill, false) / 2;
+        return Mathf.Min(100 + value / 2, 350);
+    }
+
+    [Fact]
+    public void HealingTreatsTheFamilyOnceForHerbs()
+    {
+        NewGame();
+        int hero = D.MianActorID();
+        D.MakeRandInjury(hero, 0, 300);
+        Dictionary<int, int> injuries = new Dictionary<int, int>(D.actorInjuryDate[hero]);
+        // 300 herbs at a place without a healer's price of its own (key 89).
+        Program.Run("click WorldMapSystem/mapHealingButton,0");
+        Assert.Equal((-1, "You need 300 herbs."), (OnClick.instance.ID, YesOrNoWindow.instance.yesOrNoMassage.text));
+        Yes();
+        UIDate.instance.ChangeResource(hero, 4, 700);
+        Program.Run("click WorldMapSystem/mapHealingButton,0");
+        Assert.Equal((153, "Pay 300 herbs to have the family's wounds treated?"), (OnClick.instance.ID, YesOrNoWindow.instance.yesOrNoMassage.text));
+        Yes();
+        int heal = Healing(509);
+        foreach (KeyValuePair<int, int> injury in injuries)
+            Assert.Equal(Mathf.Max(injury.Value - heal, 0), D.actorInjuryDate[hero].ContainsKey(injury.Key) ? D.actorInjuryDate[hero][injury.Key] : 0);
+        Assert.Equal(400, Resource(4));
+        Assert.False(W.mapHealingButton[0].interactable || D.mapHealing1);
+        // The second kind draws poison out.
+        D.actorsDate[hero][51] = "500";
+        Program.Run("click WorldMapSystem/mapHealingButton,1");
+        Assert.Equal(154, OnClick.instance.ID);
+        Yes();
+        Assert.Equal((500 - Healing(510), 100), (ActorMenu.instance.Poison(hero, 0), Resource(4)));
+    }
+
+    [Fact]
+    public void TheGongFaTreeShowsASectsGongFaFromTheRegionWindowAndItsPlace()
+    {
+        NewGame();
+        Assert.False(W.showGongFaTreeButton.interactable);
+        Program.Run("call WorldMapSystem.ShowPartWorldMapWindow -1");
+        Program.Run("click WorldMapSystem/partWorldMapWindow/partWorldView/placeToggles,2");
+        Program.Run("click WorldMapSystem/partWorldMapWindow/partWorldView/GongFaTreeButton");
+        string tree = Program.Show(Program.Find("GongFaTreeWindow"));
+        Assert.Contains("gangNameText: Jade Lake Sect Hall", tree);
+        Assert.Contains("gongFaList(Clone)/gongFaNameText: <color=#E1CDAAFF>Stance Art 150001</color>", tree);
+        Program.Run("click GongFaTreeWindow/gongFaTreeWindow/CloseButton");
+        Assert.Equal("", Program.Show(Program.Find("GongFaTreeWindow")));
+        Program.Run("click WorldMapSystem/partWorldMapWindow/partWorldView/CloseButton");
+        // At the sect's hall the place menu shows it too.
+        TravelTo(2, 22, PlaceOf(22, 103));
+        Program.Run("click WorldMapSystem/showGongFaTreeButton");
+        Assert.Contains("gangPowerNameText: Sect Power 3", Program.Show(Program.Find("GongFaTreeWindow")));
+    }
+
+    [Fact]
+    public void TheTipsLogListsTipsByPage()
+    {
+        NewGame();
+        for (int i = 0; i < 26; i++) TipsWindow.instance.SetTips(19, new[] { "Place " + i }, 60);
+        Program.Run("click TipsWindow/tipsButton");
+        string log = Program.Show(Program.Find("TipsWindow/tipsReadWindow"));
+        Assert.Contains("pagSizeText: 2 / 2", log);
+        Assert.Contains("Reached Place 25.", log);
+        Program.Run("click TipsWindow/tipsReadWindow/BackButton");
+        log = Program.Show(Program.Find("TipsWindow/tipsReadWindow"));
+        Assert.Contains("pagSizeText: 1 / 2", log);
+        Assert.Contains("Reached Place 0.", log);
+        Assert.DoesNotContain("Reached Place 25.", log);
+        Program.Run("click TipsWindow/tipsReadWindow/BackButton");
+        Assert.Contains("pagSizeText: 2 / 2", Program.Show(Program.Find("TipsWindow/tipsReadWindow")));
+        Program.Run("click TipsWindow/tipsReadWindow/CloseButton");
+        Assert.False(TipsWindow.instance.tipsReadWindow.activeSelf);
+        Assert.Equal(26, D.tipsTextList.Count);
+    }
+
+    [Fact]
+    public void AMissionAnEventGivesShowsUntilAnotherEventEndsIt()
+    {
+        NewGame();
+        D.SetEvent(new[] { 0, -1, 1262 });
+        TestGame.RunUntil(() => MassageWindow.instance.evenIsShowing, 10f);
+        Program.Run("click MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose,126200001");
+        TestGame.RunUntil(() => MissionSystem.instance.missionBack.activeSelf, 10f);
+        Assert.Contains("missionHolder/MissionText,6: Find the lost seal.", Program.Show(Program.Find("MissionSystem")));
+        D.SetEvent(new[] { 0, -1, 1074 });
+        TestGame.RunUntil(() => MassageWindow.instance.evenIsShowing, 10f);
+        Program.Run("click MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose,107400001");
+        TestGame.RunUntil(() => !MissionSystem.instance.missionBack.activeSelf, 10f);
+        Assert.False(D.missionDate.ContainsKey(6));
     }
 }
