@@ -12,20 +12,20 @@ public static partial class Scenes
     {
         // One work button per resource a place yields (0 food .. 5 money: GetPlaceResource, UPlistAdd).
         Lengths(t, "WorldMapSystem", 6, "allworkButton", "workTimeNeed");
-        Wire(t, "WorldMapSystem.showPartMapButton", o => () => ((WorldMapSystem)o).ShowPartWorldMapWindow(-1));
-        Wire(t, "WorldMapSystem.lookToChoosePlaceButton", o => ((WorldMapSystem)o).LookToChoosePlace);
-        Wire(t, "WorldMapSystem.showGongFaTreeButton", o => () => Object.FindObjectOfType<GongFaTreeWindow>().ShowGongFaTreeWindow());
-        Wire(t, "WorldMapSystem.removeWorkButton", o => ((WorldMapSystem)o).RemoveWorking, true);
+        MapWire(t, "WorldMapSystem.showPartMapButton", o => () => ((WorldMapSystem)o).ShowPartWorldMapWindow(-1));
+        MapWire(t, "WorldMapSystem.lookToChoosePlaceButton", o => ((WorldMapSystem)o).LookToChoosePlace);
+        MapWire(t, "WorldMapSystem.showGongFaTreeButton", o => () => Object.FindObjectOfType<GongFaTreeWindow>().ShowGongFaTreeWindow());
+        MapWire(t, "WorldMapSystem.removeWorkButton", o => ((WorldMapSystem)o).RemoveWorking, true);
         // The work in hand is shown on its remove button, which UpdateWorkWindow hides when the place has none.
         Under(t, "WorldMapSystem", "removeWorkButton", "workingText", "workPowerText", "useManpowerText", "removeButtonImage");
-        Wire(t, "WorldMapSystem.mapHealingButton", (o, i) => () => ((WorldMapSystem)o).MapHealing(i));
-        Wire(t, "WorldMapSystem.allworkButton", (o, i) => () => ((WorldMapSystem)o).WorkButton(i));
+        MapWire(t, "WorldMapSystem.mapHealingButton", (o, i) => () => ((WorldMapSystem)o).MapHealing(i));
+        MapWire(t, "WorldMapSystem.allworkButton", (o, i) => () => ((WorldMapSystem)o).WorkButton(i));
         // The work-type window: its time cost is the timed-work button, its manpower cost the manpower button.
-        Wire(t, "WorldMapSystem.timeWorkTime", o => ((WorldMapSystem)o).ChooseTimeWork, true);
-        Wire(t, "WorldMapSystem.workNeedManpowerText", o => ((WorldMapSystem)o).ChooseManpowerWork, true);
+        MapWire(t, "WorldMapSystem.timeWorkTime", o => ((WorldMapSystem)o).ChooseTimeWork, true);
+        MapWire(t, "WorldMapSystem.workNeedManpowerText", o => ((WorldMapSystem)o).ChooseManpowerWork, true);
         // People tabs 1-3 (own sect, enemy sect, others); world toggles pick the world the region window shows.
-        t.wiring["WorldMapSystem.placeActorToggle"] = (o, go) => go.GetComponent<Toggle>().onValueChanged.AddPersistentListener(on => { if (on) ((WorldMapSystem)o).SetShowPlaceActorTyp(Index(go) + 1); });
-        t.wiring["WorldMapSystem.placeToggles"] = (o, go) => go.GetComponent<Toggle>().onValueChanged.AddPersistentListener(on => { if (on) ((WorldMapSystem)o).UpdateWorldToggle(Index(go)); });
+        t.wiring["WorldMapSystem.placeActorToggle"] = (o, go) => go.GetComponent<Toggle>().onValueChanged.AddPersistentListener(on => { if (on) ((WorldMapSystem)o).SetShowPlaceActorTyp(MapIndex(go) + 1); });
+        t.wiring["WorldMapSystem.placeToggles"] = (o, go) => go.GetComponent<Toggle>().onValueChanged.AddPersistentListener(on => { if (on) ((WorldMapSystem)o).UpdateWorldToggle(MapIndex(go)); });
         // A region button travels to the region it is named after ("partWorldButton,world,part,slot").
         t.wiring["WorldMapSystem.partButton"] = (o, go) => go.GetComponent<Button>().onClick.AddPersistentListener(go.AddComponent<MoveToNewMap>().moveToNewMapButton);
         Parts(t, "WorldMapSystem.partWorldView", "GongFaTreeButton/Button", "CloseButton/Button");
@@ -38,7 +38,7 @@ public static partial class Scenes
         t.wiring["GongFaTreeWindow.gongFaTreeWindow"] = (o, go) => go.transform.Find("CloseButton").GetComponent<Button>().onClick.AddPersistentListener(((GongFaTreeWindow)o).CloseGongFaTreeWindow);
 
         // The tips log: opened by the tips button, paged back and forth, closed.
-        Wire(t, "TipsWindow.tipsButton", o => ((TipsWindow)o).ShowTipsRead);
+        MapWire(t, "TipsWindow.tipsButton", o => ((TipsWindow)o).ShowTipsRead);
         Parts(t, "TipsWindow.tipsReadWindow", "BackButton/Button", "NextButton/Button", "CloseButton/Button");
         t.wiring["TipsWindow.tipsReadWindow"] = (o, go) =>
         {
@@ -49,18 +49,18 @@ public static partial class Scenes
         };
     }
 
-    static int Index(GameObject go) { return int.Parse(go.name.Split(',')[1]); }
+    static int MapIndex(GameObject go) { return int.Parse(go.name.Split(',')[1]); }
 
     /// <summary>A scene button (a Button field, or an object given a Button) that calls the handler.</summary>
-    static void Wire(SceneTable t, string key, System.Func<Component, UnityEngine.Events.UnityAction> handler, bool addButton = false)
+    static void MapWire(SceneTable t, string key, System.Func<Component, UnityEngine.Events.UnityAction> handler, bool addButton = false)
     {
         if (addButton) Parts(t, key, "Button");
         t.wiring[key] = (o, go) => go.GetComponent<Button>().onClick.AddPersistentListener(handler(o));
     }
 
     /// <summary>An array of buttons, element i calling the handler for i.</summary>
-    static void Wire(SceneTable t, string key, System.Func<Component, int, UnityEngine.Events.UnityAction> handler)
+    static void MapWire(SceneTable t, string key, System.Func<Component, int, UnityEngine.Events.UnityAction> handler)
     {
-        t.wiring[key] = (o, go) => go.GetComponent<Button>().onClick.AddPersistentListener(handler(o, Index(go)));
+        t.wiring[key] = (o, go) => go.GetComponent<Button>().onClick.AddPersistentListener(handler(o, MapIndex(go)));
     }
 }

@@ -119,7 +119,7 @@ public static partial class Scenes
             {
                 DropObject drop = Comp<DropObject>(go);
                 drop.dropDesImage = drop.containerImage = Comp<Image>(go);
-                drop.dropObjectTyp = f.Contains("Third") ? 106 : f.Contains("Mian") || f.StartsWith("mian") ? 101 : 102;
+                drop.dropObjectTyp = f.ToLower().Contains("third") ? 106 : f.ToLower().Contains("mian") ? 101 : 102;
                 drop.OnEnable();
             };
         Parts(t, "MakeSystem.makeingMask", "Image");

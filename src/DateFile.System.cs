@@ -477,6 +477,7 @@ public partial class DateFile
         Renew(ref tipsTextList);
         //counters and flags
         mianActorId = 0;
+        nextItemId = 1000000;
         year = 1;
         dayTrun = 12;
         dayTime = 0;

@@ -566,6 +566,7 @@ public class StorySystem : MonoBehaviour {
 		}
 		storySystem.SetActive(false);
 		DateFile.instance.UpdateHomeMapShow();
+		HomeSystem.instance.homeSystemButton.interactable = true;
 		ActorMenu.instance.cantChanageTeam = false;
 	}
 

@@ -97,6 +97,7 @@ public class BattleTests
         TestGame.RunUntil(() => gongFa.interactable, 40f);
         Program.Run("click " + Window + "actorGongFaHolder,0/BattleGongFa,70401/GongFaIcon,70401");
         TestGame.RunUntil(() => B.actorGongFaName.text == D.gongFaDate[70401][0], 5f);
+        TestGame.RunUntil(() => (int)Field("actorUseGongFaPower") > 0, 30f);
         TestGame.RunUntil(() => Program.Show(B.battleWindow).Contains("/Damage,"), 30f);
         TestGame.RunUntil(() => D.battleActorsInjurys[hero].Count > 0 && D.battleActorsInjurys[D.enemyBattlerIdDate[0]].Count > 0, 60f);
         string end = EndAndClose();

@@ -83,7 +83,7 @@ public class DuelTests
         }
         int hero = Df.MianActorID(), enemy = Df.enemyBattlerIdDate[0], fame = Fame(hero), left = Shown(s.actorSkillP);
         // A question at strength 0 is always answered, and the asker loses one point.
-        Program.Run("call SkillBattleSystem.QuestionPowerChange -1000");
+        Program.Run("set " + Duel + "questionWindow/questionPowerSlider 0");
         Program.Run("click " + Duel + "questionWindow/actorChooseQuestion,0");
         TestGame.RunUntil(() => Shown(s.actorSkillP) == left - 1, 10);
         // Each concession of the rival costs it three points; the fourth ends the duel in the player's favour.

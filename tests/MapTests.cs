@@ -171,20 +171,29 @@ public class MapTests
         int town = PlaceOf(21, 3);
         List<int> people = D.HaveActor(21, town, true);
         D.actorsDate[people[0]][6] = "1";
-        TravelTo(2, 21, town);
-        // The own tab lists those at peace, the enemy tab the hostile one.
+        TravelTo(2, 21, 0);
+        // Seen from afar the town's people go unnamed; from next door they are named.
+        Click(town);
+        Assert.Contains("Actor," + people[1] + "/listActorNameText: <color=#E1CDAAFF>???</color>", Program.Show(null));
+        Go(1);
+        Click(town);
+        // The own tab lists those at peace, the enemy tab the hostile one; nobody else is there.
         Assert.True(W.placeActorToggle[0].isOn && !W.placeActorToggle[2].interactable);
-        Assert.Contains("actorHolder/Actor," + people[1] + "/listActorNameText: " + D.GetActorName(people[1]), Program.Show(null));
+        Assert.Contains("Actor," + people[1] + "/listActorNameText: " + D.GetActorName(people[1]), Program.Show(null));
         Program.Run("click WorldMapSystem/placeActorToggle,1");
         string list = Program.Show(Program.Find("WorldMapSystem/actorHolder"));
         Assert.Contains("Actor," + people[0] + "/listActorNameText: ", list);
         Assert.DoesNotContain("Actor," + people[1], list);
-        // The place menu opens its work window; a click on a person here opens a talk.
+        // A person elsewhere only gives a tip; at the hero's place a click opens a talk.
+        Program.Run("click WorldMapSystem/actorHolder/Actor," + people[0]);
+        Assert.Contains("tipsMassage: Too far away to talk.", Program.Show(Program.Find("TipsWindow")));
+        Click(town);
+        TestGame.RunUntil(() => !D.playerMoveing);
         Program.Run("click WorldMapSystem/lookToChoosePlaceButton");
         Assert.True(W.workWindowIsShow && W.allworkButton[0].interactable);
-        Program.Run("click WorldMapSystem/actorHolder/Actor," + people[0]);
+        Program.Run("click WorldMapSystem/actorHolder/Actor," + people[1]);
         TestGame.RunUntil(() => MassageWindow.instance.evenIsShowing, 10f);
-        Assert.Contains("mianActorNameText: " + D.GetActorName(people[0]), Program.Show(Program.Find("MassageWindow")));
+        Assert.Contains("mianActorNameText: " + D.GetActorName(people[1]), Program.Show(Program.Find("MassageWindow")));
     }
 
     [Fact]

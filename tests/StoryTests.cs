@@ -25,8 +25,8 @@ public class StoryTests
 
     /// <summary>
     /// A new game whose hero has left the opening region for Home Hills (as the opening's event 1046 moves him) and
-    /// ended a turn there: Summer Solstice's turn event puts wild sites on the map. He carries two rations; returns
-    /// the neighbouring place whose site he will meet.
+    /// ended a turn there: Summer Solstice's turn event puts wild sites on the map. He carries two rations (as a shop
+    /// sells them); returns the neighbouring place whose site he will meet.
     /// </summary>
     static int Met()
     {
@@ -199,9 +199,10 @@ public class StoryTests
         Program.Run("click " + Board + "CloseButton");
         Yes();
         Engine.Run(1f);
-        // Leaving (401) ends the story but not the site: the map is back, the modifiers cleared, a ration eaten.
+        // Leaving (401) ends the story but not the site: the map and the home button are back, the modifiers cleared,
+        // a ration eaten.
         Assert.False(S.storySystem.activeSelf);
-        Assert.True(WorldMapSystem.instance.worldMapSystemHolder.gameObject.activeSelf);
+        Assert.True(WorldMapSystem.instance.worldMapSystemHolder.gameObject.activeSelf && HomeSystem.instance.homeSystemButton.interactable);
         Assert.True(D.HaveStory(9998, place));
         Assert.Equal((0, false, 1), (D.storyBuffs[-3], ActorMenu.instance.cantChanageTeam, D.GetItemNumber(hero, 4301)));
         // A new board is built for the next visit, with the hero on its start.

@@ -24,6 +24,10 @@ public class StudyTests
         part = D.mianPartId;
         place = D.mianPlaceId;
         hero = D.MianActorID();
+        // A hero of intelligence 60, at 50 in music and swords.
+        D.actorsDate[hero][65] = "60";
+        D.actorsDate[hero][501] = "50";
+        D.actorsDate[hero][609] = "50";
         Program.Run("click HomeSystem/homeSystemButton");
         Open(building, slot);
     }
@@ -48,7 +52,7 @@ public class StudyTests
     void StudyDisk(int gongFa)
     {
         Home(1003);
-        D.ChangeActorGongFa(hero, gongFa, 0, 0);
+        D.ChangeActorGongFa(hero, gongFa, 0, 0, 0, false);
         D.gongFaExperienceP = 1000;
         Program.Run("click " + Building + "openStudyWindowButton");
         Program.Run("call HomeSystem.MoveStudyImage 1");
@@ -56,6 +60,7 @@ public class StudyTests
         Program.Run("click HomeSystem/setStudyWindow/gongFaHolder/GongFa," + gongFa);
         Program.Run("call HomeSystem.StartStudy");
         Program.Run("call HomeSystem.StartStudyGongFa");
+        Random.InitState(7);
         Yes();
         Program.Run("wait 4");
     }
@@ -74,13 +79,20 @@ public class StudyTests
     {
         StudyDisk(40801);
         int goal = Enumerable.Range(0, 98).First(i => S.studyDiskId[i][0] == 1);
-        Random.InitState(7);
-        // Each pick goes to the open tile nearest the goal, until the goal opens.
+        // Each pick goes to the open tile with the shortest way to the goal past the failed tiles, until the goal opens.
         while (S.studyDiskId[goal][3] != 2)
         {
-            int[] open = Enumerable.Range(0, 98).Where(i => S.studyDiskId[i][3] == 2).ToArray();
-            Assert.NotEmpty(open);
-            Tile(open.OrderBy(i => Vector2.Distance(At(i), At(goal))).First());
+            Assert.True(S.closeButton.activeSelf);
+            int[] steps = Enumerable.Repeat(99, 98).ToArray();
+            var way = new System.Collections.Generic.Queue<int>(new[] { goal });
+            for (steps[goal] = 0; way.Count > 0;)
+                for (int at = way.Dequeue(), i = 0; i < 98; i++)
+                    if (steps[i] == 99 && S.studyDiskId[i][3] != 4 && Mathf.Abs(At(i).x - At(at).x) <= 1 && Vector2.Distance(At(i), At(at)) < 2.1f)
+                    {
+                        steps[i] = steps[at] + 1;
+                        way.Enqueue(i);
+                    }
+            Tile(Enumerable.Range(0, 98).Where(i => S.studyDiskId[i][3] == 2).OrderBy(i => steps[i]).First());
         }
         int gain = S.studyDiskOk.Where(i => S.studyDiskId[i][3] == 3).Sum(i => S.GetStudyPower(i));
         Assert.True(gain > 0);
@@ -99,15 +111,16 @@ public class StudyTests
         StudyDisk(40801);
         int start = Enumerable.Range(0, 98).First(i => S.studyDiskId[i][0] == 0 && S.studyDiskId[i][3] == 3);
         int[] open = Enumerable.Range(0, 98).Where(i => S.studyDiskId[i][3] == 2).ToArray();
-        Assert.All(open, i => Assert.True(Vector2.Distance(At(i), At(start)) < 2.1f));
+        // The tiles next to the start open: the six around it, less those its name lists as off the board.
+        Assert.Equal(6 - S.studyGameobject[start].name.Split('|')[1].Split(',').Count(slot => slot != "-1"), open.Length);
+        Assert.All(open, i => Assert.True(Mathf.Abs(At(i).x - At(start).x) <= 1 && Vector2.Distance(At(i), At(start)) < 2.1f));
         // A closed tile does not react; an open one is won or lost and costs a turn.
         Tile(Enumerable.Range(0, 98).First(i => S.studyDiskId[i][3] == 1 && S.studyDiskId[i][0] != 1));
         Assert.Empty(S.studyDiskOk);
         Tile(open[0]);
         Assert.Equal(new[] { open[0] }, S.studyDiskOk);
         Assert.Contains(S.studyDiskId[open[0]][3], new[] { 3, 4 });
-        Assert.StartsWith("<color=#", S.studyTurnText.text);
-        Assert.Contains(">1</color> / 20", S.studyTurnText.text);
+        Assert.Contains(">" + D.studyDiskDate[S.studyDiskId[open[0]][0]][1] + "</color> / ", S.studyTurnText.text);
         Program.Run("call StudyWindow.CloseStudyWindowButton");
         Assert.Equal(507, OnClick.instance.ID);
         Yes();
@@ -159,7 +172,9 @@ public class StudyTests
     {
         Home(1003);
         int book = D.GetItem(hero, 540801, 1);
-        // Page 1 is read, page 2 half read from an earlier sitting.
+        Random.InitState(5);
+        // The gong-fa is new to the hero; page 1 is read, page 2 half read from an earlier sitting.
+        D.actorGongFas[hero].Remove(40801);
         D.gongFaBookPages[40801] = new[] { 0, 1, -50, 0, 0, 0, 0, 0, 0, 0 };
         Read(book);
         Program.Run("call ReadBook.UseIntPower 6");
@@ -214,7 +229,7 @@ public class StudyTests
         Program.Run("click " + Make + "MakeWindow,0/addResourceLevelButton,0");
         Assert.Contains("makeStateText,3: <color=#E4504DFF>Short of resources</color>", Program.Show(Program.Find(Make)));
         Program.Run("click " + Make + "MakeWindow,0/startWorkButton,0");
-        Assert.False(YesOrNoWindow.instance.yesOrNoWindow.gameObject.activeSelf);
+        Assert.False(YesOrNoWindow.instance.yesOrNoIsShow);
         Assert.Equal(1, D.GetItemNumber(hero, 5006));
         Assert.Equal(49, ActorMenu.instance.ActorResource(hero)[2]);
     }
@@ -223,7 +238,7 @@ public class StudyTests
     public void AnItemIsRepairedRefinedAndPoisoned()
     {
         Home(1004);
-        int tool = D.GetItem(hero, 3003, 1), mortar = D.GetItem(hero, 3004, 1), blade = D.GetItem(hero, 5005, 1), venom = D.GetItem(hero, 8301, 1);
+        int tool = D.GetItem(hero, 3003, 1), mortar = D.GetItem(hero, 3004, 1), blade = D.GetItem(hero, 80209, 1), venom = D.GetItem(hero, 8301, 1);
         D.GetItem(hero, 5007, 1);
         D.actorsDate[hero][403] = "100";
         D.actorsDate[hero][405] = "100";
