@@ -80,7 +80,7 @@ public static class Program
         object instance = null;
         FieldInfo field = type.GetField("instance", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
         if (field != null) instance = field.GetValue(null);
-        if (instance == null) instance = typeof(UnityEngine.Object).GetMethod("FindObjectOfType").MakeGenericMethod(type).Invoke(null, null);
+        if (instance == null && typeof(UnityEngine.Object).IsAssignableFrom(type)) instance = typeof(UnityEngine.Object).GetMethod("FindObjectOfType").MakeGenericMethod(type).Invoke(null, null);
         foreach (MethodInfo m in type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static))
         {
             ParameterInfo[] ps = m.GetParameters();

@@ -61,11 +61,11 @@ public class WorldMapPlace : MonoBehaviour, IPointerClickHandler, IEventSystemHa
 
 	/// <summary>
 	/// A place shown or hidden since it was drawn (the hero's arrival reveals it and its
-	/// neighbours) is drawn again.
+	/// neighbours) is drawn again; not while the world is being cleared for another scene.
 	/// </summary>
 	private void LateUpdate()
 	{
-		if (base.name.Split(',').Length == 4 && DateFile.instance.HaveShow(this.GetPartId(), this.placeId) != this.drawnShow)
+		if (base.name.Split(',').Length == 4 && DateFile.instance.newWorldDate.ContainsKey(this.GetPartId()) && DateFile.instance.HaveShow(this.GetPartId(), this.placeId) != this.drawnShow)
 		{
 			this.UpdatePlaceImage();
 			this.UpdatePlaceActors();

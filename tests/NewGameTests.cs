@@ -110,4 +110,14 @@ public class NewGameTests
         Assert.Equal(saved, (df.mianPlaceId, df.dayTrun, df.year, df.newWorldDate[9999].Count, df.actorItemsDate[hero].Count));
         Assert.Contains("placeNameText: Old Hut", Program.Show(null));
     }
+
+    [Fact]
+    public void TheOpeningsSetOutReplyTakesTheHeroToTheLandOfTheirBirth()
+    {
+        TestGame.Start();
+        TestGame.NewGame();
+        Program.Run("click MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose,100100002");
+        TestGame.RunUntil(() => DateFile.instance.mianPartId != 9999, 30f);
+        Assert.Equal(DateFile.instance.birthWorldId, DateFile.instance.mianWorldId);
+    }
 }

@@ -12,7 +12,7 @@ public class ScoreTests
 
     static string Screen(string path) { return Program.Show(Program.Find(path)); }
 
-    /// <summary>Answers the event on screen with the reply and waits until the window is idle or shows the next event.</summary>
+    /// <summary>Waits for the reply on screen, clicks it and lets a second pass.</summary>
     static void Answer(int reply)
     {
         TestGame.RunUntil(() => Program.Find("MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose," + reply) != null);
@@ -30,7 +30,7 @@ public class ScoreTests
     // ---------------------------------------------------------------- job 44
 
     /// <summary>A new game whose hero has earned deeds and has an heir in the family; the hero dies and fate picks the heir.</summary>
-    static (int oldHero, int heir) HeroDiesWithAnHeir()
+    static (int hero, int heir) HeroDiesWithAnHeir()
     {
         TestGame.Start();
         TestGame.NewGame();
@@ -49,7 +49,7 @@ public class ScoreTests
     [Fact]
     public void AfterAnHeirTakesOverTheOldHeroScoreIsSpentOnAPerkAndTheSettingsAndTheNewHeroCarryOn()
     {
-        (int oldHero, int heir) = HeroDiesWithAnHeir();
+        int heir = HeroDiesWithAnHeir().heir;
         Assert.Equal(heir, D.MianActorID());
         Answer(1701);
         Answer(1801);
@@ -84,7 +84,7 @@ public class ScoreTests
     [Fact]
     public void APerkDearerThanThePointsLeftIsRefusedAndTheGongFaPerkForgetsTheChosenArt()
     {
-        (int oldHero, int heir) = HeroDiesWithAnHeir();
+        int heir = HeroDiesWithAnHeir().heir;
         D.ChangeActorGongFa(heir, 70401, 100);
         Answer(1701);
         Answer(1801);

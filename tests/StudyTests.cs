@@ -271,7 +271,7 @@ public class StudyTests
         // Poison is coated at the Apothecary with a mortar: the venom's 10 a grade, times 10, on field 71, paid in herbs.
         Program.Run("click " + Make + "CloseButton");
         Program.Run("call HomeSystem.CloseBuildingWindow");
-        Open(1006, 5);
+        Open(1007, 5);
         int venomHp = int.Parse(D.GetItemDate(venom, 901));
         Program.Run("click " + Building + "openMakeWindowButton");
         Program.Run("click " + Make + "makeToggle,3");
