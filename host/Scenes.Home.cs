@@ -163,7 +163,7 @@ public static partial class Scenes
 
         // The warehouse: one list per item class (item col 4) on each side, a toggle per class; bag icons drop onto the warehouse (201) and back (202).
         Under(t, "Warehouse", "warehouseWindow", "actorItemSize", "warehouseItemSize", "actorItemHolder", "warehouseItemHolder", "actorItemToggle", "warehouseItemToggle", "actorItemDes", "warehouseItemDes");
-        Lengths(t, "Warehouse", 5, "actorItemHolder", "warehouseItemHolder", "actorItemToggle", "warehouseItemToggle");
+        Lengths(t, "Warehouse", 6, "actorItemHolder", "warehouseItemHolder", "actorItemToggle", "warehouseItemToggle");
         Parts(t, "Warehouse.actorItemDes", "Image", "DropObject");
         Parts(t, "Warehouse.warehouseItemDes", "Image", "DropObject");
         t.wiring["Warehouse.actorItemDes"] = (o, go) => HomeDrop(go, 202);

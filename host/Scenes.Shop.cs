@@ -27,7 +27,8 @@ public static partial class Scenes
         // The shop and the book shop: lists by item class (item column 4), and the drop targets of
         // their item icons (dragItemDes[i] takes drag type 301+i, 306+i in the book shop).
         Lengths(t, "ShopSystem", 8, "shopUiText");
-        Lengths(t, "ShopSystem", 5, "actorItemToggle", "shopItemToggle", "actorItemHolder", "shopItemHolder", "dragItemDes");
+        Lengths(t, "ShopSystem", 6, "actorItemToggle", "shopItemToggle", "actorItemHolder", "shopItemHolder");
+        Lengths(t, "ShopSystem", 5, "dragItemDes");
         Lengths(t, "ShopSystem", 12, "equipIcons", "equipHpText");
         Lengths(t, "BookShopSystem", 8, "shopUiText");
         Lengths(t, "BookShopSystem", 4, "dragItemDes");
