@@ -511,18 +511,6 @@ public partial class DateFile
         return maxValue;
     }
 
-    /// <summary>Fame won in battle raises the value of the part the player is in.</summary>
-    public void ChangeWorldMapFame(int fame)
-    {
-        SetGangValue(mianWorldId, mianPartId, fame);
-    }
-
-    /// <summary>Prestige won in battle goes to the main actor's resource 6.</summary>
-    public void ChangeWorldMapPrestige(int prestige)
-    {
-        UIDate.instance.ChangeResource(MianActorID(), 6, prestige);
-    }
-
     // ---------------------------------------------------------------- gangs
 
     /// <summary>A gang's value for key: its own entry in gangDate, else its preset's (presetGangDate).</summary>
@@ -826,17 +814,5 @@ public partial class DateFile
             }
         }
         return null;
-    }
-
-    // ---------------------------------------------------------------- battle-end hooks
-
-    /// <summary>Battle end (src/BattleSystem.16.cs) when a festival is on; nothing of a festival is kept here.</summary>
-    public void EndFestival()
-    {
-    }
-
-    /// <summary>Battle end (src/BattleSystem.16.cs) moves the winning team; nothing of team places is kept here.</summary>
-    public void TeamChangePlace(int teamId, int arg2, int arg3, int arg4, int arg5, bool arg6, bool arg7)
-    {
     }
 }

@@ -8,14 +8,11 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool mute;
-        public bool playOnAwake = true;
         public bool isPlaying { get; private set; }
         public float time;
         public void Play() { isPlaying = clip != null; time = 0; }
         public void Stop() { isPlaying = false; }
         public void Pause() { isPlaying = false; }
-        public void UnPause() { isPlaying = clip != null; }
         public void PlayOneShot(AudioClip shot) { }
         public void PlayOneShot(AudioClip shot, float volumeScale) { }
     }

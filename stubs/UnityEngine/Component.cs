@@ -119,8 +119,6 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> messageCache = new Dictionary<(Type, string), MethodInfo>();
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
-        public bool useGUILayout = true;
-
         internal static MethodInfo FindMethod(Type type, string name)
         {
             lock (messageCache)
@@ -202,8 +200,5 @@ namespace UnityEngine
 
         public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.target == this && i.method == methodName); }
 
-        public bool IsInvoking(string methodName) { return Engine.invokes.Exists(i => i.target == this && i.method == methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

@@ -124,11 +124,7 @@ namespace UnityEngine
         public static float unscaledDeltaTime = Engine.FrameTime;
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
-        public static float smoothDeltaTime { get { return deltaTime; } }
-        public static float fixedTime { get { return time; } }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static int frameCount;
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
     }
 
     public class YieldInstruction { }

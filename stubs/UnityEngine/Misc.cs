@@ -12,25 +12,17 @@ namespace UnityEngine
         public static Action<string> output = s => Console.Error.WriteLine(s);
         public static void Log(object message) { output("[log] " + message); }
         public static void LogWarning(object message) { output("[warning] " + message); }
-        public static void LogError(object message) { output("[error] " + message); }
         public static void LogException(Exception e) { output("[exception] " + e); }
     }
-
-    public enum RuntimePlatform { WindowsPlayer = 2, LinuxPlayer = 13 }
 
     public static class Application
     {
         public static string dataPath = AppContext.BaseDirectory.TrimEnd('/', '\\');
         public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "game-saves");
-        public static string streamingAssetsPath { get { return dataPath + "/StreamingAssets"; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static string version = "1.0";
         public static bool isPlaying = true;
-        public static int targetFrameRate = -1;
-        public static bool runInBackground;
         public static Action quitHandler;
         public static void Quit() { quitHandler?.Invoke(); }
-        public static void OpenURL(string url) { }
     }
 
     public struct Resolution
@@ -39,30 +31,24 @@ namespace UnityEngine
         public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; }
     }
 
-    public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
-
     public static class Screen
     {
         public static int width = 1920;
         public static int height = 1080;
         public static bool fullScreen;
-        public static FullScreenMode fullScreenMode;
         public static Resolution[] resolutions = {
             new Resolution { width = 1280, height = 720, refreshRate = 60 },
             new Resolution { width = 1600, height = 900, refreshRate = 60 },
             new Resolution { width = 1920, height = 1080, refreshRate = 60 } };
-        public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
         public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
         public static void SetResolution(int w, int h, bool full, int preferredRefreshRate) { SetResolution(w, h, full); }
     }
 
     public enum CursorMode { Auto, ForceSoftware }
-    public enum CursorLockMode { None, Locked, Confined }
 
     public static class Cursor
     {
         public static bool visible = true;
-        public static CursorLockMode lockState;
         public static Texture2D current;
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { current = texture; }
     }
@@ -73,30 +59,17 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         static int downFrame = -1;
-        public static Vector3 mousePosition;
         public static Vector2 mouseScrollDelta;
-        public static bool anyKey { get { return held.Count > 0; } }
-        public static bool anyKeyDown { get { return downFrame == Time.frameCount && down.Count > 0; } }
 
         public static void Press(KeyCode key) { held.Add(key); down.Add(key); downFrame = Time.frameCount + 1; }
-
-        public static void Release(KeyCode key) { held.Remove(key); }
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
 
         public static bool GetKeyDown(KeyCode key) { return downFrame == Time.frameCount && down.Contains(key); }
 
-        public static bool GetKeyUp(KeyCode key) { return false; }
-
-        public static bool GetMouseButton(int button) { return false; }
-
         public static bool GetMouseButtonDown(int button) { return false; }
 
-        public static bool GetMouseButtonUp(int button) { return false; }
-
         public static float GetAxis(string axisName) { return axisName == "Mouse ScrollWheel" ? mouseScrollDelta.y : 0f; }
-
-        public static bool GetButtonDown(string buttonName) { return false; }
 
         internal static void EndFrame() { if (Time.frameCount >= downFrame) { down.Clear(); held.Clear(); } }
     }
@@ -156,7 +129,6 @@ namespace UnityEngine
             }
         }
 
-        public static AsyncOperation UnloadUnusedAssets() { AsyncOperation op = new AsyncOperation(); op.Complete(); return op; }
     }
 
     public class Texture : Object
@@ -174,7 +146,6 @@ namespace UnityEngine
     {
         public Rect rect { get { return new Rect(0, 0, 64, 64); } }
         public Texture2D texture { get { return new Texture2D(64, 64); } }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite(); }
     }
 
     public class TextAsset : Object
@@ -201,22 +172,13 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public static Camera main { get { return FindObjectOfType<Camera>(); } }
-        public float orthographicSize = 5f;
-        public float fieldOfView = 60f;
-        public Color backgroundColor;
-        public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
-        public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
     }
-
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 
     public class Canvas : Behaviour
     {
-        public RenderMode renderMode;
         public Camera worldCamera;
         public int sortingOrder;
         public string sortingLayerName = "Default";
         public bool overrideSorting;
-        public float scaleFactor = 1f;
     }
 }

@@ -7,13 +7,11 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, DontSave = 52, HideAndDontSave = 61 }
 
     public class Object
     {
         string objectName = "";
         internal bool destroyed;
-        public HideFlags hideFlags;
 
         public virtual string name { get { return objectName; } set { objectName = value ?? ""; } }
 
@@ -44,8 +42,6 @@ namespace UnityEngine
             if (ReferenceEquals(obj, null)) return;
             Engine.ScheduleDestroy(obj, t);
         }
-
-        public static void DestroyImmediate(Object obj) { if (!ReferenceEquals(obj, null)) obj.DestroyNow(); }
 
         internal virtual void DestroyNow() { destroyed = true; }
 

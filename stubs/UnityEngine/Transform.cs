@@ -111,8 +111,6 @@ namespace UnityEngine
             return current;
         }
 
-        public Transform FindChild(string n) { return Find(n); }
-
         public bool IsChildOf(Transform p)
         {
             for (Transform t = this; t != null; t = t.parentValue) if (t == p) return true;
@@ -129,12 +127,6 @@ namespace UnityEngine
             list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
         }
 
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
-        public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
-
         public void Translate(Vector3 translation) { localPositionValue += translation; }
 
         public void Translate(float x, float y, float z) { localPositionValue += new Vector3(x, y, z); }
@@ -142,10 +134,6 @@ namespace UnityEngine
         public void Rotate(Vector3 eulers) { localRotationValue = localRotationValue * Quaternion.Euler(eulers); }
 
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-
-        public void LookAt(Transform target) { }
-
-        public Vector3 TransformPoint(Vector3 p) { return position + Vector3.Scale(lossyScale, p); }
 
         public Vector3 InverseTransformPoint(Vector3 p)
         {
@@ -161,14 +149,10 @@ namespace UnityEngine
         public enum Axis { Horizontal, Vertical }
         public enum Edge { Left, Right, Top, Bottom }
 
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
         public Vector2 sizeDelta = new Vector2(100f, 100f);
 
         public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
-
-        public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
 
         public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
 

@@ -15,7 +15,6 @@ namespace UnityEngine.EventSystems
         public BaseEventData(EventSystem eventSystem) { }
         public bool used { get; private set; }
         public void Use() { used = true; }
-        public GameObject selectedObject { get; set; }
     }
 
     public class PointerEventData : BaseEventData
@@ -29,10 +28,7 @@ namespace UnityEngine.EventSystems
         public InputButton button { get; set; }
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
-        public Vector2 scrollDelta { get; set; }
-        public int clickCount { get; set; } = 1;
         public bool dragging { get; set; }
-        public float clickTime { get; set; }
     }
 
     public interface IEventSystemHandler { }
@@ -54,8 +50,6 @@ namespace UnityEngine.EventSystems
     {
         public static EventSystem current { get; set; }
         public GameObject currentSelectedGameObject { get; private set; }
-        public bool IsPointerOverGameObject() { return false; }
-        public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
     }
 
     public static class ExecuteEvents

@@ -22,14 +22,10 @@ namespace UnityEngine.Events
 
         public void AddListener(TAction call) { runtime.Add(call); }
 
-        public void RemoveListener(TAction call) { runtime.Remove(call); }
-
         /// <summary>A listener as the scene file would wire it.</summary>
         public void AddPersistentListener(TAction call) { persistent.Add(call); }
 
         public override void RemoveAllListeners() { runtime.Clear(); }
-
-        public int GetPersistentEventCount() { return persistent.Count; }
 
         protected List<TAction> Calls() { List<TAction> all = new List<TAction>(persistent); all.AddRange(runtime); return all; }
 

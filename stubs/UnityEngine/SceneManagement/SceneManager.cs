@@ -10,7 +10,6 @@ namespace UnityEngine.SceneManagement
     {
         public int buildIndex;
         public string name { get { return "Scene" + buildIndex; } }
-        public bool isLoaded { get { return true; } }
     }
 
     public enum LoadSceneMode { Single, Additive }

@@ -8,20 +8,10 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public struct ColorBlock
-    {
-        public Color normalColor, highlightedColor, pressedColor, disabledColor;
-        public float colorMultiplier, fadeDuration;
-    }
-
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
     {
-        public enum Transition { None, ColorTint, SpriteSwap, Animation }
-
         bool interactableValue = true;
         public Graphic targetGraphic;
-        public Transition transition = Transition.ColorTint;
-        public ColorBlock colors;
 
         public bool interactable { get { return interactableValue; } set { interactableValue = value; } }
 
@@ -37,8 +27,6 @@ namespace UnityEngine.UI
             }
             return true;
         }
-
-        public virtual void Select() { }
 
         [System.NonSerialized] bool isPointerDown;
 
@@ -74,12 +62,10 @@ namespace UnityEngine.UI
 
     public class Toggle : Selectable, IPointerClickHandler
     {
-        public enum ToggleTransition { None, Fade }
         public class ToggleEvent : UnityEvent<bool> { }
 
         public ToggleEvent onValueChanged = new ToggleEvent();
         public Graphic graphic;
-        public ToggleTransition toggleTransition;
         ToggleGroup groupValue;
         bool isOnValue;
 
@@ -160,8 +146,6 @@ namespace UnityEngine.UI
 
         public bool AnyTogglesOn() { foreach (Toggle t in toggles) if (t.isOn) return true; return false; }
 
-        public IEnumerable<Toggle> ActiveToggles() { return toggles.FindAll(t => t.isOn); }
-
         public void SetAllTogglesOff() { SetAllTogglesOff(true); }
 
         public void SetAllTogglesOff(bool sendCallback)
@@ -190,8 +174,6 @@ namespace UnityEngine.UI
 
         public float value { get { return valueField; } set { Set(value, true); } }
 
-        public float normalizedValue { get { return Mathf.Approximately(minValueField, maxValueField) ? 0 : Mathf.InverseLerp(minValueField, maxValueField, valueField); } set { this.value = Mathf.Lerp(minValueField, maxValueField, value); } }
-
         public void SetValueWithoutNotify(float input) { Set(input, false); }
 
         void Set(float input, bool notify)
@@ -210,7 +192,6 @@ namespace UnityEngine.UI
         public ScrollEvent onValueChanged = new ScrollEvent();
         public RectTransform handleRect;
         public float size = 0.2f;
-        public int numberOfSteps;
         float valueField;
         public float value { get { return valueField; } set { float v = Mathf.Clamp01(value); if (v == valueField) return; valueField = v; onValueChanged.Invoke(v); } }
     }
@@ -220,7 +201,6 @@ namespace UnityEngine.UI
         public class SubmitEvent : UnityEvent<string> { }
         public class OnChangeEvent : UnityEvent<string> { }
 
-        public SubmitEvent onEndEdit = new SubmitEvent();
         public OnChangeEvent onValueChanged = new OnChangeEvent();
         public Text textComponent;
         public Graphic placeholder;
@@ -241,9 +221,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public bool isFocused { get { return false; } }
-
-        public void ActivateInputField() { }
     }
 
     public class Dropdown : Selectable
@@ -310,18 +287,14 @@ namespace UnityEngine.UI
         public RectTransform content, viewport;
         public Scrollbar horizontalScrollbar, verticalScrollbar;
         public bool horizontal = true, vertical = true;
-        public float scrollSensitivity = 1f;
         public Vector2 velocity;
         public float verticalNormalizedPosition = 1f;
         public float horizontalNormalizedPosition;
-        public Vector2 normalizedPosition { get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); } set { horizontalNormalizedPosition = value.x; verticalNormalizedPosition = value.y; } }
-        public void StopMovement() { velocity = Vector2.zero; }
     }
 
     public abstract class LayoutGroup : UIBehaviour
     {
         public RectOffset padding = new RectOffset();
-        public TextAnchor childAlignment;
     }
 
     public class RectOffset
@@ -332,7 +305,6 @@ namespace UnityEngine.UI
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
         public float spacing;
-        public bool childForceExpandWidth = true, childForceExpandHeight = true, childControlWidth, childControlHeight;
     }
 
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
@@ -341,10 +313,8 @@ namespace UnityEngine.UI
 
     public class GridLayoutGroup : LayoutGroup
     {
-        public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
         public Vector2 cellSize = new Vector2(100, 100);
         public Vector2 spacing;
-        public Constraint constraint;
         public int constraintCount = 2;
     }
 
@@ -352,12 +322,6 @@ namespace UnityEngine.UI
 
     public class LayoutElement : UIBehaviour
     {
-        public float minWidth = -1, minHeight = -1, preferredWidth = -1, preferredHeight = -1;
-        public bool ignoreLayout;
     }
 
-    public static class LayoutRebuilder
-    {
-        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
-    }
 }

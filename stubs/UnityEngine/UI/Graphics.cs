@@ -8,7 +8,6 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
         public Material material;
         float canvasAlpha = 1f;
         float fadeFrom, fadeTo = 1f, fadeStart, fadeLength;
@@ -35,8 +34,6 @@ namespace UnityEngine.UI
 
         bool fadeIgnoresTimeScale;
 
-        public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) { color = targetColor; }
-
         static void UpdateFades()
         {
             foreach (Graphic g in fadingGraphics.ToArray())
@@ -48,34 +45,21 @@ namespace UnityEngine.UI
             }
         }
 
-        public virtual void SetNativeSize() { }
-
-        public virtual void SetAllDirty() { }
     }
 
     public class MaskableGraphic : Graphic
     {
-        public bool maskable = true;
     }
 
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-
-    public enum HorizontalWrapMode { Wrap, Overflow }
-
-    public enum VerticalWrapMode { Truncate, Overflow }
 
     public class Text : MaskableGraphic
     {
         string textValue = "";
         public Font font;
         public int fontSize = 14;
-        public UnityEngine.FontStyle fontStyle;
         public TextAnchor alignment;
-        public bool supportRichText = true;
-        public bool resizeTextForBestFit;
         public float lineSpacing = 1f;
-        public HorizontalWrapMode horizontalOverflow;
-        public VerticalWrapMode verticalOverflow;
 
         public virtual string text { get { return textValue; } set { textValue = value ?? ""; } }
 
@@ -87,15 +71,9 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
 
         public Sprite sprite;
-        public Sprite overrideSprite;
         public Type type;
-        public FillMethod fillMethod;
-        public bool preserveAspect;
-        public bool fillClockwise = true;
-        public int fillOrigin;
         float fillAmountValue = 1f;
 
         public float fillAmount { get { return fillAmountValue; } set { fillAmountValue = Mathf.Clamp01(value); } }
@@ -104,20 +82,16 @@ namespace UnityEngine.UI
     public class RawImage : MaskableGraphic
     {
         public Texture texture;
-        public Rect uvRect = new Rect(0, 0, 1, 1);
     }
 
     public class Mask : UIBehaviour
     {
-        public bool showMaskGraphic = true;
     }
 
     public class RectMask2D : UIBehaviour { }
 
     public class Outline : UIBehaviour
     {
-        public Color effectColor = Color.black;
-        public Vector2 effectDistance = new Vector2(1, -1);
     }
 
     public class Shadow : Outline { }
@@ -131,7 +105,6 @@ namespace UnityEngine
     {
         float alphaValue = 1f;
         public bool interactable = true;
-        public bool blocksRaycasts = true;
         public bool ignoreParentGroups;
         public float alpha { get { return alphaValue; } set { alphaValue = Mathf.Clamp01(value); } }
     }
@@ -139,7 +112,5 @@ namespace UnityEngine
     public class CanvasRenderer : Component
     {
         public float alpha = 1f;
-        public void SetAlpha(float value) { alpha = value; }
-        public float GetAlpha() { return alpha; }
     }
 }
