@@ -1214,7 +1214,7 @@ public partial class DateFile
     private void SetNewPlace(int partId, int placeId, int templateId, Dictionary<int, Dictionary<int, string>> villageNames)
     {
         newWorldDate[partId][placeId][999] = templateId.ToString();
-        if (int.Parse(placeWorldDate[templateId][31]) != 0 && villageNames.Count > 0)
+        if (int.Parse(placeWorldDate[templateId][31]) == 1 && villageNames.Count > 0)
         {
             List<int> nameIds = new List<int>(villageNames.Keys);
             int nameId = nameIds[UnityEngine.Random.Range(0, nameIds.Count)];
@@ -1225,7 +1225,8 @@ public partial class DateFile
 
     /// <summary>
     /// Seeds every home of the new map whose place names a core building (PalceWorld column 95)
-    /// with that building, level 1 and built, on the centre slot of its grid.
+    /// with that building, level 1 and built, on the centre slot of its grid. A station (1006)
+    /// makes its place the station of its region, as a finished one does at the turn.
     /// </summary>
     public void MakeHomeMapDate()
     {
@@ -1243,6 +1244,10 @@ public partial class DateFile
                 slot[0] = building;
                 slot[1] = 1;
                 slot[2] = 1;
+                if (building == 1006)
+                {
+                    baseWorldDate[int.Parse(GetGangDate(int.Parse(GetNewMapDate(part.Key, place.Key, 94)), 11))][part.Key][1] = place.Key;
+                }
             }
         }
     }

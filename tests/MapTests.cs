@@ -130,6 +130,8 @@ public class MapTests
         Assert.Equal((-1, "That region has no station."), (OnClick.instance.ID, YesOrNoWindow.instance.yesOrNoMassage.text));
         Yes();
         int money = Resource(5), time = D.dayTime, town = PlaceOf(21, 3);
+        // A town's station (building 1006) is its region's station from the start.
+        Assert.Equal((1006, town), (D.homeBuildingsDate[21][town][4][0], D.baseWorldDate[2][21][1]));
         TravelTo(2, 21, town);
         Assert.Equal((2, 21, town), (D.mianWorldId, D.mianPartId, D.mianPlaceId));
         // 36 days from the opening land to Jade Lake (a turn passes on the way) and 36×1×5 money.
@@ -137,6 +139,69 @@ public class MapTests
         string screen = Program.Show(null);
         Assert.Contains("WorldMapPlace,2,21," + town + "/placeNameText: Jade Lake Town", screen);
         Assert.Contains("worldMapNameText: <color=#FBFBFBFF>Jade Lake</color><color=#E1CDAAFF>[Jade Lake Town Side]</color>", screen);
+    }
+
+    static void Reply(int id)
+    {
+        string choice = "MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose," + id;
+        TestGame.RunUntil(() => Program.Find(choice) != null, 60f);
+        Program.Run("click " + choice);
+    }
+
+    [Fact]
+    public void TheBirthVillageFoundedOnTheWayBuildsAStationToSetOutFrom()
+    {
+        TestGame.Start();
+        TestGame.NewGame();
+        Reply(100100002);
+        int part = int.Parse(D.GetGangDate(16, 3)), home = int.Parse(D.GetGangDate(16, 4));
+        // The hidden places around the village (event 1100) lead to it and its founding (1228 .. 1263);
+        // the hero may arrive on one of them.
+        const string smoke = "Smoke rises from a village nearby.";
+        TestGame.RunUntil(() => Program.Show(null).Contains("You reach the land of your birth.") || Program.Show(null).Contains(smoke));
+        if (!Program.Show(null).Contains(smoke))
+        {
+            Reply(900700001);
+            Go(D.GetWorldMapNeighbor(part, home).Find(p => p != home && D.HaveShow(part, p) == 0));
+        }
+        Reply(110000001);
+        Reply(108500001);
+        Go(home);
+        Reply(122800001);
+        Reply(122900001);
+        Reply(125500001);
+        Program.Run("click HomeSystem/homeSystemButton");
+        Program.Run("wait 1");
+        Program.Run(string.Format("click HomeSystem/homeSystem/homeMapHolder/HomeMapPlace,{0},{1},1/buildingButton", part, home));
+        Program.Run("wait 1");
+        Program.Run("click HomeSystem/buildingWindow/buildingTypHolder/buildingTyp,1");
+        Program.Run("call HomeSystem.StartNewBuilding");
+        Yes();
+        Program.Run("call HomeSystem.CloseBuildingWindow");
+        Program.Run("call HomeSystem.CloseHomeSystem");
+        // Outside a station the region window refuses; the station stands after its two turns.
+        Travel(D.birthWorldId, int.Parse(D.allWorldDate[D.birthWorldId][101]));
+        Assert.Equal("You can set out only from a station.", YesOrNoWindow.instance.yesOrNoMassage.text);
+        Yes();
+        Program.Run("call WorldMapSystem.ColsePartWorldMapWindow");
+        for (int turn = 0; turn < 2; turn++)
+        {
+            TestGame.RunUntil(() => !UIDate.instance.trunChangeImage[0].gameObject.activeSelf && !W.partWorldMapWindow.activeSelf, 10f);
+            Program.Run("call UIDate.ChangeTrunButton");
+            Yes();
+            TestGame.RunUntil(() => UIDate.instance.trunChangeWindow.activeSelf, 60f);
+            Program.Run("click UIDate/trunChangeWindow");
+        }
+        Assert.Equal(new[] { 1, home }, new[] { D.baseWorldDate[D.birthWorldId][part][0], D.baseWorldDate[D.birthWorldId][part][1] });
+        TestGame.RunUntil(() => !UIDate.instance.trunChangeImage[0].gameObject.activeSelf, 10f);
+        int town = int.Parse(D.allWorldDate[D.birthWorldId][101]);
+        Travel(D.birthWorldId, town);
+        Yes();
+        TestGame.RunUntil(() =>
+        {
+            if (UIDate.instance.trunChangeWindow.activeSelf) Program.Run("click UIDate/trunChangeWindow");
+            return D.mianPartId == town && !D.doMapMoveing && TestGame.LoadedScene(3);
+        }, 120f);
     }
 
     [Fact]
