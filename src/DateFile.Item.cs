@@ -735,8 +735,8 @@ public partial class DateFile
     /// <summary>
     /// Picks a name. The result is {surname id, given name}; a surname id of 0 or less picks a
     /// random surname, and the given name comes from the names of the gender (actorNamePool). Without setName the first argument is a gender and nothing is written;
-    /// with setName it is an actor, whose fields 29 (surname id), 5 (surname text, when one is
-    /// given) and 0 (given name) are written.
+    /// with setName it is an actor, whose fields 29 (surname id), 5 (the surname given, or the
+    /// text of the surname id when the surname table holds it) and 0 (given name) are written.
     /// </summary>
     public string[] MakeActorName(int actorId, int surnameId, string surname, bool setName)
     {
@@ -757,6 +757,10 @@ public partial class DateFile
             if (surname != null && surname != "" && surname != "0")
             {
                 actorsDate[actorId][5] = surname;
+            }
+            else if (actorSurnameDate.ContainsKey(surnameId))
+            {
+                actorsDate[actorId][5] = actorSurnameDate[surnameId][0];
             }
             actorsDate[actorId][0] = name;
         }
