@@ -35,7 +35,13 @@ public static partial class Scenes
         foreach (string shop in new[] { "ShopSystem", "BookShopSystem" })
         {
             int firstDrop = shop == "ShopSystem" ? 301 : 306;
-            t.wiring[shop + ".shopWindow"] = (o, go) => go.SetActive(false);
+            // Closed at the start; its close button closes it, as Esc does.
+            Parts(t, shop + ".shopWindow", "CloseButton/Button");
+            t.wiring[shop + ".shopWindow"] = (o, go) =>
+            {
+                go.SetActive(false);
+                go.transform.Find("CloseButton").GetComponent<Button>().onClick.AddPersistentListener(o is ShopSystem s ? s.CloseShopWindow : ((BookShopSystem)o).CloseShopWindow);
+            };
             Under(t, shop, "shopWindow", "shopUiText", "shopNameText", "shopMoneyText", "actorMoneyText", "actorItemSizeText", "moneyChangeText", "shopBaseLevelBarRight", "shopBaseLevelBarLeft",
                 "shopLevelBarRight", "shopLevelBarLeft", "actorItemToggle", "shopItemToggle", "shopOkButton", "shopRestButton", "actorItemHolder", "shopItemHolder", "buyItemHolder", "sellItemHolder",
                 "dragItemDes", "equipIcons", "equipHpText", "equipWeightText", "changeItemTypToggle");

@@ -161,6 +161,8 @@ public class TalkTests
         Assert.Equal(0, Df.GetItemNumber(Me, 11));
         Assert.Equal(1000 - price + sell, Money);
         Assert.Equal(shopMoney + price - sell, Df.storyShopMoney[1]);
+        Program.Run("click ShopSystem/shopWindow/CloseButton");
+        TestGame.RunUntil(() => !ShopSystem.instance.shopWindow.activeSelf, 5f);
     }
 
     [Fact]
