@@ -896,6 +896,7 @@ public partial class BattleSystem : MonoBehaviour
 			if (this.battleRange <= 40)
 			{
 				base.StartCoroutine(this.TeachingMove(time));
+				base.StartCoroutine(this.ShowFirstBattleEvent(time));
 			}
 		}
 		// moveTyp -1 means no move animation and no move slowdown. 0 and 1 choose between two

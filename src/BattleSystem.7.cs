@@ -237,6 +237,7 @@ public partial class BattleSystem : MonoBehaviour
                 {
                     num3 = 0;
                     base.StartCoroutine(this.TeachingStartGongFa(0.9f));
+                    base.StartCoroutine(this.ShowThirdBattleEvent(0.9f));
                 }
                 else
                 {
@@ -947,6 +948,7 @@ public partial class BattleSystem : MonoBehaviour
                         if (StartBattle.instance.enemyTeamId == 2 && DateFile.instance.teachingOpening == 301)
                         {
                             base.StartCoroutine(this.TeachingAttackDef(1.5f));
+                            base.StartCoroutine(this.ShowSecondBattleEvent(1.5f));
                         }
                         break;
                     }

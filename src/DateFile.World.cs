@@ -484,10 +484,14 @@ public partial class DateFile
 
     // ---------------------------------------------------------------- parts: value and danger
 
-    /// <summary>The part value (‰) of a part: how strongly it stands, baseWorldDate slot 3.</summary>
+    /// <summary>
+    /// The part value (‰) of a part: how strongly it stands, baseWorldDate slot 3; 0 for a part the
+    /// built world does not hold (a tutorial builds only its own part, yet its books' sects live elsewhere).
+    /// </summary>
     public int GetBasePartValue(int worldId, int partId)
     {
-        return baseWorldDate[worldId][partId][3];
+        Dictionary<int, int[]> parts;
+        return baseWorldDate.TryGetValue(worldId, out parts) && parts.ContainsKey(partId) ? parts[partId][3] : 0;
     }
 
     public void SetGangValue(int worldId, int partId, int add)

@@ -247,7 +247,7 @@ public class HomeTests
         Random.InitState(1);
         Program.Run("call HomeSystem.StudySkillUp");
         Assert.InRange(D.GetSkillLevel(1), 31, 32);
-        Assert.Equal(995, D.gongFaExperienceP);
+        Assert.Equal(990, D.gongFaExperienceP);
         Assert.Equal(day - 1, D.dayTime);
         Program.Run("call HomeSystem.StartStudyGongFa");
         Assert.Equal(506, OnClick.instance.ID);

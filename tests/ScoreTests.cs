@@ -226,6 +226,40 @@ public class ScoreTests
     }
 
     [Fact]
+    public void TheSparTutorialShowsItsBattleLessonsInTurnAndEnds()
+    {
+        TestGame.Start();
+        Menu();
+        Program.Run("call MainMenu.OpenTeaching 2");
+        TestGame.RunUntil(() => TestGame.LoadedScene(3) && MassageWindow.instance.evenIsShowing, 300f);
+        Random.InitState(2);
+        Answer(1320001);
+        Answer(1320601);
+        const string Fight = "BattleSystem/battleWindow/";
+        Program.Run("click StartBattle/startBattleWindow/mianBack/startBattleButton");
+        Answer(1320701);
+        Program.Run("set " + Fight + "actorNeedRangeSlider 40");
+        Answer(1322201);
+        // Resumed, the pupil closes to 40 (13209); his strikes begin: a missed sweep (13210, 13213), two extra turns (13214), the guard learned.
+        Program.Run("click " + Fight + "timePauseButton");
+        Answer(1320901);
+        Program.Run("click " + Fight + "timePauseButton");
+        Answer(1321001);
+        Answer(1321301);
+        Answer(1321401);
+        Assert.Equal(303, D.teachingOpening);
+        // The guard, used whenever it lights, resumes the fight and brings it to its end.
+        string guard = "click " + Fight + "actorGongFaHolder,0/BattleGongFa,80605/GongFaIcon,80605";
+        Program.Run(guard);
+        Assert.False(BattleSystem.instance.timePause);
+        TestGame.RunUntil(() => Program.Run(guard) == "" && BattleSystem.instance.battleEndWindow.activeSelf, 300f);
+        Program.Run("click " + Fight + "battleEndWindow/closeBattleEndWindowButton");
+        Answer(1323001);
+        EndLesson();
+        Assert.Equal(3, D.teachingId);
+    }
+
+    [Fact]
     public void TheLastTutorialShowsItsOwnHintsAndUnlocksStartGameAndAFinishedTutorialCountsOnce()
     {
         TestGame.Start();
