@@ -63,6 +63,15 @@ public static partial class Scenes
         HomeClick(t, "HomeSystem.showQuquBoxButton", o => QuquBox.instance.ShowQuquBox());
         HomeClick(t, "HomeSystem.warehouseButton", o => Warehouse.instance.OpenWarehouse());
         HomeClick(t, "HomeSystem.stopRemoveButton", o => ((HomeSystem)o).StopRemoveBuilding());
+        // Study, practice and reading: set the chosen art, practise it, start its breakthrough, take the chosen book, read it.
+        HomeClick(t, "HomeSystem.setGongFaButton", o => ((HomeSystem)o).StartStudy());
+        HomeClick(t, "HomeSystem.gongFaLevelUpButton", o => ((HomeSystem)o).StudySkillUp());
+        HomeClick(t, "HomeSystem.removeGongFaButton", o => ((HomeSystem)o).RemoveStudySkill());
+        HomeClick(t, "HomeSystem.StartLevelUPButton", o => ((HomeSystem)o).StartStudyGongFa());
+        HomeClick(t, "HomeSystem.removeLevelUPButton", o => ((HomeSystem)o).RemoveLevelUPSkill());
+        HomeClick(t, "HomeSystem.chooseBookButton", o => ((HomeSystem)o).SetReadBookId());
+        HomeClick(t, "HomeSystem.startReadBookButton", o => ((HomeSystem)o).StartReadBook());
+        HomeClick(t, "HomeSystem.removeReadBookButton", o => ((HomeSystem)o).RemoveReadBook());
         Lengths(t, "HomeSystem", 7, "needResource", "needResourceText", "buildingUpNeedResource", "buildingUpNeedResourceText", "buildingRemoveGetResource", "buildingRemoveGetResourceText");
         Under(t, "HomeSystem", "needResource", "needResourceText");
         Under(t, "HomeSystem", "buildingUpNeedResource", "buildingUpNeedResourceText");

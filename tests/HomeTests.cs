@@ -245,7 +245,7 @@ public class HomeTests
         Yes();
         D.gongFaExperienceP = 1000;
         Random.InitState(1);
-        Program.Run("call HomeSystem.StudySkillUp");
+        UnityEngine.EventSystems.ExecuteEvents.Click(H.gongFaLevelUpButton.gameObject);
         Assert.InRange(D.GetSkillLevel(1), 31, 32);
         Assert.Equal(990, D.gongFaExperienceP);
         Assert.Equal(day - 1, D.dayTime);
