@@ -180,7 +180,8 @@ public class MapTests
         Program.Run("call HomeSystem.CloseBuildingWindow");
         Program.Run("call HomeSystem.CloseHomeSystem");
         // Outside a station the region window refuses; the station stands after its two turns.
-        Travel(D.birthWorldId, int.Parse(D.allWorldDate[D.birthWorldId][101]));
+        int townPart = int.Parse(D.allWorldDate[D.birthWorldId][101]);
+        Travel(D.birthWorldId, townPart);
         Assert.Equal("You can set out only from a station.", YesOrNoWindow.instance.yesOrNoMassage.text);
         Yes();
         Program.Run("call WorldMapSystem.ColsePartWorldMapWindow");
@@ -194,13 +195,12 @@ public class MapTests
         }
         Assert.Equal(new[] { 1, home }, new[] { D.baseWorldDate[D.birthWorldId][part][0], D.baseWorldDate[D.birthWorldId][part][1] });
         TestGame.RunUntil(() => !UIDate.instance.trunChangeImage[0].gameObject.activeSelf, 10f);
-        int town = int.Parse(D.allWorldDate[D.birthWorldId][101]);
-        Travel(D.birthWorldId, town);
+        Travel(D.birthWorldId, townPart);
         Yes();
         TestGame.RunUntil(() =>
         {
             if (UIDate.instance.trunChangeWindow.activeSelf) Program.Run("click UIDate/trunChangeWindow");
-            return D.mianPartId == town && !D.doMapMoveing && TestGame.LoadedScene(3);
+            return D.mianPartId == townPart && !D.doMapMoveing && TestGame.LoadedScene(3);
         }, 120f);
     }
 
