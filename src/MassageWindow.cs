@@ -106,8 +106,9 @@ public partial class MassageWindow : MonoBehaviour
 
     /// <summary>
     /// After the item or actor picker has closed, reopens the message window on the result event:
-    /// the speaker stays, id (the picked item or actor) fills D0 and value fills D1. An event id of
-    /// 0 or less closes the window.
+    /// the speaker stays, id (the picked item or actor) fills D0 and slot 4, where the result
+    /// events' handlers read it, and value goes to slot 6 (a price, or the item given in return).
+    /// An event id of 0 or less closes the window.
     /// </summary>
     private IEnumerator BackToMassageWindow(float wait, int id, int eventId, int value)
     {
@@ -117,7 +118,7 @@ public partial class MassageWindow : MonoBehaviour
             this.CloseMassageWindow();
             yield break;
         }
-        this.SetMassageWindow(new int[] { 0, this.mianEventDate[1], eventId, id, value }, -1);
+        this.SetMassageWindow(new int[] { 0, this.mianEventDate[1], eventId, id, id, 0, value }, -1);
         this.sizeDeltaChange = 2;
     }
 
