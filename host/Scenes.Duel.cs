@@ -61,6 +61,7 @@ public static partial class Scenes
         Under(t, "GetQuquWindow", "startTimeBack", "startTimeText");
         Parts(t, "GetQuquWindow.placeImage", "QuquPlace");
         DuelClickAt(t, "GetQuquWindow.placeImage", (o, i) => ((GetQuquWindow)o).GetQuquButton(i));
+        DuelClick(t, "GetQuquWindow.startTimeBack", o => ((GetQuquWindow)o).FastStart());
         t.prefabs["QuquPlace.ququCallImage"] = new[] { "Image" };
 
         // Cricket fight: three rounds, each with its pair of crickets, values and buttons.

@@ -192,7 +192,9 @@ public static partial class Scenes
 
         // The cricket box: one slot per cricketBoxDate row (3), each with its cricket and its jar, and the window to choose either.
         Lengths(t, "QuquBox", 3, "ququBoxImage", "ququImage", "ququNameText", "ququHpText", "setQuquButton", "ququReBar", "ququCall");
-        Under(t, "QuquBox", "ququBoxWindow", "ququBoxImage", "ququImage", "ququNameText", "ququHpText", "setQuquButton", "allQuquPrestigeText", "ququCall", "itemWindow", "itemMask", "itemCloseButton");
+        Under(t, "QuquBox", "ququBoxWindow", "ququBoxImage", "ququImage", "setQuquButton", "allQuquPrestigeText", "ququCall", "itemWindow", "itemMask", "itemCloseButton");
+        // A slot's name and health stand on its cricket's call, which hides while the slot holds no cricket.
+        Under(t, "QuquBox", "ququCall", "ququNameText", "ququHpText");
         Under(t, "QuquBox", "ququBoxWindow/ReBarBack", "ququReBar");
         Under(t, "QuquBox", "itemWindow", "itemHolder", "useItemButton", "removeItemButton");
         Parts(t, "QuquBox.itemHolder", "ToggleGroup");
@@ -205,6 +207,9 @@ public static partial class Scenes
             int slot = HomeId(go, 1);
             go.GetComponent<Button>().onClick.AddPersistentListener(() => ((QuquBox)o).SetQuquBox(slot));
         };
+        // The picker's buttons put the chosen item in the slot or take the slot's item back.
+        HomeClick(t, "QuquBox.useItemButton", o => ((QuquBox)o).SetQuquBoxId());
+        HomeClick(t, "QuquBox.removeItemButton", o => ((QuquBox)o).RemoveQuquBoxId());
     }
 
     /// <summary>The number after the n-th comma of an object's name, read when its listener runs.</summary>
