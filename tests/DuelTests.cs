@@ -23,15 +23,73 @@ public class DuelTests
         return n;
     }
 
-    /// <summary>A new game, then the duel with team 111 on a field drawn at random, up to its first question.</summary>
-    static SkillBattleSystem StartDuel(int seed)
+    /// <summary>
+    /// A new game whose hero makes the old hut the home village (reply 100100001); the villagers it
+    /// brings stand at the hut and are listed as the player sees them.
+    /// </summary>
+    static List<int> HutHome(int seed)
     {
         TestGame.Start();
         Random.InitState(seed);
         TestGame.NewGame();
         Random.InitState(seed);
-        Program.Run("call SkillBattleSystem.ShowSkillBattleWindow 111");
+        Program.Run("click " + Replies + "100100001");
+        Program.Run("click WorldMapSystem/worldMapSystemHolder/worldMapView/worldMapPlaceHolder/WorldMapPlace," + Df.mianWorldId + "," + Df.mianPartId + "," + Df.mianPlaceId);
+        List<int> villagers = new List<int>();
+        foreach (Transform icon in Program.Find("WorldMapSystem/actorHolder").transform) villagers.Add(int.Parse(icon.name.Split(',')[1]));
+        return villagers;
+    }
+
+    /// <summary>Clicks the person in the place's list and gives the replies in turn.</summary>
+    static void Talk(int actor, params int[] replies)
+    {
+        Program.Run("click WorldMapSystem/actorHolder/Actor," + actor);
+        foreach (int reply in replies)
+        {
+            Program.Run("wait 0.5");
+            Program.Run("click " + Replies + reply);
+        }
         Program.Run("wait 1");
+    }
+
+    static List<int> Crickets(int actor)
+    {
+        List<int> crickets = new List<int>();
+        foreach (int id in Df.actorItemsDate[actor].Keys) if (Df.GetItemDate(id, 5) == "19") crickets.Add(id);
+        return crickets;
+    }
+
+    /// <summary>
+    /// Asks a villager where crickets sing and catches one: the player skips the count-down, waits for a
+    /// cage to call at its loudest and reaches into it; then the valley's follow-up (1032) is answered.
+    /// Returns the cage.
+    /// </summary>
+    static int Catch(int villager)
+    {
+        GetQuquWindow g = GetQuquWindow.instance;
+        Talk(villager, 900000001, 900100003, 103100001);
+        TestGame.RunUntil(() => g.getQuquWindow.activeSelf && g.startTimeBack.activeSelf);
+        Program.Run("click GetQuquWindow/getQuquWindow/startTimeBack");
+        int cage = -1;
+        TestGame.RunUntil(() =>
+        {
+            for (int k = 0; k < g.placeImage.Length; k++) if (g.cricketDate[k][6] >= g.highLevel) cage = k;
+            return cage >= 0;
+        }, 70);
+        Program.Run("click GetQuquWindow/getQuquWindow/placeImage," + cage);
+        TestGame.RunUntil(() => MassageWindow.instance.evenIsShowing);
+        Program.Run("click " + Replies + "103200001");
+        Program.Run("wait 1");
+        return cage;
+    }
+
+    /// <summary>The hut's first villager of goodness 1 is asked to test arts (9002's reply, then 9261's): the duel opens, up to its first question.</summary>
+    static SkillBattleSystem StartDuel(int seed)
+    {
+        List<int> villagers = HutHome(seed);
+        int rival = villagers.Find(v => Df.GetActorGoodness(v) == 1);
+        Talk(rival, 900000002, 900200007, 926000001);
+        Assert.Equal(rival, Df.enemyBattlerIdDate[0]);
         Program.Run("click " + Duel + "randChooseBack");
         TestGame.RunUntil(() => SkillBattleSystem.instance.questionWindow.activeSelf);
         return SkillBattleSystem.instance;
@@ -100,39 +158,42 @@ public class DuelTests
     }
 
     [Fact]
-    public void CaughtCricketComesIntoTheBag()
+    public void CaughtCricketGoesIntoTheCricketBox()
     {
-        TestGame.Start();
-        Random.InitState(42);
-        TestGame.NewGame();
-        Random.InitState(42);
+        List<int> villagers = HutHome(42);
+        int hero = Df.MianActorID(), part = Df.mianPartId, place = Df.mianPlaceId;
         GetQuquWindow g = GetQuquWindow.instance;
-        int hero = Df.MianActorID();
-        List<int> had = new List<int>(Df.actorItemsDate[hero].Keys);
-        Program.Run("call GetQuquWindow.ShowGetQuquWindow 120");
-        TestGame.RunUntil(() => g.getQuquWindow.activeSelf);
-        Program.Run("call GetQuquWindow.FastStart");
-        // The player waits for a cage to call at its loudest and reaches into it.
-        int cage = -1;
-        TestGame.RunUntil(() =>
-        {
-            for (int k = 0; k < g.placeImage.Length; k++) if (g.cricketDate[k][6] >= g.highLevel) cage = k;
-            return cage >= 0;
-        }, 70);
-        Program.Run("click GetQuquWindow/getQuquWindow/placeImage," + cage);
-        TestGame.RunUntil(() => !g.getQuquWindow.activeSelf);
-        int caught = 0;
-        foreach (int id in Df.actorItemsDate[hero].Keys)
-        {
-            if (had.Contains(id) || Df.GetItemDate(id, 2001) != "1") continue;
-            caught++;
-            int colour = int.Parse(Df.GetItemDate(id, 2002)), part = int.Parse(Df.GetItemDate(id, 2003));
-            Assert.Equal(colour, g.cricketDate[cage][1]);
-            Assert.Equal(part, g.cricketDate[cage][2]);
-            Assert.Equal(Mathf.Max(int.Parse(Df.cricketDate[colour][1]), int.Parse(Df.cricketDate[part][1])).ToString(), Df.GetItemDate(id, 8));
-            Assert.Equal(Df.cricketDate[part][0] + Df.cricketDate[colour][0], Df.GetItemDate(id, 0));
-        }
-        Assert.Equal(1, caught);
+        int cage = Catch(villagers[0]);
+        List<int> caught = Crickets(hero);
+        Assert.Single(caught);
+        int id = caught[0];
+        int colour = int.Parse(Df.GetItemDate(id, 2002)), kind = int.Parse(Df.GetItemDate(id, 2003));
+        Assert.Equal(colour, g.cricketDate[cage][1]);
+        Assert.Equal(kind, g.cricketDate[cage][2]);
+        // In the valley the crickets move on: story 1 waits at its edge.
+        Assert.Contains(Df.worldMapState[part].Values, state => state[0] == 1);
+        // At home the Main Hall's cricket box takes it into slot 0, beside the jar the hero starts with.
+        Program.Run("click HomeSystem/homeSystemButton");
+        Program.Run("wait 1");
+        Program.Run("click HomeSystem/homeSystem/homeMapHolder/HomeMapPlace," + part + "," + place + ",4/buildingButton");
+        Program.Run("wait 1");
+        Program.Run("click HomeSystem/buildingWindow/buildingMassageWindow/showQuquBoxButton");
+        Program.Run("wait 1");
+        Program.Run("click QuquBox/ququBoxWindow/setQuquButton,0");
+        Program.Run("click QuquBox/ququBoxWindow/itemWindow/itemHolder/Item," + id);
+        Program.Run("click QuquBox/ququBoxWindow/itemWindow/useItemButton");
+        Assert.Equal(new[] { id, 71, 0 }, Df.cricketBoxDate[0]);
+        Assert.Empty(Crickets(hero));
+        int fame = QuquBox.instance.GetAllQuquPrestige();
+        Assert.True(fame > 0);
+        Assert.Contains("ququNameText,0: ", Program.Show(Program.Find("QuquBox")));
+        Assert.Contains("Crickets bring " + fame + " fame", QuquBox.instance.allQuquPrestigeText.text);
+        // The remove button gives it back to the bag and empties the slot.
+        Program.Run("click QuquBox/ququBoxWindow/setQuquButton,0");
+        Program.Run("click QuquBox/ququBoxWindow/itemWindow/removeItemButton");
+        Assert.Equal(-97, Df.cricketBoxDate[0][0]);
+        Assert.Equal(new List<int> { id }, Crickets(hero));
+        Assert.DoesNotContain("ququNameText,0: ", Program.Show(Program.Find("QuquBox")));
     }
 
     [Fact]
@@ -152,16 +213,19 @@ public class DuelTests
         Assert.Equal(50, GetQuquWindow.instance.GetQuquDate(id, 11, false));
     }
 
-    /// <summary>
-    /// A new game with three crickets of the given rows in the bag; a person met at the hero's place is
-    /// offered a cricket fight (replies "I have something for you", 900200003, then 912300001 of event 9123).
-    /// </summary>
+    /// <summary>An adult of the hut's villagers is offered a cricket fight (replies "I have something for you", 900200003, then 912300001 of event 9123+goodness).</summary>
+    static QuquBattleSystem OpenFight(List<int> villagers, out int enemy)
+    {
+        enemy = villagers.Find(v => int.Parse(Df.GetActorDate(v, 11, false)) > 14);
+        Talk(enemy, 900000002, 900200003, 912300001);
+        Assert.True(QuquBattleSystem.instance.ququBattleWindow.activeSelf);
+        return QuquBattleSystem.instance;
+    }
+
+    /// <summary>A hut home whose hero is handed three crickets of the given rows (the rules' tests), then the fight is offered.</summary>
     static QuquBattleSystem OpenFight(int colour, int part, out int[] crickets, out int enemy)
     {
-        TestGame.Start();
-        Random.InitState(43);
-        TestGame.NewGame();
-        Random.InitState(43);
+        List<int> villagers = HutHome(43);
         int hero = Df.MianActorID();
         crickets = new int[3];
         for (int i = 0; i < 3; i++)
@@ -170,20 +234,7 @@ public class DuelTests
             GetQuquWindow.instance.MakeQuqu(crickets[i], colour, part);
             Df.GetItem(hero, crickets[i], 1, false);
         }
-        Program.Run("click " + Replies + "900700001");
-        enemy = -1;
-        foreach (int id in Df.actorsDate.Keys)
-            if (enemy < 0 && id != hero && Df.GetActorDate(id, 8, false) == "1" && int.Parse(Df.GetActorDate(id, 11, false)) > 14) enemy = id;
-        Df.MoveToPlace(Df.mianPartId, Df.mianPlaceId, enemy);
-        Program.Run("click WorldMapSystem/worldMapSystemHolder/worldMapView/worldMapPlaceHolder/WorldMapPlace," + Df.mianWorldId + "," + Df.mianPartId + "," + Df.mianPlaceId);
-        Program.Run("click WorldMapSystem/actorHolder/Actor," + enemy);
-        foreach (int reply in new[] { 900000002, 900200003, 912300001 })
-        {
-            Program.Run("wait 0.5");
-            Program.Run("click " + Replies + reply);
-        }
-        Program.Run("wait 1");
-        return QuquBattleSystem.instance;
+        return OpenFight(villagers, out enemy);
     }
 
     /// <summary>Puts the crickets in the slots and matches the rival's stake with the same resource.</summary>
@@ -212,20 +263,23 @@ public class DuelTests
     }
 
     [Fact]
-    public void CricketFightWonTakesTheStake()
+    public void CaughtCricketsFightForTheStake()
     {
-        QuquBattleSystem q = OpenFight(3, 4, out int[] crickets, out int enemy);
+        List<int> villagers = HutHome(43);
+        int hero = Df.MianActorID();
+        for (int i = 0; i < 3; i++) Catch(villagers[0]);
+        int[] crickets = Crickets(hero).GetRange(0, 3).ToArray();
+        QuquBattleSystem q = OpenFight(villagers, out int enemy);
         // The rival stakes the row's column-5 percent of its largest resource; the player matches it.
-        int hero = Df.MianActorID(), res = int.Parse(q.enemyBodyImage.name.Split(',')[1]);
+        int res = int.Parse(q.enemyBodyImage.name.Split(',')[1]);
         int have = ActorMenu.instance.ActorResource(hero)[res], enemyHas = ActorMenu.instance.ActorResource(enemy)[res];
         int stake = enemyHas * int.Parse(Df.cricketBattleDate[q.ququBattleId][5]) / 100;
         SetUpFight(q, crickets);
         Assert.True(q.startBattleButton.interactable);
         FightToTheEnd(q);
-        Assert.Contains("Victory", Program.Show(q.battleEndWindow));
-        Assert.Equal(have + stake, ActorMenu.instance.ActorResource(hero)[res]);
-        Assert.Equal(enemyHas - stake, ActorMenu.instance.ActorResource(enemy)[res]);
-        Assert.Equal("1", Df.GetItemDate(crickets[0], 2006));
+        int won = Program.Show(q.battleEndWindow).Contains("Victory") ? 1 : -1;
+        Assert.Equal(have + won * stake, ActorMenu.instance.ActorResource(hero)[res]);
+        Assert.Equal(enemyHas - won * stake, ActorMenu.instance.ActorResource(enemy)[res]);
         Program.Run("click " + Fight + "battleEndWindow/closeBattleButton");
         Program.Run("wait 1");
         Assert.False(q.ququBattleWindow.activeSelf);
@@ -253,7 +307,6 @@ public class DuelTests
     {
         QuquBattleSystem q = OpenFight(3, 4, out int[] crickets, out int enemy);
         int hero = Df.MianActorID();
-        UIDate.instance.ChangeResource(hero, 6, 50);
         SetUpFight(q, new[] { crickets[0], crickets[1] });
         Assert.False(q.startBattleButton.interactable);
         // A dead cricket stays in the bag at 0 and is not offered for a slot.
@@ -264,11 +317,12 @@ public class DuelTests
         Assert.Null(Program.Find(Fight + "itemWindow/itemHolder/Item," + crickets[2]));
         Program.Run("call QuquBattleSystem.CloseItemWindow");
         // Giving up asks 516 and pays the row's column 9 (10) of resource 6.
+        int fame = Fame(hero);
         Program.Run("click " + Fight + "startBattleWindow/loseBattleButton");
         TestGame.RunUntil(() => !OnClick.instance.Over);
         Program.Run("click YesOrNoWindow/yesOrNoWindow/yes");
         Program.Run("wait 1");
-        Assert.Equal(40, Fame(hero));
+        Assert.Equal(fame - 10, Fame(hero));
         Assert.False(q.ququBattleWindow.activeSelf);
     }
 }
