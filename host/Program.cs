@@ -101,6 +101,7 @@ public static class Program
     /// <summary>What a player's hand does to a control: moves a slider, picks an option, types a text, ticks a box.</summary>
     static void Set(GameObject go, string value)
     {
+        if (go.GetComponent<Selectable>() is Selectable control && !control.IsInteractable()) throw new ArgumentException(go.name + " is not interactable");
         if (go.GetComponent<Slider>() is Slider slider) slider.value = float.Parse(value, CultureInfo.InvariantCulture);
         else if (go.GetComponent<Dropdown>() is Dropdown dropdown) dropdown.value = int.Parse(value);
         else if (go.GetComponent<InputField>() is InputField input) input.text = value;

@@ -16,6 +16,14 @@ public static partial class Scenes
         MapWire(t, "WorldMapSystem.lookToChoosePlaceButton", o => ((WorldMapSystem)o).LookToChoosePlace);
         MapWire(t, "WorldMapSystem.showGongFaTreeButton", o => () => Object.FindObjectOfType<GongFaTreeWindow>().ShowGongFaTreeWindow());
         MapWire(t, "WorldMapSystem.removeWorkButton", o => ((WorldMapSystem)o).RemoveWorking, true);
+        MapWire(t, "WorldMapSystem.inToPlaceHomeButton", o => ((WorldMapSystem)o).InToPlaceHome);
+        // The top bar's buttons: the hero's sheet and the settings (with the way back to the menu).
+        Parts(t, "UIMove.moveTopUI", "ActorMenuButton/Button", "SystemSettingButton/Button");
+        t.wiring["UIMove.moveTopUI"] = (o, go) =>
+        {
+            go.transform.Find("ActorMenuButton").GetComponent<Button>().onClick.AddPersistentListener(() => ActorMenu.instance.ShowActorMenu(false));
+            go.transform.Find("SystemSettingButton").GetComponent<Button>().onClick.AddPersistentListener(() => SystemSetting.instance.ShowSystemSettingWindow(true));
+        };
         // The work in hand is shown on its remove button, which UpdateWorkWindow hides when the place has none.
         Under(t, "WorldMapSystem", "removeWorkButton", "workingText", "workPowerText", "useManpowerText", "removeButtonImage");
         MapWire(t, "WorldMapSystem.mapHealingButton", (o, i) => () => ((WorldMapSystem)o).MapHealing(i));

@@ -46,6 +46,10 @@ public static partial class Scenes
         Parts(t, "NewGame.closeButton", "Button");
         WireObject<Button>(t, "NewGame.closeButton", (o, b) => b.onClick.AddPersistentListener(((NewGame)o).BackToStartMenu));
 
+        // The birth place's sect: its button opens the sect's gong-fa tree.
+        Parts(t, "NewGame.placeMassageHolder", "GongFaTreeButton/Button");
+        t.wiring["NewGame.placeMassageHolder"] = (o, go) => go.transform.Find("GongFaTreeButton").GetComponent<Button>().onClick.AddPersistentListener(() => Object.FindObjectOfType<GongFaTreeWindow>().NewGameGongFaTreeWindow());
+
         // A sect's gong-fa tree (scenes 2 and 3): one SetGongFaTree entry per gong-fa of the sect.
         Under(t, "GongFaTreeWindow", "gongFaTreeWindow", "gongFaListHolder", "gangPlaceImage", "gangNameText", "gangMassageText", "gangVluaeText", "gangPowerNameText",
             "gangPowerIcon", "gangValueLevelBar", "gangVluaeBack");

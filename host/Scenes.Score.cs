@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -15,12 +16,29 @@ public static partial class Scenes
         Parts(t, "MainMenu.teachingWindow", "BackButton/Button");
         t.wiring["MainMenu.teachingWindow"] = (o, go) => go.transform.Find("BackButton").GetComponent<Button>().onClick.AddPersistentListener(((MainMenu)o).BackToMainWindow);
 
-        // Each tutorial group (teachingOpening / 100) has a hint at every index its code and events show (0-12); a hint reads "Tip <group>,<index>".
+        // Each tutorial group (teachingOpening / 100, tutorial n being group n + 1) has a hint at every index its code and events show (0-12);
+        // a hint reads what the code that shows it waits for (ActorMenu, WorldMapSystem, HomeSystem, MakeSystem, BattleSystem, the END&130031 replies).
+        var hints = new Dictionary<string, string>
+        {
+            ["1,1"] = "Open your sheet.", ["1,3"] = "Drag the lock onto a free charm slot.", ["1,5"] = "Close the sheet.",
+            ["2,0"] = "Walk to the hills west of the village.", ["2,1"] = "Open the work menu of the hills.", ["2,2"] = "Pick a resource and work for it.",
+            ["2,3"] = "You found an item: it is in your pack.", ["2,4"] = "Go to the village in the middle of the field.", ["2,5"] = "Open your home here.",
+            ["2,6"] = "Make goods at the workshop.", ["2,7"] = "Take the raw ore and the hand tool from the warehouse.", ["2,8"] = "Open the workshop and make goods.",
+            ["2,9"] = "Put the hand tool in the tool slot.", ["2,10"] = "Put the raw ore in the material slot.", ["2,11"] = "Start making.", ["2,12"] = "Your goods are made.",
+            ["3,0"] = "Set the range slider to 4.0.", ["3,1"] = "At range 4.0 your kick reaches him.", ["3,2"] = "Press the pause button to fight on.",
+            ["3,3"] = "Press the pause button to go on.", ["3,6"] = "Use the guard when it lights up.",
+            ["4,0"] = "Open your home here.", ["4,1"] = "Click the study hall.", ["4,2"] = "Open its study window.", ["4,3"] = "Choose a book to read.", ["4,4"] = "Start reading.",
+            ["4,7"] = "Choose an art to practise.", ["4,8"] = "Practise this art.", ["4,9"] = "Choose an art for the breakthrough.", ["4,10"] = "Start the breakthrough.",
+            ["4,11"] = "Pick tiles on the disk to reach the goal.",
+            ["5,0"] = "Open your sheet at its gong-fa page.", ["5,3"] = "Set the first qi value to 60.", ["5,4"] = "Set the second qi value to 35.",
+            ["5,5"] = "Set the third qi value to 50.", ["5,6"] = "Set qi to 60 35 and 50: then the sheet can close.", ["5,7"] = "Qi is set: close the sheet.",
+            ["6,0"] = "Open the region map.",
+        };
         for (int g = 0; g <= 6; g++)
         {
             Lengths(t, "Teaching", 13, "teaching" + g + "Object", "teaching" + g + "Holder");
             t.prefabs["Teaching.teaching" + g + "Object"] = new[] { "Text" };
-            t.wiring["Teaching.teaching" + g + "Object"] = (o, go) => go.GetComponent<Text>().text = "Tip " + go.name.Substring(8).Replace("Object", "").Replace("(Clone)", "");
+            t.wiring["Teaching.teaching" + g + "Object"] = (o, go) => go.GetComponent<Text>().text = hints.GetValueOrDefault(go.name.Substring(8).Replace("Object", "").Replace("(Clone)", ""), "");
         }
 
         // Tutorial 3 locks the practice window's tabs by their buttons "Image" (HomeSystem.OpenStudyWindow at 400-402); a tab's button shows its panel.

@@ -12,8 +12,24 @@ public static partial class Scenes
         // Replies, named "Choose,<eventId>": a click answers with that reply; the pointer on the need icon shows the condition.
         t.prefabs["MassageWindow.massageChoose1"] = new[] { "Button", "MassageChooseText/Text", "NameText/Text", "FaceHolder/FaceMask/MianActorFace/ActorFace", "IconHolder/NeedIcon/Image", "IconHolder/NeedIcon/PointerEnter", "IconHolder/LikeIcon,774/Image" };
         t.prefabs["MassageWindow.massageChoose2"] = new[] { "Button", "MassageChooseText/Text" };
+        // A reply that SetItem resolves opens the item picker, one that SetActor resolves the people picker, with the reply as massageItemTyp.
+        int[] itemReplies = { 900200001, 900500001, 900500002, 900500003, 940600001, 941500001, 941700001, 941900001, 952700001, 953200001, 956500001, 957000001 };
+        int[] actorReplies = { 900600010, 900600011, 900600012, 930100001, 930300001, 930400001, 930500001, 930700001, 930800001, 931000001, 931200001, 931500001, 932100001, 936600001, 941000001 };
         foreach (string key in new[] { "MassageWindow.massageChoose1", "MassageWindow.massageChoose2" })
-            t.wiring[key] = (o, go) => go.GetComponent<Button>().onClick.AddPersistentListener(() => ((MassageWindow)o).ChangeMassageWindow(int.Parse(go.name.Split(',')[1])));
+            t.wiring[key] = (o, go) => go.GetComponent<Button>().onClick.AddPersistentListener(() =>
+            {
+                int id = int.Parse(go.name.Split(',')[1]);
+                if (System.Array.IndexOf(itemReplies, id) >= 0) ((MassageWindow)o).ShowItemsWindow(id);
+                else if (System.Array.IndexOf(actorReplies, id) >= 0) ((MassageWindow)o).ShowActorsWindow(id);
+                else ((MassageWindow)o).ChangeMassageWindow(id);
+            });
+        // The sheet button shows the speaker's sheet; the pickers stand closed, each with a close button that closes it, as Esc does.
+        Parts(t, "MassageWindow.showActorMenuButton", "Button");
+        WireObject<Button>(t, "MassageWindow.showActorMenuButton", (o, b) => b.onClick.AddPersistentListener(((MassageWindow)o).ShowActorMenu));
+        Parts(t, "MassageWindow.itemWindow", "CloseButton/Button");
+        t.wiring["MassageWindow.itemWindow"] = (o, go) => { go.SetActive(false); go.transform.Find("CloseButton").GetComponent<Button>().onClick.AddPersistentListener(((MassageWindow)o).CloseItemsWidow); };
+        Parts(t, "MassageWindow.actorWindow", "CloseButton/Button");
+        t.wiring["MassageWindow.actorWindow"] = (o, go) => { go.SetActive(false); go.transform.Find("CloseButton").GetComponent<Button>().onClick.AddPersistentListener(((MassageWindow)o).CloseActorsWidow); };
         // The people picker: "Actor,<id>" toggles choose that actor; the use buttons give the picked item or actor.
         t.prefabs["MassageWindow.actorIcon"] = new[] { "Toggle", "ListActorFaceHolder/FaceMask/MianActorFace/ActorFace", "ListActorNameText/Text", "ListActorFavorText/Text", "IsInTeamIcon/Image", "IsInBuildingIcon/Image" };
         t.wiring["MassageWindow.actorIcon"] = (o, go) => go.GetComponent<Toggle>().onValueChanged.AddPersistentListener(on => { if (on) ((MassageWindow)o).ChooseActor(int.Parse(go.name.Split(',')[1])); });

@@ -99,9 +99,17 @@ public static partial class Scenes
         Under(t, "MainMenu", "teachingWindow", "teachingBack", "teachingEnd", "teachingNameText", "teachingMassageText", "teachingTypText", "teachingEndText", "offTeaching");
         foreach (string face in new[] { "actor1Face", "actor2Face", "actor3Face" }) Parts(t, "MainMenu." + face, "ActorFace");
         // The menu's buttons in the order of their labels (massageDate[14][0]); a slot's picture loads it, its delete button asks to delete it.
+        // Start Game's button is startGameButton, which UpdateStartGameButton locks until the tutorials are done or off.
         Parts(t, "MainMenu.buttonText", "Text", "Button");
-        t.wiring["MainMenu.buttonText"] = (o, go) => go.GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(new UnityEngine.Events.UnityAction[] {
-            ((MainMenu)o).ShowStartGameWindow, ((MainMenu)o).CloseGame, ((MainMenu)o).ShowTeachingWindow, ((MainMenu)o).ShowSystemSetting }[int.Parse(go.name.Split(',')[1])]);
+        t.wiring["MainMenu.buttonText"] = (o, go) =>
+        {
+            int i = int.Parse(go.name.Split(',')[1]);
+            if (i == 0) ((MainMenu)o).startGameButton = go.GetComponent<UnityEngine.UI.Button>();
+            go.GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(new UnityEngine.Events.UnityAction[] {
+                ((MainMenu)o).ShowStartGameWindow, ((MainMenu)o).CloseGame, ((MainMenu)o).ShowTeachingWindow, ((MainMenu)o).ShowSystemSetting }[i]);
+        };
+        // The "Press to start" mask: a click once it is shown moves the title up and fades the mask.
+        t.wiring["MainMenu.startMask"] = (o, go) => go.GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(((MainMenu)o).HidStartMask);
         Parts(t, "MainMenu.startGameImage", "Image", "Button");
         t.wiring["MainMenu.startGameImage"] = (o, go) => go.GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(() => ((MainMenu)o).SetLoadIndex(int.Parse(go.name.Split(',')[1]) + 1));
         for (int n = 1; n <= 3; n++)
