@@ -25,6 +25,17 @@ public class MainMenuTests
 
     static bool LoadingClosed() { return !Program.Find("Loading/LoadingWindow").activeSelf; }
 
+    /// <summary>Switches the tutorials off in the tutorial window, as a player does before the first Start Game.</summary>
+    static void TutorialsOff()
+    {
+        Program.Run("click MainMenu/mainMenu/buttonText,2");
+        Program.Run("wait 1");
+        Program.Run("click YesOrNoWindow/yesOrNoWindow/yes");
+        Program.Run("wait 1");
+        Program.Run("click MainMenu/teachingWindow/offTeaching");
+        Program.Run("click MainMenu/teachingWindow/BackButton");
+    }
+
     /// <summary>Opens the confirm window by a click and waits until its Yes takes clicks.</summary>
     static string Ask(string click)
     {
@@ -68,9 +79,12 @@ public class MainMenuTests
     public void AMutedChannelLocksItsSliderAndShowsZeroUntilSwitchedOnAgain()
     {
         StartToMenu();
-        Program.Run("call MainMenu.ShowSystemSetting");
+        Program.Run("click MainMenu/mainMenu/buttonText,3");
         Program.Run("click " + Window + "BGMOffToggle");
         Assert.False(SystemSetting.instance.BGMVolumeSlider.interactable);
+        float volume = SystemSetting.instance.BGMVolumeSlider.value;
+        Assert.Throws<System.ArgumentException>(() => Program.Run("set " + Window + "BGMVolumeSlider 2"));
+        Assert.Equal(volume, SystemSetting.instance.BGMVolumeSlider.value);
         Assert.True(DateFile.instance.BGMOff);
         Assert.Contains(Window + "BGMVolumeText: 0%", Program.Show(null));
         Program.Run("click " + Window + "BGMOffToggle");
@@ -90,6 +104,7 @@ public class MainMenuTests
         SaveDateFile.instance.SaveGameDate();
         TestGame.RunUntil(() => SaveDateFile.instance.LoadSaveDate(2) != null && SaveDateFile.instance.LoadGameSetting(2) != null);
         Program.Run("call MainMenu.UpdateSaveDate");
+        TutorialsOff();
         Program.Run("click MainMenu/mainMenu/buttonText,0");
         Assert.Contains("startGameWindow/nameText2: LiWen", Program.Show(null));
 
@@ -110,7 +125,8 @@ public class MainMenuTests
     public void AnEmptySlotHasNoDeleteButtonAndDeletingItChangesNothing()
     {
         StartToMenu();
-        Program.Run("call MainMenu.ShowStartGameWindow");
+        TutorialsOff();
+        Program.Run("click MainMenu/mainMenu/buttonText,0");
         Assert.False(MainMenu.instance.deleteButton1.activeSelf);
         Program.Run("call MainMenu.DeleteSaveFile 1");
         Program.Run("wait 1");
@@ -119,9 +135,22 @@ public class MainMenuTests
     }
 
     [Fact]
+    public void StartGameIsRefusedUntilTheTutorialsAreDoneOrSwitchedOff()
+    {
+        StartToMenu();
+        Program.Run("click MainMenu/mainMenu/buttonText,0");
+        Assert.False(MainMenu.instance.startGameWindow.activeSelf);
+        TutorialsOff();
+        Assert.False(MainMenu.instance.teachingWindow.activeSelf);
+        Program.Run("click MainMenu/mainMenu/buttonText,0");
+        Assert.True(MainMenu.instance.startGameWindow.activeSelf);
+    }
+
+    [Fact]
     public void TheNewGameNoticeShowsOnlyUntilNewGameSettingsAreSaved()
     {
         StartToMenu();
+        TutorialsOff();
         Program.Run("click MainMenu/mainMenu/buttonText,0");
         Assert.True(YesOrNoWindow.instance.yesOrNoIsShow);
         Program.Run("wait 1");

@@ -34,10 +34,11 @@ public class NewGameTests
         Program.Run("click NewGame/homeTypToggles,1");
         Program.Run("click NewGame/abilityHolder,1/0,109");
         Program.Run("click NewGame/abilityHolder,1/0,101");
-        Program.Run("call GongFaTreeWindow.NewGameGongFaTreeWindow");
+        Program.Run("click NewGame/placeMassageHolder/GongFaTreeButton");
         Assert.Contains("gangNameText: Jade Lake Sect Hall", Program.Show(null));
         Assert.Contains("Stance Art 150001", Program.Show(Program.Find("GongFaTreeWindow/gongFaTreeWindow/gongFaListHolder")));
-        Program.Run("call GongFaTreeWindow.CloseGongFaTreeWindow");
+        Program.Run("click GongFaTreeWindow/gongFaTreeWindow/CloseButton");
+        Assert.False(Program.Find("GongFaTreeWindow/gongFaTreeWindow").activeSelf);
         Program.Run("click NewGame/newGameButton");
         Yes();
         TestGame.RunUntil(() => TestGame.LoadedScene(3) && MassageWindow.instance.evenIsShowing);
@@ -99,7 +100,8 @@ public class NewGameTests
         int hero = df.MianActorID();
         Dictionary<int, string> hero0 = new Dictionary<int, string>(df.actorsDate[hero]);
         var saved = (df.mianPlaceId, df.dayTrun, df.year, df.newWorldDate[9999].Count, df.actorItemsDate[hero].Count);
-        Program.Run("call SystemSetting.BackToStartMenu");
+        Program.Run("click UIMove/moveTopUI/SystemSettingButton");
+        Program.Run("click SystemSetting/SystemSettingWindow/exitButton");
         Yes();
         TestGame.RunUntil(() => TestGame.LoadedScene(1) && MainMenu.instance != null);
         Program.Run("call MainMenu.ShowStartGameWindow");
@@ -109,6 +111,29 @@ public class NewGameTests
         Assert.Equal(hero0, df.actorsDate[hero]);
         Assert.Equal(saved, (df.mianPlaceId, df.dayTrun, df.year, df.newWorldDate[9999].Count, df.actorItemsDate[hero].Count));
         Assert.Contains("placeNameText: Old Hut", Program.Show(null));
+    }
+
+    [Fact]
+    public void TheTopBarOpensTheSheetAndThePlaceMenuTheHomeOnlyWhereTheHeroStandsInIt()
+    {
+        TestGame.Start();
+        TestGame.NewGame();
+        Program.Run("click MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose,100100001");
+        TestGame.RunUntil(() => !MassageWindow.instance.evenIsShowing && !YesOrNoWindow.instance.MaskShow());
+        Program.Run("click UIMove/moveTopUI/ActorMenuButton");
+        Program.Run("wait 1");
+        Assert.Contains(DateFile.instance.GetActorName(DateFile.instance.MianActorID(), false, false), ActorMenu.instance.actorNameText.text);
+        Program.Run("click ActorMenu/actorMenu/closeButton");
+        Program.Run("wait 1");
+        const string Place = "WorldMapSystem/worldMapSystemHolder/worldMapView/worldMapPlaceHolder/WorldMapPlace,15,9999,";
+        Program.Run("click " + Place + "3");
+        Program.Run("click WorldMapSystem/inToPlaceHomeButton");
+        Program.Run("wait 1");
+        Assert.False(HomeSystem.instance.homeSystem.activeSelf);
+        Program.Run("click " + Place + "4");
+        Program.Run("click WorldMapSystem/inToPlaceHomeButton");
+        Program.Run("wait 1");
+        Assert.True(HomeSystem.instance.homeSystem.activeSelf);
     }
 
     [Fact]

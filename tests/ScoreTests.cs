@@ -154,17 +154,17 @@ public class ScoreTests
         Walk(13);
         Answer(1300401);
         Answer(1300501);
-        Assert.Contains("teaching1Holder,1/teaching1Object,1(Clone): Tip 1,1", Screen("Teaching"));
-        Program.Run("call ActorMenu.ShowActorMenu false");
+        Assert.Contains("teaching1Holder,1/teaching1Object,1(Clone): Open your sheet.", Screen("Teaching"));
+        Program.Run("click UIMove/moveTopUI/ActorMenuButton");
         Program.Run("click ActorMenu/actorMenu/actorEquipToggle");
         Program.Run("wait 1");
         int charm = D.nextItemId - 1;
-        Assert.Contains("Equip," + charm + "/teaching1Object,3(Clone): Tip 1,3", Screen("ActorMenu"));
+        Assert.Contains("Equip," + charm + "/teaching1Object,3(Clone): Drag the lock onto a free charm slot.", Screen("ActorMenu"));
         Program.Run("drag ActorMenu/actorMenu/actorEquips/equipHolders,0/Equip," + charm + " ActorMenu/actorMenu/actorEquips/EquipIcon,311");
         Assert.Equal((102, charm.ToString()), (D.teachingOpening, D.GetActorDate(D.MianActorID(), 311, false)));
         Program.Run("click ActorMenu/actorMenu/closeButton");
         Answer(1301701);
-        Assert.DoesNotContain("Tip 1,5", Screen("Teaching"));
+        Assert.DoesNotContain("Close the sheet.", Screen("Teaching"));
         Walk(12);
         Answer(1300901);
         EndLesson();
@@ -210,7 +210,7 @@ public class ScoreTests
         foreach (string item in new[] { "1000002", "5003" })
             Program.Run("drag Warehouse/warehouseWindow/warehouseItemHolder,0/WarehouseItem," + item + " Warehouse/warehouseWindow/actorItemDes");
         Program.Run("call Warehouse.CloseWarehouse");
-        Assert.Contains("Tip 2,8", Screen("Teaching"));
+        Assert.Contains("Open the workshop and make goods.", Screen("Teaching"));
         Program.Run("click " + Building + "openMakeWindowButton");
         Program.Run("click " + Make + "mianItemHolder/Item,1000002");
         Program.Run("click " + Make + "secondItemHolder/Item,5003");
@@ -270,7 +270,7 @@ public class ScoreTests
         Program.Run("call MainMenu.OpenTeaching 0");
         Assert.Equal(600, D.teachingOpening);
         Answer(1350001);
-        Assert.Contains("teaching6Holder,0/teaching6Object,0(Clone): Tip 6,0", Screen("Teaching"));
+        Assert.Contains("teaching6Holder,0/teaching6Object,0(Clone): Open the region map.", Screen("Teaching"));
         Answer(1350101);
         EndLesson();
         Yes();

@@ -50,7 +50,6 @@ public class TalkTests
     static void Give(int item)
     {
         Choose(900000002, 900200001);
-        Program.Run("call MassageWindow.ShowItemsWindow 900200001");
         Program.Run("click MassageWindow/massageWindowBack/itemWindow/itemHolder/Item," + item);
         Program.Run("click MassageWindow/massageWindowBack/itemWindow/useItemButton");
         Program.Run("wait 1");
@@ -86,6 +85,12 @@ public class TalkTests
     {
         int npc = Meet(id => Df.GetActorDate(id, 20, false) == "9");
         Assert.Equal("They greet you.", Text);
+        // The talk window's sheet button shows the speaker's sheet.
+        Program.Run("click MassageWindow/massageWindowBack/massageWindow/showActorMenuButton");
+        Program.Run("wait 1");
+        Assert.Contains(Df.GetActorName(npc, false, false), ActorMenu.instance.actorNameText.text);
+        Program.Run("click ActorMenu/actorMenu/closeButton");
+        Program.Run("wait 1");
         Choose(900000001);
         Assert.False(Offered(900100002));
         ExecuteEvents.Hover(Program.Find(Replies + "900100002/IconHolder/NeedIcon,900100002"), true);
@@ -108,7 +113,6 @@ public class TalkTests
         Assert.True(Favor(npc) > favor);
 
         Choose(900000004, 932100001);
-        Program.Run("call MassageWindow.ShowActorsWindow 932100001");
         Program.Run("click MassageWindow/massageWindowBack/actorWindow/actorHolder/Actor," + Me);
         Program.Run("click MassageWindow/massageWindowBack/actorWindow/useActorButton");
         Program.Run("wait 1");
