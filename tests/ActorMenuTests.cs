@@ -216,4 +216,32 @@ public class ActorMenuTests
         Assert.False(D.setNewMianActor);
         TestGame.RunUntilShown("as the new heir.");
     }
+
+    [Fact]
+    public void ABirthArtChosenAtCreationIsKnownAndWorn()
+    {
+        // Birth place 4 and the Birth Art ability: a fist art of that land, known at 100%.
+        TestGame.Start();
+        TestGame.RunUntil(() => TestGame.LoadedScene(1) && MainMenu.instance != null);
+        Program.Run("call MainMenu.SetLoadIndex 1");
+        TestGame.RunUntil(() => TestGame.LoadedScene(2) && NewGame.instance != null);
+        Program.Run("click NewGame/placeToggles,3");
+        Program.Run("click NewGame/abilityHolder,2/0,209");
+        Program.Run("call NewGame.RandName");
+        Program.Run("click NewGame/newGameButton");
+        TestGame.RunUntil(() => !OnClick.instance.Over);
+        Program.Run("click YesOrNoWindow/yesOrNoWindow/yes");
+        TestGame.RunUntil(() => TestGame.LoadedScene(3) && MassageWindow.instance.evenIsShowing, 300f);
+        int hero = D.MianActorID();
+        int art = new List<int>(D.actorGongFas[hero].Keys).Find(g => g > 0);
+        Assert.Contains(art, new[] { 20407, 30407, 70407 });
+        Program.Run("call ActorMenu.ShowActorMenu false");
+        TestGame.RunUntil(() => M.actorMenu.activeSelf);
+        Program.Run("click ActorMenu/actorMenu/actorGongFaToggle");
+        Click("GongFaEquipButton,1,0");
+        Click("baseMianActorGongFa,4");
+        Click("GongFa," + art);
+        Click("equipGongFaViewButton");
+        Assert.Equal(art, D.GetActorEquipGongFa(hero)[1][0]);
+    }
 }
