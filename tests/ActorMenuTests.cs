@@ -217,22 +217,28 @@ public class ActorMenuTests
         TestGame.RunUntilShown("as the new heir.");
     }
 
-    [Fact]
-    public void ABirthArtChosenAtCreationIsKnownAndWorn()
+    /// <summary>A new game made on the creation screen with the given picks (creation-screen paths), answered past nothing.</summary>
+    static int Create(params string[] picks)
     {
-        // Birth place 4 and the Birth Art ability: a fist art of that land, known at 100%.
         TestGame.Start();
         TestGame.RunUntil(() => TestGame.LoadedScene(1) && MainMenu.instance != null);
+        UnityEngine.Random.InitState(7);
         Program.Run("call MainMenu.SetLoadIndex 1");
         TestGame.RunUntil(() => TestGame.LoadedScene(2) && NewGame.instance != null);
-        Program.Run("click NewGame/placeToggles,3");
-        Program.Run("click NewGame/abilityHolder,2/0,209");
+        foreach (string pick in picks) Program.Run("click NewGame/" + pick);
         Program.Run("call NewGame.RandName");
         Program.Run("click NewGame/newGameButton");
         TestGame.RunUntil(() => !OnClick.instance.Over);
         Program.Run("click YesOrNoWindow/yesOrNoWindow/yes");
         TestGame.RunUntil(() => TestGame.LoadedScene(3) && MassageWindow.instance.evenIsShowing, 300f);
-        int hero = D.MianActorID();
+        return D.MianActorID();
+    }
+
+    [Fact]
+    public void ABirthArtChosenAtCreationIsKnownAndWorn()
+    {
+        // Birth place 4 and the Birth Art ability: a fist art of that land, known at 100%.
+        int hero = Create("placeToggles,3", "abilityHolder,2/0,209");
         int art = new List<int>(D.actorGongFas[hero].Keys).Find(g => g > 0);
         Assert.Contains(art, new[] { 20407, 30407, 70407 });
         Program.Run("call ActorMenu.ShowActorMenu false");
@@ -243,5 +249,54 @@ public class ActorMenuTests
         Click("GongFa," + art);
         Click("equipGongFaViewButton");
         Assert.Equal(art, D.GetActorEquipGongFa(hero)[1][0]);
+    }
+
+    static void Reply(int id)
+    {
+        string choice = "MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose," + id;
+        TestGame.RunUntil(() => Program.Find(choice) != null, 60f);
+        Program.Run("click " + choice);
+    }
+
+    static void Go(int place)
+    {
+        for (int i = 0; i < 2; i++) Program.Run("click WorldMapSystem/worldMapSystemHolder/worldMapView/worldMapPlaceHolder/WorldMapPlace," + D.mianWorldId + "," + D.mianPartId + "," + place);
+        TestGame.RunUntil(() => !D.playerMoveing && !WorldMapSystem.instance.startPathMove, 30f);
+    }
+
+    [Fact]
+    public void ARelativeComesWithTheHeroAndAVillagerJoinsByTheTiesReply()
+    {
+        int hero = Create("abilityHolder,0/0,6");
+        int relative = D.GetActorSocial(hero, 301, false, false)[0];
+        Assert.Contains(relative, D.actorFamilyDate);
+        // The opening's way to the birth village, founded as home; its people stand there.
+        Reply(100100002);
+        int home = int.Parse(D.GetGangDate(16, 4));
+        const string smoke = "Smoke rises from a village nearby.";
+        TestGame.RunUntil(() => Program.Show(null).Contains("You reach the land of your birth.") || Program.Show(null).Contains(smoke));
+        if (!Program.Show(null).Contains(smoke))
+        {
+            Reply(900700001);
+            Go(D.GetWorldMapNeighbor(D.mianPartId, home).Find(p => p != home && D.HaveShow(D.mianPartId, p) == 0));
+        }
+        Reply(110000001);
+        Reply(108500001);
+        Go(home);
+        foreach (int reply in new[] { 122800001, 122900001, 125500001 }) Reply(reply);
+        Engine.Run(2f);
+        if (Program.Show(null).Contains("You reach the land of your birth.")) Reply(900700001);
+        Engine.Run(2f);
+        // A place chosen, then home again: the list shows who stands there.
+        foreach (int place in new[] { D.GetWorldMapNeighbor(D.mianPartId, home).Find(p => p != home), home })
+            Program.Run("click WorldMapSystem/worldMapSystemHolder/worldMapView/worldMapPlaceHolder/WorldMapPlace," + D.mianWorldId + "," + D.mianPartId + "," + place);
+        Engine.Run(1f);
+        string people = Program.Show(WorldMapSystem.instance.actorHolder.gameObject);
+        int at = people.IndexOf("/Actor,") + 7;
+        int villager = int.Parse(people.Substring(at, people.IndexOf('/', at) - at));
+        Program.Run("click WorldMapSystem/actorHolder/Actor," + villager);
+        foreach (int reply in new[] { 900000004, 900400003, 900300001 }) Reply(reply);
+        Assert.Contains(villager, D.actorFamilyDate);
+        Assert.Equal("They join your family.", MassageWindow.instance.mianMassageText.text);
     }
 }
