@@ -184,8 +184,25 @@ public class TalkTests
     public void BuyingABookPaysTheSellerInPrestige()
     {
         int seller = Meet(id => int.Parse(Df.GetActorDate(id, 19, false)) > 100);
-        int book = Df.MakeNewItem(540801);
-        Df.SetActorBook(seller, book, 0);
+        // People learn their rank's arts (GangGroupValue 601) as the turns pass, and keep the books.
+        Choose(900700001);
+        for (int turn = 0; turn < 4 && Df.GetActorBook(seller, false, false).Count == 0; turn++)
+        {
+            Program.Run("call UIDate.ChangeTrunButton");
+            TestGame.RunUntil(() => !OnClick.instance.Over);
+            Program.Run("click YesOrNoWindow/yesOrNoWindow/yes");
+            TestGame.RunUntil(() => UIDate.instance.trunChangeWindow.activeSelf, 60f);
+            Program.Run("wait 3");
+            Program.Run("click UIDate/trunChangeWindow");
+            Program.Run("wait 3");
+        }
+        int book = Df.GetActorBook(seller, false, false)[0], books = Df.GetActorBook(seller, false, false).Count;
+        Df.MoveToPlace(Df.mianPartId, Df.mianPlaceId, seller);
+        // Another place picked, then the hero's again: the list shows who stands there.
+        foreach (int place in new[] { Df.GetWorldMapNeighbor(Df.mianPartId, Df.mianPlaceId).Find(p => p != Df.mianPlaceId), Df.mianPlaceId })
+            Program.Run("click WorldMapSystem/worldMapSystemHolder/worldMapView/worldMapPlaceHolder/WorldMapPlace," + Df.mianWorldId + "," + Df.mianPartId + "," + place);
+        Program.Run("click WorldMapSystem/actorHolder/Actor," + seller);
+        Program.Run("wait 1");
         UIDate.instance.ChangeResource(Me, 6, 100);
         Choose(900000004, 900200005);
         Assert.True(BookShopSystem.instance.shopWindow.activeSelf);
@@ -195,6 +212,6 @@ public class TalkTests
         Assert.Equal(1, Df.GetItemNumber(Me, book));
         Assert.Equal(100 - price, ActorMenu.instance.ActorResource(Me)[6]);
         Assert.Equal(price, ActorMenu.instance.ActorResource(seller)[6]);
-        Assert.Empty(Df.GetActorBook(seller, false, false));
+        Assert.Equal(books - 1, Df.GetActorBook(seller, false, false).Count);
     }
 }
