@@ -10,11 +10,27 @@ public class BattleTests
     static BattleSystem B => BattleSystem.instance;
     const string Window = "BattleSystem/battleWindow/";
 
-    /// <summary>A new game with its opening event answered; the hero knows and wears an attack gong-fa and carries a tonic.</summary>
+    /// <summary>The birth art of the new hero (a fist art of birth place 4).</summary>
+    static int art;
+
+    /// <summary>
+    /// A new game made on the creation screen with birth place 4 and the Birth Art ability, its
+    /// opening answered; the art is worn from the sheet and a battle tonic bought from a person's
+    /// pack (the person is put at the hero's place: a new world puts nobody beside the hero).
+    /// </summary>
     static int NewHero()
     {
         TestGame.Start();
-        TestGame.NewGame();
+        TestGame.RunUntil(() => TestGame.LoadedScene(1) && MainMenu.instance != null);
+        Random.InitState(7);
+        Program.Run("call MainMenu.SetLoadIndex 1");
+        TestGame.RunUntil(() => TestGame.LoadedScene(2) && NewGame.instance != null);
+        foreach (string pick in new[] { "placeToggles,3", "abilityHolder,2/0,209" }) Program.Run("click NewGame/" + pick);
+        Program.Run("call NewGame.RandName");
+        Program.Run("click NewGame/newGameButton");
+        TestGame.RunUntil(() => !OnClick.instance.Over);
+        Program.Run("click YesOrNoWindow/yesOrNoWindow/yes");
+        TestGame.RunUntil(() => TestGame.LoadedScene(3) && MassageWindow.instance.evenIsShowing, 300f);
         while (MassageWindow.instance.evenIsShowing)
         {
             string screen = Program.Show(null);
@@ -23,9 +39,40 @@ public class BattleTests
             Engine.Run(2f);
         }
         int hero = D.MianActorID();
-        D.ChangeActorGongFa(hero, 70401, 100, 0, 0, false);
-        D.GetActorEquipGongFa(hero)[1][0] = 70401;
-        D.GetItem(hero, 4401, 1, true, -1, 0);
+        art = new List<int>(D.actorGongFas[hero].Keys).Find(g => g > 0);
+        const string sheet = "ActorMenu/actorMenu/actorGongFa/";
+        Program.Run("call ActorMenu.ShowActorMenu false");
+        Program.Run("click ActorMenu/actorMenu/actorGongFaToggle");
+        Program.Run("click " + sheet + "attackEquipGongFa,0/GongFaEquipButton,1,0");
+        Program.Run("click " + sheet + "gongFaView/gongFaListHolder/baseMianActorGongFa,4");
+        Program.Run("click " + sheet + "gongFaView/gongFaHolder/GongFa," + art);
+        Program.Run("click " + sheet + "gongFaView/equipGongFaViewButton");
+        Program.Run("click ActorMenu/actorMenu/closeButton");
+        int trader = -1;
+        foreach (int id in D.actorsDate.Keys)
+            if (trader < 0 && id != hero && D.GetActorDate(id, 8, false) == "1" && int.Parse(D.GetActorDate(id, 19, false)) > 100) trader = id;
+        D.MoveToPlace(D.mianPartId, D.mianPlaceId, trader);
+        foreach (int place in new[] { D.GetWorldMapNeighbor(D.mianPartId, D.mianPlaceId).Find(p => p != D.mianPlaceId), D.mianPlaceId })
+            Program.Run("click WorldMapSystem/worldMapSystemHolder/worldMapView/worldMapPlaceHolder/WorldMapPlace," + D.mianWorldId + "," + D.mianPartId + "," + place);
+        Program.Run("click WorldMapSystem/actorHolder/Actor," + trader);
+        Program.Run("wait 1");
+        foreach (int reply in new[] { 900000003, 901300005, 932000001 })
+        {
+            Program.Run("click MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose," + reply);
+            Program.Run("wait 0.5");
+        }
+        int tonic = new List<int>(ShopSystem.instance.shopItems.Keys).Find(id => D.GetItemDate(id, 999) == "4401");
+        string icon = "ShopSystem/shopWindow/shopItemHolder,0/Item," + tonic + ",3,0";
+        UnityEngine.EventSystems.ExecuteEvents.DragTo(Program.Find(icon + "/ItemIcon," + tonic + ",3,0"), Program.Find("ShopSystem/shopWindow/dragItemDes,3"));
+        Program.Run("wait 0.1");
+        Program.Run("click ShopSystem/shopWindow/shopOkButton");
+        TestGame.RunUntil(() => !OnClick.instance.Over);
+        Program.Run("click YesOrNoWindow/yesOrNoWindow/yes");
+        Program.Run("wait 1");
+        Program.Run("click ShopSystem/shopWindow/CloseButton");
+        TestGame.RunUntil(() => !ShopSystem.instance.shopWindow.activeSelf, 5f);
+        Assert.Equal(art, D.GetActorEquipGongFa(hero)[1][0]);
+        Assert.Equal(1, D.GetItemNumber(hero, tonic));
         return hero;
     }
 
@@ -93,10 +140,10 @@ public class BattleTests
         Assert.Equal(B.battleRange, B.actorNeedRange);
         Program.Run("click " + Window + "actorWeapons,2");
         TestGame.RunUntil(() => B.actorChanageWeaponWindowText.text == "Kick", 5f);
-        Button gongFa = B.actorGongFaHolder[0].Find("BattleGongFa,70401/GongFaIcon,70401").GetComponent<Button>();
+        Button gongFa = B.actorGongFaHolder[0].Find("BattleGongFa," + art + "/GongFaIcon," + art).GetComponent<Button>();
         TestGame.RunUntil(() => gongFa.interactable, 40f);
-        Program.Run("click " + Window + "actorGongFaHolder,0/BattleGongFa,70401/GongFaIcon,70401");
-        TestGame.RunUntil(() => B.actorGongFaName.text == D.gongFaDate[70401][0], 5f);
+        Program.Run("click " + Window + "actorGongFaHolder,0/BattleGongFa," + art + "/GongFaIcon," + art);
+        TestGame.RunUntil(() => B.actorGongFaName.text == D.gongFaDate[art][0], 5f);
         TestGame.RunUntil(() => (int)Field("actorUseGongFaPower") > 0, 30f);
         TestGame.RunUntil(() => Program.Show(B.battleWindow).Contains("/Damage,"), 30f);
         TestGame.RunUntil(() => D.battleActorsInjurys[hero].Count > 0 && D.battleActorsInjurys[D.enemyBattlerIdDate[0]].Count > 0, 60f);
