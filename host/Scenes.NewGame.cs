@@ -22,7 +22,7 @@ public static partial class Scenes
         // A pool or chosen ability, named "0,<id>" or "1,<id>", adds or drops that ability.
         t.wiring["NewGame.ability"] = (o, go) => go.GetComponent<Button>().onClick.AddPersistentListener(() => ((NewGame)o).SetAbilityIcon(int.Parse(go.name.Split(',')[1])));
         WireObject<Slider>(t, "NewGame.ageSlider", (o, s) => { s.minValue = 14; s.maxValue = 60; s.wholeNumbers = true; s.onValueChanged.AddPersistentListener(v => ((NewGame)o).SetAge()); });
-        WireObject<Slider>(t, "NewGame.birthdaySlider", (o, s) => { s.maxValue = 24; s.wholeNumbers = true; s.onValueChanged.AddPersistentListener(v => ((NewGame)o).SetBirthday()); });
+        WireObject<Slider>(t, "NewGame.birthdaySlider", (o, s) => { s.minValue = 1; s.maxValue = 24; s.wholeNumbers = true; s.onValueChanged.AddPersistentListener(v => ((NewGame)o).SetBirthday()); });
         WireObject<Slider>(t, "NewGame.goodnessSlider", (o, s) => s.onValueChanged.AddPersistentListener(v => ((NewGame)o).UpdateGoodnessSlider()));
         WireObject<Toggle>(t, "NewGame.genderChangeToggle", (o, tg) => tg.onValueChanged.AddPersistentListener(on => ((NewGame)o).SetGenderChange()));
         WireObject<Button>(t, "NewGame.newGameButton", (o, b) => b.onClick.AddPersistentListener(((NewGame)o).ToNewGame));

@@ -127,7 +127,8 @@ public partial class MassageWindow : MonoBehaviour
     /// ATT&amp;key&amp;n the replying actor's value key is at least n, RES&amp;typ&amp;n the
     /// replying actor's resource typ is at least n, ITEM&amp;itemId&amp;n the replying actor holds
     /// n of the item, FAVOR&amp;n the event actor's favour level toward the main actor is at least
-    /// n, TIME&amp;n the day time left is at least n. GN (goodness label) and GTYP (gong fa type,
+    /// n, TIME&amp;n the day time left is at least n, FAMILY&amp;n the main actor's living family
+    /// (not counting him or the prisoners) numbers at least n. GN (goodness label) and GTYP (gong fa type,
     /// filtered by the reply builder) always hold; an empty or "0" condition holds.
     /// </summary>
     private bool GetEventIF(int replyActorId, int eventActorId, int eventId)
@@ -160,6 +161,9 @@ public partial class MassageWindow : MonoBehaviour
                         break;
                     case "TIME":
                         ok = DateFile.instance.dayTime >= int.Parse(need[1]);
+                        break;
+                    case "FAMILY":
+                        ok = DateFile.instance.GetFamily(false, false).FindAll(a => int.Parse(DateFile.instance.GetActorDate(a, 26, false)) <= 0).Count >= int.Parse(need[1]);
                         break;
                 }
                 if (ok)

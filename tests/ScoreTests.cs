@@ -82,6 +82,20 @@ public class ScoreTests
     }
 
     [Fact]
+    public void AHeroWhoDiesWithoutFamilyCanOnlyEndTheJourney()
+    {
+        TestGame.Start();
+        TestGame.NewGame();
+        Answer(900700001);
+        D.RemoveActor(new List<int> { D.MianActorID() }, true);
+        TestGame.RunUntil(() => Program.Find("MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose,1103") != null);
+        foreach (int reply in new[] { 1101, 1102 })
+            Assert.False(Program.Find("MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose," + reply).GetComponent<UnityEngine.UI.Button>().interactable);
+        Answer(1103);
+        TestGame.RunUntil(() => TestGame.LoadedScene(1));
+    }
+
+    [Fact]
     public void APerkDearerThanThePointsLeftIsRefusedAndTheGongFaPerkForgetsTheChosenArt()
     {
         int heir = HeroDiesWithAnHeir().heir;

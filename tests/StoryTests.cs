@@ -25,7 +25,7 @@ public class StoryTests
 
     /// <summary>
     /// A new game whose hero has left the opening region for Home Hills (as the opening's event 1046 moves him) and
-    /// ended a turn there: Summer Solstice's turn event puts wild sites on the map. He carries two rations (as a shop
+    /// ended a turn there: the next turn's event (White Dew) puts wild sites on the map. He carries two rations (as a shop
     /// sells them); returns the neighbouring place whose site he will meet.
     /// </summary>
     static int Met()

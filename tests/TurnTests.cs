@@ -136,6 +136,8 @@ public class TurnTests
         D.dayTrun = 2;
         EndTurn();
         Assert.Equal((year + 1, D.GetMaxTrun()), (D.year, D.dayTrun));
+        // The calendar counts down: a year opens in spring.
+        Assert.Contains("mianTrunText: Now: Spring Starts Spring", Report());
         // The new year's term renames everyone's generation (one a 20 years of age).
         Assert.Equal("2", D.GetActorDate(npc, 1, false));
     }
