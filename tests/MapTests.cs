@@ -360,6 +360,10 @@ public class MapTests
         NewGame();
         Assert.False(W.showGongFaTreeButton.interactable);
         Program.Run("call WorldMapSystem.ShowPartWorldMapWindow -1");
+        // The window opens on the opening land (world 15): its tree is the home line's.
+        Program.Run("click WorldMapSystem/partWorldMapWindow/partWorldView/GongFaTreeButton");
+        Assert.Contains("gangNameText: Ancestral Hall", Program.Show(Program.Find("GongFaTreeWindow")));
+        Program.Run("click GongFaTreeWindow/gongFaTreeWindow/CloseButton");
         Program.Run("click WorldMapSystem/partWorldMapWindow/partWorldView/placeToggles,2");
         Program.Run("click WorldMapSystem/partWorldMapWindow/partWorldView/GongFaTreeButton");
         string tree = Program.Show(Program.Find("GongFaTreeWindow"));
@@ -368,7 +372,8 @@ public class MapTests
         Program.Run("click GongFaTreeWindow/gongFaTreeWindow/CloseButton");
         Assert.Equal("", Program.Show(Program.Find("GongFaTreeWindow")));
         Program.Run("click WorldMapSystem/partWorldMapWindow/partWorldView/CloseButton");
-        // At the sect's hall the place menu shows it too.
+        // At the sect's hall, its region's station from the start, the place menu shows it too.
+        Assert.Equal(PlaceOf(22, 103), D.baseWorldDate[2][22][1]);
         TravelTo(2, 22, PlaceOf(22, 103));
         Program.Run("click WorldMapSystem/showGongFaTreeButton");
         Assert.Contains("gangPowerNameText: Sect Power 3", Program.Show(Program.Find("GongFaTreeWindow")));
