@@ -514,9 +514,9 @@ public partial class HomeSystem : MonoBehaviour
 			mainHome.transform.SetSiblingIndex(0);
 			mainHome.GetComponent<Toggle>().isOn = true;
 		}
-		else
+		else if (this.homeListHolder.childCount > 0)
 		{
-			// Assumes at least one owned place exists; with none, GetChild(0) throws.
+			// Before any village is owned the list stays empty.
 			this.homeListHolder.GetChild(0).GetComponent<Toggle>().isOn = true;
 		}
 	}
