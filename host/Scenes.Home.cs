@@ -28,6 +28,8 @@ public static partial class Scenes
 
         // The building window: tab 0 the building, 1 a new building, 2 upgrade, 3 demolish, 4 the shop's log and output.
         Under(t, "HomeSystem", "buildingWindow", "buildingTypHolder", "buildingMassageWindow", "newBuildingWindowBack", "buildingUPWindowBack", "removeBuildingWindowBack", "shopWindowBack", "workingActor");
+        Parts(t, "HomeSystem.buildingWindow", "CloseButton/Button");
+        t.wiring["HomeSystem.buildingWindow"] = (o, go) => go.transform.Find("CloseButton").GetComponent<Button>().onClick.AddPersistentListener(((HomeSystem)o).CloseBuildingWindow);
         Parts(t, "HomeSystem.buildingTypHolder", "ToggleGroup");
         Lengths(t, "HomeSystem", 5, "buildingTyp");
         Under(t, "HomeSystem", "buildingTypHolder", "buildingTyp");
