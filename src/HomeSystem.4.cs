@@ -19,6 +19,7 @@ public partial class HomeSystem : MonoBehaviour
 		bool hasUsableItem = false;
 		int mainActorId = DateFile.instance.MianActorID();
 		List<int> itemIds = DateFile.instance.GetItemSort(new List<int>(ActorMenu.instance.GetActorItems(mainActorId, 0, false).Keys));
+		int heroItemCount = itemIds.Count;
 		List<int> warehouseItemIds = DateFile.instance.GetItemSort(new List<int>(ActorMenu.instance.GetActorItems(-999, 0, false).Keys));
 		for (int i = 0; i < warehouseItemIds.Count; i++)
 		{
@@ -39,7 +40,7 @@ public partial class HomeSystem : MonoBehaviour
 				itemBack.sprite = GetSprites.instance.itemBackSprites[int.Parse(DateFile.instance.GetItemDate(itemId, 4, true))];
 				itemBack.color = ActorMenu.instance.LevelColor(int.Parse(DateFile.instance.GetItemDate(itemId, 8, true)));
 				itemObject.GetComponent<Toggle>().group = this.itemHolder.GetComponent<ToggleGroup>();
-				itemObject.transform.Find("ItemNumberText").GetComponent<Text>().text = "×" + DateFile.instance.GetItemNumber(mainActorId, itemId);
+				itemObject.transform.Find("ItemNumberText").GetComponent<Text>().text = "×" + DateFile.instance.GetItemNumber(j < heroItemCount ? mainActorId : -999, itemId);
 				GameObject iconObject = itemObject.transform.Find("ItemIcon").gameObject;
 				iconObject.name = "ItemIcon," + itemId;
 				iconObject.GetComponent<Image>().sprite = GetSprites.instance.itemSprites[int.Parse(DateFile.instance.GetItemDate(itemId, 98, true))];
