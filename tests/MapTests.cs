@@ -141,10 +141,17 @@ public class MapTests
         Assert.Contains("worldMapNameText: <color=#FBFBFBFF>Jade Lake</color><color=#E1CDAAFF>[Jade Lake Town Side]</color>", screen);
     }
 
+    const string GoOn = "MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose,900700001";
+
+    /// <summary>Clicks the reply once it shows; an event that only says "Go on." (the birth land's greeting, 1046, may come between) is answered first.</summary>
     static void Reply(int id)
     {
         string choice = "MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose," + id;
-        TestGame.RunUntil(() => Program.Find(choice) != null, 60f);
+        TestGame.RunUntil(() =>
+        {
+            if (Program.Find(choice) == null && Program.Find(GoOn) != null) Program.Run("click " + GoOn);
+            return Program.Find(choice) != null;
+        }, 60f);
         Program.Run("click " + choice);
     }
 
@@ -152,6 +159,7 @@ public class MapTests
     public void TheBirthVillageFoundedOnTheWayBuildsAStationToSetOutFrom()
     {
         TestGame.Start();
+        Random.InitState(7);
         TestGame.NewGame();
         Reply(100100002);
         int part = int.Parse(D.GetGangDate(16, 3)), home = int.Parse(D.GetGangDate(16, 4));
@@ -187,7 +195,11 @@ public class MapTests
         Program.Run("call WorldMapSystem.ColsePartWorldMapWindow");
         for (int turn = 0; turn < 2; turn++)
         {
-            TestGame.RunUntil(() => !UIDate.instance.trunChangeImage[0].gameObject.activeSelf && !W.partWorldMapWindow.activeSelf, 10f);
+            TestGame.RunUntil(() =>
+            {
+                if (Program.Find(GoOn) != null) Program.Run("click " + GoOn);
+                return !MassageWindow.instance.evenIsShowing && !YesOrNoWindow.instance.MaskShow() && !UIDate.instance.trunChangeImage[0].gameObject.activeSelf && !W.partWorldMapWindow.activeSelf;
+            }, 10f);
             Program.Run("call UIDate.ChangeTrunButton");
             Yes();
             TestGame.RunUntil(() => UIDate.instance.trunChangeWindow.activeSelf, 60f);
