@@ -86,6 +86,10 @@ public static partial class Scenes
         Under(t, "HomeSystem", "removeBuildingWindowBack", "buildingRemoveGetResource", "buildingRemoveNameText", "buildingRemoveMassage",
             "buildingRemoveNeedTimeText", "buildingRemoveHaveMenpowerText", "buildingRemoveNeedMenpowerText", "buildingRemoveUseMenpowerText", "buildingRemoveUseMenpowerUpButton",
             "buildingRemoveUseMenpowerDownButton", "buildingRemoveUseMenpowerIconHolder", "buildingRemoveCanBuildingButton", "levelRemoveText", "removeToggle");
+        // Build, upgrade and demolish ask to confirm (501-503); the code turns each button off while its checks fail.
+        HomeClick(t, "HomeSystem.canBuildingButton", o => ((HomeSystem)o).StartNewBuilding());
+        HomeClick(t, "HomeSystem.buildingUpCanBuildingButton", o => ((HomeSystem)o).StartBuildingUp());
+        HomeClick(t, "HomeSystem.buildingRemoveCanBuildingButton", o => ((HomeSystem)o).StartBuildingRemove());
         Parts(t, "HomeSystem.removeToggle", "Toggle");
         t.wiring["HomeSystem.removeToggle"] = (o, go) => go.GetComponent<Toggle>().onValueChanged.AddPersistentListener(on => { if (on) ((HomeSystem)o).SetRemoveTyp(HomeId(go, 1)); });
         // The manpower buttons repeat while held.
@@ -109,6 +113,11 @@ public static partial class Scenes
         Under(t, "HomeSystem", "skillTypBack", "buildingSkillIcon", "skillLevelText", "buildingPctBar");
         Under(t, "HomeSystem", "favorChangeBack", "favorChangeText", "favorBar1", "favorBar2");
         Under(t, "HomeSystem", "actorListWindow", "listActorsHolder", "canChanageActorButton", "removeActorButton");
+        // The worker's place (empty or filled) opens the list; its buttons put the chosen one to work or take the worker off.
+        HomeClick(t, "HomeSystem.noActorBack", o => ((HomeSystem)o).ShowWorkingAcotrWindow());
+        HomeClick(t, "HomeSystem.actorFaceBack", o => ((HomeSystem)o).ShowWorkingAcotrWindow());
+        HomeClick(t, "HomeSystem.canChanageActorButton", o => ((HomeSystem)o).ChanageWorkingAcotr());
+        HomeClick(t, "HomeSystem.removeActorButton", o => ((HomeSystem)o).RemoveWorkingActor(true));
         Parts(t, "HomeSystem.listActorsHolder", "ToggleGroup");
         t.prefabs["HomeSystem.listActor"] = new[] { "SetWorkActorIcon", "Toggle" };
         t.wiring["HomeSystem.listActor"] = (o, go) => go.GetComponent<Toggle>().onValueChanged.AddPersistentListener(on => { if (on) ((HomeSystem)o).SetWorkingActor(HomeId(go, 1)); });
@@ -153,6 +162,15 @@ public static partial class Scenes
         // The practice window: three panels (train, level up, read), each with its icon under its own back (the code renames the icon's parent).
         Lengths(t, "HomeSystem", 3, "studyWindowImage", "studyWindowBack");
         Under(t, "HomeSystem", "gongfaBack", "studyWindowImage", "studyWindowBack", "SkillStudyWindow");
+        // A panel's tab is the "Image" button the code reads; a panel's choose button picks the art to practise or break through (panels 0, 1) or the book to read (2).
+        Parts(t, "HomeSystem.studyWindowImage", "Image/Button");
+        t.wiring["HomeSystem.studyWindowImage"] = (o, go) => go.transform.Find("Image").GetComponent<Button>().onClick.AddPersistentListener(() => ((HomeSystem)o).MoveStudyImage(HomeId(go, 1)));
+        Parts(t, "HomeSystem.studyWindowBack", "ChooseButton/Button");
+        t.wiring["HomeSystem.studyWindowBack"] = (o, go) => go.transform.Find("ChooseButton").GetComponent<Button>().onClick.AddPersistentListener(() =>
+        {
+            if (HomeId(go, 1) < 2) ((HomeSystem)o).SetStudySkill();
+            else ((HomeSystem)o).SetChooseBookWindow();
+        });
         Under(t, "HomeSystem", "SkillStudyWindow", "gongFaBaseBack", "gongFaLevelUpButton", "gongFaLevel", "gongFaLevelBarText", "gongFaLevelBar", "gongFaNeedCostText", "gongFaTypText",
             "actorLevelText", "needLevelText", "removeGongFaButton", "LevelUPBaseBack", "levelUPNameText", "removeLevelUPButton", "StartLevelUPButton", "levelUPHpText", "levelUPSpText",
             "levelUPHpBar", "levelUPSpBar", "levelUPTypText", "levelUPSizeText", "levelUPUseExpText", "levelUPActorLevelText", "levelUPNeedLevelText", "readBookBaseBack", "pageIcon",
