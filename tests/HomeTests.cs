@@ -60,14 +60,57 @@ public class HomeTests
         Open();
     }
 
-    /// <summary>Builds a building from its plan on a slot next to the Main Hall, with the least manpower, and waits its turns out.</summary>
+    /// <summary>Buys one of an item from a villager's pack at the home place (talk, trade, drag, settle), with the home closed, and opens the home again.</summary>
+    int Buy(int baseId)
+    {
+        const string choices = "click MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose,", shop = "ShopSystem/shopWindow/";
+        Program.Run("call HomeSystem.CloseHomeSystem");
+        Program.Run("wait 1");
+        Program.Run(string.Format("click WorldMapSystem/worldMapSystemHolder/worldMapView/worldMapPlaceHolder/WorldMapPlace,{0},{1},{2}", D.mianWorldId, part, place));
+        Program.Run("click WorldMapSystem/actorHolder/" + Program.Find("WorldMapSystem/actorHolder").transform.GetChild(0).name);
+        foreach (string reply in new[] { "900000003", "901300005", "932000001" }) Program.Run(choices + reply);
+        Program.Run("wait 2");
+        int item = ShopSystem.instance.shopItems.Keys.First(id => D.GetItemDate(id, 999) == baseId.ToString());
+        Program.Run(string.Format("drag {0}shopItemHolder,0/Item,{1},3,0/ItemIcon,{1},3,0 {0}dragItemDes,3", shop, item));
+        Program.Run("click " + shop + "shopOkButton");
+        Yes();
+        Program.Run("call ShopSystem.CloseShopWindow");
+        Program.Run("wait 2");
+        Open();
+        return item;
+    }
+
+    /// <summary>Walks to a neighbouring place, works there a day unit for each resource typ given, walks home and opens the home again.</summary>
+    void Work(int near, params int[] typs)
+    {
+        Program.Run("call HomeSystem.CloseBuildingWindow");
+        Program.Run("call HomeSystem.CloseHomeSystem");
+        foreach (int at in new[] { near, place })
+        {
+            for (int i = 0; i < 2; i++) Program.Run(string.Format("click WorldMapSystem/worldMapSystemHolder/worldMapView/worldMapPlaceHolder/WorldMapPlace,{0},{1},{2}", D.mianWorldId, part, at));
+            TestGame.RunUntil(() => !D.playerMoveing && !WorldMapSystem.instance.startPathMove, 30f);
+            if (at != near) continue;
+            Program.Run("click WorldMapSystem/lookToChoosePlaceButton");
+            foreach (int typ in typs)
+            {
+                Program.Run("click WorldMapSystem/workWindow/allworkButton," + typ);
+                Program.Run("click WorldMapSystem/workWindow/workTypWindow/timeWorkTime");
+                TestGame.RunUntil(() => !WorldMapSystem.instance.timeWorkWindow.activeSelf, 30f);
+            }
+            Program.Run("click WorldMapSystem/lookToChoosePlaceButton");
+        }
+        Assert.Equal(place, D.mianPlaceId);
+        Open();
+    }
+
+    /// <summary>Builds a building from its bought plan on a slot next to the Main Hall, with the least manpower, and waits its turns out.</summary>
     void Build(int index, int plan)
     {
-        D.GetItem(hero, plan, 1);
+        int item = Buy(plan);
         Slot(index);
         Program.Run("click " + Window + "buildingTypHolder/buildingTyp,1");
-        Program.Run("click " + Window + "newBuildingWindowBack/itemHolder/Item," + ActorMenu.instance.GetActorItems(hero, 0, false).Keys.First(id => D.GetItemDate(id, 999) == plan.ToString()));
-        Program.Run("call HomeSystem.StartNewBuilding");
+        Program.Run("click " + Window + "newBuildingWindowBack/itemHolder/Item," + item);
+        Program.Run("click " + Window + "newBuildingWindowBack/canBuildingButton");
         Yes();
         while (D.homeBuildingsDate[part][place][index][3] > 0) EndTurn();
     }
@@ -95,8 +138,8 @@ public class HomeTests
     public void ANewBuildingIsPaidQueuedWithItsManpowerAndFinishesAfterItsTurns()
     {
         Home();
+        Buy(5101);
         int free = UIDate.instance.UpdateManpower(), food = ActorMenu.instance.ActorResource(hero)[0];
-        D.GetItem(hero, 5101, 1);
         Slot(1);
         Program.Run("click " + Window + "buildingTypHolder/buildingTyp,1");
         string page = Program.Show(Program.Find(Window + "newBuildingWindowBack"));
@@ -109,7 +152,7 @@ public class HomeTests
         Assert.Contains("newNeedTimeText: 2", Program.Show(Program.Find(Window + "newBuildingWindowBack")));
         Program.Run("click " + Window + "newBuildingWindowBack/useMenpowerUpButton");
         Assert.Contains("newNeedTimeText: 1", Program.Show(Program.Find(Window + "newBuildingWindowBack")));
-        Program.Run("call HomeSystem.StartNewBuilding");
+        Program.Run("click " + Window + "newBuildingWindowBack/canBuildingButton");
         Yes();
         Assert.Equal(new[] { 1002, 1, 1, 1 }, D.homeBuildingsDate[part][place][1].Take(4));
         Assert.Equal(free - 3, UIDate.instance.UpdateManpower());
@@ -125,14 +168,17 @@ public class HomeTests
     public void BuildingIsRefusedWithoutItsCostOrOnAFullVillage()
     {
         Home();
-        D.GetItem(hero, 5101, 1);
-        string plan = "click " + Window + "newBuildingWindowBack/itemHolder/Item," + ActorMenu.instance.GetActorItems(hero, 0, false).Keys.First(id => D.GetItemDate(id, 301) == "1002");
-        D.actorsDate[hero][401] = "10";
+        // The Training Hall's plan needs wood and stone, which a new hero lacks: the button is off and its click queues nothing.
+        Buy(5104);
+        string plan = "click " + Window + "newBuildingWindowBack/itemHolder/Item," + Buy(5101);
         Slot(1);
         Program.Run("click " + Window + "buildingTypHolder/buildingTyp,1");
+        Program.Run("click " + Window + "newBuildingWindowBack/itemHolder/Item," + ActorMenu.instance.GetActorItems(hero, 0, false).Keys.First(id => D.GetItemDate(id, 301) == "1003"));
         Assert.False(H.canBuildingButton.interactable);
         Assert.Equal(D.massageDate[642][2].Split('|')[0] + "\n", H.UpdateCanBuildingButtonMassage());
-        D.actorsDate[hero][401] = "100";
+        Program.Run("click " + Window + "newBuildingWindowBack/canBuildingButton");
+        Assert.False(YesOrNoWindow.instance.yesOrNoIsShow);
+        Assert.Equal(0, D.homeBuildingsDate[part][place][1][0]);
         Program.Run(plan);
         Assert.True(H.canBuildingButton.interactable);
         // Every standing building takes a place of the village's size (favour / 5 + 8).
@@ -151,7 +197,13 @@ public class HomeTests
         Slot(1);
         Program.Run("click " + Window + "buildingTypHolder/buildingTyp,2");
         Assert.Contains("levelChanageText: ", Program.Show(Program.Find(Window + "buildingUPWindowBack")));
-        Program.Run("call HomeSystem.StartBuildingUp");
+        // The upgrade costs more food than is left after the turns: refused until the hero works for food.
+        Assert.False(H.buildingUpCanBuildingButton.interactable);
+        Assert.Equal(D.massageDate[642][2].Split('|')[0] + "\n", H.UpdateCanUpButtonMassage());
+        Work(5, 0, 0);
+        Slot(1);
+        Program.Run("click " + Window + "buildingTypHolder/buildingTyp,2");
+        Program.Run("click " + Window + "buildingUPWindowBack/buildingUpCanBuildingButton");
         Yes();
         Assert.Equal(2, D.homeBuildingsDate[part][place][1][5]);
         EndTurn();
@@ -160,7 +212,7 @@ public class HomeTests
         Assert.Equal(free, UIDate.instance.UpdateManpower());
         Slot(1);
         Program.Run("click " + Window + "buildingTypHolder/buildingTyp,3");
-        Program.Run("call HomeSystem.StartBuildingRemove");
+        Program.Run("click " + Window + "removeBuildingWindowBack/buildingRemoveCanBuildingButton");
         Yes();
         Assert.True(D.homeBuildingsDate[part][place][1][6] > 0);
         Assert.Equal(free - 2, UIDate.instance.UpdateManpower());
@@ -177,15 +229,15 @@ public class HomeTests
         Home();
         Build(5, 5102);
         Slot(5);
-        Program.Run("call HomeSystem.ShowWorkingAcotrWindow");
+        Program.Run("click " + Window + "workingActor/noActorBack");
         int worker = D.GetGangActor(16, 9).First(id => !D.GetFamily(true, true).Contains(id) && int.Parse(D.GetActorDate(id, 11, false)) > 14);
         Program.Run("click HomeSystem/actorListWindow/listActorsHolder/Actor," + worker);
         Assert.True(H.canChanageActorButton.interactable);
-        Program.Run("call HomeSystem.ChanageWorkingAcotr");
+        Program.Run("click HomeSystem/actorListWindow/canChanageActorButton");
         Assert.Equal(worker, D.actorsWorkingDate[part][place][5]);
         Assert.Contains("actorName: " + D.GetActorName(worker, false, false), Program.Show(Program.Find(Window + "workingActor")));
         // Someone who already works can be looked at but not put to work.
-        Program.Run("call HomeSystem.ShowWorkingAcotrWindow");
+        Program.Run("click " + Window + "workingActor/actorFaceBack");
         Program.Run("click HomeSystem/actorListWindow/listActorsHolder/Actor," + worker);
         Assert.False(H.canChanageActorButton.interactable);
         Random.InitState(3);
@@ -232,8 +284,8 @@ public class HomeTests
         D.gongFaExperienceP = 4;
         Slot(3);
         Program.Run("click " + Window + "buildingMassageWindow/openStudyWindowButton");
-        Program.Run("call HomeSystem.MoveStudyImage 0");
-        Program.Run("call HomeSystem.SetStudySkill");
+        Program.Run("click HomeSystem/studyWindow/gongfaBack/studyWindowImage,0/Image");
+        Program.Run("click HomeSystem/studyWindow/gongfaBack/studyWindowBack,0/ChooseButton");
         Program.Run("click HomeSystem/setStudyWindow/skillHolder/Skill,1");
         Program.Run("call HomeSystem.StartStudy");
         Assert.Contains("gongFaNameText: Music 1", Program.Show(Program.Find("HomeSystem/studyWindow")));
