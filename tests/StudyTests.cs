@@ -11,9 +11,10 @@ public class StudyTests
     const string Building = "HomeSystem/buildingWindow/buildingMassageWindow/";
 
     int part, place, hero;
+    int[] bought;
 
-    /// <summary>A new game whose hero has founded the home village, with the building standing on the slot and its window open.</summary>
-    void Home(int building, int slot = 3)
+    /// <summary>A new game whose hero has founded the home village and bought the items from a villager's pack (bought), with the building standing on the slot and its window open.</summary>
+    void Home(int building, int slot = 3, params int[] buys)
     {
         TestGame.Start();
         TestGame.NewGame();
@@ -28,6 +29,7 @@ public class StudyTests
         D.actorsDate[hero][65] = "60";
         D.actorsDate[hero][501] = "50";
         D.actorsDate[hero][609] = "50";
+        bought = buys.Select(Buy).ToArray();
         Program.Run("click HomeSystem/homeSystemButton");
         Open(building, slot);
     }
@@ -39,6 +41,25 @@ public class StudyTests
         Program.Run("wait 1");
         Program.Run(string.Format("click HomeSystem/homeSystem/homeMapHolder/HomeMapPlace,{0},{1},{2}/buildingButton", part, place, slot));
         Program.Run("wait 1");
+    }
+
+    /// <summary>Buys one of an item from a villager's pack at the home place, as the player does (talk, trade, drag, settle).</summary>
+    int Buy(int baseId)
+    {
+        const string choices = "click MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose,", shop = "ShopSystem/shopWindow/";
+        Program.Run("wait 1");
+        Program.Run(string.Format("click WorldMapSystem/worldMapSystemHolder/worldMapView/worldMapPlaceHolder/WorldMapPlace,{0},{1},{2}", D.mianWorldId, part, place));
+        Transform people = Program.Find("WorldMapSystem/actorHolder").transform;
+        Program.Run("click WorldMapSystem/actorHolder/" + Enumerable.Range(0, people.childCount).Select(i => people.GetChild(i).name).First(n => int.Parse(D.GetActorDate(int.Parse(n.Split(',')[1]), 11, false)) > 14));
+        foreach (string reply in new[] { "900000003", "901300005", "932000001" }) Program.Run(choices + reply);
+        Program.Run("wait 2");
+        int item = ShopSystem.instance.shopItems.Keys.First(id => D.GetItemDate(id, 999) == baseId.ToString());
+        Program.Run(string.Format("drag {0}shopItemHolder,0/Item,{1},3,0/ItemIcon,{1},3,0 {0}dragItemDes,3", shop, item));
+        Program.Run("click " + shop + "shopOkButton");
+        Yes();
+        Program.Run("call ShopSystem.CloseShopWindow");
+        Program.Run("wait 2");
+        return item;
     }
 
     static void Yes()
@@ -55,11 +76,11 @@ public class StudyTests
         D.ChangeActorGongFa(hero, gongFa, 0, 0, 0, false);
         D.gongFaExperienceP = 1000;
         Program.Run("click " + Building + "openStudyWindowButton");
-        Program.Run("call HomeSystem.MoveStudyImage 1");
-        Program.Run("call HomeSystem.SetStudySkill");
+        Program.Run("click HomeSystem/studyWindow/gongfaBack/studyWindowImage,1/Image");
+        Program.Run("click HomeSystem/studyWindow/gongfaBack/studyWindowBack,1/ChooseButton");
         Program.Run("click HomeSystem/setStudyWindow/gongFaHolder/GongFa," + gongFa);
-        Program.Run("call HomeSystem.StartStudy");
-        Program.Run("call HomeSystem.StartStudyGongFa");
+        Program.Run("click HomeSystem/setStudyWindow/setGongFaButton");
+        Program.Run("click HomeSystem/studyWindow/gongfaBack/SkillStudyWindow/StartLevelUPButton");
         Random.InitState(7);
         Yes();
         Program.Run("wait 4");
@@ -133,11 +154,11 @@ public class StudyTests
     void Read(int book)
     {
         Program.Run("click " + Building + "openStudyWindowButton");
-        Program.Run("call HomeSystem.MoveStudyImage 2");
-        Program.Run("call HomeSystem.SetChooseBookWindow");
+        Program.Run("click HomeSystem/studyWindow/gongfaBack/studyWindowImage,2/Image");
+        Program.Run("click HomeSystem/studyWindow/gongfaBack/studyWindowBack,2/ChooseButton");
         Program.Run("click HomeSystem/bookWindow/bookHolder/Item," + book);
-        Program.Run("call HomeSystem.SetReadBookId");
-        Program.Run("call HomeSystem.StartReadBook");
+        Program.Run("click HomeSystem/bookWindow/chooseBookButton");
+        Program.Run("click HomeSystem/studyWindow/gongfaBack/SkillStudyWindow/startReadBookButton");
         Yes();
         Program.Run("wait 4");
     }
@@ -145,8 +166,8 @@ public class StudyTests
     [Fact]
     public void ABookIsReadPageByPageAndTeachesItsSkill()
     {
-        Home(1002);
-        int book = D.GetItem(hero, 400001, 1);
+        Home(1002, 3, 400001);
+        int book = bought[0];
         Random.InitState(3);
         Read(book);
         Assert.Contains("bookNameText: Reading Skill Book 1", Program.Show(Program.Find("ReadBook")));
@@ -170,8 +191,8 @@ public class StudyTests
     [Fact]
     public void AGongFaBooksPagesRaiseItsLevelAndAReadPageGivesATenth()
     {
-        Home(1003);
-        int book = D.GetItem(hero, 540801, 1);
+        Home(1003, 3, 540801);
+        int book = bought[0];
         Random.InitState(5);
         // The gong-fa is new to the hero; page 1 is read, page 2 half read from an earlier sitting.
         D.actorGongFas[hero].Remove(40801);
@@ -190,22 +211,21 @@ public class StudyTests
     [Fact]
     public void AnItemIsMadeFromAToolAndAMaterialAndCollected()
     {
-        Home(1004);
-        int tool = D.GetItem(hero, 3003, 1);
-        D.GetItem(hero, 5006, 2);
+        Home(1004, 3, 3003, 5006);
+        int tool = bought[0];
         D.actorsDate[hero][403] = "60";
         int hp = int.Parse(D.GetItemDate(tool, 901)), money = ActorMenu.instance.ActorResource(hero)[5];
         Program.Run("click " + Building + "openMakeWindowButton");
         Program.Run("click " + Make + "mianItemHolder/Item," + tool);
         Program.Run("click " + Make + "secondItemHolder/Item,5006");
         Program.Run("click " + Make + "MakeWindow,0/addResourceLevelButton,0");
-        Assert.Contains("useResourceText,2: <color=#8FBAE7FF>60</color> / 50", Program.Show(Program.Find(Make)));
+        Assert.Contains("useResourceText,2: <color=#8FBAE7FF>60</color> / 20", Program.Show(Program.Find(Make)));
         Program.Run("click " + Make + "MakeWindow,0/startWorkButton,0");
         Yes();
         // The tool wears, one ingot and the stone and money are spent; the goods wait in the building.
         Assert.Equal(hp - 1, int.Parse(D.GetItemDate(tool, 901)));
-        Assert.Equal(1, D.GetItemNumber(hero, 5006));
-        Assert.Equal(10, ActorMenu.instance.ActorResource(hero)[2]);
+        Assert.Equal(0, D.GetItemNumber(hero, 5006));
+        Assert.Equal(40, ActorMenu.instance.ActorResource(hero)[2]);
         Assert.Equal(money - 20, ActorMenu.instance.ActorResource(hero)[5]);
         Assert.Contains("makeingStateText: Done", Program.Show(Program.Find(Make + "makeingImage")));
         Program.Run("click " + Make + "makeingImage/getItemButton");
@@ -216,10 +236,9 @@ public class StudyTests
     [Fact]
     public void AMakeWithoutItsMaterialOrResourcesIsRefused()
     {
-        Home(1004);
-        int tool = D.GetItem(hero, 3003, 1);
-        D.GetItem(hero, 5006, 1);
-        D.actorsDate[hero][403] = "49";
+        Home(1004, 3, 3003, 5006);
+        int tool = bought[0];
+        D.actorsDate[hero][403] = "19";
         Program.Run("click " + Building + "openMakeWindowButton");
         Program.Run("click " + Make + "mianItemHolder/Item," + tool);
         Program.Run("click " + Make + "MakeWindow,0/addResourceLevelButton,0");
@@ -231,31 +250,17 @@ public class StudyTests
         Program.Run("click " + Make + "MakeWindow,0/startWorkButton,0");
         Assert.False(YesOrNoWindow.instance.yesOrNoIsShow);
         Assert.Equal(1, D.GetItemNumber(hero, 5006));
-        Assert.Equal(49, ActorMenu.instance.ActorResource(hero)[2]);
+        Assert.Equal(19, ActorMenu.instance.ActorResource(hero)[2]);
     }
 
     [Fact]
-    public void AnItemIsRepairedRefinedAndPoisoned()
+    public void AnItemIsRefinedPoisonedAndRepaired()
     {
-        Home(1004);
-        int tool = D.GetItem(hero, 3003, 1), mortar = D.GetItem(hero, 3004, 1), blade = D.GetItem(hero, 80209, 1), venom = D.GetItem(hero, 8301, 1);
-        D.GetItem(hero, 5007, 1);
+        Home(1004, 3, 3003, 3004, 80209, 8301, 5007);
+        int tool = bought[0], mortar = bought[1], blade = bought[2], venom = bought[3];
         D.actorsDate[hero][403] = "100";
         D.actorsDate[hero][405] = "100";
-        D.ChangeItemHp(hero, blade, -5);
-        int hp = int.Parse(D.GetItemDate(blade, 901)), max = int.Parse(D.GetItemDate(blade, 902));
         Program.Run("click " + Building + "openMakeWindowButton");
-        // Repair at level 2 restores 20% of the durability for (5 + 5 + 2 * 5) * 100 / 500 * 5 stone and money.
-        Program.Run("click " + Make + "makeToggle,1");
-        Program.Run("click " + Make + "mianItemHolder/Item," + tool);
-        Program.Run("click " + Make + "secondItemHolder/Item," + blade);
-        Program.Run("click " + Make + "MakeWindow,1/addResourceLevelButton,1");
-        Program.Run("click " + Make + "MakeWindow,1/addResourceLevelButton,1");
-        Program.Run("click " + Make + "MakeWindow,1/startWorkButton,1");
-        Assert.Equal(512, OnClick.instance.ID);
-        Yes();
-        Assert.Equal(hp + max * 2 * 10 / 100, int.Parse(D.GetItemDate(blade, 901)));
-        Assert.Equal(65, ActorMenu.instance.ActorResource(hero)[2]);
         // Refining with a whetstone (grade 1, Sharpen 5 a grade) adds 5 to field 50092 and 10 to the refine count.
         Program.Run("click " + Make + "makeToggle,2");
         Program.Run("click " + Make + "mianItemHolder/Item," + tool);
@@ -267,7 +272,7 @@ public class StudyTests
         Assert.Equal("5", D.GetItemDate(blade, 50092));
         Assert.Equal("10", D.GetItemDate(blade, 996));
         Assert.Equal(0, D.GetItemNumber(hero, 5007));
-        Assert.Equal(55, ActorMenu.instance.ActorResource(hero)[2]);
+        Assert.Equal(90, ActorMenu.instance.ActorResource(hero)[2]);
         // Poison is coated at the Apothecary with a mortar: the venom's 10 a grade, times 10, on field 71, paid in herbs.
         Program.Run("click " + Make + "CloseButton");
         Program.Run("call HomeSystem.CloseBuildingWindow");
@@ -284,6 +289,33 @@ public class StudyTests
         Assert.Equal("100", D.GetItemDate(blade, 71));
         Assert.Equal(venomHp - 1, int.Parse(D.GetItemDate(venom, 901)));
         Assert.Equal(90, ActorMenu.instance.ActorResource(hero)[4]);
+        // The poisoned sword used on the hero in the sheet wears by one; back at the Workshop it is repaired.
+        Program.Run("click " + Make + "CloseButton");
+        Program.Run("call HomeSystem.CloseBuildingWindow");
+        Program.Run("call HomeSystem.CloseHomeSystem");
+        Program.Run("call ActorMenu.ShowActorMenu false");
+        Program.Run("wait 1");
+        Program.Run("click ActorMenu/actorMenu/actorMenuToggleName/ItemsTab");
+        Program.Run("drag ActorMenu/actorMenu/actorItems/itemsHolder,0/Item," + blade + " ActorMenu/actorMenu/actorItems/UseItemDes,0");
+        int hp = int.Parse(D.GetItemDate(blade, 901)), max = int.Parse(D.GetItemDate(blade, 902));
+        Assert.Equal(max - 1, hp);
+        Program.Run("call ActorMenu.CloseActorMenu");
+        Program.Run("wait 1");
+        Program.Run("click HomeSystem/homeSystemButton");
+        Open(1004, 3);
+        Program.Run("click " + Building + "openMakeWindowButton");
+        // Repair at level 2 restores 20% of the durability for (2 * 5 + 2 * 2) * 100 / 500 * 5 stone and (5 * 5 + 5 * 2) * 100 / 500 * 5 money.
+        int money = ActorMenu.instance.ActorResource(hero)[5];
+        Program.Run("click " + Make + "makeToggle,1");
+        Program.Run("click " + Make + "mianItemHolder/Item," + tool);
+        Program.Run("click " + Make + "secondItemHolder/Item," + blade);
+        Program.Run("click " + Make + "MakeWindow,1/addResourceLevelButton,1");
+        Program.Run("click " + Make + "MakeWindow,1/addResourceLevelButton,1");
+        Program.Run("click " + Make + "MakeWindow,1/startWorkButton,1");
+        Assert.Equal(512, OnClick.instance.ID);
+        Yes();
+        Assert.Equal(Mathf.Min(hp + max * 2 * 10 / 100, max), int.Parse(D.GetItemDate(blade, 901)));
+        Assert.Equal((80, money - 35), (ActorMenu.instance.ActorResource(hero)[2], ActorMenu.instance.ActorResource(hero)[5]));
         Assert.Contains(blade, ActorMenu.instance.GetActorItems(hero, 0, false).Keys);
     }
 }
