@@ -16,6 +16,7 @@ public class HomeTests
     void Home()
     {
         TestGame.Start();
+        Random.InitState(5);
         TestGame.NewGame();
         const string choices = "MassageWindow/massageWindowBack/massageWindow/chooseHolder/";
         // The opening's first reply makes the hut the home village (event 1263's end).
