@@ -17,6 +17,9 @@ public static partial class Scenes
         MapWire(t, "WorldMapSystem.showGongFaTreeButton", o => () => Object.FindObjectOfType<GongFaTreeWindow>().ShowGongFaTreeWindow());
         MapWire(t, "WorldMapSystem.removeWorkButton", o => ((WorldMapSystem)o).RemoveWorking, true);
         MapWire(t, "WorldMapSystem.inToPlaceHomeButton", o => ((WorldMapSystem)o).InToPlaceHome);
+        // The bottom bar's place icons (WorldMapPlaceIcons): its work places and its region's stories, each icon a button with the place's name.
+        Parts(t, "UIMove.moveBottomUI", "WorldMapPlaceIcons");
+        t.prefabs["WorldMapPlaceIcons.placeIcon"] = new[] { "Button", "PlaceNameText/Text" };
         // The top bar's buttons: the hero's sheet and the settings (with the way back to the menu).
         Parts(t, "UIMove.moveTopUI", "ActorMenuButton/Button", "SystemSettingButton/Button");
         t.wiring["UIMove.moveTopUI"] = (o, go) =>

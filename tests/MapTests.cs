@@ -319,10 +319,14 @@ public class MapTests
         Program.Run("click WorldMapSystem/workWindow/allworkButton,0");
         Program.Run("click WorldMapSystem/workWindow/workTypWindow/workNeedManpowerText");
         Yes();
-        Program.Run("call WorldMapSystem.IconRemoveWorking 9999 5");
+        Program.Run("wait 0.1");
+        Assert.Contains("PlaceNameText: " + D.GetNewMapDate(9999, 5, 98) + D.GetNewMapDate(9999, 5, 0), Program.Show(Program.Find("UIMove/moveBottomUI/workIconHolder/WorkIcon,9999,5")));
+        Program.Run("click UIMove/moveBottomUI/workIconHolder/WorkIcon,9999,5");
         Assert.Equal(155, OnClick.instance.ID);
         Yes();
         Assert.False(D.HaveWork(9999, 5) || D.foodUPList.ContainsKey(9999));
+        Program.Run("wait 0.1");
+        Assert.Null(Program.Find("UIMove/moveBottomUI/workIconHolder/WorkIcon,9999,5"));
         // A place that needs more workers than are free is refused.
         D.newWorldDate[9999][5][12] = "9";
         Program.Run("click WorldMapSystem/workWindow/allworkButton,2");
