@@ -133,7 +133,7 @@ public class StoryTests
     {
         int place = Met();
         // The site's icon opens its menu from where the hero stands; it cannot start from there.
-        Program.Run("call WorldMapSystem.IconOpenToStory 9998 " + place);
+        Program.Run("click UIMove/moveBottomUI/storyIconHolder/StoryIcon,9998," + place);
         Engine.Run(1f);
         Assert.True(S.toStoryIsShow);
         Assert.False(S.openStoryButton.interactable);
