@@ -20,12 +20,13 @@ public static partial class Scenes
         // The bottom bar's place icons (WorldMapPlaceIcons): its work places and its region's stories, each icon a button with the place's name.
         Parts(t, "UIMove.moveBottomUI", "WorldMapPlaceIcons");
         t.prefabs["WorldMapPlaceIcons.placeIcon"] = new[] { "Button", "PlaceNameText/Text" };
-        // The top bar's buttons: the hero's sheet and the settings (with the way back to the menu).
-        Parts(t, "UIMove.moveTopUI", "ActorMenuButton/Button", "SystemSettingButton/Button");
+        // The top bar's buttons: the hero's sheet, the settings (with the way back to the menu) and the end of the turn.
+        Parts(t, "UIMove.moveTopUI", "ActorMenuButton/Button", "SystemSettingButton/Button", "ChangeTrunButton/Button");
         t.wiring["UIMove.moveTopUI"] = (o, go) =>
         {
             go.transform.Find("ActorMenuButton").GetComponent<Button>().onClick.AddPersistentListener(() => ActorMenu.instance.ShowActorMenu(false));
             go.transform.Find("SystemSettingButton").GetComponent<Button>().onClick.AddPersistentListener(() => SystemSetting.instance.ShowSystemSettingWindow(true));
+            go.transform.Find("ChangeTrunButton").GetComponent<Button>().onClick.AddPersistentListener(() => UIDate.instance.ChangeTrunButton());
         };
         // The work in hand is shown on its remove button, which UpdateWorkWindow hides when the place has none.
         Under(t, "WorldMapSystem", "removeWorkButton", "workingText", "workPowerText", "useManpowerText", "removeButtonImage");

@@ -20,7 +20,7 @@ public class TurnTests
     /// <summary>Ends the turn as the player does (the button, then Yes on the warnings) and waits for the report.</summary>
     static void EndTurn()
     {
-        Program.Run("call UIDate.ChangeTrunButton");
+        Program.Run("click UIMove/moveTopUI/ChangeTrunButton");
         if (YesOrNoWindow.instance.yesOrNoIsShow)
         {
             TestGame.RunUntil(() => !OnClick.instance.Over);
