@@ -756,8 +756,7 @@ public class BattleVaule : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Counts move-cost entries; outside battle it always returns 1. The filters look at entry 0 on
-	/// every pass, so the count is either all entries or none.
+	/// Counts move-cost entries; outside battle it always returns 1.
 	/// </summary>
 	public int HaveMoveCost(bool isActor, bool inBattle, bool noBadCost = false, bool isMoveGongFa = false)
 	{
@@ -772,11 +771,11 @@ public class BattleVaule : MonoBehaviour
 			{
 				for (int i = 0; i < this.actorMoveCosts.Count; i++)
 				{
-					if (isMoveGongFa && this.actorMoveCosts[0][0] <= 0)
+					if (isMoveGongFa && this.actorMoveCosts[i][0] <= 0)
 					{
 						continue;
 					}
-					if (noBadCost && this.actorMoveCosts[0][1] < 100)
+					if (noBadCost && this.actorMoveCosts[i][1] < 100)
 					{
 						continue;
 					}
@@ -788,11 +787,11 @@ public class BattleVaule : MonoBehaviour
 		{
 			for (int j = 0; j < this.enemyMoveCosts.Count; j++)
 			{
-				if (isMoveGongFa && this.enemyMoveCosts[0][0] <= 0)
+				if (isMoveGongFa && this.enemyMoveCosts[j][0] <= 0)
 				{
 					continue;
 				}
-				if (noBadCost && this.enemyMoveCosts[0][1] < 100)
+				if (noBadCost && this.enemyMoveCosts[j][1] < 100)
 				{
 					continue;
 				}
@@ -883,8 +882,7 @@ public class BattleVaule : MonoBehaviour
 				if (count > 0)
 				{
 					// Uses the active move technique, the first cost entry unless an id is passed,
-					// and averages the second fields as a percentage. The sum adds entry 0 count
-					// times, so the average equals entry 0. Without move costs speed is halved.
+					// and averages the second fields as a percentage. Without move costs speed is halved.
 					int num11 = (moveGongFaId == 0) ? this.actorMoveCosts[0][0] : moveGongFaId;
 					if (num11 != 0)
 					{
@@ -895,7 +893,7 @@ public class BattleVaule : MonoBehaviour
 					int num14 = 0;
 					for (int i = 0; i < count; i++)
 					{
-						num14 += this.actorMoveCosts[0][1];
+						num14 += this.actorMoveCosts[i][1];
 					}
 					num = num * (num14 / count) / 100;
 				}
@@ -919,7 +917,7 @@ public class BattleVaule : MonoBehaviour
 					int num18 = 0;
 					for (int i = 0; i < count2; i++)
 					{
-						num18 += this.enemyMoveCosts[0][1];
+						num18 += this.enemyMoveCosts[i][1];
 					}
 					num = num * (num18 / count2) / 100;
 				}
@@ -986,7 +984,7 @@ public class BattleVaule : MonoBehaviour
 					int num5 = 0;
 					for (int i = 0; i < count; i++)
 					{
-						num5 += this.actorMoveCosts[0][1];
+						num5 += this.actorMoveCosts[i][1];
 					}
 					num = num * (num5 / count) / 100;
 				}
@@ -1010,7 +1008,7 @@ public class BattleVaule : MonoBehaviour
 					int num9 = 0;
 					for (int i = 0; i < count2; i++)
 					{
-						num9 += this.enemyMoveCosts[0][1];
+						num9 += this.enemyMoveCosts[i][1];
 					}
 					num = num * (num9 / count2) / 100;
 				}

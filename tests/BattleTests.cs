@@ -10,7 +10,7 @@ public class BattleTests
     static BattleSystem B => BattleSystem.instance;
     const string Window = "BattleSystem/battleWindow/";
 
-    /// <summary>The birth art of the new hero (a fist art of birth place 4).</summary>
+    /// <summary>The birth art of the new hero (a fist art of birth place 4, a move art of birth place 1).</summary>
     static int art;
 
     /// <summary>
@@ -18,14 +18,14 @@ public class BattleTests
     /// opening answered; the art is worn from the sheet and a battle tonic bought from a person's
     /// pack (the person is put at the hero's place: a new world puts nobody beside the hero).
     /// </summary>
-    static int NewHero()
+    static int NewHero(int birthPlace = 3)
     {
         TestGame.Start();
         TestGame.RunUntil(() => TestGame.LoadedScene(1) && MainMenu.instance != null);
         Random.InitState(7);
         Program.Run("call MainMenu.SetLoadIndex 1");
         TestGame.RunUntil(() => TestGame.LoadedScene(2) && NewGame.instance != null);
-        foreach (string pick in new[] { "placeToggles,3", "abilityHolder,2/0,209" }) Program.Run("click NewGame/" + pick);
+        foreach (string pick in new[] { "placeToggles," + birthPlace, "abilityHolder,2/0,209" }) Program.Run("click NewGame/" + pick);
         Program.Run("call NewGame.RandName");
         Program.Run("click NewGame/newGameButton");
         TestGame.RunUntil(() => !OnClick.instance.Over);
@@ -41,10 +41,11 @@ public class BattleTests
         int hero = D.MianActorID();
         art = new List<int>(D.actorGongFas[hero].Keys).Find(g => g > 0);
         const string sheet = "ActorMenu/actorMenu/actorGongFa/";
+        int kind = int.Parse(D.gongFaDate[art][6]);
         Program.Run("call ActorMenu.ShowActorMenu false");
         Program.Run("click ActorMenu/actorMenu/actorGongFaToggle");
-        Program.Run("click " + sheet + "attackEquipGongFa,0/GongFaEquipButton,1,0");
-        Program.Run("click " + sheet + "gongFaView/gongFaListHolder/baseMianActorGongFa,4");
+        Program.Run("click " + sheet + (kind == 1 ? "attack" : "positioning") + "EquipGongFa,0/GongFaEquipButton," + kind + ",0");
+        Program.Run("click " + sheet + "gongFaView/gongFaListHolder/baseMianActorGongFa," + D.gongFaDate[art][1]);
         Program.Run("click " + sheet + "gongFaView/gongFaHolder/GongFa," + art);
         Program.Run("click " + sheet + "gongFaView/equipGongFaViewButton");
         Program.Run("click ActorMenu/actorMenu/closeButton");
@@ -71,7 +72,7 @@ public class BattleTests
         Program.Run("wait 1");
         Program.Run("click ShopSystem/shopWindow/CloseButton");
         TestGame.RunUntil(() => !ShopSystem.instance.shopWindow.activeSelf, 5f);
-        Assert.Equal(art, D.GetActorEquipGongFa(hero)[1][0]);
+        Assert.Equal(art, D.GetActorEquipGongFa(hero)[kind][0]);
         Assert.Equal(1, D.GetItemNumber(hero, tonic));
         return hero;
     }
@@ -191,6 +192,22 @@ public class BattleTests
         Start();
         Program.Run("call BattleSystem.UpdateBattleRange 90 true 0 -1");
         Assert.False(B.battlerRunButton.interactable);
+    }
+
+    [Fact]
+    public void TheBirthMoveArtOutpacesTheFoeToTheFleeingRange()
+    {
+        NewHero(0);
+        Open(120);
+        Start();
+        // The art lights up in reach of the fists; then the slider to its top and the art.
+        string icon = "actorGongFaHolder,1/BattleGongFa," + art + "/GongFaIcon," + art;
+        TestGame.RunUntil(() => Program.Find(Window + icon).GetComponent<Button>().interactable, 60f);
+        Program.Run("set " + Window + "actorNeedRangeSlider 90");
+        Program.Run("click " + Window + icon);
+        TestGame.RunUntil(() => B.battlerRunButton.interactable, 30f);
+        Program.Run("click " + Window + "battlerRunButton");
+        Assert.Contains("RatedIcon,1/RatedNameText: Fled", EndAndClose());
     }
 
     [Fact]
