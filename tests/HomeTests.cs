@@ -12,12 +12,23 @@ public class HomeTests
 
     int part, place, hero;
 
-    /// <summary>A new game whose hero has founded the home village, with its home list open.</summary>
-    void Home()
+    /// <summary>A new game (with these creation-screen picks, if any) whose hero has founded the home village, with its home list open.</summary>
+    void Home(params string[] picks)
     {
         TestGame.Start();
         Random.InitState(5);
-        TestGame.NewGame();
+        if (picks.Length == 0) TestGame.NewGame();
+        else
+        {
+            TestGame.RunUntil(() => TestGame.LoadedScene(1) && MainMenu.instance != null);
+            Program.Run("call MainMenu.SetLoadIndex 1");
+            TestGame.RunUntil(() => TestGame.LoadedScene(2) && NewGame.instance != null);
+            foreach (string pick in picks) Program.Run("click NewGame/" + pick);
+            Program.Run("call NewGame.RandName");
+            Program.Run("click NewGame/newGameButton");
+            Yes();
+            TestGame.RunUntil(() => TestGame.LoadedScene(3) && MassageWindow.instance.evenIsShowing, 300f);
+        }
         const string choices = "MassageWindow/massageWindowBack/massageWindow/chooseHolder/";
         // The opening's first reply makes the hut the home village (event 1263's end).
         Program.Run("click " + choices + "Choose,100100001");
@@ -254,19 +265,27 @@ public class HomeTests
     [Fact]
     public void AVillagerIsSentToStudyForFame()
     {
-        Home();
+        // The hero's birth art picked at creation; a villager of the home place joins the family by the talk reply.
+        Home("placeToggles,3", "abilityHolder,2/0,209");
         Build(5, 5102);
-        int pupil = D.GetGangActor(16, 9)[0];
-        D.actorFamilyDate.Add(pupil);
-        D.ChangeMianSkill(2, 20, 0);
+        int art = D.actorGongFas[hero].Keys.First(id => id > 0);
+        Program.Run("call HomeSystem.CloseHomeSystem");
+        Program.Run("wait 1");
+        Program.Run(string.Format("click WorldMapSystem/worldMapSystemHolder/worldMapView/worldMapPlaceHolder/WorldMapPlace,{0},{1},{2}", D.mianWorldId, part, place));
+        string villager = Program.Find("WorldMapSystem/actorHolder").transform.GetChild(0).name;
+        int pupil = int.Parse(villager.Split(',')[1]);
+        Program.Run("click WorldMapSystem/actorHolder/" + villager);
+        foreach (string reply in new[] { "900000004", "900400003", "900300001", "900700001" }) Program.Run("click MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose," + reply);
+        Open();
         Slot(5);
         Program.Run("click " + Window + "buildingMassageWindow/templeWindowButton");
         string study = "click HomeSystem/studyWindow/templeBack/studyActorHolder/StudyActor," + pupil + "/StudySkill,";
         Program.Run(study + 2);
-        Program.Run("click HomeSystem/setStudyWindow/skillHolder/Skill,2");
-        Program.Run("call HomeSystem.StartStudy");
+        Program.Run("click HomeSystem/setStudyWindow/gongFaHolder/GongFa," + art);
+        Program.Run("click HomeSystem/setStudyWindow/setGongFaButton");
         Yes();
-        Assert.Equal(new[] { 2, 2, 30 }, D.actorStudyDate[pupil][2]);
+        Assert.Equal(new[] { 3, art }, D.actorStudyDate[pupil][2].Take(2));
+        Assert.True(D.actorGongFas[pupil].ContainsKey(art));
         Assert.Equal(800, ActorMenu.instance.ActorResource(hero)[6]);
         Assert.Contains("StudySkill,2/StudyEffectText: ", Program.Show(Program.Find("HomeSystem/studyWindow")));
         // A filled place, or less fame than the price of the studies bought so far (200), opens nothing.
