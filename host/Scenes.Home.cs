@@ -126,6 +126,11 @@ public static partial class Scenes
 
         // Study: the school's villagers ("StudyActor,<id>", slot "StudySkill,<i>" of 10), the lists to choose from, practice, books.
         Under(t, "HomeSystem", "studyWindow", "templeBack", "gongfaBack");
+        // The study window and the list to choose from each close by their own button.
+        Parts(t, "HomeSystem.studyWindow", "CloseButton/Button");
+        t.wiring["HomeSystem.studyWindow"] = (o, go) => go.transform.Find("CloseButton").GetComponent<Button>().onClick.AddPersistentListener(((HomeSystem)o).CloseStudyWindow);
+        Parts(t, "HomeSystem.setStudyWindow", "CloseButton/Button");
+        t.wiring["HomeSystem.setStudyWindow"] = (o, go) => go.transform.Find("CloseButton").GetComponent<Button>().onClick.AddPersistentListener(((HomeSystem)o).CloseSetStudyWindow);
         Under(t, "HomeSystem", "templeBack", "studyVauleText", "mianActorAgeText", "ageLevelBar", "ageLevelBack", "mianActorFace", "actorGenerationText", "actorNameText", "genderText",
             "charmText", "healthText", "healthBar", "studyActorHolder");
         Lengths(t, "HomeSystem", 2, "mianActorAgeText", "levelUPNameText");
