@@ -11,7 +11,8 @@ public static partial class Scenes
         // The top bar's home button opens the list of villages.
         HomeClick(t, "HomeSystem.homeSystemButton", o => ((HomeSystem)o).ShowHomeSystem(true));
         // The village view: the list of villages and the map's grid of building slots (side = place col 32, at most 3).
-        Parts(t, "HomeSystem.homeSystem", "Image");
+        Parts(t, "HomeSystem.homeSystem", "Image", "CloseButton/Button");
+        t.wiring["HomeSystem.homeSystem"] = (o, go) => go.transform.Find("CloseButton").GetComponent<Button>().onClick.AddPersistentListener(((HomeSystem)o).CloseHomeSystem);
         Under(t, "HomeSystem", "homeSystem", "homeListHolder", "homeMapHolder");
         Parts(t, "HomeSystem.homeListHolder", "ToggleGroup");
         Parts(t, "HomeSystem.homeMapHolder", "GridLayoutGroup");

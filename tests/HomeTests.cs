@@ -72,22 +72,11 @@ public class HomeTests
         Open();
     }
 
-    /// <summary>Buys one of an item from a villager's pack at the home place (talk, trade, drag, settle), with the home closed, and opens the home again.</summary>
+    /// <summary>Buys one of an item from a villager's pack at the home place, with the home closed, and opens the home again.</summary>
     int Buy(int baseId)
     {
-        const string choices = "click MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose,", shop = "ShopSystem/shopWindow/";
-        Program.Run("call HomeSystem.CloseHomeSystem");
-        Program.Run("wait 1");
-        Program.Run(string.Format("click WorldMapSystem/worldMapSystemHolder/worldMapView/worldMapPlaceHolder/WorldMapPlace,{0},{1},{2}", D.mianWorldId, part, place));
-        Program.Run("click WorldMapSystem/actorHolder/" + Program.Find("WorldMapSystem/actorHolder").transform.GetChild(0).name);
-        foreach (string reply in new[] { "900000003", "901300005", "932000001" }) Program.Run(choices + reply);
-        Program.Run("wait 2");
-        int item = ShopSystem.instance.shopItems.Keys.First(id => D.GetItemDate(id, 999) == baseId.ToString());
-        Program.Run(string.Format("drag {0}shopItemHolder,0/Item,{1},3,0/ItemIcon,{1},3,0 {0}dragItemDes,3", shop, item));
-        Program.Run("click " + shop + "shopOkButton");
-        Yes();
-        Program.Run("call ShopSystem.CloseShopWindow");
-        Program.Run("wait 2");
+        Program.Run("click HomeSystem/homeSystem/CloseButton");
+        int item = TestGame.Buy(part, place, baseId);
         Open();
         return item;
     }

@@ -29,7 +29,7 @@ public class StudyTests
         D.actorsDate[hero][65] = "60";
         D.actorsDate[hero][501] = "50";
         D.actorsDate[hero][609] = "50";
-        bought = buys.Select(Buy).ToArray();
+        bought = buys.Select(b => TestGame.Buy(part, place, b)).ToArray();
         Program.Run("click HomeSystem/homeSystemButton");
         Open(building, slot);
     }
@@ -41,25 +41,6 @@ public class StudyTests
         Program.Run("wait 1");
         Program.Run(string.Format("click HomeSystem/homeSystem/homeMapHolder/HomeMapPlace,{0},{1},{2}/buildingButton", part, place, slot));
         Program.Run("wait 1");
-    }
-
-    /// <summary>Buys one of an item from a villager's pack at the home place, as the player does (talk, trade, drag, settle).</summary>
-    int Buy(int baseId)
-    {
-        const string choices = "click MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose,", shop = "ShopSystem/shopWindow/";
-        Program.Run("wait 1");
-        Program.Run(string.Format("click WorldMapSystem/worldMapSystemHolder/worldMapView/worldMapPlaceHolder/WorldMapPlace,{0},{1},{2}", D.mianWorldId, part, place));
-        Transform people = Program.Find("WorldMapSystem/actorHolder").transform;
-        Program.Run("click WorldMapSystem/actorHolder/" + Enumerable.Range(0, people.childCount).Select(i => people.GetChild(i).name).First(n => int.Parse(D.GetActorDate(int.Parse(n.Split(',')[1]), 11, false)) > 14));
-        foreach (string reply in new[] { "900000003", "901300005", "932000001" }) Program.Run(choices + reply);
-        Program.Run("wait 2");
-        int item = ShopSystem.instance.shopItems.Keys.First(id => D.GetItemDate(id, 999) == baseId.ToString());
-        Program.Run(string.Format("drag {0}shopItemHolder,0/Item,{1},3,0/ItemIcon,{1},3,0 {0}dragItemDes,3", shop, item));
-        Program.Run("click " + shop + "shopOkButton");
-        Yes();
-        Program.Run("call ShopSystem.CloseShopWindow");
-        Program.Run("wait 2");
-        return item;
     }
 
     static void Yes()

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>Starts the game as the host does, with its saves in a fresh folder, and runs its frames.</summary>
@@ -49,5 +50,26 @@ public static class TestGame
     public static void RunUntilShown(string text, float seconds = 120f)
     {
         RunUntil(() => Program.Show(null).Contains(text), seconds);
+    }
+    /// <summary>Buys one of an item from a grown villager's pack at the place, as the player does (talk, trade, drag, settle); returns the item's id.</summary>
+    public static int Buy(int part, int place, int baseId)
+    {
+        DateFile d = DateFile.instance;
+        const string choices = "click MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose,", shop = "ShopSystem/shopWindow/";
+        Program.Run("wait 1");
+        Program.Run(string.Format("click WorldMapSystem/worldMapSystemHolder/worldMapView/worldMapPlaceHolder/WorldMapPlace,{0},{1},{2}", d.mianWorldId, part, place));
+        Transform people = Program.Find("WorldMapSystem/actorHolder").transform;
+        Program.Run("click WorldMapSystem/actorHolder/" + Enumerable.Range(0, people.childCount).Select(i => people.GetChild(i).name).First(n => int.Parse(d.GetActorDate(int.Parse(n.Split(',')[1]), 11, false)) > 14));
+        foreach (string reply in new[] { "900000003", "901300005", "932000001" }) Program.Run(choices + reply);
+        Program.Run("wait 2");
+        int item = ShopSystem.instance.shopItems.Keys.First(id => d.GetItemDate(id, 999) == baseId.ToString());
+        Program.Run(string.Format("drag {0}shopItemHolder,0/Item,{1},3,0/ItemIcon,{1},3,0 {0}dragItemDes,3", shop, item));
+        Program.Run("click " + shop + "shopOkButton");
+        RunUntil(() => !OnClick.instance.Over);
+        Program.Run("click YesOrNoWindow/yesOrNoWindow/yes");
+        Program.Run("wait 1");
+        Program.Run("click " + shop + "CloseButton");
+        Program.Run("wait 2");
+        return item;
     }
 }
