@@ -10,8 +10,8 @@ public static partial class Scenes
 {
     static partial void WorldScene(SceneTable t)
     {
-        // The region map: one cell per place of the largest region (side 5), laid out by a grid.
-        Lengths(t, "WorldMapSystem", 25, "worldMapPlaces");
+        // The region map: one cell per place of the largest region (side 11), laid out by a grid.
+        Lengths(t, "WorldMapSystem", 121, "worldMapPlaces");
         t.names["WorldMapSystem.worldMapPlaces"] = "WorldMapPlace,{0}";
         Under(t, "WorldMapSystem", "worldMapSystemHolder", "worldMapView");
         Under(t, "WorldMapSystem", "worldMapView", "worldMapPlaceHolder");

@@ -12,6 +12,8 @@ public class BattleTests
 
     /// <summary>The birth art of the new hero (a fist art of birth place 4, a move art of birth place 1).</summary>
     static int art;
+    /// <summary>The person put at the hero's place by NewHero, whose pack sold the tonic.</summary>
+    static int trader;
 
     /// <summary>
     /// A new game made on the creation screen with birth place 4 and the Birth Art ability, its
@@ -49,7 +51,7 @@ public class BattleTests
         Program.Run("click " + sheet + "gongFaView/gongFaHolder/GongFa," + art);
         Program.Run("click " + sheet + "gongFaView/equipGongFaViewButton");
         Program.Run("click ActorMenu/actorMenu/closeButton");
-        int trader = -1;
+        trader = -1;
         foreach (int id in D.actorsDate.Keys)
             if (trader < 0 && id != hero && D.GetActorDate(id, 8, false) == "1" && int.Parse(D.GetActorDate(id, 19, false)) > 100) trader = id;
         D.MoveToPlace(D.mianPartId, D.mianPlaceId, trader);
@@ -253,6 +255,25 @@ public class BattleTests
         }
         TestGame.RunUntil(() => D.setNewMianActor, 60f);
         Assert.Equal("1", D.GetActorDate(hero, 26, false));
+    }
+
+    [Fact]
+    public void APersonBeatenInAChallengeAndLetGoRunsNineStepsAway()
+    {
+        NewHero();
+        Program.Run("click WorldMapSystem/actorHolder/Actor," + trader);
+        foreach (int reply in new[] { 900000004, 900400004 }) Program.Run("click MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose," + reply);
+        TestGame.RunUntil(() => StartBattle.instance.startBattleWindow.activeSelf, 5f);
+        Start();
+        Wound(trader);
+        EndAndClose();
+        TestGame.RunUntilShown("They lie beaten at your feet.", 10f);
+        Program.Run("click MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose,918100002");
+        Program.Run("wait 2");
+        int side = int.Parse(D.partWorldMapDate[D.mianPartId][98]);
+        int[] at = D.GetActorAtPlace(trader);
+        Assert.Equal(9, System.Math.Abs(at[1] / side - D.mianPlaceId / side) + System.Math.Abs(at[1] % side - D.mianPlaceId % side));
+        Assert.False(MassageWindow.instance.evenIsShowing);
     }
 
     [Fact]
