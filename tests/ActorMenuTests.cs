@@ -278,7 +278,7 @@ public class ActorMenuTests
         if (!Program.Show(null).Contains(smoke))
         {
             Reply(900700001);
-            Go(D.GetWorldMapNeighbor(D.mianPartId, home).Find(p => p != home && D.HaveShow(D.mianPartId, p) == 0));
+            Go(D.GetWorldMapNeighbor(D.mianPartId, home).Find(p => p != home && D.HaveShow(D.mianPartId, p) < 0));
         }
         Reply(110000001);
         Reply(108500001);

@@ -262,7 +262,11 @@ public class BattleTests
     {
         NewHero();
         Program.Run("click WorldMapSystem/actorHolder/Actor," + trader);
-        foreach (int reply in new[] { 900000004, 900400004 }) Program.Run("click MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose," + reply);
+        foreach (int reply in new[] { 900000004, 900400004 })
+        {
+            Program.Run("wait 1");
+            Program.Run("click MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose," + reply);
+        }
         TestGame.RunUntil(() => StartBattle.instance.startBattleWindow.activeSelf, 5f);
         Start();
         Wound(trader);

@@ -129,7 +129,7 @@ public class DuelTests
     [Fact]
     public void DuelPointsFallByTheMoveAndFourConcessionsWin()
     {
-        SkillBattleSystem s = StartDuel(7);
+        SkillBattleSystem s = StartDuel(9);
         if (YesOrNoWindow.instance.yesOrNoIsShow && OnClick.instance.ID == 801)
         {
             // The rival asks first; conceding gives the question back to the player.

@@ -9,7 +9,7 @@ public class MapTests
     static WorldMapSystem W => WorldMapSystem.instance;
     const string Cells = "WorldMapSystem/worldMapSystemHolder/worldMapView/worldMapPlaceHolder/";
 
-    /// <summary>A new game in the opening valley (3×3, the hero on its centre 4), the opening event answered.</summary>
+    /// <summary>A new game in the opening valley (11×11, the hero on its centre 60), the opening event answered.</summary>
     static void NewGame()
     {
         TestGame.Start();
@@ -71,24 +71,24 @@ public class MapTests
     public void WalkingStepsToANeighbourFollowsARouteAndTakesKeysSpendingDayTime()
     {
         NewGame();
-        D.mapPlaceShowDate[9999][8] = 0;
+        D.mapPlaceShowDate[9999][72] = 0;
         Engine.Step();
-        Assert.DoesNotContain("WorldMapPlace,15,9999,8/placeNameText", Program.Show(null));
+        Assert.DoesNotContain("WorldMapPlace,15,9999,72/placeNameText", Program.Show(null));
         // The first click selects the place and draws the route with its cost; the second goes.
-        Click(5);
-        Assert.Contains("WorldMapPlace,15,9999,5/placeImage/movePathIcon(Clone)/MovePathCostText: <color=#6DB75FFF>1</color>", Program.Show(null));
-        Click(5);
+        Click(61);
+        Assert.Contains("WorldMapPlace,15,9999,61/placeImage/movePathIcon(Clone)/MovePathCostText: <color=#6DB75FFF>1</color>", Program.Show(null));
+        Click(61);
         TestGame.RunUntil(() => !D.playerMoveing);
-        Assert.Equal((5, 29), (D.mianPlaceId, D.dayTime));
-        // Its neighbour 8 is revealed and drawn.
-        Assert.Equal(1, D.HaveShow(9999, 8));
-        Assert.Contains("WorldMapPlace,15,9999,8/placeNameText: ", Program.Show(null));
+        Assert.Equal((61, 29), (D.mianPlaceId, D.dayTime));
+        // Its neighbour 72 is revealed and drawn.
+        Assert.Equal(1, D.HaveShow(9999, 72));
+        Assert.Contains("WorldMapPlace,15,9999,72/placeNameText: ", Program.Show(null));
         // A far place: three steps along the route.
-        Go(0);
-        Assert.Equal((0, 26), (D.mianPlaceId, D.dayTime));
+        Go(48);
+        Assert.Equal((48, 26), (D.mianPlaceId, D.dayTime));
         // D steps right.
         Input.Press(KeyCode.D);
-        TestGame.RunUntil(() => D.mianPlaceId == 1 && !D.playerMoveing, 5f);
+        TestGame.RunUntil(() => D.mianPlaceId == 49 && !D.playerMoveing, 5f);
         Assert.Equal(25, D.dayTime);
         Assert.Contains("moveMapPlaceName: Home Valley / ", Program.Show(Program.Find("UIDate")));
     }
@@ -97,24 +97,24 @@ public class MapTests
     public void RoutesTakeTheCheapestWayAndStopWhereDayTimeRunsOut()
     {
         NewGame();
-        D.newWorldDate[9999][1][86] = "4";
-        Assert.Equal(4, D.GetMapMoveNeed(9999, 1));
-        // Around the steep place 1; each node holds the day time spent up to it, the start left out.
-        Assert.Equal(new[] { "3:1", "0:2" }, Pathfinding.FindPath(4, 0, true).ConvertAll(n => n.placeId + ":" + n.costToHere));
-        Assert.Equal(new[] { "5:1", "2:2" }, Pathfinding.FindPath(4, 2, true).ConvertAll(n => n.placeId + ":" + n.costToHere));
-        Assert.Equal(new[] { "1:1", "0:2" }, Pathfinding.FindPath(4, 0, false).ConvertAll(n => n.placeId + ":" + n.costToHere));
-        Assert.Empty(Pathfinding.FindPath(4, 4, true));
+        D.newWorldDate[9999][49][86] = "4";
+        Assert.Equal(4, D.GetMapMoveNeed(9999, 49));
+        // Around the steep place 49; each node holds the day time spent up to it, the start left out.
+        Assert.Equal(new[] { "59:1", "48:2" }, Pathfinding.FindPath(60, 48, true).ConvertAll(n => n.placeId + ":" + n.costToHere));
+        Assert.Equal(new[] { "61:1", "50:2" }, Pathfinding.FindPath(60, 50, true).ConvertAll(n => n.placeId + ":" + n.costToHere));
+        Assert.Equal(new[] { "49:1", "48:2" }, Pathfinding.FindPath(60, 48, false).ConvertAll(n => n.placeId + ":" + n.costToHere));
+        Assert.Empty(Pathfinding.FindPath(60, 60, true));
         // With one unit left the route stops after its first step and asks to end the turn.
         D.dayTime = 1;
-        Click(0);
-        Click(0);
+        Click(48);
+        Click(48);
         TestGame.RunUntil(() => YesOrNoWindow.instance.yesOrNoIsShow, 10f);
-        Assert.Equal((201, 3, 0), (OnClick.instance.ID, D.mianPlaceId, D.dayTime));
+        Assert.Equal((201, 59, 0), (OnClick.instance.ID, D.mianPlaceId, D.dayTime));
         // A step with no day time asks the same and does not move; Yes ends the turn.
         Program.Run("click YesOrNoWindow/yesOrNoWindow/no");
         TestGame.RunUntil(() => !YesOrNoWindow.instance.yesOrNoIsShow, 10f);
-        Go(4);
-        Assert.Equal((201, 3), (OnClick.instance.ID, D.mianPlaceId));
+        Go(60);
+        Assert.Equal((201, 59), (OnClick.instance.ID, D.mianPlaceId));
         int dayTrun = D.dayTrun;
         Yes();
         TestGame.RunUntil(() => UIDate.instance.trunChangeWindow.activeSelf, 60f);
@@ -248,11 +248,12 @@ public class MapTests
         int town = PlaceOf(21, 3);
         List<int> people = D.HaveActor(21, town, true);
         D.actorsDate[people[0]][6] = "1";
-        TravelTo(2, 21, 0);
+        int far = D.GetWorldMapNeighbor(21, town, 2).Find(p => !D.GetWorldMapNeighbor(21, town).Contains(p));
+        TravelTo(2, 21, far);
         // Seen from afar the town's people go unnamed; from next door they are named.
         Click(town);
         Assert.Contains("Actor," + people[1] + "/listActorNameText: <color=#E1CDAAFF>???</color>", Program.Show(null));
-        Go(1);
+        Go(D.GetWorldMapNeighbor(21, town).Find(p => D.GetWorldMapNeighbor(21, far).Contains(p)));
         Click(town);
         // The own tab lists those at peace, the enemy tab the hostile one; nobody else is there.
         Assert.True(W.placeActorToggle[0].isOn && !W.placeActorToggle[2].interactable);

@@ -51,12 +51,12 @@ public class NewGameTests
         Assert.Contains("mianMassageText: You wake in an old hut.", screen);
         Assert.Contains("chooseHolder/Choose,900700001/NameText: LinMei", screen);
         Assert.Contains("UIDate/moneyText: 10000", screen);
-        Assert.Contains("WorldMapPlace,15,9999,4/placeNameText: Old Hut", screen);
+        Assert.Contains("WorldMapPlace,15,9999,60/placeNameText: Old Hut", screen);
         // The world made for it: sixteen worlds, the home village in the birth world's third
         // region, the warehouse and the shops' cash.
         Assert.Equal(16, df.baseWorldDate.Count);
-        Assert.Equal((15, 9999, 4), (df.mianWorldId, df.mianPartId, df.mianPlaceId));
-        Assert.Equal("30001", df.GetNewMapDate(9999, 4, 999));
+        Assert.Equal((15, 9999, 60), (df.mianWorldId, df.mianPartId, df.mianPlaceId));
+        Assert.Equal("30001", df.GetNewMapDate(9999, 60, 999));
         Assert.Equal(("2", "23"), (df.GetGangDate(16, 11), df.GetGangDate(16, 3)));
         Assert.Equal("30002", df.GetNewMapDate(23, int.Parse(df.GetGangDate(16, 4)), 999));
         Assert.True(df.actorItemsDate.ContainsKey(-999));
@@ -126,11 +126,11 @@ public class NewGameTests
         Program.Run("click ActorMenu/actorMenu/closeButton");
         Program.Run("wait 1");
         const string Place = "WorldMapSystem/worldMapSystemHolder/worldMapView/worldMapPlaceHolder/WorldMapPlace,15,9999,";
-        Program.Run("click " + Place + "3");
+        Program.Run("click " + Place + "59");
         Program.Run("click WorldMapSystem/inToPlaceHomeButton");
         Program.Run("wait 1");
         Assert.False(HomeSystem.instance.homeSystem.activeSelf);
-        Program.Run("click " + Place + "4");
+        Program.Run("click " + Place + "60");
         Program.Run("click WorldMapSystem/inToPlaceHomeButton");
         Program.Run("wait 1");
         Assert.True(HomeSystem.instance.homeSystem.activeSelf);

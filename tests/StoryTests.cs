@@ -26,7 +26,7 @@ public class StoryTests
     /// <summary>
     /// A new game whose hero has left the opening region for Home Hills (as the opening's event 1046 moves him) and
     /// ended a turn there: the next turn's event (White Dew) puts wild sites on the map. He carries two rations (as a shop
-    /// sells them); returns the neighbouring place whose site he will meet.
+    /// sells them); returns the nearest place whose site he will meet.
     /// </summary>
     static int Met()
     {
@@ -34,9 +34,9 @@ public class StoryTests
         TestGame.NewGame();
         Program.Run("click MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose,900700001");
         TestGame.RunUntil(() => !MassageWindow.instance.evenIsShowing && !YesOrNoWindow.instance.MaskShow());
-        Program.Run("call WorldMapSystem.MoveToMap 15 9998 4 True False False");
+        Program.Run("call WorldMapSystem.MoveToMap 15 9998 60 True False False");
         TestGame.RunUntil(() => D.mianPartId == 9998 && !D.doMapMoveing);
-        Assert.DoesNotContain(new[] { 1, 3, 5, 7 }, p => D.HaveStory(9998, p));
+        Assert.DoesNotContain(D.newWorldDate[9998].Keys, p => D.HaveStory(9998, p));
         Random.InitState(12);
         Program.Run("call UIDate.ChangeTrunButton");
         if (YesOrNoWindow.instance.yesOrNoIsShow) Yes();
@@ -44,10 +44,10 @@ public class StoryTests
         Program.Run("click UIDate/trunChangeWindow");
         TestGame.RunUntil(() => !UIDate.instance.trunChangeWindow.activeSelf && !YesOrNoWindow.instance.MaskShow(), 10f);
         D.GetItem(D.MianActorID(), 4301, 2, true);
-        return new[] { 1, 3, 5, 7 }.First(p => D.HaveStory(9998, p));
+        return D.newWorldDate[9998].Keys.Where(p => D.HaveStory(9998, p)).OrderBy(p => Mathf.Abs(p / 11 - 5) + Mathf.Abs(p % 11 - 5)).First();
     }
 
-    /// <summary>Walks onto the place (two clicks on a neighbour) and presses the meet button.</summary>
+    /// <summary>Walks onto the place (two clicks on it) and presses the meet button.</summary>
     static void Meet(int place)
     {
         Program.Run("click " + Places + place);
