@@ -198,6 +198,8 @@ public static partial class Scenes
 
         // The warehouse: one list per item class (item col 4) on each side, a toggle per class; bag icons drop onto the warehouse (201) and back (202).
         Under(t, "Warehouse", "warehouseWindow", "actorItemSize", "warehouseItemSize", "actorItemHolder", "warehouseItemHolder", "actorItemToggle", "warehouseItemToggle", "actorItemDes", "warehouseItemDes");
+        Parts(t, "Warehouse.warehouseWindow", "CloseButton/Button");
+        t.wiring["Warehouse.warehouseWindow"] = (o, go) => go.transform.Find("CloseButton").GetComponent<Button>().onClick.AddPersistentListener(((Warehouse)o).CloseWarehouse);
         Lengths(t, "Warehouse", 6, "actorItemHolder", "warehouseItemHolder", "actorItemToggle", "warehouseItemToggle");
         Parts(t, "Warehouse.actorItemDes", "Image", "DropObject");
         Parts(t, "Warehouse.warehouseItemDes", "Image", "DropObject");

@@ -30,6 +30,8 @@ public static partial class Scenes
             go.name += "|" + (list.Length == 0 ? "-1" : list);
         };
         Click<StudyWindow>("StudyWindow.chooseButton", (s, go) => s.SetStudyButton(Index(go)));
+        // The study and reading windows start hidden; each shows while open.
+        t.wiring["StudyWindow.studyWindow"] = t.wiring["ReadBook.readBookWindow"] = (o, go) => go.SetActive(false);
         Parts(t, "StudyWindow.closeButton", "Button");
         Click<StudyWindow>("StudyWindow.closeButton", (s, go) => s.CloseStudyWindowButton());
 

@@ -155,6 +155,7 @@ public class ReadBook : MonoBehaviour
         }
         actorValue = DateFile.instance.GetActorValue(actorId, actorAttrVlaule + skillTyp, true);
         haveSameLevelText.gameObject.SetActive(haveSameLevel);
+        readBookWindow.gameObject.SetActive(true);
         StartCoroutine(StartReadBook(0.3f));
     }
 
@@ -248,6 +249,7 @@ public class ReadBook : MonoBehaviour
         HomeSystem.instance.UpdateStudySkillWindow();
         HomeSystem.instance.UpdateLevelUPSkillWindow();
         endReadImage[0].gameObject.SetActive(false);
+        readBookWindow.gameObject.SetActive(false);
         EscKeyboardHandler.stopEscKey = false;
         closeBookWindow = false;
     }

@@ -52,6 +52,7 @@ public class StudyWindow : MonoBehaviour
     {
         // Esc stays blocked from here until the window has finished sliding in.
         EscKeyboardHandler.stopEscKey = true;
+        studyWindow.gameObject.SetActive(true);
         StartCoroutine(StartStudy(0.3f));
     }
 
@@ -243,6 +244,7 @@ public class StudyWindow : MonoBehaviour
         HomeSystem.instance.UpdateReadBookWindow();
         yield return new WaitForSeconds(2f);
         endStudyImage[0].gameObject.SetActive(false);
+        studyWindow.gameObject.SetActive(false);
         if (DateFile.instance.teachingOpening != 0)
         {
             Teaching.instance.RemoveTeachingWindow(1);
