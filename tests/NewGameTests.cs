@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -32,6 +33,7 @@ public class NewGameTests
         Ui<Slider>("ageSlider").value = 30;
         Program.Run("click NewGame/placeToggles,2");
         Program.Run("click NewGame/homeTypToggles,1");
+        Program.Run("set NewGame/birthdaySlider 7");
         Program.Run("click NewGame/abilityHolder,1/0,109");
         Program.Run("click NewGame/abilityHolder,1/0,101");
         Program.Run("click NewGame/placeMassageHolder/GongFaTreeButton");
@@ -39,12 +41,21 @@ public class NewGameTests
         Assert.Contains("Stance Art 150001", Program.Show(Program.Find("GongFaTreeWindow/gongFaTreeWindow/gongFaListHolder")));
         Program.Run("click GongFaTreeWindow/gongFaTreeWindow/CloseButton");
         Assert.False(Program.Find("GongFaTreeWindow/gongFaTreeWindow").activeSelf);
+        Random.InitState(1);
         Program.Run("click NewGame/newGameButton");
         Yes();
         TestGame.RunUntil(() => TestGame.LoadedScene(3) && MassageWindow.instance.evenIsShowing);
 
         DateFile df = DateFile.instance;
         int hero = df.MianActorID();
+        // One birth feature, the chosen term's; the study and reading windows stay hidden, so Esc reaches the sheet.
+        Assert.Equal(new[] { 3007 }, df.GetActorFeature(hero).Where(f => f >= 3000 && f < 3100));
+        Assert.Equal("", Program.Show(Program.Find("StudyWindow")) + Program.Show(Program.Find("ReadBook")));
+        Program.Run("click UIMove/moveTopUI/ActorMenuButton");
+        Assert.True(ActorMenu.instance.actorMenu.activeSelf);
+        Program.Run("call Input.Press Escape");
+        Program.Run("wait 1");
+        Assert.False(ActorMenu.instance.actorMenu.activeSelf);
         Assert.Equal(("LinMei", "2", "30"), (df.GetActorName(hero, false, false), df.GetActorDate(hero, 14, false), df.GetActorDate(hero, 11, false)));
         Assert.Equal((2, 1, 50), (df.birthWorldId, df.homeTypId, df.homeFavorAdd));
         string screen = Program.Show(null);
@@ -81,7 +92,7 @@ public class NewGameTests
         Engine.Step();
         Assert.DoesNotContain("chooseHolder/1,10", Program.Show(null));
         Assert.Contains("NewGame/abilityP: Points left: 10", Program.Show(null));
-        Program.Run("call NewGame.RandName");
+        Program.Run("click NewGame/inputName/RandNameButton");
         Program.Run("click NewGame/newGameButton");
         Assert.True(YesOrNoWindow.instance.yesOrNoIsShow);
     }

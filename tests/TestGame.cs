@@ -33,7 +33,7 @@ public static class TestGame
         Program.Run("call MainMenu.ShowStartGameWindow");
         Program.Run("call MainMenu.SetLoadIndex " + slot);
         RunUntil(() => LoadedScene(2) && global::NewGame.instance != null);
-        Program.Run("call NewGame.RandName");
+        Program.Run("click NewGame/inputName/RandNameButton");
         Program.Run("click NewGame/newGameButton");
         RunUntil(() => !OnClick.instance.Over);
         Program.Run("click YesOrNoWindow/yesOrNoWindow/yes");
