@@ -223,7 +223,7 @@ public class ScoreTests
         Program.Run("click " + Building + "warehouseButton");
         foreach (string item in new[] { "1000002", "5003" })
             Program.Run("drag Warehouse/warehouseWindow/warehouseItemHolder,0/WarehouseItem," + item + " Warehouse/warehouseWindow/actorItemDes");
-        Program.Run("call Warehouse.CloseWarehouse");
+        Program.Run("click Warehouse/warehouseWindow/CloseButton");
         Assert.Contains("Open the workshop and make goods.", Screen("Teaching"));
         Program.Run("click " + Building + "openMakeWindowButton");
         Program.Run("click " + Make + "mianItemHolder/Item,1000002");
