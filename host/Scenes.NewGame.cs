@@ -43,7 +43,7 @@ public static partial class Scenes
             int part = n;
             WireToggleRow(t, "NewGame.faceColorToggle" + (n + 1), (o, i) => ((NewGame)o).SetFaceColorTyp(part + "," + i));
         }
-        // The name field's dice button draws a random name.
+        // The name field's random-name button (RandName).
         Parts(t, "NewGame.inputName", "RandNameButton/Button");
         t.wiring["NewGame.inputName"] = (o, go) => go.transform.Find("RandNameButton").GetComponent<Button>().onClick.AddPersistentListener(((NewGame)o).RandName);
         Parts(t, "NewGame.closeButton", "Button");
