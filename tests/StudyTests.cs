@@ -263,6 +263,8 @@ public class StudyTests
         Program.Run("click " + Make + "makeToggle,3");
         Program.Run("click " + Make + "mianItemHolder/Item," + mortar);
         Program.Run("click " + Make + "secondItemHolder/Item," + blade);
+        // The additives are the poisons only, not the mortar (a medicine tool).
+        Assert.DoesNotContain("Item," + mortar, Program.Show(Program.Find(Make + "thirdItemHolder,1")));
         Program.Run("click " + Make + "thirdItemHolder,1/Item," + venom);
         Program.Run("click " + Make + "MakeWindow,3/startWorkButton,3");
         Assert.Equal(514, OnClick.instance.ID);
