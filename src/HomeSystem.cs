@@ -340,11 +340,11 @@ public partial class HomeSystem : MonoBehaviour
 		YesOrNoWindow.instance.ShwoWindowMask(homeSystem.GetComponent<RectTransform>(), true, 0.75f, 0.2f, false);
 		homeSystem.SetActive(true);
 		EasyCursor.instance.SetPreviousCursor(false);
-		// A base-home open shows the settlement list; otherwise the map of the current world place
-		// is drawn directly.
+		// A base-home open shows the settlement list; otherwise the list holds only the current
+		// world place (its entry draws the map and keeps the size text a build updates), hidden.
 		if (!baseHome)
 		{
-			MakeHomeMap(WorldMapSystem.instance.choosePartId, WorldMapSystem.instance.choosePlaceId);
+			SetMapChooseList();
 			UIMove.instance.HomeListUimove(false);
 		}
 		else

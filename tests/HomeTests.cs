@@ -140,6 +140,10 @@ public class HomeTests
     {
         Home();
         Buy(5101);
+        // The home opened again by the place menu's home button builds as well.
+        Program.Run("click HomeSystem/homeSystem/CloseButton");
+        Program.Run("click WorldMapSystem/inToPlaceHomeButton");
+        Program.Run("wait 1");
         int free = UIDate.instance.UpdateManpower(), food = ActorMenu.instance.ActorResource(hero)[0];
         Slot(1);
         Program.Run("click " + Window + "buildingTypHolder/buildingTyp,1");
