@@ -226,7 +226,7 @@ public class ActorMenuTests
         Program.Run("call MainMenu.SetLoadIndex 1");
         TestGame.RunUntil(() => TestGame.LoadedScene(2) && NewGame.instance != null);
         foreach (string pick in picks) Program.Run("click NewGame/" + pick);
-        Program.Run("call NewGame.RandName");
+        Program.Run("click NewGame/inputName/RandNameButton");
         Program.Run("click NewGame/newGameButton");
         TestGame.RunUntil(() => !OnClick.instance.Over);
         Program.Run("click YesOrNoWindow/yesOrNoWindow/yes");

@@ -28,7 +28,7 @@ public class BattleTests
         Program.Run("call MainMenu.SetLoadIndex 1");
         TestGame.RunUntil(() => TestGame.LoadedScene(2) && NewGame.instance != null);
         foreach (string pick in new[] { "placeToggles," + birthPlace, "abilityHolder,2/0,209" }) Program.Run("click NewGame/" + pick);
-        Program.Run("call NewGame.RandName");
+        Program.Run("click NewGame/inputName/RandNameButton");
         Program.Run("click NewGame/newGameButton");
         TestGame.RunUntil(() => !OnClick.instance.Over);
         Program.Run("click YesOrNoWindow/yesOrNoWindow/yes");

@@ -24,7 +24,7 @@ public class HomeTests
             Program.Run("call MainMenu.SetLoadIndex 1");
             TestGame.RunUntil(() => TestGame.LoadedScene(2) && NewGame.instance != null);
             foreach (string pick in picks) Program.Run("click NewGame/" + pick);
-            Program.Run("call NewGame.RandName");
+            Program.Run("click NewGame/inputName/RandNameButton");
             Program.Run("click NewGame/newGameButton");
             Yes();
             TestGame.RunUntil(() => TestGame.LoadedScene(3) && MassageWindow.instance.evenIsShowing, 300f);
