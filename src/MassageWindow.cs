@@ -66,9 +66,10 @@ public partial class MassageWindow : MonoBehaviour
     public Dictionary<int, int> massageGetGongFas = new Dictionary<int, int>();
     /// <summary>
     /// Event ids that run from the queue even while a new main actor is being chosen: event 11,
-    /// queued when the main actor dies, is the one that offers the choice of an heir.
+    /// queued when the main actor dies, is the one that offers the choice of an heir; event 17,
+    /// queued when an heir chosen from the family takes over, so it comes before the place's events.
     /// </summary>
-    public List<int> deadEvents = new List<int>() { 11 };
+    public List<int> deadEvents = new List<int>() { 11, 17 };
     /// <summary>
     /// Event id to the tutorial windows that close when that event shows.
     /// </summary>

@@ -81,6 +81,31 @@ public class ScoreTests
         Assert.Equal(fame + 1350 * 25 / 100, ActorMenu.instance.ActorResource(heir)[6]);
     }
 
+    /// <summary>
+    /// In play: a hero born with a relative (ability 6) minds the valley, catches the cricket the relative tells of and
+    /// falls to the valley's foe; the heir chosen from the family (1101, Yes 701) gets event 17 before the foe standing
+    /// there, and the screen shows the crickets' points.
+    /// </summary>
+    [Fact]
+    public void ScoreEarnedInPlayReachesTheScreenOfTheHeirChosenFromTheFamily()
+    {
+        TestGame.Start();
+        foreach (string line in new[] { "wait 70", "call Random.InitState 7", "call MainMenu.SetLoadIndex 1", "wait 10", "call NewGame.RandName",
+            "click NewGame/abilityHolder,0/0,6", "click NewGame/newGameButton", "wait 1", "click YesOrNoWindow/yesOrNoWindow/yes", "wait 60" }) Program.Run(line);
+        int hut = D.mianPlaceId, heir = D.actorFamilyDate.Find(id => id != D.MianActorID()), side = int.Parse(D.partWorldMapDate[D.mianPartId][98]);
+        string place = "click WorldMapSystem/worldMapSystemHolder/worldMapView/worldMapPlaceHolder/WorldMapPlace," + D.mianWorldId + "," + D.mianPartId + ",";
+        string west = place + (hut - 1), north = place + (hut - side), relative = "click ActorMenu/actorMenu/listActorsHolder/Actor," + heir;
+        foreach (string line in new[] { "100100003", "wait 2", "100200005", "wait 2", "102200001", "wait 15", "click UIDate/trunChangeWindow", "wait 5", "900700001", "wait 2",
+            "click UIMove/moveTopUI/ActorMenuButton", "wait 1", relative, "click ActorMenu/actorMenu/actorTalkButton", "wait 1", "900000001", "wait 1", "900100003", "wait 1", "103100001", "wait 3",
+            "click GetQuquWindow/getQuquWindow/startTimeBack", "wait 6", "click GetQuquWindow/getQuquWindow/placeImage,1", "wait 8", "103200001", "wait 2",
+            west, west, "wait 5", "106400001", "wait 3", north, north, "wait 8", "131000001", "wait 3", north, "wait 3", "11300001", "wait 2",
+            "click StartBattle/startBattleWindow/mianBack/startBattleButton", "wait 150", "click BattleSystem/battleWindow/battleEndWindow/closeBattleEndWindowButton", "wait 5",
+            "12100001", "wait 3", "1101", "wait 2", relative, "click ActorMenu/actorMenu/setNewMianActorButton", "wait 1", "click YesOrNoWindow/yesOrNoWindow/yes", "wait 3", "1701", "wait 3", "1801", "wait 3" })
+            Program.Run(char.IsDigit(line[0]) ? Choose + line : line);
+        Assert.Equal(heir, D.MianActorID());
+        Assert.Contains("Crickets: 200 / Travels: 0 / Total score: 200", Screen(Score + "getScoreMassageText"));
+    }
+
     [Fact]
     public void AHeroWhoDiesWithoutFamilyCanOnlyEndTheJourney()
     {
