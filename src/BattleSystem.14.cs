@@ -690,8 +690,6 @@ public partial class BattleSystem : MonoBehaviour
         go_battleState.GetComponent<RectTransform>().DOScale(new Vector3(2f, 2f, 1f), 0.1f).SetEase(Ease.OutBack);
         go_battleState.GetComponent<RectTransform>().DOScale(new Vector3(1f, 1f, 1f), moveRunTime).SetDelay(0.1f).SetEase(Ease.OutBack).OnComplete(delegate
         {
-            // This hide is scheduled on top of the one at the end of this method, so two hide
-            // coroutines run for each label.
             this.StartCoroutine(HideBattleState(go_battleState, 3f));
         });
         float shake_power = float.Parse(DateFile.instance.gongFaFPowerDate[stateId][2]);
@@ -742,7 +740,6 @@ public partial class BattleSystem : MonoBehaviour
                 RestWindowPosition();
             });
         }
-        StartCoroutine(HideBattleState(go_battleState, 3f));
     }
 
     private IEnumerator WaitShowBattleState(int stateId, bool isActor, float waitTime)
