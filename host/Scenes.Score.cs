@@ -20,7 +20,7 @@ public static partial class Scenes
         // a hint reads what the code that shows it waits for (ActorMenu, WorldMapSystem, HomeSystem, MakeSystem, BattleSystem, the END&130031 replies).
         var hints = new Dictionary<string, string>
         {
-            ["1,1"] = "Open your sheet.", ["1,3"] = "Drag the lock onto a free charm slot.", ["1,5"] = "Close the sheet.",
+            ["1,1"] = "Wear the lock as a charm from your sheet, then close it.", ["1,3"] = "Drag the lock onto a free charm slot.", ["1,5"] = "Close the sheet.",
             ["2,0"] = "Walk to the hills west of the village.", ["2,1"] = "Open the work menu of the hills.", ["2,2"] = "Pick a resource and work for it.",
             ["2,3"] = "You found an item: it is in your pack.", ["2,4"] = "Go to the village in the middle of the field.", ["2,5"] = "Open your home here.",
             ["2,6"] = "Make goods at the workshop.", ["2,7"] = "Take the raw ore and the hand tool from the warehouse.", ["2,8"] = "Open the workshop and make goods.",

@@ -168,7 +168,7 @@ public class ScoreTests
         Walk(13);
         Answer(1300401);
         Answer(1300501);
-        Assert.Contains("teaching1Holder,1/teaching1Object,1(Clone): Open your sheet.", Screen("Teaching"));
+        Assert.Contains("teaching1Holder,1/teaching1Object,1(Clone): Wear the lock as a charm from your sheet, then close it.", Screen("Teaching"));
         Program.Run("click UIMove/moveTopUI/ActorMenuButton");
         Program.Run("click ActorMenu/actorMenu/actorEquipToggle");
         Program.Run("wait 1");
