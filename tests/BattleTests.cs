@@ -276,7 +276,7 @@ public class BattleTests
         Program.Run("wait 2");
         int side = int.Parse(D.partWorldMapDate[D.mianPartId][98]);
         int[] at = D.GetActorAtPlace(trader);
-        Assert.Equal(9, System.Math.Abs(at[1] / side - D.mianPlaceId / side) + System.Math.Abs(at[1] % side - D.mianPlaceId % side));
+        Assert.Equal(9, Mathf.Abs(at[1] / side - D.mianPlaceId / side) + Mathf.Abs(at[1] % side - D.mianPlaceId % side));
         Assert.False(MassageWindow.instance.evenIsShowing);
     }
 

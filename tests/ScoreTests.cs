@@ -89,31 +89,29 @@ public class ScoreTests
     [Fact]
     public void ScoreEarnedInPlayReachesTheScreenOfTheHeirChosenFromTheFamily()
     {
+        void Play(params string[] lines) { foreach (string line in lines) Program.Run(char.IsDigit(line[0]) ? Choose + line : line); }
         TestGame.Start();
         foreach (string line in new[] { "wait 70", "call Random.InitState 7", "call MainMenu.SetLoadIndex 1", "wait 10", "click NewGame/inputName/RandNameButton",
             "click NewGame/abilityHolder,0/0,6", "click NewGame/newGameButton", "wait 1", "click YesOrNoWindow/yesOrNoWindow/yes", "wait 60" }) Program.Run(line);
         int hut = D.mianPlaceId, heir = D.actorFamilyDate.Find(id => id != D.MianActorID()), side = int.Parse(D.partWorldMapDate[D.mianPartId][98]);
         string place = "click WorldMapSystem/worldMapSystemHolder/worldMapView/worldMapPlaceHolder/WorldMapPlace," + D.mianWorldId + "," + D.mianPartId + ",";
         string west = place + (hut - 1), north = place + (hut - side), relative = "click ActorMenu/actorMenu/listActorsHolder/Actor," + heir;
-        foreach (string line in new[] { "100100003", "wait 2", "100200005", "wait 2", "102200001", "wait 15", "click UIDate/trunChangeWindow", "wait 5", "900700001", "wait 2",
+        Play("100100003", "wait 2", "100200005", "wait 2", "102200001", "wait 15", "click UIDate/trunChangeWindow", "wait 5", "900700001", "wait 2",
             "click UIMove/moveTopUI/ActorMenuButton", "wait 1", relative, "click ActorMenu/actorMenu/actorTalkButton", "wait 1", "900000001", "wait 1", "900100003", "wait 1", "103100001", "wait 3",
-            "click GetQuquWindow/getQuquWindow/startTimeBack" })
-            Program.Run(char.IsDigit(line[0]) ? Choose + line : line);
+            "click GetQuquWindow/getQuquWindow/startTimeBack");
         // The player reaches into the cage whose cricket calls at its loudest.
         GetQuquWindow g = GetQuquWindow.instance;
         int cage = -1;
         TestGame.RunUntil(() => { for (int k = 0; k < g.placeImage.Length; k++) if (g.cricketDate[k][6] >= g.highLevel) cage = k; return cage >= 0; }, 70);
-        foreach (string line in new[] { "click GetQuquWindow/getQuquWindow/placeImage," + cage, "wait 8", "103200001", "wait 2", west, west, "wait 5", "106400001", "wait 3" })
-            Program.Run(char.IsDigit(line[0]) ? Choose + line : line);
+        Play("click GetQuquWindow/getQuquWindow/placeImage," + cage, "wait 8", "103200001", "wait 2", west, west, "wait 5", "106400001", "wait 3");
         // The walk north meets the next search (1310) on the way, or the foe that blocks the road first.
         for (int i = 0; i < 4 && Program.Find(Choose.Substring(6) + "11300001") == null; i++)
         {
             Program.Run(Program.Find(Choose.Substring(6) + "131000001") != null ? Choose + "131000001" : north);
             Program.Run("wait 4");
         }
-        foreach (string line in new[] { "11300001", "wait 2", "click StartBattle/startBattleWindow/mianBack/startBattleButton", "wait 150", "click BattleSystem/battleWindow/battleEndWindow/closeBattleEndWindowButton", "wait 5",
-            "12100001", "wait 3", "1101", "wait 2", relative, "click ActorMenu/actorMenu/setNewMianActorButton", "wait 1", "click YesOrNoWindow/yesOrNoWindow/yes", "wait 3", "1701", "wait 3", "1801", "wait 3" })
-            Program.Run(char.IsDigit(line[0]) ? Choose + line : line);
+        Play("11300001", "wait 2", "click StartBattle/startBattleWindow/mianBack/startBattleButton", "wait 150", "click BattleSystem/battleWindow/battleEndWindow/closeBattleEndWindowButton", "wait 5",
+            "12100001", "wait 3", "1101", "wait 2", relative, "click ActorMenu/actorMenu/setNewMianActorButton", "wait 1", "click YesOrNoWindow/yesOrNoWindow/yes", "wait 3", "1701", "wait 3", "1801", "wait 3");
         Assert.Equal(heir, D.MianActorID());
         Assert.Contains("Crickets: 200 / Travels: 0 / Total score: 200", Screen(Score + "getScoreMassageText"));
     }
