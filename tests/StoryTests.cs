@@ -79,7 +79,7 @@ public class StoryTests
     {
         Program.Run("click " + Board + "Buttons,0");
         if (YesOrNoWindow.instance.yesOrNoIsShow) Yes();
-        TestGame.RunUntil(() => S.Buttons[0].interactable && !YesOrNoWindow.instance.MaskShow() || !S.storySystem.activeSelf || StartBattle.instance.startBattleWindow.activeSelf, 20f);
+        TestGame.RunUntil(() => S.Buttons[0].interactable && !YesOrNoWindow.instance.MaskShow() || !S.storySystem.activeSelf || StartBattle.instance.startBattleWindow.activeSelf || MassageWindow.instance.evenIsShowing, 20f);
     }
 
     [Fact]
@@ -226,6 +226,10 @@ public class StoryTests
         {
             Assert.True(steps < 20 && S.storySystem.activeSelf);
             Step();
+            // One time in five a camp that holds an item first offers a contest for it (128); "Fight them." leads to its fight.
+            if (!MassageWindow.instance.evenIsShowing) continue;
+            Program.Run("click MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose,12800002");
+            TestGame.RunUntil(() => StartBattle.instance.startBattleWindow.activeSelf, 20f);
         }
         Assert.Contains("foes ahead!", TipsWindow.instance.tipsMassage.text);
         Assert.Contains(new[] { 61, 62, 63, 64, 65, 66, 81, 82, 83, 84, 85, 86 }, k => D.storyBuffs[k] + D.storyDebuffs[k] > 0);
