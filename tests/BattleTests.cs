@@ -181,6 +181,25 @@ public class BattleTests
     }
 
     [Fact]
+    public void AFullPoisonBarBurnsTheHeroAsItMovesAndTheFightStillEnds()
+    {
+        int hero = NewHero();
+        // Fire venom taken twice from the sheet (50 a dose) fills the bar of 100.
+        int venom = D.GetItem(hero, 8301, 1);
+        Program.Run("call ActorMenu.ShowActorMenu false");
+        Program.Run("click ActorMenu/actorMenu/actorMenuToggleName/ItemsTab");
+        for (int dose = 0; dose < 2; dose++) Program.Run("drag ActorMenu/actorMenu/actorItems/itemsHolder,0/Item," + venom + " ActorMenu/actorMenu/actorItems/UseItemDes,0");
+        Program.Run("click ActorMenu/actorMenu/closeButton");
+        Assert.Equal(ActorMenu.instance.MaxPoison(hero, 0), ActorMenu.instance.Poison(hero, 0));
+        Open(101);
+        Start();
+        // Each step of the hero counts the full bar down; at its end the venom burns (injury 48 + tier).
+        Program.Run("set " + Window + "actorNeedRangeSlider 90");
+        EndAndClose();
+        Assert.True(D.actorInjuryDate[hero].ContainsKey(49));
+    }
+
+    [Fact]
     public void FlightIsAllowedOrRefusedByTheTeamsColumnFive()
     {
         NewHero();
