@@ -231,4 +231,52 @@ public class StoryTests
         Assert.Contains(new[] { 61, 62, 63, 64, 65, 66, 81, 82, 83, 84, 85, 86 }, k => D.storyBuffs[k] + D.storyDebuffs[k] > 0);
         Assert.Contains("StartBattle/startBattleWindow/startEnemy/enemyTeamBattler,0/StartBattleEnemyNameText", Screen());
     }
+
+    [Fact]
+    public void TheStoryPlacedAtTheBirthVillagesFoundingOpensFromItsIconAndIsPlayedToItsEnd()
+    {
+        TestGame.Start();
+        Random.InitState(7);
+        TestGame.NewGame();
+        const string choose = "MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose,";
+        int part = int.Parse(D.GetGangDate(16, 3)), home = int.Parse(D.GetGangDate(16, 4));
+        string places = "WorldMapSystem/worldMapSystemHolder/worldMapView/worldMapPlaceHolder/WorldMapPlace," + D.birthWorldId + "," + part + ",";
+        System.Action<int> reply = id => { TestGame.RunUntil(() => Program.Find(choose + id) != null); Program.Run("click " + choose + id); };
+        System.Action<int> go = p =>
+        {
+            for (int i = 0; i < 2; i++) Program.Run("click " + places + p);
+            TestGame.RunUntil(() => !D.playerMoveing && !WorldMapSystem.instance.startPathMove, 30f);
+        };
+        // The way to the birth village (1001, 1046), its smoke (1100), 1085's reply and the founding (1228 .. 1263).
+        reply(100100002);
+        TestGame.RunUntil(() => Program.Show(null).Contains("You reach the land of your birth.") || Program.Show(null).Contains("Smoke rises"));
+        if (!Program.Show(null).Contains("Smoke rises"))
+        {
+            reply(900700001);
+            go(D.GetWorldMapNeighbor(part, home).Find(p => p != home && D.HaveShow(part, p) == 0));
+        }
+        reply(110000001);
+        reply(108500001);
+        go(home);
+        foreach (int id in new[] { 122800001, 122900001, 125500001 }) reply(id);
+        TestGame.RunUntil(() => !MassageWindow.instance.evenIsShowing && !YesOrNoWindow.instance.MaskShow());
+        // Founding puts story 5 + gameLine near the village; 1085's reply set line 1.
+        int place = D.worldMapState[part].Keys.Single(p => D.worldMapState[part][p][0] == 6);
+        Program.Run("click UIMove/moveBottomUI/storyIconHolder/StoryIcon," + part + "," + place);
+        Engine.Run(1f);
+        Assert.Contains(Menu + "storyName: Quest 6", Screen());
+        Program.Run("click " + Menu + "CloseButton");
+        Engine.Run(1f);
+        go(place);
+        Program.Run("click WorldMapSystem/openToStoryButton");
+        Engine.Run(1f);
+        Program.Run("click " + Menu + "openStoryButton");
+        TestGame.RunUntil(() => S.storySystem.activeSelf && !YesOrNoWindow.instance.MaskShow());
+        for (int steps = 0; S.storySystem.activeSelf; steps++)
+        {
+            Assert.True(steps < 40);
+            Step();
+        }
+        Assert.False(D.HaveStory(part, place));
+    }
 }
