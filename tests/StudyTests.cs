@@ -234,6 +234,24 @@ public class StudyTests
         Assert.Equal(19, ActorMenu.instance.ActorResource(hero)[2]);
     }
 
+    /// <summary>The Main Hall's tab (type 1) and the Apothecary's (type 10) make goods from a tool and a material of their type bought from a villager.</summary>
+    [Theory]
+    [InlineData(1001, 4, 10001, 5003)]
+    [InlineData(1007, 5, 3004, 8301)]
+    public void EachMakeTabMakesFromWhatAVillagerSells(int building, int slot, int tool, int material)
+    {
+        Home(building, slot, tool, material);
+        Program.Run("click " + Building + "openMakeWindowButton");
+        Program.Run("click " + Make + "mianItemHolder/Item," + bought[0]);
+        Program.Run("click " + Make + "secondItemHolder/Item," + bought[1]);
+        Program.Run("click " + Make + "MakeWindow,0/addResourceLevelButton,0");
+        Program.Run("click " + Make + "MakeWindow,0/startWorkButton,0");
+        Yes();
+        Program.Run("click " + Make + "makeingImage/getItemButton");
+        Assert.Equal(0, D.GetItemNumber(hero, bought[1]));
+        Assert.Contains(ActorMenu.instance.GetActorItems(hero, 0, false).Keys, id => D.GetItemDate(id, 999) == "5004");
+    }
+
     [Fact]
     public void AnItemIsRefinedPoisonedAndRepaired()
     {
