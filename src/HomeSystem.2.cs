@@ -393,7 +393,7 @@ public partial class HomeSystem : MonoBehaviour
 		switch (num4)
 		{
 		case 0:
-			item = $"{DateFile.instance.massageDate[7018][1].Split('|')[0]}{DateFile.instance.basehomePlaceDate[array[0]][0]}{DateFile.instance.massageDate[7018][2].Split('|')[(num5 == 6) ? 1 : 0]}{DateFile.instance.resourceDate[num5][1]}{num6}</color>";
+			item = $"{DateFile.instance.massageDate[7018][1].Split('|')[0]}{DateFile.instance.basehomePlaceDate[array[0]][0]}{DateFile.instance.massageDate[7018][2].Split('|')[(num5 == 6) ? 1 : 0]}{DateFile.instance.resourceDate[num5][1]}×{num6}</color>";
 			UIDate.instance.ChangeResource(DateFile.instance.MianActorID(), num5, num6, false);
 			break;
 		case 1:

@@ -767,7 +767,7 @@ public partial class HomeSystem : MonoBehaviour
 			{
 				'|'
 			})[0];
-			this.buildingMassageText.text = DateFile.instance.SetColoer(10002, DateFile.instance.GetNewMapDate(partId, placeId, 0), false) + DateFile.instance.SetColoer(10003, DateFile.instance.basehomePlaceDate[building[0]][0], false) + DateFile.instance.massageDate[3005][1].Split(new char[]
+			this.buildingMassageText.text = DateFile.instance.SetColoer(10002, DateFile.instance.GetNewMapDate(partId, placeId, 0), false) + DateFile.instance.massageDate[11][2] + DateFile.instance.SetColoer(10003, DateFile.instance.basehomePlaceDate[building[0]][0], false) + "\n" + DateFile.instance.massageDate[3005][1].Split(new char[]
 			{
 				'|'
 			})[0] + DateFile.instance.SetColoer(10002, DateFile.instance.GetNewMapDate(partId, placeId, 98), false) + DateFile.instance.massageDate[7019][3].Split(new char[]

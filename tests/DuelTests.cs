@@ -202,10 +202,10 @@ public class DuelTests
         TestGame.Start();
         TestGame.NewGame();
         int id = Df.MakeNewItem(10000);
-        GetQuquWindow.instance.MakeQuqu(id, 1, 3);
+        GetQuquWindow.instance.MakeQuqu(id, 1, 6);
         // Grade is the higher of the two rows', strength their sum, the name part then colour.
         Assert.Equal("2", Df.GetItemDate(id, 8));
-        Assert.Equal("Red CricketBlack Cricket", Df.GetItemDate(id, 0));
+        Assert.Equal("Broad-Headed Black Cricket", Df.GetItemDate(id, 0));
         Assert.Equal(50, GetQuquWindow.instance.GetQuquDate(id, 11));
         Df.itemsDate[id][2004] = "0|11|21";
         Assert.Equal(45, GetQuquWindow.instance.GetQuquDate(id, 11));
