@@ -116,6 +116,55 @@ public class ScoreTests
         Assert.Contains("Crickets: 200 / Travels: 0 / Total score: 200", Screen(Score + "getScoreMassageText"));
     }
 
+    static void Go(string place)
+    {
+        Program.Run(place);
+        Program.Run(place);
+        TestGame.RunUntil(() => !D.playerMoveing && !WorldMapSystem.instance.startPathMove, 30f);
+    }
+
+    /// <summary>
+    /// The birth village founded as home (seed 7), the hero dies with an heir; the rebuild perk (200) raises two old
+    /// buildings on its empty ground, and the home map opened by the heir shows them.
+    /// </summary>
+    [Fact]
+    public void TheRebuildPerkRaisesTwoBuildingsThatStandOnTheFoundedHome()
+    {
+        TestGame.Start();
+        Random.InitState(7);
+        TestGame.NewGame();
+        Answer(100100002);
+        int part = int.Parse(D.GetGangDate(16, 3)), home = int.Parse(D.GetGangDate(16, 4));
+        string place = "click WorldMapSystem/worldMapSystemHolder/worldMapView/worldMapPlaceHolder/WorldMapPlace," + D.mianWorldId + "," + part + ",";
+        // The hero reaches the land of birth, or one of the hidden places around the village (event 1100) first.
+        TestGame.RunUntil(() => Program.Find(Choose.Substring(6) + "110000001") != null || Program.Find(Choose.Substring(6) + "104600001") != null);
+        if (Program.Find(Choose.Substring(6) + "110000001") == null)
+        {
+            Answer(900700001);
+            Go(place + D.GetWorldMapNeighbor(part, home).Find(p => p != home && D.HaveShow(part, p) < 0));
+        }
+        Answer(110000001);
+        Answer(108500001);
+        Go(place + home);
+        foreach (int reply in new[] { 122800001, 122900001, 125500001 }) Answer(reply);
+        int heir = D.MakeNewActor(102, false, 0, -1, -1, null, null, null, null, 20);
+        D.AddActorToFamily(heir, false);
+        D.AddActorScore(101, 250);
+        D.RemoveActor(new List<int> { D.MianActorID() }, true);
+        foreach (int reply in new[] { 1102, 1701, 1801 }) Answer(reply);
+        Program.Run("click " + Score + "scoreBootyButton,1");
+        Yes();
+        Program.Run("click " + Score + "getImageHolder");
+        Yes();
+        Program.Run("click " + Score + "CloseButton");
+        Yes();
+        TestGame.RunUntil(() => !ActorScore.instance.actorScoreWindow.activeSelf);
+        Program.Run("click HomeSystem/homeSystemButton");
+        Program.Run("wait 1");
+        string map = Screen("HomeSystem/homeSystem/homeMapHolder");
+        Assert.Equal(2, map.Split("placeName: <color=#E1CDAAFF>Old ").Length - 1);
+    }
+
     [Fact]
     public void AHeroWhoDiesWithoutFamilyCanOnlyEndTheJourney()
     {
