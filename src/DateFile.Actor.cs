@@ -539,8 +539,8 @@ public partial class DateFile
     /// <summary>
     /// Gives the actor a new feature list: baseFeatures, the untouched-state feature 4001 for a
     /// new actor, and one to three (plus addSize) features drawn by weight (column 6) from those
-    /// with a weight. The first goodSize draws, or all with goodFeature, take only good features
-    /// (column 4 above 0).
+    /// with a weight, none of a group (column 8 above 0) the actor already holds a grade of. The
+    /// first goodSize draws, or all with goodFeature, take only good features (column 4 above 0).
     /// </summary>
     public void NewActorFeatures(int actorId, List<int> baseFeatures, int addSize, int goodSize, bool newActor, bool goodFeature)
     {
@@ -558,7 +558,7 @@ public partial class DateFile
             foreach (KeyValuePair<int, Dictionary<int, string>> feature in actorFeaturesDate)
             {
                 int weight = int.Parse(feature.Value[6]);
-                if (weight > 0 && !features.Contains(feature.Key) && (!good || int.Parse(feature.Value[4]) > 0))
+                if (weight > 0 && !features.Contains(feature.Key) && (!good || int.Parse(feature.Value[4]) > 0) && (feature.Value[8] == "0" || !features.Exists(f => actorFeaturesDate[f][8] == feature.Value[8])))
                 {
                     candidates.Add(feature.Key);
                     weightSum += weight;

@@ -156,4 +156,21 @@ public class NewGameTests
         TestGame.RunUntil(() => DateFile.instance.mianPartId != 9999, 30f);
         Assert.Equal(DateFile.instance.birthWorldId, DateFile.instance.mianWorldId);
     }
+
+    /// <summary>No one made at start draws a feature the code sets (widowed, heir, scarred, the rival's marks), nor two grades of one trait (column 8).</summary>
+    [Fact]
+    public void ThePeopleMadeAtStartDrawNoFeatureTheCodeSetsAndOneGradeOfATrait()
+    {
+        TestGame.Start();
+        Random.InitState(74);
+        TestGame.NewGame();
+        DateFile df = DateFile.instance;
+        foreach (int actor in df.actorsDate.Keys)
+        {
+            List<int> features = df.GetActorFeature(actor);
+            Assert.Empty(features.Intersect(new[] { 4004, 4005, 4006, 9998, 9999 }));
+            List<string> groups = features.Select(f => df.actorFeaturesDate[f][8]).Where(g => g != "0").ToList();
+            Assert.Equal(groups.Distinct().Count(), groups.Count);
+        }
+    }
 }
