@@ -107,7 +107,7 @@ public class ScoreTests
         // The walk north meets the next search (1310) on the way, or the foe that blocks the road first.
         for (int i = 0; i < 4 && Program.Find(Choose.Substring(6) + "11300001") == null; i++)
         {
-            Program.Run(Program.Find(Choose.Substring(6) + "131000001") != null ? Choose + "131000001" : north);
+            Program.Run(MassageWindow.instance.evenIsShowing && Program.Find(Choose.Substring(6) + "131000001") != null ? Choose + "131000001" : north);
             Program.Run("wait 4");
         }
         Play("11300001", "wait 2", "click StartBattle/startBattleWindow/mianBack/startBattleButton", "wait 150", "click BattleSystem/battleWindow/battleEndWindow/closeBattleEndWindowButton", "wait 5",
