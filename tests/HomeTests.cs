@@ -260,7 +260,6 @@ public class HomeTests
     {
         // The hero's birth art picked at creation; a villager of the home place joins the family by the talk reply.
         Home("placeToggles,3", "abilityHolder,2/0,209");
-        Build(5, 5102);
         int art = D.actorGongFas[hero].Keys.First(id => id > 0);
         Program.Run("call HomeSystem.CloseHomeSystem");
         Program.Run("wait 1");
@@ -270,6 +269,7 @@ public class HomeTests
         Program.Run("click WorldMapSystem/actorHolder/" + villager);
         foreach (string reply in new[] { "900000004", "900400003", "900300001", "900700001" }) Program.Run("click MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose," + reply);
         Open();
+        Build(5, 5102);
         Slot(5);
         Program.Run("click " + Window + "buildingMassageWindow/templeWindowButton");
         string study = "click HomeSystem/studyWindow/templeBack/studyActorHolder/StudyActor," + pupil + "/StudySkill,";
