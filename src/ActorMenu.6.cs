@@ -600,7 +600,7 @@ public partial class ActorMenu : MonoBehaviour
                     // The format arguments are, in order: {0} the value, {1} the term, {2} the
                     // place, then the message's fixed texts, then the typed arguments. The
                     // template in column 1 must number its placeholders to match.
-                    massageArgs.Add(DateFile.instance.SetColoer(10001, DateFile.instance.GetNewMapDate(lifeMassage[3], lifeMassage[4], 98) + DateFile.instance.GetNewMapDate(lifeMassage[3], lifeMassage[4], 0), false));
+                    massageArgs.Add(DateFile.instance.SetColoer(10001, DateFile.instance.GetNewMapDate(lifeMassage[3], lifeMassage[4], 98) + DateFile.instance.massageDate[11][2] + DateFile.instance.GetNewMapDate(lifeMassage[3], lifeMassage[4], 0), false));
                     for (int j = 0; j < massageTexts.Length; j++)
                     {
                         massageArgs.Add(massageTexts[j]);

@@ -452,7 +452,7 @@ public partial class HomeSystem : MonoBehaviour
 		{
 			empty2 = string.Format("{0}{1}{2}", DateFile.instance.massageDate[7022][1].Split('|')[0], empty2, DateFile.instance.massageDate[7022][1].Split('|')[1]);
 		}
-		string text = ((eventPartId != -1 && eventPlaceId != -1) ? (DateFile.instance.GetNewMapDate(eventPartId, eventPlaceId, 98) + DateFile.instance.GetNewMapDate(eventPartId, eventPlaceId, 0)) : string.Empty);
+		string text = ((eventPartId != -1 && eventPlaceId != -1) ? (DateFile.instance.GetNewMapDate(eventPartId, eventPlaceId, 98) + DateFile.instance.massageDate[11][2] + DateFile.instance.GetNewMapDate(eventPartId, eventPlaceId, 0)) : string.Empty);
 		// Column 16 equal to 1 means the event text is split at '|' and the coloured place name is
 		// inserted between the two halves.
 		string arg = ((int.Parse(DateFile.instance.homeShopEventDate[eventId][16]) != 1) ? (DateFile.instance.homeShopEventDate[eventId][0] + DateFile.instance.homeShopEventDate[eventId][98]) : (DateFile.instance.homeShopEventDate[eventId][0] + DateFile.instance.homeShopEventDate[eventId][98].Split('|')[0] + DateFile.instance.SetColoer(10002, text) + DateFile.instance.homeShopEventDate[eventId][98].Split('|')[1]));

@@ -825,7 +825,7 @@ public class UIDate : MonoBehaviour
 				{
 					int num3 = list2[j];
 					int num4 = DateFile.instance.manpowerUseList[num2][num3][1];
-					string text3 = DateFile.instance.GetNewMapDate(num2, num3, 98) + DateFile.instance.GetNewMapDate(num2, num3, 0);
+					string text3 = DateFile.instance.GetNewMapDate(num2, num3, 98) + DateFile.instance.massageDate[11][2] + DateFile.instance.GetNewMapDate(num2, num3, 0);
 					text += string.Format("{0}{1}{2}{3}{4}{5}\n", DateFile.instance.SetColoer(10005, DateFile.instance.manpowerUseList[num2][num3][0].ToString()), DateFile.instance.massageDate[4][0].Split('|')[0], DateFile.instance.SetColoer(10002, text3), DateFile.instance.massageDate[4][0].Split('|')[1], DateFile.instance.massageDate[151][0].Split('|')[num4], DateFile.instance.massageDate[4][0].Split('|')[2]);
 				}
 			}
@@ -935,7 +935,7 @@ public class UIDate : MonoBehaviour
 			{
 				int num2 = list3[j];
 				int workPower = GetWorkPower(typ, num, num2);
-				string text2 = DateFile.instance.GetNewMapDate(num, num2, 98) + DateFile.instance.GetNewMapDate(num, num2, 0);
+				string text2 = DateFile.instance.GetNewMapDate(num, num2, 98) + DateFile.instance.massageDate[11][2] + DateFile.instance.GetNewMapDate(num, num2, 0);
 				if (workPower > 0)
 				{
 					text += string.Format("{0}{1}{2}\n", DateFile.instance.SetColoer(20004, string.Format("+ {0} / {1}", workPower, DateFile.instance.massageDate[3][1])), DateFile.instance.massageDate[2][0], DateFile.instance.SetColoer(10002, text2));

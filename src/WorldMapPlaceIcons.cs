@@ -75,7 +75,7 @@ public class WorldMapPlaceIcons : MonoBehaviour
 			GameObject icon = Instantiate(this.placeIcon, Vector3.zero, Quaternion.identity);
 			icon.name = kind + "," + partId + "," + placeId;
 			icon.transform.SetParent(holder, false);
-			icon.GetComponentInChildren<Text>().text = DateFile.instance.GetNewMapDate(partId, placeId, 98) + DateFile.instance.GetNewMapDate(partId, placeId, 0);
+			icon.GetComponentInChildren<Text>().text = DateFile.instance.GetNewMapDate(partId, placeId, 98) + DateFile.instance.massageDate[11][2] + DateFile.instance.GetNewMapDate(partId, placeId, 0);
 			icon.GetComponent<Button>().onClick.AddListener(() => click(partId, placeId));
 		}
 		return names;

@@ -1656,7 +1656,7 @@ public class WorldMapSystem : MonoBehaviour
     //执行雇佣
     public void DoManpowerWork()
     {
-        TipsWindow.instance.SetTips(16, new[] { DateFile.instance.GetNewMapDate(choosePartId, choosePlaceId, 98) + DateFile.instance.GetNewMapDate(choosePartId, choosePlaceId, 0), DateFile.instance.GetNewMapDate(choosePartId, choosePlaceId, 12), DateFile.instance.massageDate[151][0].Split(new[] { '|' })[chooseWorkTyp] }, 300);
+        TipsWindow.instance.SetTips(16, new[] { DateFile.instance.GetNewMapDate(choosePartId, choosePlaceId, 98) + DateFile.instance.massageDate[11][2] + DateFile.instance.GetNewMapDate(choosePartId, choosePlaceId, 0), DateFile.instance.GetNewMapDate(choosePartId, choosePlaceId, 12), DateFile.instance.massageDate[151][0].Split(new[] { '|' })[chooseWorkTyp] }, 300);
         // Manpower is booked before the state is set to type + 1. RemoveWorkingDate undoes both.
         UIDate.instance.UPlistAdd(chooseWorkTyp, choosePartId, choosePlaceId, int.Parse(DateFile.instance.GetNewMapDate(choosePartId, choosePlaceId, 12)));
         DateFile.instance.SetMapWork(choosePartId, choosePlaceId, chooseWorkTyp + 1);
@@ -1672,7 +1672,7 @@ public class WorldMapSystem : MonoBehaviour
     {
         // The type is read from the booking before it is removed below.
         int typ = DateFile.instance.manpowerUseList[choosePartId][choosePlaceId][1];
-        TipsWindow.instance.SetTips(17, new[] { DateFile.instance.GetNewMapDate(choosePartId, choosePlaceId, 98) + DateFile.instance.GetNewMapDate(choosePartId, choosePlaceId, 0), DateFile.instance.massageDate[151][0].Split(new[] { '|' })[typ] }, 300);
+        TipsWindow.instance.SetTips(17, new[] { DateFile.instance.GetNewMapDate(choosePartId, choosePlaceId, 98) + DateFile.instance.massageDate[11][2] + DateFile.instance.GetNewMapDate(choosePartId, choosePlaceId, 0), DateFile.instance.massageDate[151][0].Split(new[] { '|' })[typ] }, 300);
         int minusPower = 0;
         // minusPower counts up to three mismatches: not the player's place, not gang 16's region
         // (field 3), and not gang 16's world (field 11). Manpower is returned only when at least
@@ -1716,7 +1716,7 @@ public class WorldMapSystem : MonoBehaviour
     public void IconRemoveWorkingDate()
     {
         int typ = DateFile.instance.manpowerUseList[removeWorkPart][removeWorkPlace][1];
-        TipsWindow.instance.SetTips(17, new[] { DateFile.instance.GetNewMapDate(removeWorkPart, removeWorkPlace, 98) + DateFile.instance.GetNewMapDate(removeWorkPart, removeWorkPlace, 0), DateFile.instance.massageDate[151][0].Split(new[] { '|' })[typ] }, 300);
+        TipsWindow.instance.SetTips(17, new[] { DateFile.instance.GetNewMapDate(removeWorkPart, removeWorkPlace, 98) + DateFile.instance.massageDate[11][2] + DateFile.instance.GetNewMapDate(removeWorkPart, removeWorkPlace, 0), DateFile.instance.massageDate[151][0].Split(new[] { '|' })[typ] }, 300);
         int minusPower = 0;
         if (removeWorkPlace != DateFile.instance.mianPlaceId)
         {
