@@ -321,7 +321,7 @@ public class MapTests
         Program.Run("click WorldMapSystem/workWindow/workTypWindow/workNeedManpowerText");
         Yes();
         Program.Run("wait 0.1");
-        Assert.Contains("PlaceNameText: " + D.GetNewMapDate(9999, 5, 98) + D.GetNewMapDate(9999, 5, 0), Program.Show(Program.Find("UIMove/moveBottomUI/workIconHolder/WorkIcon,9999,5")));
+        Assert.Contains("PlaceNameText: " + D.GetNewMapDate(9999, 5, 98) + "·" + D.GetNewMapDate(9999, 5, 0), Program.Show(Program.Find("UIMove/moveBottomUI/workIconHolder/WorkIcon,9999,5")));
         Program.Run("click UIMove/moveBottomUI/workIconHolder/WorkIcon,9999,5");
         Assert.Equal(155, OnClick.instance.ID);
         Yes();
