@@ -257,7 +257,7 @@ public class StoryTests
         if (!Program.Show(null).Contains("Smoke rises"))
         {
             reply(900700001);
-            go(D.GetWorldMapNeighbor(part, home).Find(p => p != home && D.HaveShow(part, p) == 0));
+            go(D.GetWorldMapNeighbor(part, home).Find(p => p != home && D.HaveShow(part, p) < 0));
         }
         reply(110000001);
         reply(108500001);
