@@ -210,7 +210,7 @@ public class StudyTests
         Assert.Equal(money - 20, ActorMenu.instance.ActorResource(hero)[5]);
         Assert.Contains("makeingStateText: Done", Program.Show(Program.Find(Make + "makeingImage")));
         Program.Run("click " + Make + "makeingImage/getItemButton");
-        Assert.Contains(ActorMenu.instance.GetActorItems(hero, 0, false).Keys, id => D.GetItemDate(id, 999) == "5004");
+        Assert.Contains(ActorMenu.instance.GetActorItems(hero, 0, false).Keys, id => D.GetItemDate(id, 999) == "5011");
         Assert.Equal(0, D.homeBuildingsDate[part][place][3][10]);
     }
 
@@ -234,11 +234,11 @@ public class StudyTests
         Assert.Equal(19, ActorMenu.instance.ActorResource(hero)[2]);
     }
 
-    /// <summary>The Main Hall's tab (type 1) and the Apothecary's (type 10) make goods from a tool and a material of their type bought from a villager.</summary>
+    /// <summary>The Main Hall's tab (type 1) and the Apothecary's (type 10) make the first grade of their recipe's own series from a tool and a material of their type bought from a villager; the item stays in the bag past the turn's end, and no lesson ends.</summary>
     [Theory]
-    [InlineData(1001, 4, 10001, 5003)]
-    [InlineData(1007, 5, 3004, 8301)]
-    public void EachMakeTabMakesFromWhatAVillagerSells(int building, int slot, int tool, int material)
+    [InlineData(1001, 4, 10001, 5008, "5011")]
+    [InlineData(1007, 5, 3004, 8301, "8211")]
+    public void EachMakeTabMakesFromWhatAVillagerSells(int building, int slot, int tool, int material, string product)
     {
         Home(building, slot, tool, material);
         Program.Run("click " + Building + "openMakeWindowButton");
@@ -249,7 +249,16 @@ public class StudyTests
         Yes();
         Program.Run("click " + Make + "makeingImage/getItemButton");
         Assert.Equal(0, D.GetItemNumber(hero, bought[1]));
-        Assert.Contains(ActorMenu.instance.GetActorItems(hero, 0, false).Keys, id => D.GetItemDate(id, 999) == "5004");
+        int made = ActorMenu.instance.GetActorItems(hero, 0, false).Keys.Single(id => D.GetItemDate(id, 999) == product);
+        Program.Run("click " + Make + "CloseButton");
+        Program.Run("call HomeSystem.CloseBuildingWindow");
+        Program.Run("call HomeSystem.CloseHomeSystem");
+        Program.Run("wait 1");
+        Program.Run("click UIMove/moveTopUI/ChangeTrunButton");
+        if (YesOrNoWindow.instance.yesOrNoWindow.gameObject.activeSelf) Yes();
+        TestGame.RunUntil(() => UIDate.instance.trunChangeWindow.activeSelf, 60f);
+        Assert.True(TestGame.LoadedScene(3));
+        Assert.Contains(made, ActorMenu.instance.GetActorItems(hero, 0, false).Keys);
     }
 
     [Fact]
