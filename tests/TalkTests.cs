@@ -122,6 +122,26 @@ public class TalkTests
     }
 
     [Fact]
+    public void SwornSiblingsFromTheTiesMenuTakeTheOath()
+    {
+        TestGame.Start();
+        UnityEngine.Random.InitState(7);
+        TestGame.NewGame();
+        // The old hut made home: its villagers stand at the hero's place.
+        Choose(100100001);
+        Program.Run("click WorldMapSystem/worldMapSystemHolder/worldMapView/worldMapPlaceHolder/WorldMapPlace," + Df.mianWorldId + "," + Df.mianPartId + "," + Df.mianPlaceId);
+        int npc = Df.GetGangActor(16, 9).Find(id => int.Parse(Df.GetActorDate(id, 11, false)) > 14);
+        Df.actorsDate[npc][3] = "30000";
+        Program.Run("click WorldMapSystem/actorHolder/Actor," + npc);
+        Program.Run("wait 1");
+        // "Could you help me?", "Let us speak of our ties.", "Let us swear to be siblings." (FAVOR&4).
+        Choose(900000004, 900400003, 900600002);
+        Assert.Contains(npc, Df.GetActorSocial(Me, 308, false, false));
+        Assert.Equal(9196 + Df.GetActorGoodness(npc), MassageWindow.instance.mianEventDate[2]);
+        Assert.Contains("sibling", Text);
+    }
+
+    [Fact]
     public void AGiftMovesFavourByWhatTheTakerLikes()
     {
         int npc = Meet(id => Df.GetActorDate(id, 20, false) == "9");
