@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -142,6 +143,20 @@ public class TalkTests
         Assert.InRange(gains[2] - gains[1] * 3 / 2, -1, 1);
         Assert.Equal("1", Df.GetActorDate(npc, 207, false));
         Assert.Equal("1", Df.GetActorDate(npc, 208, false));
+    }
+
+    [Fact]
+    public void RobbingTheOtherSideOfATradeTakesTheirCoinAndTheirGoodnessAnswers()
+    {
+        // Anyone the hero is tied to (301-311) cannot be robbed (9543).
+        int npc = Meet(id => ActorMenu.instance.ActorResource(id)[5] > 0 && !Enumerable.Range(301, 11).Any(t => Df.GetActorSocial(Me, t, false, false).Contains(id)));
+        int theirs = ActorMenu.instance.ActorResource(npc)[5];
+        Choose(900000003, 901300011, 940200006);
+        int taken = Money - 1000;
+        Assert.True(taken > 0);
+        Assert.Equal(theirs - taken, ActorMenu.instance.ActorResource(npc)[5]);
+        Assert.Equal(9538 + Df.GetActorGoodness(npc), MassageWindow.instance.mianEventDate[2]);
+        Assert.Contains(" " + taken + " coins", Text);
     }
 
     [Fact]
