@@ -122,6 +122,18 @@ public class TalkTests
     }
 
     [Fact]
+    public void AMockingIsToldInBothLives()
+    {
+        int npc = Meet(id => Df.GetActorDate(id, 20, false) == "9");
+        Choose(900000001, 900100014, 900500011);
+        Assert.Contains(Df.actorLifeMassage[npc], m => m[0] == 118 && m[5] == Me);
+        Program.Run("click UIMove/moveTopUI/ActorMenuButton");
+        Program.Run("wait 1");
+        Program.Run("click ActorMenu/actorMenu/actorMassageToggle");
+        Assert.Contains("mocked <color=#FBFBFBFF>" + Df.GetActorName(npc, false, false) + "</color> at ", ActorMenu.instance.actorMassageText.text);
+    }
+
+    [Fact]
     public void AGiftMovesFavourByWhatTheTakerLikes()
     {
         int npc = Meet(id => Df.GetActorDate(id, 20, false) == "9");
