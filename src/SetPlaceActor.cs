@@ -56,7 +56,7 @@ public class SetPlaceActor : MonoBehaviour
             }
             // Gang 0 shows only the gang name. For other gangs, rank colour is 20011 - |rank|, so
             // a rank of -3 gives 20008.
-            gangNameText.text = DateFile.instance.SetColoer(10003, DateFile.instance.GetGangDate(num, 0)) + ((num != 0) ? DateFile.instance.SetColoer(20011 - Mathf.Abs(num2), DateFile.instance.presetGangGroupDateValue[gangValueId][num3]) : "");
+            gangNameText.text = DateFile.instance.SetColoer(10003, DateFile.instance.GetGangDate(num, 0)) + ((num != 0) ? DateFile.instance.massageDate[11][2] + DateFile.instance.SetColoer(20011 - Mathf.Abs(num2), DateFile.instance.presetGangGroupDateValue[gangValueId][num3]) : "");
             isWorker.SetActive(DateFile.instance.ActorIsWorking(key) != null);
             mianActorFace.gameObject.SetActive(true);
             mianActorFace.SetActorFace(key);

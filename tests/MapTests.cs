@@ -258,6 +258,8 @@ public class MapTests
         // The own tab lists those at peace, the enemy tab the hostile one; nobody else is there.
         Assert.True(W.placeActorToggle[0].isOn && !W.placeActorToggle[2].interactable);
         Assert.Contains("Actor," + people[1] + "/listActorNameText: " + D.GetActorName(people[1]), Program.Show(null));
+        // The sect and the rank read apart.
+        Assert.Contains("/gangNameText: <color=#E1CDAAFF>" + D.GetGangDate(int.Parse(D.GetActorDate(people[1], 19, false)), 0) + "</color>·<color=", Program.Show(Program.Find("WorldMapSystem/actorHolder/Actor," + people[1])));
         Program.Run("click WorldMapSystem/placeActorToggle,1");
         string list = Program.Show(Program.Find("WorldMapSystem/actorHolder"));
         Assert.Contains("Actor," + people[0] + "/listActorNameText: ", list);
