@@ -122,6 +122,28 @@ public class MainMenuTests
     }
 
     [Fact]
+    public void TheSlotSavedAtATurnsEndTellsTheHerosLandAndRegion()
+    {
+        TestGame.Start();
+        TestGame.NewGame();
+        Program.Run("click MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose,900700001");
+        TestGame.RunUntil(() => !MassageWindow.instance.evenIsShowing && !YesOrNoWindow.instance.MaskShow());
+        Ask("UIMove/moveTopUI/ChangeTrunButton");
+        Program.Run("click YesOrNoWindow/yesOrNoWindow/yes");
+        TestGame.RunUntil(() => UIDate.instance.trunChangeWindow.activeSelf && SaveDateFile.instance.LoadSaveDate(1)?._dayTrun == DateFile.instance.dayTrun, 60f);
+        Program.Run("click UIDate/trunChangeWindow");
+        Program.Run("wait 5");
+        Ask("UIMove/moveTopUI/SystemSettingButton");
+        Ask(Window + "exitButton");
+        Program.Run("click YesOrNoWindow/yesOrNoWindow/yes");
+        TestGame.RunUntil(() => SceneManager.GetActiveScene().buildIndex == 1);
+        MenuShown();
+        TutorialsOff();
+        Program.Run("click MainMenu/mainMenu/buttonText,0");
+        Assert.Contains("startGameWindow/playerSeatText1: Seat: Home Land Home Valley", Program.Show(null));
+    }
+
+    [Fact]
     public void AnEmptySlotHasNoDeleteButtonAndDeletingItChangesNothing()
     {
         StartToMenu();

@@ -138,7 +138,7 @@ public class MapTests
         Assert.Equal((money - 180, D.GetMaxDayTime() - (36 - time)), (Resource(5), D.dayTime));
         string screen = Program.Show(null);
         Assert.Contains("WorldMapPlace,2,21," + town + "/placeNameText: Jade Lake Town", screen);
-        Assert.Contains("worldMapNameText: <color=#FBFBFBFF>Jade Lake</color><color=#E1CDAAFF>[Jade Lake Town Side]</color>", screen);
+        Assert.Contains("worldMapNameText: <color=#FBFBFBFF>Jade Lake</color><color=#E1CDAAFF>[Town Side]</color>", screen);
     }
 
     const string GoOn = "MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose,900700001";
@@ -223,6 +223,12 @@ public class MapTests
         // Inside a world: ten days. To another: its days and days × factor × 5 money.
         Assert.Equal(new[] { 10, 0, 0 }, W.GetMoveTime(15, 9998));
         Assert.Equal(new[] { 36, 180, 0 }, W.GetMoveTime(2, 21));
+        // The question names the land and the region apart.
+        Program.Run("call WorldMapSystem.MoveToMap 2 21 0 False True True");
+        Assert.Contains("to reach <color=#FBFBFBFF>Jade Lake Town Side</color> at ", YesOrNoWindow.instance.yesOrNoMassage.text);
+        TestGame.RunUntil(() => !OnClick.instance.Over, 10f);
+        Program.Run("click YesOrNoWindow/yesOrNoWindow/no");
+        TestGame.RunUntil(() => !YesOrNoWindow.instance.yesOrNoIsShow, 10f);
         // Fame: 50 for each station held beyond the first, for a region that is none yet.
         D.baseWorldDate[0][1][0] = D.baseWorldDate[1][11][0] = 1;
         Assert.Equal(new[] { 36, 180, 100 }, W.GetMoveTime(2, 21));
