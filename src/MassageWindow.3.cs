@@ -564,14 +564,15 @@ public partial class MassageWindow : MonoBehaviour
 				DateFile.instance.SetActorFameList(mianActorID, 703, 1, 0);
 				break;
 			}
-			// The medicine is consumed in every outcome, after the effects have read its fields.
+			// The medicine, still in the player's pack, is consumed in every outcome, after the
+			// effects have read its fields.
 			if (int.Parse(DateFile.instance.GetItemDate(giveItemId, 6, true)) == 1)
 			{
-				DateFile.instance.LoseItem(giveActorId, giveItemId, 1, true, true);
+				DateFile.instance.LoseItem(mianActorID, giveItemId, 1, true, true);
 			}
 			else
 			{
-				DateFile.instance.ChangeItemHp(giveActorId, giveItemId, -1, 0, true);
+				DateFile.instance.ChangeItemHp(mianActorID, giveItemId, -1, 0, true);
 			}
 			// Moves otherValue of resource 5 from the target to the player.
 			UIDate.instance.ChangeTwoActorResource(giveActorId, mianActorID, 5, otherValue, true);

@@ -145,6 +145,24 @@ public class TalkTests
     }
 
     [Fact]
+    public void MedicineGivenToTheWoundedHealsThemAndTheyPay()
+    {
+        int npc = Meet(id => Df.GetActorDate(id, 20, false) == "9");
+        Df.GetItem(Me, 15, 1, false);
+        Df.AddInjury(npc, 2, 20, false);
+        int money = Money;
+        Choose(900000002, 941500001);
+        Program.Run("click MassageWindow/massageWindowBack/itemWindow/itemHolder/Item,15");
+        Program.Run("click MassageWindow/massageWindowBack/itemWindow/useItemButton");
+        Program.Run("wait 1");
+        // Herbs mend an outer wound (item column 11): the healed pay (event 9552, the sum at slot 6), and the herbs are used up.
+        Assert.Equal(9552, MassageWindow.instance.mianEventDate[2]);
+        Assert.True(Df.actorInjuryDate[npc][2] < 20);
+        Assert.Equal(money + MassageWindow.instance.mianEventDate[6], Money);
+        Assert.Equal(0, Df.GetItemNumber(Me, 15));
+    }
+
+    [Fact]
     public void BuyingAndSellingInAShopMovesGoodsAndMoney()
     {
         Meet(id => true);
