@@ -258,7 +258,7 @@ public partial class DateFile
     /// <summary>
     /// Shows or hides a place and sets its place event: showEventId 0 clears the event, -1 keeps
     /// the one waiting there (a hidden place keeps it until it is shown and entered).
-    /// updatePlace redraws the place now when it is on the map in view.
+    /// updatePlace redraws the place now when it is on the map in view; the place panel's meet button follows.
     /// </summary>
     public void SetMapPlaceShow(int partId, int placeId, bool show, int showEventId = -1, bool updatePlace = false)
     {
@@ -408,7 +408,7 @@ public partial class DateFile
 
     /// <summary>
     /// Puts story storyId on a place for turns turns (-1: no end); story 0 takes the story off.
-    /// updatePlace redraws the place now when it is on the map in view.
+    /// updatePlace redraws the place now when it is on the map in view; the place panel's meet button follows.
     /// </summary>
     public void SetStory(bool updatePlace, int partId, int placeId, int storyId = 0, int turns = -1)
     {
@@ -430,6 +430,10 @@ public partial class DateFile
         if (updatePlace)
         {
             UpdateMapPlace(partId, placeId);
+        }
+        if (WorldMapSystem.instance != null)
+        {
+            WorldMapSystem.instance.UpdateToStoryButton();
         }
     }
 

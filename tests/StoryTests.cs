@@ -237,7 +237,7 @@ public class StoryTests
     }
 
     [Fact]
-    public void TheStoryPlacedAtTheBirthVillagesFoundingOpensFromItsIconAndIsPlayedToItsEnd()
+    public void TheStoryPlacedAtTheBirthVillagesFoundingOpensFromItsIconAndIsPlayedToItsEndAndItsPlaceButtonGoesOff()
     {
         TestGame.Start();
         Random.InitState(7);
@@ -282,5 +282,6 @@ public class StoryTests
             Step();
         }
         Assert.False(D.HaveStory(part, place));
+        Assert.False(WorldMapSystem.instance.openToStoryButton.interactable);
     }
 }
