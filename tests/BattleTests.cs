@@ -219,6 +219,7 @@ public class BattleTests
     public void TheBirthMoveArtOutpacesTheFoeToTheFleeingRange()
     {
         NewHero(0);
+        Random.InitState(5);
         Open(120);
         Start();
         // The art lights up in reach of the fists; then the slider to its top and the art.

@@ -202,10 +202,10 @@ public class HomeTests
         Slot(1);
         Program.Run("click " + Window + "buildingTypHolder/buildingTyp,2");
         Assert.Contains("levelChanageText: ", Program.Show(Program.Find(Window + "buildingUPWindowBack")));
-        // The upgrade costs more food than is left after the turns: refused until the hero works for food.
+        // The upgrade costs more food than is left after the turns: refused until the hero works for food at the neighbour richest in it.
         Assert.False(H.buildingUpCanBuildingButton.interactable);
         Assert.Equal(D.massageDate[642][2].Split('|')[0] + "\n", H.UpdateCanUpButtonMassage());
-        Work(5, 0, 0);
+        Work(D.GetWorldMapNeighbor(part, place).Where(p => p != place).OrderByDescending(p => D.GetPlaceResource(part, p)[0]).First(), 0, 0);
         Slot(1);
         Program.Run("click " + Window + "buildingTypHolder/buildingTyp,2");
         Program.Run("click " + Window + "buildingUPWindowBack/buildingUpCanBuildingButton");

@@ -97,7 +97,7 @@ public class MainMenuTests
     {
         StartToMenu();
         DateFile d = DateFile.instance;
-        d.actorsDate[10001] = new Dictionary<int, string> { { 0, "Wen" }, { 5, "Li" }, { 11, "20" }, { 997, "1" } };
+        d.actorsDate[10001] = new Dictionary<int, string> { { 0, "Wen" }, { 5, "Li" }, { 11, "20" }, { 305, "0" }, { 997, "1" } };
         d.mianActorId = 10001;
         d.playerSeatName = "Stone Town";
         SaveDateFile.instance.dateId = 2;

@@ -170,7 +170,7 @@ public class MapTests
         if (!Program.Show(null).Contains(smoke))
         {
             Reply(900700001);
-            Go(D.GetWorldMapNeighbor(part, home).Find(p => p != home && D.HaveShow(part, p) == 0));
+            Go(D.GetWorldMapNeighbor(part, home).Find(p => p != home && D.HaveShow(part, p) < 0));
         }
         Reply(110000001);
         Reply(108500001);
