@@ -198,7 +198,7 @@ public class ActorMenuTests
     }
 
     [Fact]
-    public void WhenTheHeroDiesAnHeirIsChosenFromTheFamily()
+    public void WhenTheHeroDiesAnHeirIsChosenFromTheFamilyAndTalks()
     {
         int[] p = Open();
         Program.Run("click ActorMenu/actorMenu/closeButton");
@@ -215,6 +215,20 @@ public class ActorMenuTests
         Assert.Equal(p[1], D.acotrTeamDate[0]);
         Assert.False(D.setNewMianActor);
         TestGame.RunUntilShown("as the new heir.");
+        // The heir wears the clothes people are made with: the sheet is not "Unclad" and a talk opens the greeting (not 9296).
+        Reply(1701);
+        Reply(1801);
+        TestGame.RunUntil(() => ActorScore.instance.actorScoreWindow.activeSelf);
+        Program.Run("click ActorScore/actorScoreWindow/CloseButton");
+        TestGame.RunUntil(() => !OnClick.instance.Over);
+        Program.Run("click YesOrNoWindow/yesOrNoWindow/yes");
+        TestGame.RunUntil(() => !ActorScore.instance.actorScoreWindow.activeSelf && !MassageWindow.instance.evenIsShowing);
+        Program.Run("click UIMove/moveTopUI/ActorMenuButton");
+        TestGame.RunUntil(() => M.actorMenu.activeSelf);
+        Assert.NotEqual("Unclad", M.charmText.text);
+        Program.Run("click ActorMenu/actorMenu/listActorsHolder/Actor," + p[2]);
+        Program.Run("click ActorMenu/actorMenu/actorTalkButton");
+        TestGame.RunUntilShown("Could you help me?");
     }
 
     /// <summary>A new game made on the creation screen with the given picks (creation-screen paths), answered past nothing.</summary>

@@ -278,7 +278,7 @@ public class ScoreTests
     {
         TestGame.Start();
         Menu();
-        // A first lesson left early, after its lock was made: the next lesson's world numbers its items afresh (the tool is 1000002).
+        // A first lesson left early, after its lock was made: the next lesson's world numbers its items afresh (the tool is 1000004).
         Program.Run("call MainMenu.OpenTeaching 0");
         TestGame.RunUntil(() => TestGame.LoadedScene(3) && MassageWindow.instance.evenIsShowing, 300f);
         Answer(1300001);
@@ -305,12 +305,12 @@ public class ScoreTests
         Program.Run("wait 1");
         Program.Run("click HomeSystem/homeSystem/homeMapHolder/HomeMapPlace,9990,12,4/buildingButton");
         Program.Run("click " + Building + "warehouseButton");
-        foreach (string item in new[] { "1000002", "5003" })
+        foreach (string item in new[] { "1000004", "5003" })
             Program.Run("drag Warehouse/warehouseWindow/warehouseItemHolder,0/WarehouseItem," + item + " Warehouse/warehouseWindow/actorItemDes");
         Program.Run("click Warehouse/warehouseWindow/CloseButton");
         Assert.Contains("Open the workshop and make goods.", Screen("Teaching"));
         Program.Run("click " + Building + "openMakeWindowButton");
-        Program.Run("click " + Make + "mianItemHolder/Item,1000002");
+        Program.Run("click " + Make + "mianItemHolder/Item,1000004");
         Program.Run("click " + Make + "secondItemHolder/Item,5003");
         Program.Run("click " + Make + "MakeWindow,0/addResourceLevelButton,0");
         Program.Run("click " + Make + "MakeWindow,0/startWorkButton,0");
