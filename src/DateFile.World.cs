@@ -258,7 +258,7 @@ public partial class DateFile
     /// <summary>
     /// Shows or hides a place and sets its place event: showEventId 0 clears the event, -1 keeps
     /// the one waiting there (a hidden place keeps it until it is shown and entered).
-    /// updatePlace redraws the place now when it is on the map in view; the place panel's meet button follows.
+    /// updatePlace redraws the place now when it is on the map in view.
     /// </summary>
     public void SetMapPlaceShow(int partId, int placeId, bool show, int showEventId = -1, bool updatePlace = false)
     {
