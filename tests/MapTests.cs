@@ -138,7 +138,7 @@ public class MapTests
         Assert.Equal((money - 180, D.GetMaxDayTime() - (36 - time)), (Resource(5), D.dayTime));
         string screen = Program.Show(null);
         Assert.Contains("WorldMapPlace,2,21," + town + "/placeNameText: Jade Lake Town", screen);
-        Assert.Contains("worldMapNameText: <color=#FBFBFBFF>Jade Lake</color><color=#E1CDAAFF>[Town Side]</color>", screen);
+        Assert.Contains("worldMapNameText: <color=#FBFBFBFF>Jade Lake</color><color=#E1CDAAFF>[Wrenwick]</color>", screen);
     }
 
     const string GoOn = "MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose,900700001";
@@ -225,7 +225,7 @@ public class MapTests
         Assert.Equal(new[] { 36, 180, 0 }, W.GetMoveTime(2, 21));
         // The question names the land and the region apart.
         Program.Run("call WorldMapSystem.MoveToMap 2 21 0 False True True");
-        Assert.Contains("to reach <color=#FBFBFBFF>Jade Lake Town Side</color> at ", YesOrNoWindow.instance.yesOrNoMassage.text);
+        Assert.Contains("to reach <color=#FBFBFBFF>Jade Lake Wrenwick</color> at ", YesOrNoWindow.instance.yesOrNoMassage.text);
         TestGame.RunUntil(() => !OnClick.instance.Over, 10f);
         Program.Run("click YesOrNoWindow/yesOrNoWindow/no");
         TestGame.RunUntil(() => !YesOrNoWindow.instance.yesOrNoIsShow, 10f);

@@ -32,6 +32,7 @@ public class NewGameTests
         Program.Run("click NewGame/actorGenderToggle,1");
         Ui<Slider>("ageSlider").value = 30;
         Program.Run("click NewGame/placeToggles,2");
+        Assert.Contains("birthPlaceNameText: Wrenwick", Program.Show(null));
         Program.Run("click NewGame/homeTypToggles,1");
         Program.Run("set NewGame/birthdaySlider 7");
         Program.Run("click NewGame/abilityHolder,1/0,109");
