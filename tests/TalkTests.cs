@@ -155,6 +155,28 @@ public class TalkTests
     }
 
     [Fact]
+    public void AVenomBoughtFromAVillagerIsSlippedToThemInAQuarrel()
+    {
+        TestGame.Start();
+        UnityEngine.Random.InitState(7);
+        TestGame.NewGame();
+        Choose(100100001);
+        int venom = TestGame.Buy(Df.mianPartId, Df.mianPlaceId, 8301);
+        int npc = Df.GetGangActor(16, 9).Find(id => int.Parse(Df.GetActorDate(id, 11, false)) > 14);
+        int doses = int.Parse(Df.GetItemDate(venom, 901));
+        Program.Run("click WorldMapSystem/actorHolder/Actor," + npc);
+        Program.Run("wait 1");
+        // "Pick a quarrel.", "Slip them a poison.": the picker lists the venom (kind 30); slipped or found out, a dose is spent.
+        Choose(900000001, 900100014, 900500003);
+        Program.Run("click MassageWindow/massageWindowBack/itemWindow/itemHolder/Item," + venom);
+        Program.Run("click MassageWindow/massageWindowBack/itemWindow/useItemButton");
+        Program.Run("wait 1");
+        Assert.InRange(MassageWindow.instance.mianEventDate[2], 9174, 9175);
+        Assert.Contains("Fire Venom", Text);
+        Assert.Equal(doses - 1, int.Parse(Df.GetItemDate(venom, 901)));
+    }
+
+    [Fact]
     public void AGiftMovesFavourByWhatTheTakerLikes()
     {
         int npc = Meet(id => Df.GetActorDate(id, 20, false) == "9");
