@@ -237,6 +237,23 @@ public class StoryTests
     }
 
     [Fact]
+    public void AWineGatheringsMeetingShowsItsTipAndMarksTheHerosFame()
+    {
+        int place = Met();
+        // Asking a sect's person of a wine tasting (9409) places 10010: its tiles' kind 7 is the meeting 1041 (1042 failed).
+        D.SetStory(true, 9998, place, 10010, 3);
+        Meet(place);
+        SetOut();
+        string[] tips = { "You drink with the gathering and win their goodwill.", "You drink too deep and shame yourself at the gathering." };
+        for (int steps = 0; !tips.Contains(TipsWindow.instance.tipsMassage.text); steps++)
+        {
+            Assert.True(steps < 20 && S.storySystem.activeSelf);
+            Step();
+        }
+        Assert.Contains(D.actorFame[D.MianActorID()], f => f[0] == 407 + System.Array.IndexOf(tips, TipsWindow.instance.tipsMassage.text));
+    }
+
+    [Fact]
     public void TheStoryPlacedAtTheBirthVillagesFoundingOpensFromItsIconAndIsPlayedToItsEndAndItsPlaceButtonGoesOff()
     {
         TestGame.Start();
