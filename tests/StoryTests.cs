@@ -80,6 +80,18 @@ public class StoryTests
         Program.Run("click " + Board + "Buttons,0");
         if (YesOrNoWindow.instance.yesOrNoIsShow) Yes();
         TestGame.RunUntil(() => S.Buttons[0].interactable && !YesOrNoWindow.instance.MaskShow() || !S.storySystem.activeSelf || StartBattle.instance.startBattleWindow.activeSelf || MassageWindow.instance.evenIsShowing, 20f);
+        WalkOn();
+    }
+
+    /// <summary>A travelling merchant (102) may stop a step on open ground: "Walk on." passes him by. True if he was there.</summary>
+    static bool WalkOn()
+    {
+        const string walkOn = "MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose,10200002";
+        GameObject merchant = Program.Find(walkOn);
+        if (merchant == null || !merchant.activeInHierarchy) return false;
+        Program.Run("click " + walkOn);
+        TestGame.RunUntil(() => S.Buttons[0].interactable && !YesOrNoWindow.instance.MaskShow(), 10f);
+        return true;
     }
 
     [Fact]
@@ -114,10 +126,10 @@ public class StoryTests
             Assert.True(steps < 40);
             TipsWindow.instance.tipsMassage.text = "";
             if (steps > 0) Program.Run("click " + Board + "Buttons,0");
-            TestGame.RunUntil(() => S.Buttons[0].interactable && !YesOrNoWindow.instance.MaskShow() || !S.storySystem.activeSelf, 20f);
+            TestGame.RunUntil(() => S.Buttons[0].interactable && !YesOrNoWindow.instance.MaskShow() || !S.storySystem.activeSelf || MassageWindow.instance.evenIsShowing, 20f);
             Transform slot = S.storyPlayer.parent;
             Assert.True(entered.Add(slot.parent.name + "/" + slot.name));
-            if (S.storySystem.activeSelf)
+            if (S.storySystem.activeSelf && !WalkOn())
                 Assert.StartsWith("At " + D.storyTerrain[int.Parse(slot.parent.parent.name.Split(',')[3])][0], TipsWindow.instance.tipsMassage.text);
         }
         // The end slot closes the story: the site leaves the map, the map comes back, the buffs are cleared, the team
@@ -234,6 +246,32 @@ public class StoryTests
         Assert.Contains("foes ahead!", TipsWindow.instance.tipsMassage.text);
         Assert.Contains(new[] { 61, 62, 63, 64, 65, 66, 81, 82, 83, 84, 85, 86 }, k => D.storyBuffs[k] + D.storyDebuffs[k] > 0);
         Assert.Contains("StartBattle/startBattleWindow/startEnemy/enemyTeamBattler,0/StartBattleEnemyNameText", Screen());
+    }
+
+    [Fact]
+    public void ATravellingMerchantMetOnOpenGroundSellsHisWares()
+    {
+        Meet(Met());
+        SetOut();
+        int hero = D.MianActorID();
+        // Open ground (terrain col 8: 5) on a wild site (col 997: 1) meets him 5 times in 100; this seed's first step does.
+        Random.InitState(4);
+        Program.Run("click " + Board + "Buttons,0");
+        Yes();
+        TestGame.RunUntil(() => MassageWindow.instance.evenIsShowing, 20f);
+        Assert.Contains("mianMassageText: A travelling merchant on the road lays out wares for you.", Screen());
+        Program.Run("click MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose,10200001");
+        TestGame.RunUntil(() => ShopSystem.instance.shopWindow.activeSelf, 10f);
+        // His stall is the stock of the step's path (StoryShop row), at 250% of the price.
+        const string shop = "ShopSystem/shopWindow/";
+        int item = ShopSystem.instance.shopItems.Keys.First(), money = ActorMenu.instance.ActorResource(hero)[5], had = D.GetItemNumber(hero, item);
+        int price = int.Parse(Program.Find(shop + "shopItemHolder,0/Item," + item + ",3,0/itemMoneyText").GetComponent<UnityEngine.UI.Text>().text);
+        Program.Run(string.Format("drag {0}shopItemHolder,0/Item,{1},3,0/ItemIcon,{1},3,0 {0}dragItemDes,3", shop, item));
+        Program.Run("click " + shop + "shopOkButton");
+        TestGame.RunUntil(() => !OnClick.instance.Over);
+        Program.Run("click YesOrNoWindow/yesOrNoWindow/yes");
+        Engine.Run(1f);
+        Assert.Equal((money - price, had + 1), (ActorMenu.instance.ActorResource(hero)[5], D.GetItemNumber(hero, item)));
     }
 
     [Fact]
