@@ -218,7 +218,7 @@ public partial class HomeSystem : MonoBehaviour
 
 	public string BuildingTipsName(int partId, int placeId)
 	{
-		return DateFile.instance.partWorldMapDate[partId][0] + DateFile.instance.GetNewMapDate(partId, placeId, 0);
+		return DateFile.instance.partWorldMapDate[partId][0] + DateFile.instance.massageDate[11][2] + DateFile.instance.GetNewMapDate(partId, placeId, 0);
 	}
 
 	private void ChangeHomeShopLevel(int partId, int placeId, int buildingIndex, int value)
