@@ -12,6 +12,9 @@ public class HomeTests
 
     int part, place, hero;
 
+    /// <summary>The home place as the building tips name it.</summary>
+    string HomeName => D.partWorldMapDate[part][0] + "·" + D.GetNewMapDate(part, place, 0);
+
     /// <summary>A new game (with these creation-screen picks, if any) whose hero has founded the home village, with its home list open.</summary>
     void Home(params string[] picks)
     {
@@ -160,6 +163,7 @@ public class HomeTests
         Program.Run("click " + Window + "newBuildingWindowBack/canBuildingButton");
         Yes();
         Assert.Equal(new[] { 1002, 1, 1, 1 }, D.homeBuildingsDate[part][place][1].Take(4));
+        Assert.Contains("tipsMassage: At " + HomeName + " work began on the Study Room.", Program.Show(Program.Find("TipsWindow")));
         Assert.Equal(free - 3, UIDate.instance.UpdateManpower());
         Assert.Equal(food - 20, ActorMenu.instance.ActorResource(hero)[0]);
         Assert.DoesNotContain(ActorMenu.instance.GetActorItems(hero, 0, false).Keys, id => D.GetItemDate(id, 301) == "1002");
@@ -211,6 +215,7 @@ public class HomeTests
         Program.Run("click " + Window + "buildingUPWindowBack/buildingUpCanBuildingButton");
         Yes();
         Assert.Equal(2, D.homeBuildingsDate[part][place][1][5]);
+        Assert.Contains("tipsMassage: At " + HomeName + " work began on upgrading the Study Room.", Program.Show(Program.Find("TipsWindow")));
         EndTurn();
         EndTurn();
         Assert.Equal(2, D.homeBuildingsDate[part][place][1][1]);
@@ -247,6 +252,10 @@ public class HomeTests
         Assert.False(H.canChanageActorButton.interactable);
         Random.InitState(3);
         for (int turn = 0; turn < 3 && !D.homeShopBootysDate.ContainsKey(part); turn++) EndTurn();
+        // The turn's tip is gone by now: the tips log keeps it.
+        Program.Run("click TipsWindow/tipsButton");
+        Assert.Contains("At " + HomeName + " the Market finished a round of work.", Program.Show(Program.Find("TipsWindow/tipsReadWindow")));
+        Program.Run("click TipsWindow/tipsReadWindow/CloseButton");
         int[] booty = D.homeShopBootysDate[part][place][5][0];
         int before = ActorMenu.instance.ActorResource(hero)[booty[1]], count = D.homeShopBootysDate[part][place][5].Count;
         Slot(5);
