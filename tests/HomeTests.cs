@@ -226,9 +226,14 @@ public class HomeTests
         Yes();
         Assert.True(D.homeBuildingsDate[part][place][1][6] > 0);
         Assert.Equal(free - 2, UIDate.instance.UpdateManpower());
+        // The closing window clears the tip at once: the tips log keeps it.
+        Program.Run("click TipsWindow/tipsButton");
+        Assert.Contains("At " + HomeName + " work began on removing the Study Room.", Program.Show(Program.Find("TipsWindow/tipsReadWindow")));
+        Program.Run("click TipsWindow/tipsReadWindow/CloseButton");
         Slot(1);
         Program.Run("click " + Window + "buildingMassageWindow/stopRemoveButton");
         Yes();
+        Assert.Contains("tipsMassage: At " + HomeName + " work on removing the Study Room was stopped.", Program.Show(Program.Find("TipsWindow")));
         Assert.Equal(0, D.homeBuildingsDate[part][place][1][6]);
         Assert.Equal(free, UIDate.instance.UpdateManpower());
         Assert.Equal(1002, D.homeBuildingsDate[part][place][1][0]);
