@@ -155,6 +155,34 @@ public class TalkTests
     }
 
     [Fact]
+    public void RobbingsBringIllFameThatShowsOnTheSheetAndGivesTheFamilyNoRoom()
+    {
+        TestGame.Start();
+        UnityEngine.Random.InitState(7);
+        TestGame.NewGame();
+        Choose(100100001);
+        int npc = Df.GetGangActor(16, 9).Find(id => int.Parse(Df.GetActorDate(id, 11, false)) > 14);
+        Program.Run("click WorldMapSystem/worldMapSystemHolder/worldMapView/worldMapPlaceHolder/WorldMapPlace," + Df.mianWorldId + "," + Df.mianPartId + "," + Df.mianPlaceId);
+        for (int i = 0; i < 3; i++)
+        {
+            Program.Run("click WorldMapSystem/actorHolder/Actor," + npc);
+            Program.Run("wait 1");
+            // "Pick a quarrel.", "Take what they carry.": held on to or taken, a robbing is ill fame (103).
+            Choose(900000001, 900100014, 900500002);
+            Program.Run("click MassageWindow/massageWindowBack/itemWindow/itemHolder/" + Program.Find("MassageWindow/massageWindowBack/itemWindow/itemHolder").transform.GetChild(0).name);
+            Program.Run("click MassageWindow/massageWindowBack/itemWindow/useItemButton");
+            Program.Run("wait 1");
+            Assert.Equal(9172, MassageWindow.instance.mianEventDate[2]);
+            Choose(900700001);
+        }
+        Program.Run("click UIMove/moveTopUI/ActorMenuButton");
+        Program.Run("wait 1");
+        // -30: the band past -25; only good fame widens the family (10 + fame / 10).
+        Assert.Contains("Rank 3", ActorMenu.instance.fameText.text);
+        Assert.Contains("1 / 10", ActorMenu.instance.familySizeText.text);
+    }
+
+    [Fact]
     public void AVenomBoughtFromAVillagerIsSlippedToThemInAQuarrel()
     {
         TestGame.Start();
