@@ -559,7 +559,7 @@ public partial class DateFile
     /// <summary>The main actor's location text for the save slot: world name and region name.</summary>
     public void SetPlayerSeatName(int worldId, int partId)
     {
-        playerSeatName = allWorldDate[worldId][0] + " " + partWorldMapDate[partId][0];
+        playerSeatName = allWorldDate[worldId][0] + massageDate[10][2] + partWorldMapDate[partId][0];
     }
 
     /// <summary>
