@@ -901,7 +901,7 @@ public partial class ActorMenu : MonoBehaviour
                         '|'
                     })[(!alive) ? 2 : 0],
                     DateFile.instance.partWorldMapDate[DateFile.instance.mianPartId][0],
-                    DateFile.instance.GetNewMapDate(DateFile.instance.mianPartId, DateFile.instance.mianPlaceId, 98),
+                    DateFile.instance.GetNewMapDate(DateFile.instance.mianPartId, DateFile.instance.mianPlaceId, 98) + DateFile.instance.massageDate[11][2],
                     DateFile.instance.GetNewMapDate(DateFile.instance.mianPartId, DateFile.instance.mianPlaceId, 0)
                 });
             }
@@ -915,7 +915,7 @@ public partial class ActorMenu : MonoBehaviour
                         '|'
                     })[(!alive) ? 2 : 0],
                     DateFile.instance.partWorldMapDate[placeList[0]][0],
-                    DateFile.instance.GetNewMapDate(placeList[0], placeList[1], 98),
+                    DateFile.instance.GetNewMapDate(placeList[0], placeList[1], 98) + DateFile.instance.massageDate[11][2],
                     DateFile.instance.GetNewMapDate(placeList[0], placeList[1], 0)
                 });
             }

@@ -792,7 +792,9 @@ public partial class DateFile
     /// <summary>
     /// The living actors standing on a place (life 11), from the chosen groups: 1 people going
     /// about their lives (field 8 = 1, field 6 = 0), 2 people turned outlaw or hostile (field
-    /// 8 = 1, field 6 ≠ 0), 3 everyone else (field 8 ≠ 1: bandits, beasts, rivals). The last
+    /// 8 = 1, field 6 ≠ 0), 3 everyone else (field 8 ≠ 1: bandits, beasts, rivals). The hero has
+    /// no place record, so he is never listed: the place lists and the "anyone else here" questions
+    /// mean the others, and the people's turn (PeopleLifeAI) adds him where he stands. The last
     /// argument, set by the place lists, does not change the result.
     /// </summary>
     public List<int> HaveActor(int partId, int placeId, bool getNormal, bool getEnemy = false, bool getOther = false, bool showList = false)

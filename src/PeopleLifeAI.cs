@@ -102,6 +102,11 @@ public class PeopleLifeAI : MonoBehaviour
 							UIDate.instance.allActors.Add(actors[l]);
 						}
 					}
+					// HaveActor never lists the hero (he has no place record): he stands among the people where he is.
+					if (partId == DateFile.instance.mianPartId && placeId == DateFile.instance.mianPlaceId)
+					{
+						this.baseActors.Add(mianActorId);
+					}
 					List<int> placeActors = new List<int>(this.baseActors);
 					for (int m = 0; m < placeActors.Count; m++)
 					{

@@ -143,6 +143,14 @@ public class MapTests
 
     const string GoOn = "MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose,900700001";
 
+    /// <summary>Answers the message window: "Go on." where it stands, else its last reply (the people at the hero's place may ask him for things).</summary>
+    static void Answer()
+    {
+        Transform choices = MassageWindow.instance.chooseHolder;
+        if (Program.Find(GoOn) != null) Program.Run("click " + GoOn);
+        else if (MassageWindow.instance.evenIsShowing && choices.childCount > 0) Program.Run("click MassageWindow/massageWindowBack/massageWindow/chooseHolder/" + choices.GetChild(choices.childCount - 1).name);
+    }
+
     /// <summary>Clicks the reply once it shows; an event that only says "Go on." (the birth land's greeting, 1046, may come between) is answered first.</summary>
     static void Reply(int id)
     {
@@ -197,7 +205,7 @@ public class MapTests
         {
             TestGame.RunUntil(() =>
             {
-                if (Program.Find(GoOn) != null) Program.Run("click " + GoOn);
+                Answer();
                 return !MassageWindow.instance.evenIsShowing && !YesOrNoWindow.instance.MaskShow() && !UIDate.instance.trunChangeImage[0].gameObject.activeSelf && !W.partWorldMapWindow.activeSelf;
             }, 10f);
             Program.Run("call UIDate.ChangeTrunButton");
@@ -212,6 +220,7 @@ public class MapTests
         TestGame.RunUntil(() =>
         {
             if (UIDate.instance.trunChangeWindow.activeSelf) Program.Run("click UIDate/trunChangeWindow");
+            Answer();
             return D.mianPartId == townPart && !D.doMapMoveing && TestGame.LoadedScene(3);
         }, 120f);
     }

@@ -109,6 +109,29 @@ public class TurnTests
     }
 
     [Fact]
+    public void ThePeopleAtTheHerosPlaceTurnToHim()
+    {
+        TestGame.Start();
+        TestGame.NewGame();
+        // The old hut made home, where its villagers live.
+        foreach (string reply in new[] { "100100001", "900700001" }) Program.Run("click MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose," + reply);
+        TestGame.RunUntil(() => !MassageWindow.instance.evenIsShowing && !YesOrNoWindow.instance.MaskShow());
+        Random.InitState(7);
+        for (int turn = 0; turn < 3 && !MassageWindow.instance.evenIsShowing; turn++)
+        {
+            EndTurn();
+            Program.Run("click UIDate/trunChangeWindow");
+            TestGame.RunUntil(() => !UIDate.instance.trunChangeWindow.activeSelf, 10f);
+            Engine.Run(10f);
+        }
+        // Someone standing where he stands asks him for a thing (the people's events 201-233).
+        int asker = MassageWindow.instance.mianEventDate[1];
+        Assert.InRange(MassageWindow.instance.mianEventDate[2], 201, 233);
+        Assert.NotEqual(D.MianActorID(), asker);
+        Assert.Equal(new List<int> { D.mianPartId, D.mianPlaceId }, D.actorLife[asker][11]);
+    }
+
+    [Fact]
     public void BirthdaysAgeThePeopleAndTheQuarterAgesTheCrickets()
     {
         NewGame();
