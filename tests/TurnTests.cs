@@ -184,4 +184,19 @@ public class TurnTests
         EndTurn();
         Assert.NotNull(UIDate.instance.trunEventHolder.Find(string.Format("TrunEventIcon,55,{0},{1},1002", part, place)));
     }
+
+    [Fact]
+    public void SectPeopleSpendTheirHerbsOnVenoms()
+    {
+        NewGame();
+        // The sect people (gang column 1 set) with herbs enough for AIShoping's price; they buy from row 104.
+        List<int> sect = Npcs().FindAll(npc => D.GetGangDate(int.Parse(D.GetActorDate(npc, 19, false)), 1) != "0");
+        foreach (int npc in sect) UIDate.instance.ChangeResource(npc, 4, 1000, false);
+        int Venom(int npc) => D.actorItemsDate.ContainsKey(npc) ? new List<int>(D.actorItemsDate[npc].Keys).Find(item => D.GetItemDate(item, 5) == "30") : 0;
+        EndTurn();
+        int holder = sect.Find(npc => Venom(npc) != 0), venom = Venom(holder);
+        Assert.Contains(D.GetItemDate(venom, 999), new[] { "8301", "8302" });
+        // The purchase stands in the buyer's life log: herbs (4) spent on the venom.
+        Assert.Contains(D.actorLifeMassage[holder], m => m[0] == 60 && m[5] == 4 && m[6] == int.Parse(D.GetItemDate(venom, 999)));
+    }
 }
