@@ -159,6 +159,14 @@ public static partial class Scenes
             if (tabs[i] != null) t.wiring["ActorMenu." + tabs[i]] = (o, go) => Tab((ActorMenu)o, Comp<Toggle>(go), index, pages[index]);
             if (pages[i] != null && i != 3) t.wiring["ActorMenu." + pages[i]] = (o, go) => go.SetActive(false);
         }
+        // The life log's page buttons (their inspector calls SetMassagePage with -1 and 1).
+        Parts(t, "ActorMenu.actorMassage", "massagePageBack/Button", "massagePageNext/Button");
+        t.wiring["ActorMenu.actorMassage"] = (o, go) =>
+        {
+            go.SetActive(false);
+            go.transform.Find("massagePageBack").GetComponent<Button>().onClick.AddListener(() => ((ActorMenu)o).SetMassagePage(-1));
+            go.transform.Find("massagePageNext").GetComponent<Button>().onClick.AddListener(() => ((ActorMenu)o).SetMassagePage(1));
+        };
         Parts(t, "ActorMenu.actorMenuToggleName", "ItemsTab/Toggle", "SkillsTab/Toggle");
         t.wiring["ActorMenu.actorMenuToggleName"] = (o, go) =>
         {
