@@ -102,7 +102,8 @@ public class PeopleLifeAI : MonoBehaviour
 							UIDate.instance.allActors.Add(actors[l]);
 						}
 					}
-					// HaveActor never lists the hero (he has no place record): he stands among the people where he is.
+					// HaveActor never lists the hero (he has no place record): he stands among the people
+					// of the place where he is.
 					if (partId == DateFile.instance.mianPartId && placeId == DateFile.instance.mianPlaceId)
 					{
 						this.baseActors.Add(mianActorId);
