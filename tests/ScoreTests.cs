@@ -91,7 +91,7 @@ public class ScoreTests
     {
         void Play(params string[] lines) { foreach (string line in lines) Program.Run(char.IsDigit(line[0]) ? Choose + line : line); }
         TestGame.Start();
-        foreach (string line in new[] { "wait 70", "call Random.InitState 7", "call MainMenu.SetLoadIndex 1", "wait 10", "click NewGame/inputName/RandNameButton",
+        foreach (string line in new[] { "wait 70", "call Random.InitState 1", "call MainMenu.SetLoadIndex 1", "wait 10", "click NewGame/inputName/RandNameButton",
             "click NewGame/abilityHolder,0/0,6", "click NewGame/newGameButton", "wait 1", "click YesOrNoWindow/yesOrNoWindow/yes", "wait 60" }) Program.Run(line);
         int hut = D.mianPlaceId, heir = D.actorFamilyDate.Find(id => id != D.MianActorID()), side = int.Parse(D.partWorldMapDate[D.mianPartId][98]);
         string place = "click WorldMapSystem/worldMapSystemHolder/worldMapView/worldMapPlaceHolder/WorldMapPlace," + D.mianWorldId + "," + D.mianPartId + ",";

@@ -112,6 +112,8 @@ public class TurnTests
     public void ThePeopleAtTheHerosPlaceTurnToHim()
     {
         TestGame.Start();
+        TestGame.RunUntil(() => TestGame.LoadedScene(1) && MainMenu.instance != null);
+        Random.InitState(7);
         TestGame.NewGame();
         // The old hut made home, where its villagers live.
         foreach (string reply in new[] { "100100001", "900700001" }) Program.Run("click MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose," + reply);
@@ -206,6 +208,17 @@ public class TurnTests
         D.SetHomeBuildingValue(part, place, 0, 3, 1);
         EndTurn();
         Assert.NotNull(UIDate.instance.trunEventHolder.Find(string.Format("TrunEventIcon,55,{0},{1},1002", part, place)));
+    }
+
+    /// <summary>An art people come by in their turn is a book (500000 + art) or a copy (700000 + art): both have their rows.</summary>
+    [Fact]
+    public void EveryArtPeopleComeByAsABookHasItsBookAndItsCopy()
+    {
+        TestGame.Start();
+        TestGame.RunUntil(() => TestGame.LoadedScene(1));
+        foreach (int art in D.allGongFaKey)
+            if (D.gongFaDate[art][15] == "1")
+                Assert.True(D.presetitemDate.ContainsKey(500000 + art) && D.presetitemDate.ContainsKey(700000 + art), "art " + art);
     }
 
     [Fact]
