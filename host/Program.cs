@@ -38,6 +38,9 @@ public static class Program
         return 0;
     }
 
+    /// <summary>The object the pointer stands on, which it leaves when it moves on.</summary>
+    static GameObject pointedAt;
+
     /// <summary>Runs one command and returns what it prints.</summary>
     public static string Run(string line)
     {
@@ -55,6 +58,13 @@ public static class Program
                 return "";
             case "drag":
                 ExecuteEvents.DragTo(Find(words[1]) ?? throw new ArgumentException("no object " + words[1]), Find(words[2]) ?? throw new ArgumentException("no object " + words[2]));
+                Engine.Step();
+                return "";
+            case "point":
+                GameObject pointed = rest.Length == 0 ? null : Find(rest) ?? throw new ArgumentException("no object " + rest);
+                if (pointed != null && !pointed.activeInHierarchy) throw new ArgumentException(rest + " is not shown");
+                ExecuteEvents.MovePointer(pointedAt, pointed);
+                pointedAt = pointed;
                 Engine.Step();
                 return "";
             case "set":

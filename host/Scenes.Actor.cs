@@ -57,7 +57,17 @@ public static partial class Scenes
         Under(t, "ActorMenu", "actorItems", "itemActorFace", "itemActorAge", "itemActorHealth", "itemActorHealthBar", "itemsHolder", "actorItemSize", "hobbyAndAbhorText",
             "actorResource", "resourceName");
         Under(t, "ActorMenu", "actorSkills", "actorSkillsToggle", "familySkillsToggle", "talentPText", "actorSkillDevelopText", "baseSkill", "baseMianActorSkill", "skillViewBack",
-            "skillNames", "skillView", "skillNameTexts", "skillLevelTexts", "skillIcons");
+            "skillView", "skillLevelTexts", "skillIcons");
+        // The wheel over the skill view zooms it; the names of its skills stand in skillNames, shown while it is zoomed in.
+        Under(t, "ActorMenu", "skillView", "skillNames");
+        Under(t, "ActorMenu", "skillNames", "skillNameTexts");
+        t.wiring["ActorMenu.skillView"] = (o, go) =>
+        {
+            PointerScroll zoom = Comp<PointerScroll>(go);
+            zoom.parent = go.transform;
+            zoom.changeSize = 1.5f;
+            zoom.skillView = true;
+        };
         Under(t, "ActorMenu", "actorGongFa", "experiencePText", "actorGongFaDevelopText", "actorGongFasToggle", "equipGongFasToggle", "familyGongFasToggle", "baseGongFa",
             "gongFaEquipViewBack", "equipGongFaTypToggle", "maxQiBack", "maxQiAnimations", "qi5Text", "allQiText", "qiLevelText", "qiVauleText", "qiValueCanSet", "qiValueCantSet",
             "addQivalueIcon", "qiGongFaIcon", "qiGongFaNameText", "qiGongFaLevelText", "qiGongFaLevelBar", "qiGongFaLevel", "qiGongFaLevelUniversal", "qiGongFaMaxUniversalIcon",
@@ -109,6 +119,8 @@ public static partial class Scenes
         foreach (string f in new[] { "closeButton", "setNewMianActorButton", "actorBackButton", "releaseActorButton", "actorTalkButton", "closeGongFaViewButton", "equipGongFaViewButton",
             "removeGongFaViewButton" }) Parts(t, "ActorMenu." + f, "Button");
         Parts(t, "ActorMenu.actorMianQiBack", "Image");
+        // Pointing at these shows what they are (WindowManage): fame, and the person whose people are shown.
+        foreach (string f in new[] { "actorFameName", "samsaraFameName", "peopleFameName", "mianActorToggle" }) Parts(t, "ActorMenu." + f, "PointerEnter");
         foreach (string f in new[] { "mianQiArrowLeft", "mianQiArrowRight", "mianQiLeftAddBar", "mianQiRightAddBar" }) Parts(t, "ActorMenu." + f, "Arrow/DOTweenAnimation");
         foreach (string f in new[] { "qiGongFa", "attackGongFa", "positioningGongFa", "defGongFa", "otherGongFa" }) Parts(t, "ActorMenu." + f, "EquipGongFaIcon/Transform");
         foreach (string f in new[] { "qiEquipGongFa", "attackEquipGongFa", "positioningEquipGongFa", "defEquipGongFa", "otherEquipGongFa" })
@@ -193,31 +205,31 @@ public static partial class Scenes
         Chosen("baseMianActorGongFa", (m, go) => m.SetGongFa(Id(go)));
 
         // Prefabs (gaps/scenes.md §6) and the clicks of their clones, routed by the id in the clone's name.
-        t.prefabs["ActorMenu.listActor"] = new[] { "Image", "Toggle", "SetListActor", "DropObject" };
+        t.prefabs["ActorMenu.listActor"] = new[] { "Image", "Toggle", "SetListActor", "DropObject", "PointerEnter" };
         t.wiring["ActorMenu.listActor"] = (o, go) =>
         {
             Drop(go, 2);
             go.GetComponent<Toggle>().onValueChanged.AddListener(on => { if (on) ((ActorMenu)o).SetActorAttr(Id(go)); });
         };
-        t.prefabs["ActorMenu.samsaraActor"] = new[] { "Toggle", "SetSamsaraActor" };
+        t.prefabs["ActorMenu.samsaraActor"] = new[] { "Toggle", "SetSamsaraActor", "PointerEnter" };
         t.wiring["ActorMenu.samsaraActor"] = (o, go) => go.GetComponent<Toggle>().onValueChanged.AddListener(on => { if (on) ((ActorMenu)o).ShowSamsaraActor(Id(go)); });
-        t.prefabs["ActorMenu.actorPeopleFace"] = new[] { "Toggle", "FaceMask/MianActorFace/ActorFace" };
+        t.prefabs["ActorMenu.actorPeopleFace"] = new[] { "Toggle", "FaceMask/MianActorFace/ActorFace", "PointerEnter" };
         t.wiring["ActorMenu.actorPeopleFace"] = (o, go) => go.GetComponent<Toggle>().onValueChanged.AddListener(on => { if (on) ((ActorMenu)o).SetActorPeopleAttr(Id(go)); });
-        t.prefabs["ActorMenu.actorFeature"] = new[] { "ActorFeatureNameText/Text", "ActorFeatureStarHolder/Transform" };
+        t.prefabs["ActorMenu.actorFeature"] = new[] { "ActorFeatureNameText/Text", "ActorFeatureStarHolder/Transform", "PointerEnter" };
         foreach (string f in new[] { "actorAttackFeatureStarIcons", "actorDefFeatureStarIcons", "actorPlanFeatureStarIcons" }) t.prefabs["ActorMenu." + f] = new[] { "Image" };
         // An injury: a drop target for medicine (its image), named "injury,<id>" around the image that lights up.
-        t.prefabs["ActorMenu.injuryBack"] = new[] { "Image", "HpSpText/Text", "InjuryIcon/Image" };
+        t.prefabs["ActorMenu.injuryBack"] = new[] { "Image", "HpSpText/Text", "InjuryIcon/Image", "PointerEnter" };
         t.wiring["ActorMenu.injuryBack"] = (o, go) => Drop(go, 9, go.transform.Find("InjuryIcon").GetComponent<Image>());
-        t.prefabs["ActorMenu.gongFa"] = new[] { "Toggle", "SetGongFaIcon", "gongFaIcon/Image" };
-        t.prefabs["ActorMenu.gongFaNoToggle"] = new[] { "SetGongFaIcon", "gongFaIcon/Image" };
+        t.prefabs["ActorMenu.gongFa"] = new[] { "Toggle", "SetGongFaIcon", "gongFaIcon/Image", "PointerEnter" };
+        t.prefabs["ActorMenu.gongFaNoToggle"] = new[] { "SetGongFaIcon", "gongFaIcon/Image", "PointerEnter" };
         Chosen("gongFa", (m, go) => m.UpdateGongFaInformation(Id(go)));
-        t.prefabs["ActorMenu.itemIconNoDrag"] = new[] { "Toggle", "ItemBack/Image", "ItemIcon/Image", "ItemNumberText/Text" };
+        t.prefabs["ActorMenu.itemIconNoDrag"] = new[] { "Toggle", "ItemBack/Image", "ItemIcon/Image", "ItemNumberText/Text", "PointerEnter" };
         Chosen("itemIconNoDrag", (m, go) => m.UpdateItemInformation(Id(go)));
         // Bag and equip icons: the icon itself is dragged ("Item,<id>", "Equip,<id>"); its back takes
         // another icon of the same kind (drop 8).
         foreach (string f in new[] { "itemIconNoToggle", "equip" })
         {
-            t.prefabs["ActorMenu." + f] = new[] { "DragObject", "SetItem", "notakeIcon/Image" };
+            t.prefabs["ActorMenu." + f] = new[] { "DragObject", "SetItem", "notakeIcon/Image", "PointerEnter" };
             t.wiring["ActorMenu." + f] = (o, go) =>
             {
                 SetItem item = go.GetComponent<SetItem>();

@@ -21,7 +21,7 @@ public static partial class Scenes
         Under(t, "StartBattle", "battleTypButton2", "firstLevelUse2", "firstBattleTyp2");
         Under(t, "StartBattle", "itemWindow", "itemHolder");
         Parts(t, "StartBattle.itemHolder", "ToggleGroup");
-        t.prefabs["StartBattle.itemIcon"] = new[] { "Toggle", "ItemBack/Image", "ItemIcon/Image", "ItemNumberText/Text", "FirstLevelText/Text" };
+        t.prefabs["StartBattle.itemIcon"] = new[] { "Toggle", "ItemBack/Image", "ItemIcon/Image", "ItemNumberText/Text", "FirstLevelText/Text", "PointerEnter" };
         // The buttons of the start window: the item slot opens the item list, whose "Item,<id>" clones pick an item.
         BattleButton(t, "StartBattle.useItemIcon", o => ((StartBattle)o).UpdateItems());
         BattleButton(t, "StartBattle.useItemButton", o => ((StartBattle)o).SetItem());
@@ -93,7 +93,7 @@ public static partial class Scenes
         Parts(t, "BattleSystem.teamEnemyActionIcon", "Text/Text");
         Parts(t, "BattleSystem.bootyActors", "ActorNameText/Text");
         // A gong-fa of the bar (attack, move, defence), "BattleGongFa,<id>": its icon is the button that uses it.
-        t.prefabs["BattleSystem.battleGongFa"] = new[] { "GongFaIcon/Image", "GongFaIcon/Button", "GongFaIcon/UseGongFa", "GongFaName/Text",
+        t.prefabs["BattleSystem.battleGongFa"] = new[] { "PointerEnter", "GongFaIcon/Image", "GongFaIcon/Button", "GongFaIcon/UseGongFa", "GongFaName/Text",
             "GongFaSizeBack/Cost1Icon/Image", "GongFaSizeBack/Cost1Icon/CostText/Text", "GongFaSizeBack/Cost2Icon/Image", "GongFaSizeBack/Cost2Icon/CostText/Text",
             "GongFaSizeBack/Cost3Icon/Image", "GongFaSizeBack/Cost3Icon/CostText/Text" };
         t.wiring["BattleSystem.battleGongFa"] = (o, go) =>
@@ -105,8 +105,8 @@ public static partial class Scenes
         t.prefabs["BattleSystem.damageText"] = new[] { "Text", "Rigidbody2D", "Image/Image" };
         t.prefabs["BattleSystem.battleState"] = new[] { "PointerEnter", "StateName/Text", "StateMassage/Text" };
         t.prefabs["BattleSystem.battleRatedBack"] = new[] { "RatedNameText/Text", "GongFaExperiencePText/Text", "FameText/Text", "PrestigeText/Text" };
-        t.prefabs["BattleSystem.battleBootyIcon"] = new[] { "ItemBack/Image", "ItemIcon/Image", "ItemNumberText/Text" };
-        t.prefabs["BattleSystem.bootyIcon"] = new[] { "Rigidbody2D", "ItemBack/Image", "ItemIcon/Image" };
+        t.prefabs["BattleSystem.battleBootyIcon"] = new[] { "ItemBack/Image", "ItemIcon/Image", "ItemNumberText/Text", "PointerEnter" };
+        t.prefabs["BattleSystem.bootyIcon"] = new[] { "Rigidbody2D", "ItemBack/Image", "ItemIcon/Image", "PointerEnter" };
         // Everything of the fight stands in the battle window; the end window's parts in the end window; the end mask over all.
         foreach (System.Reflection.FieldInfo f in typeof(BattleSystem).GetFields())
             if (!f.IsStatic && f.Name != "battleWindow" && f.Name != "battleEndMask" && !t.prefabs.ContainsKey("BattleSystem." + f.Name)) t.parents["BattleSystem." + f.Name] = "battleWindow";

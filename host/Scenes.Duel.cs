@@ -94,7 +94,7 @@ public static partial class Scenes
         Parts(t, "QuquBattleSystem.actorHolder", "ToggleGroup");
         Parts(t, "QuquBattleSystem.itemHolder", "ToggleGroup");
         t.prefabs["QuquBattleSystem.actorIcon"] = new[] { "Toggle", "ListActorFaceHolder/FaceMask/MianActorFace/ActorFace", "ListActorNameText/Text",
-            "ListActorFavorText/Text", "IsInTeamIcon/Image", "IsInBuildingIcon/Image", "SkillLevelText/Text" };
+            "ListActorFavorText/Text", "IsInTeamIcon/Image", "IsInBuildingIcon/Image", "SkillLevelText/Text", "PointerEnter" };
         // A family member "Actor,<id>" chosen in the list is the stake to confirm.
         t.wiring["QuquBattleSystem.actorIcon"] = (o, go) => go.GetComponent<Toggle>().onValueChanged.AddPersistentListener(on => { if (on) ((QuquBattleSystem)o).SetActorId(DuelIndex(go)); });
         DuelPart(t, "QuquBattleSystem.setBattleSpeedToggle", "Toggle");
@@ -106,6 +106,8 @@ public static partial class Scenes
         // The icon is renamed after the cricket it holds, so its slot is taken when the scene is built.
         DuelClickAt(t, "QuquBattleSystem.actorQuquIcon", (o, i) => ((QuquBattleSystem)o).ChooseActorQuqu(i));
         DuelClick(t, "QuquBattleSystem.actorBodyImage", o => ((QuquBattleSystem)o).ShowChooseBodyTyp());
+        // The crickets and the stakes: pointing at one shows what it is (WindowManage).
+        foreach (string f in new[] { "actorQuquIcon", "enemyQuquIcon", "actorBodyImage", "enemyBodyImage" }) DuelPart(t, "QuquBattleSystem." + f, "PointerEnter");
         DuelClick(t, "QuquBattleSystem.useResourceButton", o => ((QuquBattleSystem)o).SetUseResourceButton());
         DuelClick(t, "QuquBattleSystem.chooseActorButton", o => ((QuquBattleSystem)o).SetUseActorButton());
         DuelClick(t, "QuquBattleSystem.useActorButton", o => ((QuquBattleSystem)o).SetActorBody());

@@ -93,6 +93,8 @@ public static partial class Scenes
         HomeClick(t, "HomeSystem.canBuildingButton", o => ((HomeSystem)o).StartNewBuilding());
         HomeClick(t, "HomeSystem.buildingUpCanBuildingButton", o => ((HomeSystem)o).StartBuildingUp());
         HomeClick(t, "HomeSystem.buildingRemoveCanBuildingButton", o => ((HomeSystem)o).StartBuildingRemove());
+        // Pointing at the build or upgrade button while it is off tells why (WindowManage).
+        foreach (string f in new[] { "canBuildingButton", "buildingUpCanBuildingButton" }) Parts(t, "HomeSystem." + f, "Button", "PointerEnter");
         Parts(t, "HomeSystem.removeToggle", "Toggle");
         t.wiring["HomeSystem.removeToggle"] = (o, go) => go.GetComponent<Toggle>().onValueChanged.AddPersistentListener(on => { if (on) ((HomeSystem)o).SetRemoveTyp(HomeId(go, 1)); });
         // The manpower buttons repeat while held.
@@ -105,7 +107,7 @@ public static partial class Scenes
         // The shop's log and the output to take ("ShopBooty,<i>").
         Under(t, "HomeSystem", "shopWindowBack", "shopMassageHolder", "shopBootyHolder", "shopMassageScrollbar");
         t.prefabs["HomeSystem.shopMassageImage"] = new[] { "AgeText/Text", "TimeText/Text", "HomeShopMassageText/Text", "NewMassageIcon/Image" };
-        t.prefabs["HomeSystem.shopBootyIcon"] = new[] { "Button", "ItemBack/Image", "ItemIcon/Image", "ItemNumberText/Text" };
+        t.prefabs["HomeSystem.shopBootyIcon"] = new[] { "Button", "ItemBack/Image", "ItemIcon/Image", "ItemIcon/PointerEnter", "ItemNumberText/Text" };
         t.wiring["HomeSystem.shopBootyIcon"] = (o, go) => go.GetComponent<Button>().onClick.AddPersistentListener(() => ((HomeSystem)o).GetShopBooty(HomeId(go, 1)));
 
         // The worker of a building and the list of villagers to choose ("Actor,<id>").
@@ -114,6 +116,7 @@ public static partial class Scenes
         Under(t, "HomeSystem", "favorBack", "actorFavor");
         Under(t, "HomeSystem", "samsaraBack", "actorSamsara");
         Under(t, "HomeSystem", "skillTypBack", "buildingSkillIcon", "skillLevelText", "buildingPctBar");
+        Parts(t, "HomeSystem.buildingSkillIcon", "PointerEnter");
         Under(t, "HomeSystem", "favorChangeBack", "favorChangeText", "favorBar1", "favorBar2");
         Under(t, "HomeSystem", "actorListWindow", "listActorsHolder", "canChanageActorButton", "removeActorButton");
         // The worker's place (empty or filled) opens the list; its buttons put the chosen one to work or take the worker off.
@@ -122,7 +125,7 @@ public static partial class Scenes
         HomeClick(t, "HomeSystem.canChanageActorButton", o => ((HomeSystem)o).ChanageWorkingAcotr());
         HomeClick(t, "HomeSystem.removeActorButton", o => ((HomeSystem)o).RemoveWorkingActor(true));
         Parts(t, "HomeSystem.listActorsHolder", "ToggleGroup");
-        t.prefabs["HomeSystem.listActor"] = new[] { "SetWorkActorIcon", "Toggle" };
+        t.prefabs["HomeSystem.listActor"] = new[] { "SetWorkActorIcon", "Toggle", "PointerEnter" };
         t.wiring["HomeSystem.listActor"] = (o, go) => go.GetComponent<Toggle>().onValueChanged.AddPersistentListener(on => { if (on) ((HomeSystem)o).SetWorkingActor(HomeId(go, 1)); });
 
         // Study: the school's villagers ("StudyActor,<id>", slot "StudySkill,<i>" of 10), the lists to choose from, practice, books.
@@ -163,9 +166,9 @@ public static partial class Scenes
                 if (on && typ == "baseMianActorSkill") ((HomeSystem)o).SetSkill(HomeId(go, 1));
             });
         }
-        t.prefabs["HomeSystem.studygongFa"] = new[] { "Toggle", "GongFaIcon/Image", "GongFaNameText/Text", "GongFaLevelText/Text", "GongFaFLevelText/Text", "GongFaStudyText/Text" };
+        t.prefabs["HomeSystem.studygongFa"] = new[] { "Toggle", "GongFaIcon/Image", "GongFaNameText/Text", "GongFaLevelText/Text", "GongFaFLevelText/Text", "GongFaStudyText/Text", "PointerEnter" };
         t.wiring["HomeSystem.studygongFa"] = (o, go) => go.GetComponent<Toggle>().onValueChanged.AddPersistentListener(on => { if (on) ((HomeSystem)o).UpdateGongFaInformation(HomeId(go, 1)); });
-        t.prefabs["HomeSystem.studySkill"] = new[] { "Toggle", "SkillIcon/Image", "SkillNameText/Text", "SkillLevelText/Text", "SkillFLevelText/Text", "SkillStudyText/Text" };
+        t.prefabs["HomeSystem.studySkill"] = new[] { "Toggle", "SkillIcon/Image", "SkillNameText/Text", "SkillLevelText/Text", "SkillFLevelText/Text", "SkillStudyText/Text", "PointerEnter" };
         t.wiring["HomeSystem.studySkill"] = (o, go) => go.GetComponent<Toggle>().onValueChanged.AddPersistentListener(on => { if (on) ((HomeSystem)o).UpdateSkillInformation(HomeId(go, 1)); });
         // The practice window: three panels (train, level up, read), each with its icon under its own back (the code renames the icon's parent).
         Lengths(t, "HomeSystem", 3, "studyWindowImage", "studyWindowBack");
@@ -189,11 +192,19 @@ public static partial class Scenes
         Under(t, "HomeSystem", "LevelUPBaseBack", "levelUPName", "levelUPLevelText", "levelUPFLevelText");
         Under(t, "HomeSystem", "readBookBaseBack/IconBack", "readBookIcon");
         Under(t, "HomeSystem", "readBookBaseBack", "readBookName", "readBookLevelText", "readBookFLevelText");
-        foreach (string icon in new[] { "gongFaIcon", "levelUPIcon", "readBookIcon" }) Parts(t, "HomeSystem." + icon, "Image");
+        foreach (string icon in new[] { "gongFaIcon", "levelUPIcon", "readBookIcon" }) Parts(t, "HomeSystem." + icon, "Image", "PointerEnter");
         Lengths(t, "HomeSystem", 10, "pageIcon", "readedPageText");
         Lengths(t, "HomeSystem", 9, "gongFaLevelParts");
+        // The wheel over the family's skill view zooms it and shows its skills' names.
+        t.wiring["HomeSystem.skillView"] = (o, go) =>
+        {
+            PointerScroll zoom = go.AddComponent<PointerScroll>();
+            zoom.parent = go.transform;
+            zoom.changeSize = 1.5f;
+            zoom.skillView = zoom.homeSkillView = true;
+        };
         Under(t, "HomeSystem", "bookWindow", "bookHolder", "chooseBookButton");
-        t.prefabs["HomeSystem.bookIcon"] = new[] { "Toggle", "ItemBack/Image", "ItemIcon/Image", "ItemHpText/Text", "PageBack/RectTransform" };
+        t.prefabs["HomeSystem.bookIcon"] = new[] { "Toggle", "ItemBack/Image", "ItemIcon/Image", "ItemHpText/Text", "PageBack/RectTransform", "PointerEnter" };
         t.wiring["HomeSystem.bookIcon"] = (o, go) => go.GetComponent<Toggle>().onValueChanged.AddPersistentListener(on => { if (on) ((HomeSystem)o).UpdateBookInformation(HomeId(go, 1)); });
 
         // The warehouse: one list per item class (item col 4) on each side, a toggle per class; bag icons drop onto the warehouse (201) and back (202).
@@ -205,7 +216,7 @@ public static partial class Scenes
         Parts(t, "Warehouse.warehouseItemDes", "Image", "DropObject");
         t.wiring["Warehouse.actorItemDes"] = (o, go) => HomeDrop(go, 202);
         t.wiring["Warehouse.warehouseItemDes"] = (o, go) => HomeDrop(go, 201);
-        t.prefabs["Warehouse.warehouseItemIcon"] = new[] { "DragObject", "SetItem" };
+        t.prefabs["Warehouse.warehouseItemIcon"] = new[] { "DragObject", "SetItem", "PointerEnter" };
         t.wiring["Warehouse.warehouseItemIcon"] = (o, go) => go.GetComponent<SetItem>().itemDrag = go.GetComponent<DragObject>();
         foreach (string side in new[] { "actor", "warehouse" })
         {
@@ -227,6 +238,7 @@ public static partial class Scenes
         Under(t, "QuquBox", "itemWindow", "itemHolder", "useItemButton", "removeItemButton");
         Parts(t, "QuquBox.itemHolder", "ToggleGroup");
         Parts(t, "QuquBox.ququBoxImage", "Image", "Button");
+        Parts(t, "QuquBox.ququImage", "PointerEnter");
         Parts(t, "QuquBox.setQuquButton", "Button");
         // The jar's image is renamed "QuquBox,<item>", so its slot is kept when wired.
         t.wiring["QuquBox.setQuquButton"] = (o, go) => go.GetComponent<Button>().onClick.AddPersistentListener(() => ((QuquBox)o).SetQuqu(HomeId(go, 1)));

@@ -57,7 +57,7 @@ public static partial class Scenes
         Under(t, "GongFaTreeWindow", "gongFaTreeWindow", "gongFaListHolder", "gangPlaceImage", "gangNameText", "gangMassageText", "gangVluaeText", "gangPowerNameText",
             "gangPowerIcon", "gangValueLevelBar", "gangVluaeBack");
         t.prefabs["GongFaTreeWindow.gongFaList"] = new[] { "SetGongFaTree" };
-        Parts(t, "SetGongFaTree.gongFaIcon", "Image");
+        Parts(t, "SetGongFaTree.gongFaIcon", "Image", "PointerEnter");
     }
 
     static void WireObject<T>(SceneTable t, string key, System.Action<Component, T> wire) where T : Component

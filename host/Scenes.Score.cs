@@ -78,7 +78,7 @@ public static partial class Scenes
         Parts(t, "ActorScore.baseMianActorGongFa", "Toggle", "LevelText/Text", "FamilyLevelText/Text", "GongFaNumberText/Text");
         WireToggleRow(t, "ActorScore.baseMianActorGongFa", (o, i) => ((ActorScore)o).SetGongFa(i));
         Parts(t, "ActorScore.gongFaHolder", "ToggleGroup");
-        t.prefabs["ActorScore.studygongFa"] = new[] { "Toggle", "GongFaIcon/Image", "GongFaNameText/Text", "GongFaLevelText/Text", "GongFaFLevelText/Text" };
+        t.prefabs["ActorScore.studygongFa"] = new[] { "Toggle", "GongFaIcon/Image", "GongFaNameText/Text", "GongFaLevelText/Text", "GongFaFLevelText/Text", "PointerEnter" };
         t.wiring["ActorScore.studygongFa"] = (o, go) => go.GetComponent<Toggle>().onValueChanged.AddPersistentListener(on => { if (on) ((ActorScore)o).UpdateGongFaInformation(int.Parse(go.name.Split(',')[1])); });
         WireObject<Button>(t, "ActorScore.setGongFaButton", (o, b) => b.onClick.AddPersistentListener(((ActorScore)o).RemoveChooseGongFa));
         Parts(t, "ActorScore.setStudyWindow", "CloseButton/Button");

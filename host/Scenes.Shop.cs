@@ -10,7 +10,7 @@ public static partial class Scenes
         if (!t.wiring.ContainsKey("WorldMapSystem.actorIcon"))
             t.wiring["WorldMapSystem.actorIcon"] = (o, go) => (go.GetComponent<Button>() ?? go.AddComponent<Button>()).onClick.AddPersistentListener(go.GetComponent<SetPlaceActor>().ShowEventMassage);
         // Replies, named "Choose,<eventId>": a click answers with that reply; the pointer on the need icon shows the condition.
-        t.prefabs["MassageWindow.massageChoose1"] = new[] { "Button", "MassageChooseText/Text", "NameText/Text", "FaceHolder/FaceMask/MianActorFace/ActorFace", "IconHolder/NeedIcon/Image", "IconHolder/NeedIcon/PointerEnter", "IconHolder/LikeIcon,774/Image" };
+        t.prefabs["MassageWindow.massageChoose1"] = new[] { "Button", "MassageChooseText/Text", "NameText/Text", "FaceHolder/FaceMask/MianActorFace/ActorFace", "IconHolder/NeedIcon/Image", "IconHolder/NeedIcon/PointerEnter", "IconHolder/LikeIcon,774/Image", "IconHolder/LikeIcon,774/PointerEnter" };
         t.prefabs["MassageWindow.massageChoose2"] = new[] { "Button", "MassageChooseText/Text" };
         // A reply that SetItem resolves opens the item picker, one that SetActor resolves the people picker, with the reply as massageItemTyp.
         int[] itemReplies = { 900200001, 900500001, 900500002, 900500003, 940600001, 941500001, 941700001, 941900001, 952700001, 953200001, 956500001, 957000001 };
@@ -31,7 +31,7 @@ public static partial class Scenes
         Parts(t, "MassageWindow.actorWindow", "CloseButton/Button");
         t.wiring["MassageWindow.actorWindow"] = (o, go) => { go.SetActive(false); go.transform.Find("CloseButton").GetComponent<Button>().onClick.AddPersistentListener(((MassageWindow)o).CloseActorsWidow); };
         // The people picker: "Actor,<id>" toggles choose that actor; the use buttons give the picked item or actor.
-        t.prefabs["MassageWindow.actorIcon"] = new[] { "Toggle", "ListActorFaceHolder/FaceMask/MianActorFace/ActorFace", "ListActorNameText/Text", "ListActorFavorText/Text", "IsInTeamIcon/Image", "IsInBuildingIcon/Image" };
+        t.prefabs["MassageWindow.actorIcon"] = new[] { "Toggle", "ListActorFaceHolder/FaceMask/MianActorFace/ActorFace", "ListActorNameText/Text", "ListActorFavorText/Text", "IsInTeamIcon/Image", "IsInBuildingIcon/Image", "PointerEnter" };
         t.wiring["MassageWindow.actorIcon"] = (o, go) => go.GetComponent<Toggle>().onValueChanged.AddPersistentListener(on => { if (on) ((MassageWindow)o).ChooseActor(int.Parse(go.name.Split(',')[1])); });
         Parts(t, "MassageWindow.itemHolder", "ToggleGroup");
         Parts(t, "MassageWindow.actorHolder", "ToggleGroup");
@@ -39,6 +39,8 @@ public static partial class Scenes
         WireObject<Button>(t, "MassageWindow.useActorButton", (o, b) => b.onClick.AddPersistentListener(((MassageWindow)o).SetActor));
         // The hover window's texts stand in it, so they hide with it.
         Under(t, "WindowManage", "informationWindow", "informationName", "informationMassage");
+        // The speaker's looks: pointing at it shows what they are (LifeFaceIcon through WindowManage).
+        Parts(t, "MassageWindow.actorLifeFace", "PointerEnter");
 
         // The shop and the book shop: lists by item class (item column 4), and the drop targets of
         // their item icons (dragItemDes[i] takes drag type 301+i, 306+i in the book shop).
@@ -63,7 +65,7 @@ public static partial class Scenes
                 "dragItemDes", "equipIcons", "equipHpText", "equipWeightText", "changeItemTypToggle");
             Lengths(t, shop, 2, "changeItemTypToggle");
             // The dragged part of an icon is its ItemIcon image, named "ItemIcon,<id>,<list>,<side>".
-            t.prefabs[shop + ".itemIcon"] = new[] { "itemIcon/DragObject", "SetItem" };
+            t.prefabs[shop + ".itemIcon"] = new[] { "itemIcon/DragObject", "SetItem", "PointerEnter" };
             t.wiring[shop + ".itemIcon"] = (o, go) => { SetItem s = go.GetComponent<SetItem>(); s.itemDrag = s.itemIcon.GetComponent<DragObject>(); };
             Parts(t, shop + ".dragItemDes", "DropObject");
             t.wiring[shop + ".dragItemDes"] = (o, go) =>

@@ -20,6 +20,8 @@ public static partial class Scenes
         t.prefabs["StorySystem.storyTerrainIcon"] = new[] { "Image", "NumberText/Text" };
         t.prefabs["StorySystem.enemyLevelIcon"] = t.prefabs["StorySystem.SkillLevelIcon"] = new string[0];
         StoryClick(t, "StorySystem.openStoryButton", o => ((StorySystem)o).OpenStory());
+        // Pointing at it while it is off tells why (WindowManage).
+        Parts(t, "StorySystem.openStoryButton", "Button", "PointerEnter");
         StoryClick(t, "StorySystem.needItem", (o, go) => ((StorySystem)o).UpdateItems(int.Parse(go.name.Split(',')[1])));
         StoryClick(t, "StorySystem.useFood", o => ((StorySystem)o).UpdateItems(-1));
         Parts(t, "StorySystem.toStoryMenu", "CloseButton/Button");

@@ -102,7 +102,7 @@ public static partial class Scenes
             Comp<Button>(go).onClick.AddPersistentListener(() => m.SetMakeWindow(Index(go)));
         };
         // The list entries ("Item,<id>"): a click puts the item in its slot, and its icon drags onto the slot; a click on a slot takes it out.
-        t.prefabs["MakeSystem.mianItem"] = new[] { "Button", "ItemBack/Image", "ItemIcon/Image", "ItemIcon/DragObject", "ItemNumberText/Text" };
+        t.prefabs["MakeSystem.mianItem"] = new[] { "Button", "ItemBack/Image", "ItemIcon/Image", "ItemIcon/DragObject", "ItemNumberText/Text", "PointerEnter" };
         t.prefabs["MakeSystem.secondItem"] = t.prefabs["MakeSystem.mianItem"];
         t.prefabs["MakeSystem.thirdItem"] = t.prefabs["MakeSystem.mianItem"];
         Click<MakeSystem>("MakeSystem.mianItem", (m, go) => m.SetMianItemId(Index(go)));
@@ -129,6 +129,8 @@ public static partial class Scenes
         Click<MakeSystem>("MakeSystem.addResourceLevelButton", (m, go) => m.SetUseResourceLevel(1));
         Click<MakeSystem>("MakeSystem.removeResourceLevelButton", (m, go) => m.SetUseResourceLevel(-1));
         Click<MakeSystem>("MakeSystem.startWorkButton", (m, go) => new Action[] { m.StartMake, m.StartFix, m.StartChange, m.StartPoison }[Index(go)]());
+        // Pointing at a mode's start button while it is off tells why (WindowManage).
+        Parts(t, "MakeSystem.startWorkButton", "PointerEnter");
         Click<MakeSystem>("MakeSystem.getItemButton", (m, go) => m.GetItem());
         Parts(t, "MakeSystem.closeMakeBack", "Button");
         Click<MakeSystem>("MakeSystem.closeMakeBack", (m, go) => m.CloseMakeWindow());

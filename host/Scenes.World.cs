@@ -17,9 +17,11 @@ public static partial class Scenes
         Under(t, "WorldMapSystem", "worldMapView", "worldMapPlaceHolder");
         Under(t, "WorldMapSystem", "worldMapPlaceHolder", "worldMapPlaces");
         Parts(t, "WorldMapSystem.worldMapPlaceHolder", "GridLayoutGroup");
+        // Pointing at a place, a region of the mini map or of the region window, or a person at the place shows what it is (WindowManage).
+        foreach (string f in new[] { "worldMapPlaces", "miniPartMapImage" }) Parts(t, "WorldMapSystem." + f, "PointerEnter");
         Parts(t, "WorldMapSystem.worldMapPlayer", "Image");
         t.prefabs["WorldMapSystem.movePathIcon"] = new[] { "MovePathCostText/Text" };
-        t.prefabs["WorldMapSystem.actorIcon"] = new[] { "SetPlaceActor" };
+        t.prefabs["WorldMapSystem.actorIcon"] = new[] { "SetPlaceActor", "PointerEnter" };
         // The region list of the world window: one slot per region of a world, one toggle per world.
         Lengths(t, "WorldMapSystem", 3, "miniPartMapBaseImage", "miniPartMapSetImage", "miniPartMapEnemyImage", "stationIcon", "miniPartMapImage", "miniPartNameText",
             "partButton", "partNameBack", "partNameText", "enemySizeIconHolder", "allPartValueIconHolder", "partDangeImage", "allPartValueText", "placeActorToggle");
@@ -27,7 +29,7 @@ public static partial class Scenes
         Lengths(t, "WorldMapSystem", 15, "mapPlaceText", "mapGongText");
         Lengths(t, "WorldMapSystem", 2, "mapHealingButton", "doMapHealingImage");
         Lengths(t, "WorldMapSystem", 4, "allworkButton", "workTimeNeed");
-        Parts(t, "WorldMapSystem.partButton", "Button", "Image");
+        Parts(t, "WorldMapSystem.partButton", "Button", "Image", "PointerEnter");
         Under(t, "WorldMapSystem", "partWorldMapWindow", "partWorldView");
         Under(t, "WorldMapSystem", "partWorldView", "worldName", "placeToggles", "worldMapPlayerSet", "partButton", "partNameBack", "partNameText", "enemySizeIconHolder",
             "allPartValueIconHolder", "partDangeImage", "allPartValueText", "stationIcon", "mapPlaceText", "mapGongText");
@@ -42,6 +44,9 @@ public static partial class Scenes
         Lengths(t, "UIDate", 3, "trunChangeImage");
         Lengths(t, "UIDate", 14, "gameStateIcon");
         Lengths(t, "UIDate", 7, "worldLevelIcon", "topResourcesName");
+        // The resources' names: pointing at one shows its cap and income (UpdateResourceText through WindowManage).
+        t.names["UIDate.topResourcesName"] = "ResourceIcon,{0}";
+        Parts(t, "UIDate.topResourcesName", "PointerEnter");
         Lengths(t, "UIDate", 5, "teamActorFace");
         Lengths(t, "UIDate", 8, "placeResources", "resourceBars");
         t.prefabs["UIDate.trunEventIcon"] = new[] { "Image" };

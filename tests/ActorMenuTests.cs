@@ -265,6 +265,26 @@ public class ActorMenuTests
         Assert.Equal(art, D.GetActorEquipGongFa(hero)[1][0]);
     }
 
+    [Fact]
+    public void PointingAtAnItemInTheBagShowsItsNameAndPointingAwayHidesIt()
+    {
+        TestGame.Start();
+        TestGame.NewGame();
+        // The hut made the home: its reply gives the hero his first item.
+        ExecuteEvents.Click(Named("Choose,100100001"));
+        int item = new List<int>(M.GetActorItems(D.MianActorID(), 0, false).Keys)[0];
+        Program.Run("click UIMove/moveTopUI/ActorMenuButton");
+        Program.Run("wait 1");
+        Program.Run("click ActorMenu/actorMenu/actorMenuToggleName/ItemsTab");
+        // The pointer on the icon reaches the item's slot around it, as a mouse's does.
+        Program.Run("point ActorMenu/actorMenu/actorItems/itemsHolder,0/Item," + item + "/ItemIcon," + item);
+        string window = Program.Show(Program.Find("WindowManage"));
+        Assert.Contains("informationName: <color=", window);
+        Assert.Contains(D.GetItemDate(item, 0, false) + "</color>", window);
+        Program.Run("point ActorMenu/actorMenu/actorItems/itemsHolder,0");
+        Assert.False(WindowManage.instance.informationWindow.activeSelf);
+    }
+
     static void Reply(int id)
     {
         string choice = "MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose," + id;

@@ -59,9 +59,13 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         static int downFrame = -1;
+        static int scrollFrame = -1;
         public static Vector2 mouseScrollDelta;
 
         public static void Press(KeyCode key) { held.Add(key); down.Add(key); downFrame = Time.frameCount + 1; }
+
+        /// <summary>Turns the mouse wheel for the next frame: up for a positive delta, down for a negative one.</summary>
+        public static void Scroll(float delta) { mouseScrollDelta = new Vector2(0f, delta); scrollFrame = Time.frameCount + 1; }
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
 
@@ -71,7 +75,11 @@ namespace UnityEngine
 
         public static float GetAxis(string axisName) { return axisName == "Mouse ScrollWheel" ? mouseScrollDelta.y : 0f; }
 
-        internal static void EndFrame() { if (Time.frameCount >= downFrame) { down.Clear(); held.Clear(); } }
+        internal static void EndFrame()
+        {
+            if (Time.frameCount >= downFrame) { down.Clear(); held.Clear(); }
+            if (Time.frameCount >= scrollFrame) mouseScrollDelta = Vector2.zero;
+        }
     }
 
     public enum KeyCode

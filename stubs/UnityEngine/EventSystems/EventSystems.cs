@@ -63,12 +63,28 @@ namespace UnityEngine.EventSystems
             foreach (IPointerClickHandler h in target.GetComponents<IPointerClickHandler>()) if (((Behaviour)h).isActiveAndEnabled) h.OnPointerClick(data);
         }
 
-        /// <summary>The pointer moves onto (true) or off (false) the object.</summary>
+        /// <summary>The pointer moves onto (true) or off (false) the object: its active handlers hear it.</summary>
         public static void Hover(GameObject target, bool enter)
         {
             PointerEventData data = new PointerEventData(EventSystem.current) { pointerEnter = target };
-            if (enter) foreach (IPointerEnterHandler h in target.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(data);
-            else foreach (IPointerExitHandler h in target.GetComponents<IPointerExitHandler>()) h.OnPointerExit(data);
+            if (enter) foreach (IPointerEnterHandler h in target.GetComponents<IPointerEnterHandler>()) { if (((Behaviour)h).isActiveAndEnabled) h.OnPointerEnter(data); }
+            else foreach (IPointerExitHandler h in target.GetComponents<IPointerExitHandler>()) if (((Behaviour)h).isActiveAndEnabled) h.OnPointerExit(data);
+        }
+
+        /// <summary>
+        /// The pointer moves from one object to another (either may be null): the objects it leaves,
+        /// from the one it stood on up to the parent both share, hear the exit; then those it enters,
+        /// from the one it now stands on up to that parent.
+        /// </summary>
+        public static void MovePointer(GameObject from, GameObject to)
+        {
+            HashSet<Transform> under = new HashSet<Transform>();
+            for (Transform t = to != null ? to.transform : null; t != null; t = t.parent) under.Add(t);
+            Transform shared = null;
+            for (Transform t = from != null ? from.transform : null; t != null && shared == null; t = t.parent)
+                if (under.Contains(t)) shared = t;
+                else Hover(t.gameObject, false);
+            for (Transform t = to != null ? to.transform : null; t != null && t != shared; t = t.parent) Hover(t.gameObject, true);
         }
 
         /// <summary>Drags the object onto a drop target: begin, drag, drop on the target, end.</summary>
