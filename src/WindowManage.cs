@@ -144,8 +144,9 @@ public class WindowManage : MonoBehaviour
 		case "ActorAttr":
 		{
 			int attrId = int.Parse(names[1]);
-			this.informationName.text = DateFile.instance.actorAttrDate[attrId][0];
-			this.informationMassage.text = DateFile.instance.actorAttrDate[attrId][99];
+			Dictionary<int, string> row = this.FieldRow(attrId, attrId);
+			this.informationName.text = row[0];
+			this.informationMassage.text = row[99];
 			return true;
 		}
 		case "NeedIcon":
@@ -210,6 +211,23 @@ public class WindowManage : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The row that names an actor's field: 501-516 a life skill and 601-614 a gong-fa kind
+	/// (BaseSkill rows 0-15 and 101-114), any other the attribute row given.
+	/// </summary>
+	private Dictionary<int, string> FieldRow(int key, int attrRow)
+	{
+		if (key >= 501 && key <= 516)
+		{
+			return DateFile.instance.baseSkillDate[key - 501];
+		}
+		if (key >= 601 && key <= 614)
+		{
+			return DateFile.instance.baseSkillDate[key - 601 + 101];
+		}
+		return DateFile.instance.actorAttrDate[attrRow];
+	}
+
+	/// <summary>
 	/// Lists the condition of a reply, one line for each alternative, in the tags GetEventIF reads.
 	/// </summary>
 	private bool SetNeedMassage(int eventId)
@@ -226,8 +244,7 @@ public class WindowManage : MonoBehaviour
 				case "ATT":
 				{
 					int key = int.Parse(need[1]);
-					string name = (key >= 501 && key <= 516) ? DateFile.instance.baseSkillDate[key - 501][0] : ((key >= 601 && key <= 614) ? DateFile.instance.baseSkillDate[key - 601 + 101][0] : DateFile.instance.actorAttrDate[key - 61][0]);
-					text += string.Format("{0}{1}{2}{3}\n", this.Dit(), name, this.Mut(), need[2]);
+					text += string.Format("{0}{1}{2}{3}\n", this.Dit(), this.FieldRow(key, key - 61)[0], this.Mut(), need[2]);
 					break;
 				}
 				case "RES":

@@ -244,6 +244,9 @@ public class HomeTests
         Home();
         Build(5, 5102);
         Slot(5);
+        // The skill the work rests on (column 33, a life skill's field): pointing at its icon names it.
+        Program.Run("point " + Window + "workingActor/skillTypBack/ActorAttr," + D.basehomePlaceDate[1005][33]);
+        Assert.Contains("informationName: " + D.baseSkillDate[int.Parse(D.basehomePlaceDate[1005][33]) - 501][0], Program.Show(Program.Find("WindowManage")));
         Program.Run("click " + Window + "workingActor/noActorBack");
         int worker = D.GetGangActor(16, 9).First(id => !D.GetFamily(true, true).Contains(id) && int.Parse(D.GetActorDate(id, 11, false)) > 14);
         Program.Run("click HomeSystem/actorListWindow/listActorsHolder/Actor," + worker);
