@@ -109,6 +109,9 @@ public static partial class Scenes
         // The crickets and the stakes: pointing at one shows what it is (WindowManage).
         foreach (string f in new[] { "actorQuquIcon", "enemyQuquIcon", "actorBodyImage", "enemyBodyImage" }) DuelPart(t, "QuquBattleSystem." + f, "PointerEnter");
         DuelClick(t, "QuquBattleSystem.useResourceButton", o => ((QuquBattleSystem)o).SetUseResourceButton());
+        // The stake window's item button lists the bag's items that can be staked against the rival's stake.
+        Parts(t, "QuquBattleSystem.chooseBodyWindow", "UseItemButton/Button");
+        t.wiring["QuquBattleSystem.chooseBodyWindow"] = (o, go) => go.transform.Find("UseItemButton").GetComponent<Button>().onClick.AddPersistentListener(((QuquBattleSystem)o).SetUseItemButton);
         DuelClick(t, "QuquBattleSystem.chooseActorButton", o => ((QuquBattleSystem)o).SetUseActorButton());
         DuelClick(t, "QuquBattleSystem.useActorButton", o => ((QuquBattleSystem)o).SetActorBody());
         DuelClick(t, "QuquBattleSystem.useItemButton", o => ((QuquBattleSystem)o).SetItem());

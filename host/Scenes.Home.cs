@@ -11,9 +11,14 @@ public static partial class Scenes
         // The top bar's home button opens the list of villages.
         HomeClick(t, "HomeSystem.homeSystemButton", o => ((HomeSystem)o).ShowHomeSystem(true));
         // The village view: the list of villages and the map's grid of building slots (side = place col 32, at most 3).
-        Parts(t, "HomeSystem.homeSystem", "Image", "CloseButton/Button");
-        t.wiring["HomeSystem.homeSystem"] = (o, go) => go.transform.Find("CloseButton").GetComponent<Button>().onClick.AddPersistentListener(((HomeSystem)o).CloseHomeSystem);
-        Under(t, "HomeSystem", "homeSystem", "homeListHolder", "homeMapHolder");
+        // Its skill button shows the family's skill view over the map, or the map again.
+        Parts(t, "HomeSystem.homeSystem", "Image", "CloseButton/Button", "SkillViewButton/Button");
+        t.wiring["HomeSystem.homeSystem"] = (o, go) =>
+        {
+            go.transform.Find("CloseButton").GetComponent<Button>().onClick.AddPersistentListener(((HomeSystem)o).CloseHomeSystem);
+            go.transform.Find("SkillViewButton").GetComponent<Button>().onClick.AddPersistentListener(((HomeSystem)o).ShowSkillView);
+        };
+        Under(t, "HomeSystem", "homeSystem", "homeListHolder", "homeMapHolder", "skillView");
         Parts(t, "HomeSystem.homeListHolder", "ToggleGroup");
         Parts(t, "HomeSystem.homeMapHolder", "GridLayoutGroup");
         Lengths(t, "HomeSystem", 9, "allHomeBulding");
@@ -30,7 +35,15 @@ public static partial class Scenes
         // The building window: tab 0 the building, 1 a new building, 2 upgrade, 3 demolish, 4 the shop's log and output.
         Under(t, "HomeSystem", "buildingWindow", "buildingTypHolder", "buildingMassageWindow", "newBuildingWindowBack", "buildingUPWindowBack", "removeBuildingWindowBack", "shopWindowBack", "workingActor");
         Parts(t, "HomeSystem.buildingWindow", "CloseButton/Button");
-        t.wiring["HomeSystem.buildingWindow"] = (o, go) => go.transform.Find("CloseButton").GetComponent<Button>().onClick.AddPersistentListener(((HomeSystem)o).CloseBuildingWindow);
+        // Closing the window marks the building's messages read: its count of new ones is cleared and its place on the map redrawn without the mark.
+        t.wiring["HomeSystem.buildingWindow"] = (o, go) =>
+        {
+            HomeSystem h = (HomeSystem)o;
+            Button close = go.transform.Find("CloseButton").GetComponent<Button>();
+            close.onClick.AddPersistentListener(h.RestMassageSize);
+            close.onClick.AddPersistentListener(() => h.UpdateHomePlace(h.homeMapPartId, h.homeMapPlaceId, h.homeMapbuildingIndex));
+            close.onClick.AddPersistentListener(h.CloseBuildingWindow);
+        };
         Parts(t, "HomeSystem.buildingTypHolder", "ToggleGroup");
         Lengths(t, "HomeSystem", 5, "buildingTyp");
         Under(t, "HomeSystem", "buildingTypHolder", "buildingTyp");
@@ -195,6 +208,16 @@ public static partial class Scenes
         foreach (string icon in new[] { "gongFaIcon", "levelUPIcon", "readBookIcon" }) Parts(t, "HomeSystem." + icon, "Image", "PointerEnter");
         Lengths(t, "HomeSystem", 10, "pageIcon", "readedPageText");
         Lengths(t, "HomeSystem", 9, "gongFaLevelParts");
+        // The family's skill view (hidden until its button): per life-skill kind ("<field>,<kind>") its name, family and hero levels,
+        // its nine skills' levels, and their names in skillNames, which show once the view is in place.
+        Under(t, "HomeSystem", "skillView", "baseHomeActorSkill", "skillLevelTexts", "skillNames");
+        Under(t, "HomeSystem", "skillNames", "skillNameTexts");
+        Lengths(t, "HomeSystem", 16, "baseHomeActorSkill", "skillLevelTexts", "skillNameTexts");
+        foreach (string f in new[] { "baseHomeActorSkill", "skillLevelTexts", "skillNameTexts" }) t.names["HomeSystem." + f] = f + ",{0}";
+        Parts(t, "HomeSystem.baseHomeActorSkill", "NameText/Text", "LevelText/Text", "FamilyLevelText/Text");
+        Parts(t, "HomeSystem.skillLevelTexts", Enumerable.Range(0, 9).Select(j => "SkillLevelText," + j + "/Text").ToArray());
+        Parts(t, "HomeSystem.skillNameTexts", Enumerable.Range(0, 9).Select(j => "SkillName," + j + "/Text," + j + "/Text").ToArray());
+        t.wiring["HomeSystem.skillNames"] = (o, go) => go.SetActive(false);
         // The wheel over the family's skill view zooms it and shows its skills' names.
         t.wiring["HomeSystem.skillView"] = (o, go) =>
         {
@@ -202,6 +225,7 @@ public static partial class Scenes
             zoom.parent = go.transform;
             zoom.changeSize = 1.5f;
             zoom.skillView = zoom.homeSkillView = true;
+            go.SetActive(false);
         };
         Under(t, "HomeSystem", "bookWindow", "bookHolder", "chooseBookButton");
         t.prefabs["HomeSystem.bookIcon"] = new[] { "Toggle", "ItemBack/Image", "ItemIcon/Image", "ItemHpText/Text", "PageBack/RectTransform", "PointerEnter" };

@@ -43,6 +43,20 @@ public static partial class Scenes
             int part = n;
             WireToggleRow(t, "NewGame.faceColorToggle" + (n + 1), (o, i) => ((NewGame)o).SetFaceColorTyp(part + "," + i));
         }
+        // Each face part's count (faceDateIdText,0-6: parts 1-7, each bounded by its sprite group) and the clothes' (7) step up and down by
+        // their buttons; the preview's button draws random looks.
+        int[] faceGroups = { 2, 3, 4, 6, 7, 8, 9 };
+        Parts(t, "NewGame.faceDateIdText", "UpButton/Button", "DownButton/Button");
+        t.wiring["NewGame.faceDateIdText"] = (o, go) =>
+        {
+            NewGame n = (NewGame)o;
+            int i = int.Parse(go.name.Split(',')[1]);
+            Button up = go.transform.Find("UpButton").GetComponent<Button>(), down = go.transform.Find("DownButton").GetComponent<Button>();
+            up.onClick.AddPersistentListener(() => { if (i < 7) n.SetFaceIdUp((i + 1) + "," + faceGroups[i]); else n.SetClothesIndex(1); });
+            down.onClick.AddPersistentListener(() => { if (i < 7) n.SetFaceIdDown((i + 1) + "," + faceGroups[i]); else n.SetClothesIndex(-1); });
+        };
+        Parts(t, "NewGame.baseActorFace", "RandFaceButton/Button");
+        t.wiring["NewGame.baseActorFace"] = (o, go) => go.transform.Find("RandFaceButton").GetComponent<Button>().onClick.AddPersistentListener(((NewGame)o).RandFace);
         // The name field's random-name button (RandName).
         Parts(t, "NewGame.inputName", "RandNameButton/Button");
         t.wiring["NewGame.inputName"] = (o, go) => go.transform.Find("RandNameButton").GetComponent<Button>().onClick.AddPersistentListener(((NewGame)o).RandName);

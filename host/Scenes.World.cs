@@ -43,12 +43,15 @@ public static partial class Scenes
         // The top bar.
         Lengths(t, "UIDate", 3, "trunChangeImage");
         Lengths(t, "UIDate", 14, "gameStateIcon");
-        Lengths(t, "UIDate", 7, "worldLevelIcon", "topResourcesName");
-        // The resources' names: pointing at one shows its cap and income (UpdateResourceText through WindowManage).
+        Lengths(t, "UIDate", 7, "worldLevelIcon");
+        // The resources' names, ResourceIcon,7 by the manpower: pointing at one shows its cap and income, or where the hands work (UpdateResourceText through WindowManage).
+        Lengths(t, "UIDate", 8, "topResourcesName");
         t.names["UIDate.topResourcesName"] = "ResourceIcon,{0}";
         Parts(t, "UIDate.topResourcesName", "PointerEnter");
         Lengths(t, "UIDate", 5, "teamActorFace");
-        Lengths(t, "UIDate", 8, "placeResources", "resourceBars");
+        // The place panel: six resources by name, then culture and safety (cultureText, stableText); a bar for each of the eight.
+        Lengths(t, "UIDate", 6, "placeResources");
+        Lengths(t, "UIDate", 8, "resourceBars");
         t.prefabs["UIDate.trunEventIcon"] = new[] { "Image" };
         Under(t, "UIDate", "trunChangeWindow", "trunChangeText", "mianTrunText", "otherTrunText", "trunSaveText", "trunEventHolder", "trunImageBack");
 

@@ -303,6 +303,44 @@ public class DuelTests
     }
 
     [Fact]
+    public void AnItemWorthTheRivalsStakeIsStakedAndGoesToTheWinner()
+    {
+        List<int> villagers = HutHome(43);
+        int hero = Df.MianActorID();
+        int rival = villagers.Find(v => int.Parse(Df.GetActorDate(v, 11, false)) > 14);
+        // The rival stakes a tenth of its money (50); Rice Wine is worth 10, Fine Goods 80.
+        Df.actorsDate[rival][406] = "500";
+        int cheap = Df.MakeNewItem(4219), dear = Df.MakeNewItem(5014);
+        Df.GetItem(hero, cheap, 1, false);
+        Df.GetItem(hero, dear, 1, false);
+        int[] crickets = new int[3];
+        for (int i = 0; i < 3; i++)
+        {
+            crickets[i] = Df.MakeNewItem(10000);
+            GetQuquWindow.instance.MakeQuqu(crickets[i], 3, 4);
+            Df.GetItem(hero, crickets[i], 1, false);
+        }
+        QuquBattleSystem q = OpenFight(villagers, out int enemy);
+        Assert.Equal("ResourceIcon,5", q.enemyBodyImage.name);
+        for (int i = 0; i < 3; i++)
+        {
+            Click(q.actorQuquIcon[i].gameObject);
+            Program.Run("click " + Fight + "itemWindow/itemHolder/Item," + crickets[i]);
+            Program.Run("click " + Fight + "itemWindow/useItemButton");
+        }
+        Click(q.actorBodyImage.gameObject);
+        Program.Run("click " + Fight + "startBattleWindow/chooseBodyWindow/UseItemButton");
+        Assert.Null(Program.Find(Fight + "itemWindow/itemHolder/Item," + cheap));
+        Program.Run("click " + Fight + "itemWindow/itemHolder/Item," + dear);
+        Program.Run("click " + Fight + "itemWindow/useItemButton");
+        Assert.Contains("Fine Goods", q.actorBodyNameText.text);
+        FightToTheEnd(q);
+        bool won = Program.Show(q.battleEndWindow).Contains("Victory");
+        Assert.Equal(won, Df.actorItemsDate[hero].ContainsKey(dear));
+        Assert.Equal(!won, Df.actorItemsDate[rival].ContainsKey(dear));
+    }
+
+    [Fact]
     public void FightNeedsThreeCricketsAndAStakeAndGivingUpCosts()
     {
         QuquBattleSystem q = OpenFight(3, 4, out int[] crickets, out int enemy);

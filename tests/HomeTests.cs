@@ -266,10 +266,34 @@ public class HomeTests
         Program.Run("click TipsWindow/tipsReadWindow/CloseButton");
         int[] booty = D.homeShopBootysDate[part][place][5][0];
         int before = ActorMenu.instance.ActorResource(hero)[booty[1]], count = D.homeShopBootysDate[part][place][5].Count;
+        // The new messages' mark on the map carries their count; the window opens on them, and closing it marks them read.
+        string mark = string.Format("HomeMapPlace,{0},{1},5/placeImage/newMassageIcon/newMassageText: {2}", part, place, D.homeBuildingsDate[part][place][5][12]);
+        Assert.Contains(mark, Program.Show(Program.Find(Map)));
         Slot(5);
+        Assert.True(H.shopWindowBack.activeSelf);
         Program.Run("click " + Window + "shopWindowBack/shopBootyHolder/ShopBooty,0");
         Assert.Equal(before + booty[2], ActorMenu.instance.ActorResource(hero)[booty[1]]);
         Assert.Equal(count - 1, D.homeShopBootysDate[part][place][5].Count);
+        Program.Run("click " + Window + "CloseButton");
+        Assert.DoesNotContain("newMassageIcon", Program.Show(Program.Find(Map)));
+        Assert.NotEmpty(D.homeShopMassagesDate[part][place][5]);
+    }
+
+    [Fact]
+    public void TheFamilysSkillViewShowsTheSkillsItKnowsAndHidesAgain()
+    {
+        Home();
+        // Music's ninth skill (grade 9), known at 50% with four pages read.
+        int skill = int.Parse(D.baseSkillDate[0][9]);
+        D.ChangeMianSkill(skill, 50, 4, false);
+        Program.Run("click HomeSystem/homeSystem/SkillViewButton");
+        string view = Program.Show(H.skillView);
+        Assert.Contains("baseHomeActorSkill,0/NameText: " + D.baseSkillDate[0][0], view);
+        Assert.Contains("baseHomeActorSkill,0/FamilyLevelText: " + D.massageDate[2002][1] + 4, view);
+        Assert.Contains("skillLevelTexts,0/SkillLevelText,8: 50%", view);
+        Assert.DoesNotContain("SkillLevelText,7: ", view);
+        Program.Run("click HomeSystem/homeSystem/SkillViewButton");
+        Assert.False(H.skillView.activeSelf);
     }
 
     [Fact]
