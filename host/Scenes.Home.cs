@@ -214,9 +214,9 @@ public static partial class Scenes
         Under(t, "HomeSystem", "skillNames", "skillNameTexts");
         Lengths(t, "HomeSystem", 16, "baseHomeActorSkill", "skillLevelTexts", "skillNameTexts");
         foreach (string f in new[] { "baseHomeActorSkill", "skillLevelTexts", "skillNameTexts" }) t.names["HomeSystem." + f] = f + ",{0}";
-        Parts(t, "HomeSystem.baseHomeActorSkill", "NameText/Text", "LevelText/Text", "FamilyLevelText/Text");
-        Parts(t, "HomeSystem.skillLevelTexts", Enumerable.Range(0, 9).Select(j => "SkillLevelText," + j + "/Text").ToArray());
-        Parts(t, "HomeSystem.skillNameTexts", Enumerable.Range(0, 9).Select(j => "SkillName," + j + "/Text," + j + "/Text").ToArray());
+        // The rows are those of the sheet's skill view (ActorScene, built before this).
+        foreach (string f in new[] { "skillLevelTexts", "skillNameTexts" }) Parts(t, "HomeSystem." + f, t.parts["ActorMenu." + f]);
+        Parts(t, "HomeSystem.baseHomeActorSkill", t.parts["ActorMenu.baseSkill"]);
         t.wiring["HomeSystem.skillNames"] = (o, go) => go.SetActive(false);
         // The wheel over the family's skill view zooms it and shows its skills' names.
         t.wiring["HomeSystem.skillView"] = (o, go) =>

@@ -226,19 +226,25 @@ public class DuelTests
     static QuquBattleSystem OpenFight(int colour, int part, out int[] crickets, out int enemy)
     {
         List<int> villagers = HutHome(43);
-        int hero = Df.MianActorID();
-        crickets = new int[3];
+        crickets = GiveCrickets(colour, part);
+        return OpenFight(villagers, out enemy);
+    }
+
+    /// <summary>Hands the hero three crickets of the given rows.</summary>
+    static int[] GiveCrickets(int colour, int part)
+    {
+        int[] crickets = new int[3];
         for (int i = 0; i < 3; i++)
         {
             crickets[i] = Df.MakeNewItem(10000);
             GetQuquWindow.instance.MakeQuqu(crickets[i], colour, part);
-            Df.GetItem(hero, crickets[i], 1, false);
+            Df.GetItem(Df.MianActorID(), crickets[i], 1, false);
         }
-        return OpenFight(villagers, out enemy);
+        return crickets;
     }
 
-    /// <summary>Puts the crickets in the slots and matches the rival's stake with the same resource.</summary>
-    static void SetUpFight(QuquBattleSystem q, int[] crickets)
+    /// <summary>Puts the crickets in the slots, opens the stake window and (resource) matches the rival's stake with the same resource.</summary>
+    static void SetUpFight(QuquBattleSystem q, int[] crickets, bool resource = true)
     {
         for (int i = 0; i < crickets.Length; i++)
         {
@@ -247,7 +253,7 @@ public class DuelTests
             Program.Run("click " + Fight + "itemWindow/useItemButton");
         }
         Click(q.actorBodyImage.gameObject);
-        Program.Run("click " + Fight + "startBattleWindow/chooseBodyWindow/useResourceButton");
+        if (resource) Program.Run("click " + Fight + "startBattleWindow/chooseBodyWindow/useResourceButton");
     }
 
     static void FightToTheEnd(QuquBattleSystem q)
@@ -313,22 +319,10 @@ public class DuelTests
         int cheap = Df.MakeNewItem(4219), dear = Df.MakeNewItem(5014);
         Df.GetItem(hero, cheap, 1, false);
         Df.GetItem(hero, dear, 1, false);
-        int[] crickets = new int[3];
-        for (int i = 0; i < 3; i++)
-        {
-            crickets[i] = Df.MakeNewItem(10000);
-            GetQuquWindow.instance.MakeQuqu(crickets[i], 3, 4);
-            Df.GetItem(hero, crickets[i], 1, false);
-        }
+        int[] crickets = GiveCrickets(3, 4);
         QuquBattleSystem q = OpenFight(villagers, out int enemy);
         Assert.Equal("ResourceIcon,5", q.enemyBodyImage.name);
-        for (int i = 0; i < 3; i++)
-        {
-            Click(q.actorQuquIcon[i].gameObject);
-            Program.Run("click " + Fight + "itemWindow/itemHolder/Item," + crickets[i]);
-            Program.Run("click " + Fight + "itemWindow/useItemButton");
-        }
-        Click(q.actorBodyImage.gameObject);
+        SetUpFight(q, crickets, false);
         Program.Run("click " + Fight + "startBattleWindow/chooseBodyWindow/UseItemButton");
         Assert.Null(Program.Find(Fight + "itemWindow/itemHolder/Item," + cheap));
         Program.Run("click " + Fight + "itemWindow/itemHolder/Item," + dear);
