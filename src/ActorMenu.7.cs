@@ -103,8 +103,8 @@ public partial class ActorMenu : MonoBehaviour
 			}
 		}
 		// This runs after every active icon is named, so SetItemAdd sees the final set of shown
-		// items. Children that will be hidden just below are still active here.
-		for (int i = 0; i < holder.childCount; i++)
+		// items. Children past count, which are hidden just below, are skipped here.
+		for (int i = 0; i < count; i++)
 		{
 			GameObject itemsObject = holder.GetChild(i).gameObject;
 			if (itemsObject != null && itemsObject.activeSelf)
