@@ -545,7 +545,7 @@ public partial class BattleSystem : MonoBehaviour
 
     /// <summary>
     /// Spawns a copy of the action icon at the battler, fades it in, and slides it left until x
-    /// reaches -100. It then waits 0.5s. The coroutine never destroys the copy.
+    /// reaches -100. It then waits 0.5s and destroys the copy.
     /// </summary>
     private IEnumerator MakeActionIcon(float waitTime, GameObject actionIcon, Transform holder, Transform battler, string power)
     {
@@ -573,6 +573,7 @@ public partial class BattleSystem : MonoBehaviour
             yield return new WaitForFixedUpdate();
         }
         yield return new WaitForSeconds(0.5f);
+        Destroy(icon);
         yield break;
     }
 
