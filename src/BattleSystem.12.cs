@@ -483,7 +483,7 @@ public partial class BattleSystem : MonoBehaviour
 						this.ShowBattleState(5316, !isActor);
 					}
 				}
-				if (this.GetGongFaFEffect(20002, isActor, attackerKey, 0))
+				if (this.GetGongFaFEffect(20002, !isActor, attackerKey, 0))
 				{
 					int defenderValue = int.Parse(DateFile.instance.GetActorDate(deferKey, 16, true));
 					// This needs a defender value of at least 375. For example, 400 with
