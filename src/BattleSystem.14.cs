@@ -900,7 +900,7 @@ public partial class BattleSystem : MonoBehaviour
             }
             if (GetGongFaFEffect(249, isActor, actorId))
             {
-                SortedDictionary<int, int> actionCost = isActor ? new SortedDictionary<int, int>(this.actorActionCost) : new SortedDictionary<int, int>(this.enemyActionCost);
+                SortedDictionary<int, int> actionCost = isActor ? new SortedDictionary<int, int>(this.enemyActionCost) : new SortedDictionary<int, int>(this.actorActionCost);
                 if (actionCost.Count > 0)
                 {
                     List<int> numlist = new List<int>(actionCost.Keys);
@@ -912,7 +912,7 @@ public partial class BattleSystem : MonoBehaviour
             }
             if (GetGongFaFEffect(5249, isActor, actorId))
             {
-                if (isActor ? BattleVaule.instance.actorMoveCosts.Count > 0 : BattleVaule.instance.enemyMoveCosts.Count > 0)
+                if (isActor ? BattleVaule.instance.enemyMoveCosts.Count > 0 : BattleVaule.instance.actorMoveCosts.Count > 0)
                 {
                     AddMoveCost(isActor, 0, attackMaxPower);
                     RemoveMoveCost(!isActor, 0, true);
@@ -978,8 +978,8 @@ public partial class BattleSystem : MonoBehaviour
             if (GetGongFaFEffect(298, isActor, actorId))
             {
                 int magicChange = 1800;
-                UpdateMagic(!isActor, magicChange);
-                UpdateMagic(isActor, -magicChange);
+                UpdateMagic(!isActor, -magicChange);
+                UpdateMagic(isActor, magicChange);
             }
             if (GetGongFaFEffect(5298, isActor, actorId))
             {
@@ -998,7 +998,7 @@ public partial class BattleSystem : MonoBehaviour
             if (GetGongFaFEffect(304, isActor, actorId))
             {
                 float attackTime = isActor ? actorAttackTime : enemyAttackTime;
-                ChangeAttackTime(!isActor, attackTime * 50 / 100);
+                ChangeAttackTime(isActor, attackTime * 50 / 100);
             }
             if (GetGongFaFEffect(5304, isActor, actorId))
             {
