@@ -526,7 +526,7 @@ public partial class BattleSystem : MonoBehaviour {
 						int moveSpeed2 = BattleVaule.instance.GetMagicSpeed(isActor, id, true, 0);
 						float num60 = (18000f - this.enemyStrength) / (float)Mathf.Max(moveSpeed, 1);
 						float num61 = (18000f - this.enemyMagic) / (float)Mathf.Max(moveSpeed2, 1);
-						float num62 = num54 - num60 + num61;
+						float num62 = num54 - num60 - num61;
 						if (num62 > 0f) {
 							int defGongFaScore = this.GetDefGongFaScore(isActor, BattleVaule.instance.SetGongFaSpDamage(this.ActorId(!isActor), this.actorUseGongFaId), this.actorUseGongFaId, num62, 0, true);
 							if (defGongFaScore > 0) {

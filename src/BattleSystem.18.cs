@@ -631,7 +631,7 @@ public partial class BattleSystem : MonoBehaviour
 						// Time still free after the AI's own strength and magic bars recover from
 						// their current values toward 18000; a defence is only sought if this is
 						// positive.
-						float num66 = num57 - num64 + num65;
+						float num66 = num57 - num64 - num65;
 						if (num66 > 0f)
 						{
 							int defGongFaScore = this.GetDefGongFaScore(isActor, BattleVaule.instance.SetGongFaSpDamage(this.ActorId(!isActor, false), this.enemyUseGongFaId), this.enemyUseGongFaId, num66, 0, true);
