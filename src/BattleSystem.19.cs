@@ -575,10 +575,10 @@ public partial class BattleSystem : MonoBehaviour
         }
         Config.SimpleBattleEnemy = mianEnemyId > 0 && DateFile.instance.GetActorDate(mianEnemyId, 999) == "1";
         actorNeedRangeSlider.minValue = 20f;
-        // Range is stored in tenths, so it is multiplied by 10 here to match the slider units.
-        actorNeedRangeSlider.maxValue = battleRange * 10;
+        // Range is stored in tenths, which already matches the slider units.
+        actorNeedRangeSlider.maxValue = battleRange;
         enemyNeedRangeSlider.minValue = 20f;
-        enemyNeedRangeSlider.maxValue = battleRange * 10;
+        enemyNeedRangeSlider.maxValue = battleRange;
         actorNeedRangeSlider.gameObject.SetActive(!Config.SimpleBattleActors.Contains(actorId));
         enemyNeedRangeSlider.gameObject.SetActive(!Config.SimpleBattleEnemy);
         SetAttackButton(isAll: true);
@@ -593,7 +593,7 @@ public partial class BattleSystem : MonoBehaviour
         SetGongFaState(isActor: false);
         SetGongFaState();
         SetMianEnemy();
-        SetEnemyActorEquipment.instance.SetEvent(actorId, isCloth: true, isSetHpSp: true);
+        SetEnemyActorEquipment.instance.SetEvent(mianEnemyId, isCloth: true, isSetHpSp: true);
         SetWeaponUp();
         SetReduceState();
         ReduceBut(0);
