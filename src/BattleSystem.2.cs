@@ -404,7 +404,10 @@ public partial class BattleSystem : MonoBehaviour
 	{
 		yield return new WaitForSecondsRealtime(waitTime);
 		this.baseTimeScale = 1f;
-		Time.timeScale = this.baseTimeScale;
+		if (!this.timePause)
+		{
+			Time.timeScale = this.baseTimeScale;
+		}
 		this.movePause = false;
 		yield break;
 	}
@@ -607,10 +610,10 @@ public partial class BattleSystem : MonoBehaviour
 	private IEnumerator CangeGongFaRange(bool isActor, string animationName, int typ)
 	{
 		// The first wait takes the act index and scales it by 4/(18000 - move speed). After that
-		// the coroutine waits for a pause and then for a speed-based delay before the range change
+		// the coroutine waits until the fight is not paused and then for a speed-based delay before the range change
 		// takes effect.
 		yield return new WaitForSeconds(4f * this.GetActIndex(isActor, this.ActorId(isActor, false), animationName) / (18000f - BattleVaule.instance.GetMoveSpeed(isActor, this.ActorId(isActor, false), true, 0)));
-		yield return new WaitUntil(() => this.timePause);
+		yield return new WaitUntil(() => !this.timePause);
 		yield return new WaitForSeconds((600 - DateFile.instance.SetSpeed(isActor)) / 400f);
 		this.GongFaChangeMoveRange(isActor, typ);
 		switch (typ)
@@ -629,7 +632,7 @@ public partial class BattleSystem : MonoBehaviour
 			break;
 		}
 		this.UpdateBattleRange(this.GetChangeMoveRange(isActor, typ), isActor, 0.75f, (!isActor) ? 1 : 0);
-		this.battlerActor.DOAnchorPos(isActor ? this.battlerActorPoint : this.battlerEnemyPoint, 0.75f, false).SetEase(Ease.Linear);
+		(isActor ? this.battlerActor : this.battlerEnemy).DOAnchorPos(isActor ? this.battlerActorPoint : this.battlerEnemyPoint, 0.75f, false).SetEase(Ease.Linear);
 		// Effect 10002 skips the action-point stop and the automatic skill pick below.
 		if (!this.GetGongFaFEffect(10002, isActor, this.ActorId(isActor, false), 0))
 		{
