@@ -924,10 +924,13 @@ public partial class BattleSystem : MonoBehaviour
         else
         {
             //攻防无效
-            base.StartCoroutine(this.UpdateDamageText(!isActor, 0, DateFile.instance.SetColoer(20002, DateFile.instance.massageDate[5003][2].Split(new char[]
+            if (num6 > 0)
             {
-                '|'
-            })[num6 - 1], false), 1f, false));
+                base.StartCoroutine(this.UpdateDamageText(!isActor, 0, DateFile.instance.SetColoer(20002, DateFile.instance.massageDate[5003][2].Split(new char[]
+                {
+                    '|'
+                })[num6 - 1], false), 1f, false));
+            }
             // On a miss, the attack type picks the dodge animation: type 1 plays H_002, 2 plays
             // H_001, and 3 plays H_000. The message index num6-1 assumes num6 is 1..3.
             switch (num6)
