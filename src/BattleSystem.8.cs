@@ -106,6 +106,7 @@ public partial class BattleSystem
             int num16 = 0;
             int num17 = 0;
             bool flag5 = false;
+            bool doubleDefence = false;
             switch (defEffctId)
             {
                 case 245:
@@ -125,9 +126,9 @@ public partial class BattleSystem
                 case 268:
                     if (GetGongFaDefEffect(defEffctId, !isActor, actorId2))
                     {
-                        // This doubles num16 while it is still 0, because armour is added only
-                        // afterwards.
-                        num16 *= 2;
+                        // The doubling of num16 is applied once the armour defence has been
+                        // added.
+                        doubleDefence = true;
                         ShowBattleState(defEffctId, !isActor);
                     }
                     break;
@@ -158,6 +159,10 @@ public partial class BattleSystem
                             num16 += BattleVaule.instance.GetDeferDefuse(isActor, actorId2, true, 1, 0) / 2;
                             break;
                     }
+                }
+                if (doubleDefence)
+                {
+                    num16 *= 2;
                 }
                 // This only zeroes the armour defence when the weapon already beats it.
                 if (num16 < num11 && GetGongFaFEffect(266, isActor, actorId))
