@@ -716,7 +716,7 @@ public partial class BattleSystem : MonoBehaviour {
                     this.AI_StartChangeRange(isActor, gongFaId, 0, -500, false, 0);
                 }
             }
-            if (this.GongFaInRange(this.actorStr, this.enemyStr))
+            if (this.GongFaInRange(this.actorEve, this.enemyEve))
             {
                 if (this.battleRange - BattleSystem.minRange >= 20)
                 {
