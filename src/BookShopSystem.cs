@@ -243,7 +243,7 @@ public class BookShopSystem : MonoBehaviour
 			int bookId = sellBooks[a];
 			DateFile.instance.LoseItem(fromActorId, bookId, sellItems[bookId], false);
 			DateFile.instance.SetActorBook(shopActorId, bookId, 0);
-			shopItems.Add(bookId, sellItems[bookId]);
+			shopItems[bookId] = (shopItems.ContainsKey(bookId) ? shopItems[bookId] : 0) + sellItems[bookId];
 		}
 		List<int> wSellBooks = new List<int>(wSellItems.Keys);
 		for (int a = 0; a < wSellBooks.Count; a++)
@@ -251,7 +251,7 @@ public class BookShopSystem : MonoBehaviour
 			int bookId = wSellBooks[a];
 			DateFile.instance.LoseItem(-999, bookId, wSellItems[bookId], false);
 			DateFile.instance.SetActorBook(shopActorId, bookId, 0);
-			shopItems.Add(bookId, wSellItems[bookId]);
+			shopItems[bookId] = (shopItems.ContainsKey(bookId) ? shopItems[bookId] : 0) + wSellItems[bookId];
 		}
 		//计算总金钱
 		if (totalMoney < 0)
