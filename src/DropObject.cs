@@ -78,7 +78,7 @@ public class DropObject : MonoBehaviour, IDropHandler, IPointerEnterHandler, IPo
                     // Both slot values are read before either is written; writing first would make
                     // the swap copy one value into both slots.
                     int eq2 = int.Parse(DateFile.instance.GetActorDate(ActorMenu.instance.acotrId, equipId));
-                    int eq1 = int.Parse(DateFile.instance.GetActorDate(ActorMenu.instance.acotrId, int.Parse(eventData.pointerDrag.gameObject.name.Split(',')[1])));
+                    int eq1 = int.Parse(DateFile.instance.GetActorDate(ActorMenu.instance.acotrId, int.Parse(eventData.pointerDrag.gameObject.name.Split(',')[2])));
                     DateFile.instance.actorsDate[ActorMenu.instance.acotrId][int.Parse(eventData.pointerDrag.gameObject.name.Split(',')[2])] = eq2.ToString();
                     DateFile.instance.actorsDate[ActorMenu.instance.acotrId][equipId] = eq1.ToString();
                 }
