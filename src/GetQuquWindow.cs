@@ -377,7 +377,7 @@ public class GetQuquWindow : MonoBehaviour
         }
     }
     /// <summary>
-    /// Only one pick is allowed per round. The flag is cleared before the roll so a second click
+    /// Only one pick is allowed per round. The flags are cleared before the roll so a second click
     /// returns.
     /// </summary>
     public void GetQuquButton(int index)
@@ -385,6 +385,7 @@ public class GetQuquWindow : MonoBehaviour
         if (!startGetQuqu && !startFirstTime)
             return;
         startGetQuqu = false;
+        startFirstTime = false;
         // Slot 6 adds to the chance and the level takes up to 40 from it. Level 3 with slot 6 at
         // 50 gives 10+50-15 = 45, halved to 22 below highLevel.
         int getPer = 10 + cricketDate[index][6] - Mathf.Min(cricketDate[index][3] * 5, 40);

@@ -197,6 +197,23 @@ public class DuelTests
     }
 
     [Fact]
+    public void ACagePickedInTheCountDownEndsTheCatchForGood()
+    {
+        List<int> villagers = HutHome(42);
+        GetQuquWindow g = GetQuquWindow.instance;
+        Talk(villagers[0], 900000001, 900100003, 103100001);
+        // The count-down is not skipped: the player reaches into a cage while it runs.
+        TestGame.RunUntil(() => g.getQuquWindow.activeSelf && g.startTimeBack.activeSelf && !g.startGetQuquImage[0].gameObject.activeSelf);
+        int time = g.getQuquTime;
+        Program.Run("click GetQuquWindow/getQuquWindow/placeImage,0");
+        TestGame.RunUntil(() => MassageWindow.instance.evenIsShowing);
+        Program.Run("click " + Replies + "103200001");
+        Program.Run("wait 60");
+        Assert.Equal(time, g.getQuquTime);
+        Assert.False(MassageWindow.instance.evenIsShowing);
+    }
+
+    [Fact]
     public void CricketValuesComeFromItsPartsAndInjuriesCutThem()
     {
         TestGame.Start();
