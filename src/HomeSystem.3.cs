@@ -275,16 +275,17 @@ public partial class HomeSystem : MonoBehaviour
 		if (num3 > 0 && UnityEngine.Random.Range(0, 100) < num3)
 		{
 			int num5 = num4 - 501;
+			int skillColumn = num4;
 			// Skill column 18 means a random skill: one of 14 columns from 601 and the matching
 			// skill 101 to 114. In every other case the skill id is the column minus 501.
 			if (num4 == 18)
 			{
 				int num6 = UnityEngine.Random.Range(0, 14);
-				num4 = 601 + num6;
+				skillColumn = 601 + num6;
 				num5 = 101 + num6;
 			}
 			int num7 = DateFile.instance.actorsWorkingDate[partId][placeId][buildingIndex];
-			DateFile.instance.actorsDate[num7][num4] = (int.Parse(DateFile.instance.actorsDate[num7][num4]) + 1).ToString();
+			DateFile.instance.actorsDate[num7][skillColumn] = (int.Parse(DateFile.instance.actorsDate[num7][skillColumn]) + 1).ToString();
 			empty += $"{DateFile.instance.SetColoer(10002, DateFile.instance.GetActorName(num7))}{DateFile.instance.massageDate[7018][3].Split('|')[0]}{DateFile.instance.baseSkillDate[num5][0]}{DateFile.instance.massageDate[7018][3].Split('|')[1]}";
 		}
 		string empty2 = string.Empty;
