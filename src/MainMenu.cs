@@ -632,11 +632,11 @@ public class MainMenu : MonoBehaviour
         if (num6 > 0)
         {
             // With an odd side length this is the centre tile, e.g. side 5 gives 25 tiles and
-            // index 12. The entry is written into newWorldDate before dictionary3 is added at 598,
-            // so newWorldDate must already hold key num from earlier data.
+            // index 12. The entry is written into dictionary3, which is added to newWorldDate
+            // below.
             int num7 = (num5 - 1) / 2;
-            DateFile.instance.newWorldDate[num][num7] = new System.Collections.Generic.Dictionary<int, string>();
-            DateFile.instance.newWorldDate[num][num7][999] = num6.ToString();
+            dictionary3[num7] = new System.Collections.Generic.Dictionary<int, string>();
+            dictionary3[num7][999] = num6.ToString();
             list2.Remove(num7);
         }
         DateFile.instance.baseWorldDate[worldId][num][0] = 1;
