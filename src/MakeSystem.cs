@@ -410,7 +410,10 @@ public class MakeSystem : MonoBehaviour
                             int needLevel = int.Parse(DateFile.instance.GetItemDate(secondItemId, 1));
                             // This uses the same row offset as GetChangeVaule, so the icon and
                             // name match the applied row.
-                            changeItem += (needLevel - 1) * 100;
+                            if (int.Parse(DateFile.instance.changeEquipDate[changeItem][4]) == 0)
+                            {
+                                changeItem += (needLevel - 1) * 100;
+                            }
                             float val = int.Parse(DateFile.instance.changeEquipDate[changeItem][5]);
                             changeMassageIcon[i].sprite = GetSprites.instance.attSprites[int.Parse(DateFile.instance.changeEquipDate[changeItem][98])];
                             // The shown amount is the absolute change divided by column 5, with
@@ -1687,7 +1690,7 @@ public class MakeSystem : MonoBehaviour
         DateFile.instance.ChangeItemHp(acotrId, mianItemId, -1);
         int itemTimes = 0;
         Dictionary<int, int> dictionary = new Dictionary<int, int>();
-        // Every filled slot adds 10 to the enhancement count, even when its attribute key is 0 and
+        // Every filled slot adds 1 to the enhancement count, even when its attribute key is 0 and
         // so changes nothing.
         for (int i = 0; i < thirdItemId.Length; i++)
         {
@@ -1695,7 +1698,7 @@ public class MakeSystem : MonoBehaviour
             {
                 int vaule = GetChangeVaule(i, 0);
                 int val = GetChangeVaule(i, 1);
-                itemTimes += 10;
+                itemTimes += 1;
                 if (vaule > 0)
                 {
                     // Several additives on the same attribute add together, with their signed
@@ -1717,7 +1720,7 @@ public class MakeSystem : MonoBehaviour
         {
             DateFile.instance.ChangItemDate(secondItemId, keyList[i], dictionary[keyList[i]], false);
         }
-        // The count in field 996 is raised by 10 per additive. UpdateUseResource reads it back as
+        // The count in field 996 is raised by 1 per additive. UpdateUseResource reads it back as
         // changeTimes to raise the requirement and cap further enhancements.
         DateFile.instance.ChangItemDate(secondItemId, 996, itemTimes, false);
         // If the enhancement left the item at 0 durability or below, one point is added back.

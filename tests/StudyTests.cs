@@ -269,7 +269,7 @@ public class StudyTests
         D.actorsDate[hero][403] = "100";
         D.actorsDate[hero][405] = "100";
         Program.Run("click " + Building + "openMakeWindowButton");
-        // Refining with a whetstone (grade 1, Sharpen 5 a grade) adds 5 to field 50092 and 10 to the refine count.
+        // Refining with a whetstone (grade 1, Sharpen 5 a grade) adds 5 to field 50092 and 1 to the refine count.
         Program.Run("click " + Make + "makeToggle,2");
         Program.Run("click " + Make + "mianItemHolder/Item," + tool);
         Program.Run("click " + Make + "secondItemHolder/Item," + blade);
@@ -278,7 +278,7 @@ public class StudyTests
         Assert.Equal(513, OnClick.instance.ID);
         Yes();
         Assert.Equal("5", D.GetItemDate(blade, 50092));
-        Assert.Equal("10", D.GetItemDate(blade, 996));
+        Assert.Equal("1", D.GetItemDate(blade, 996));
         Assert.Equal(0, D.GetItemNumber(hero, 5007));
         Assert.Equal(90, ActorMenu.instance.ActorResource(hero)[2]);
         // Poison is coated at the Apothecary with a mortar: the venom's 10 a grade, times 10, on field 71, paid in herbs.
