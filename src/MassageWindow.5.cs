@@ -618,12 +618,12 @@ public partial class MassageWindow : MonoBehaviour
 			{
 				int placeId = placeIds[j];
 				int[] state = DateFile.instance.worldMapState[partId][placeId];
-				// Only places whose base story has field 10 equal to xxComeTyp get their story set
-				// again.
+				// Only places whose base story has field 10 equal to xxComeTyp get their story
+				// cleared.
 				int storyTyp = int.Parse(DateFile.instance.baseStoryDate[state[0]][10]);
 				if (storyTyp == DateFile.instance.xxComeTyp)
 				{
-					DateFile.instance.SetStory(true, partId, placeId, state[0], -1);
+					DateFile.instance.SetStory(true, partId, placeId, 0, -1);
 				}
 			}
 		}
