@@ -558,6 +558,7 @@ public partial class MassageWindow : MonoBehaviour
                     for (int i = 0; i < placeCount; i++)
                     {
                         int placeId = i;
+                        int placeAdd = resourceAdd;
                         if (DateFile.instance.placeResource.ContainsKey(partId) && DateFile.instance.placeResource[partId].ContainsKey(placeId))
                         {
                             if (DateFile.instance.badPlaceIds.ContainsKey(partId) && DateFile.instance.badPlaceIds[partId].Contains(placeId))
@@ -581,17 +582,16 @@ public partial class MassageWindow : MonoBehaviour
                                 }
                                 else
                                 {
-                                    // resourceAdd is never reset inside the loop. Every depleted
-                                    // place below 50 percent halves it for that place and for all
-                                    // later places too, so 42 becomes 21, then 10, then 5.
-                                    resourceAdd = resourceAdd * 50 / 100;
+                                    // A depleted place below 50 percent gets half the base gain.
+                                    // Later places start again from the full amount.
+                                    placeAdd = resourceAdd * 50 / 100;
                                 }
                             }
                             // Adds to all eight resource slots, 0 to 7, of every place that has
                             // resource data. This includes bad places.
                             for (int j = 0; j < 8; j++)
                             {
-                                UIDate.instance.ChangePlaceResource(false, resourceAdd, partId, placeId, j, true);
+                                UIDate.instance.ChangePlaceResource(false, placeAdd, partId, placeId, j, true);
                             }
                         }
                     }
