@@ -490,7 +490,7 @@ public partial class MassageWindow : MonoBehaviour
     private void EndEvent9512_1()
     {//赠送元功值
         int mianActorId = DateFile.instance.MianActorID();
-        DateFile.instance.ChangeTwoActorItem(mianActorId, mianActorId, mianEventDate[4], 1, 4);
+        DateFile.instance.ChangeTwoActorItem(mianActorId, mianEventDate[1], mianEventDate[4], 1, 4);
         BackToTalkMianPage();
     }
     private void EndEvent9547_1()
