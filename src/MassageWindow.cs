@@ -264,9 +264,9 @@ public partial class MassageWindow : MonoBehaviour
             {
                 this.actorFavor.SetActive(true);
                 // The bonus icon needs both a positive column 47 on the speaker and column 2 of
-                // the speaker's rank row equal to 1. GetActorPartValue is shown in tenths of a
+                // the speaker's sect row equal to 1. GetActorPartValue is shown in tenths of a
                 // percent, so 125 reads "+12.5%".
-                if (int.Parse(DateFile.instance.GetActorDate(num2, 47, false)) > 0 && int.Parse(DateFile.instance.GetGangDate(num4, 2)) == 1)
+                if (int.Parse(DateFile.instance.GetActorDate(num2, 47, false)) > 0 && int.Parse(DateFile.instance.GetGangDate(num3, 2)) == 1)
                 {
                     this.actorGoodIcon.SetActive(true);
                     this.actorPartValue.text = "+" + (DateFile.instance.GetActorPartValue(num2) / 10f).ToString("f1") + "%";
