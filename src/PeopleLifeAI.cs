@@ -1110,9 +1110,9 @@ public class PeopleLifeAI : MonoBehaviour
 						}
 					}
 				}
-				if (flag8 && list24.Count > 0 && DateFile.instance.GetActorMianQi(actorId) >= 2000)
+				if (flag8 && DateFile.instance.GetActorMianQi(actorId) >= 2000)
 				{
-					if (list21.Count > 0)
+					if (list24.Count > 0)
 					{
 						int num51 = list24[UnityEngine.Random.Range(0, list24.Count)];
 						list24.Remove(num51);
