@@ -278,6 +278,10 @@ public class QuquBattleSystem : MonoBehaviour
         for (int i = 0; i < battleValue.Length; i++)
         {
             hideQuquImage[i].transform.localScale = new Vector3(1f, 1f, 1f);
+            foreach (Graphic _coverGraphic in hideQuquImage[i].GetComponentsInChildren<Graphic>(true))
+            {
+                _coverGraphic.CrossFadeAlpha(1f, 0f, true);
+            }
             nextButton[i].gameObject.SetActive(false);
             nextButtonMask[i].GetComponent<Image>().color = new Color(0f, 0f, 0f, 0f);
             battleStateText[i].text = "";
@@ -336,6 +340,7 @@ public class QuquBattleSystem : MonoBehaviour
                     }
                     else
                     {
+                        enemyBodyTyp = 0;
                         SetResourceBody(_enemyId, _bodyWorth);
                     }
                     break;
