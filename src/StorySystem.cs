@@ -1375,7 +1375,7 @@ public class StorySystem : MonoBehaviour {
 				}
 				break;
 			case 2:
-				if (num3 >= 4 || (num3 > 1 && _placeDate[num2 + 1][num3 - 1] >= 0)) {
+				if (num3 >= 4 || (num3 > 0 && _placeDate[num2 + 1][num3 - 1] >= 0)) {
 					GetPath(0, num2, num3, new[] { 2, 5 }, new[] { 0, 0 }, new[] { 1, -1 });
 				}
 				if (num3 <= 0 || (num3 < 4 && _placeDate[num2 + 1][num3 + 1] >= 0)) {
