@@ -239,9 +239,8 @@ public class UIMove : MonoBehaviour
 		}
 		else
 		{
-			// The hide position comes from moveChoosePlacePoint on the X axis. movePlaceActorPoint
-			// is not read here.
-			movePlaceActorUI.GetComponent<RectTransform>().DOAnchorPosX(moveChoosePlacePoint, 0.3f).SetUpdate(isIndependentUpdate: true)
+			// The hide position comes from movePlaceActorPoint on the X axis.
+			movePlaceActorUI.GetComponent<RectTransform>().DOAnchorPosX(movePlaceActorPoint, 0.3f).SetUpdate(isIndependentUpdate: true)
 				.SetDelay(0.3f)
 				.SetEase(Ease.Linear);
 			movePlaceActorIn = false;
