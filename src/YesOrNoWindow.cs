@@ -103,6 +103,7 @@ public class YesOrNoWindow : MonoBehaviour
     }
 
     static TweenCallback aor;
+    bool yesOrNoBackMask = false;
     public void CloseYesOrNoWindow()
     {
         ShowYesOrNoWindow(false);
@@ -116,9 +117,14 @@ public class YesOrNoWindow : MonoBehaviour
         {
             if(yesOrNoIsShow)
             {
-                return;
+                if (!DOTween.IsTweening(yesOrNoWindow))
+                {
+                    return;
+                }
+                yesOrNoWindow.DOKill();
             }
             yesOrNoIsShow = true;
+            yesOrNoBackMask = backMask;
             ShwoWindowMask(yesOrNoWindow, true, 0.75f , 0.2f, backMask);
             yesOrNoWindow.gameObject.SetActive(true);
             // SetUpdate(true) keeps the tween running while Time.timeScale is zero, e.g. when the
@@ -137,9 +143,9 @@ public class YesOrNoWindow : MonoBehaviour
             yesOrNoWindow.DOAnchorPosX(-1440, 0.3f).SetUpdate(true).SetEase(Ease.OutBack).OnComplete(()=> {
                 yesOrNoIsShow = false;
                 yesOrNoWindow.gameObject.SetActive(false);
-                // Hides the backdrop that was used on show. When the item-reward mask is not
-                // present this falls back to the window mask.
-                ShwoWindowMask(yesOrNoWindow, false, 0.75f, 0.2f, getItemWindowMask != null ? getItemWindowMask.activeSelf : false);
+                // Hides the backdrop that was used on show. The choice of backdrop is recorded
+                // when the window is shown.
+                ShwoWindowMask(yesOrNoWindow, false, 0.75f, 0.2f, yesOrNoBackMask);
             });
         }
     }
