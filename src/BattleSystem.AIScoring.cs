@@ -543,7 +543,7 @@ public partial class BattleSystem : MonoBehaviour
         StartCoroutine(ChangeEnemyBattler(index));
     }
 
-#if false // copied from another code base (Config, SetEnemyActorEquipment, StartBattle.battleEnemyIdsByPower...); ChangeEnemyBattler (BattleSystem.22.cs) does this work
+#if false // copied from another code base (Config, SetEnemyActorEquipment, StartBattle.battleEnemyIdsByPower...); ChangeEnemyBattler (BattleSystem.EffectAndEndCoroutines.cs) does this work
     IEnumerator SetNewEnemy(int index)
     {
         yield return new WaitForSeconds(2f);

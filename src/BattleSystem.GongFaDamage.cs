@@ -603,7 +603,7 @@ public partial class BattleSystem
         StartCoroutine(StopGongFa(isActor));
     }
 
-#if false // copied from another code base (bodyRate, actor/enemyBodyRender, FindChildByName, battleBodyImageSprites, actor/enemyGongFaNameGo, actor/enemyGongFaButton); OtherBattlerOut and StopGongFa (BattleSystem.21.cs) do this work
+#if false // copied from another code base (bodyRate, actor/enemyBodyRender, FindChildByName, battleBodyImageSprites, actor/enemyGongFaNameGo, actor/enemyGongFaButton); OtherBattlerOut and StopGongFa (BattleSystem.TimingCoroutines.cs) do this work
 
     //防守者消失
     IEnumerator DefGongFaBattlerOut(float waitTime, bool isActor)

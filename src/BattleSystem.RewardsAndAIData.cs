@@ -39,7 +39,7 @@ public partial class BattleSystem : MonoBehaviour
 #endif
         StartCoroutine(BattleEndDone(1.5f));
     }
-#if false // duplicate of BattleEndDone in BattleSystem.22.cs; copied from another code base (Missonll, EventMenu, VariableSystem, StartBattle.inTTBattle...), and its rewards are already applied by BattleEnd (BattleSystem.15.cs)
+#if false // duplicate of BattleEndDone in BattleSystem.EffectAndEndCoroutines.cs; copied from another code base (Missonll, EventMenu, VariableSystem, StartBattle.inTTBattle...), and its rewards are already applied by BattleEnd (BattleSystem.BattleEndAndStates.cs)
     IEnumerator BattleEndDone(float waitTime)
     {
         yield return new WaitForSeconds(waitTime);
@@ -426,7 +426,7 @@ public partial class BattleSystem : MonoBehaviour
             }
         }
     }
-#if false // duplicates of ShowBattleRated/ShowRatedIcon in BattleSystem.22.cs; this ShowRatedIcon uses SystemObject, BattleIcon, battleRatedPosition/Template, which this game defines nowhere
+#if false // duplicates of ShowBattleRated/ShowRatedIcon in BattleSystem.EffectAndEndCoroutines.cs; this ShowRatedIcon uses SystemObject, BattleIcon, battleRatedPosition/Template, which this game defines nowhere
     //显示战斗胜利评价界面的战斗资质评定
     IEnumerator ShowBattleRated(float waitTime, int enemyLevel)
     {

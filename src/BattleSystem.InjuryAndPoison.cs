@@ -11,7 +11,7 @@ public partial class BattleSystem : MonoBehaviour
 	private IEnumerator UpdateDamageText(bool isActor, int spriteId, string massage, float size = 1f, bool shake = false)
 	{
 		return ShowDamageTextTime(damageText, size, spriteId, 0f, isActor, shake, massage);
-#if false // copied from another code base (go_actorDamageText, actorPos, actorSprite, battleBottomSprite...); ShowDamageTextTime (BattleSystem.21.cs) does this work
+#if false // copied from another code base (go_actorDamageText, actorPos, actorSprite, battleBottomSprite...); ShowDamageTextTime (BattleSystem.TimingCoroutines.cs) does this work
 		battleWindow.transform.localPosition = new Vector3(0f, 0f, 0f);
 		// Waits one fixed step after resetting the window position before spawning the text.
 		yield return new WaitForFixedUpdate();

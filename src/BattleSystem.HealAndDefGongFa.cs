@@ -674,7 +674,7 @@ public partial class BattleSystem : MonoBehaviour {
         }
     }
 
-#if false // copied from another code base (AI_StartChangeRange, SetBattleFaceAnimation, maxRange/minRange/failRange, ShowGongFaDmRune, BuildData, NAudioType...); UseGongFaStartTime/UseGongFaTime (BattleSystem.21.cs) do this work
+#if false // copied from another code base (AI_StartChangeRange, SetBattleFaceAnimation, maxRange/minRange/failRange, ShowGongFaDmRune, BuildData, NAudioType...); UseGongFaStartTime/UseGongFaTime (BattleSystem.TimingCoroutines.cs) do this work
     private IEnumerator GongFaGoReady(bool isActor, int gongFaId, float waitTime)
     {
         yield return new WaitForSeconds(waitTime);

@@ -56,7 +56,7 @@ public partial class BattleSystem : MonoBehaviour
 				DateFile.instance.AddActorSkillMedalItem(DateFile.instance.MianActorID(), DateFile.instance.medalLevel3[0], 1);
 			}
 		}
-		// The end window itself is ShowBattleEnd's (BattleSystem.22.cs): ratings, rewards, booty.
+		// The end window itself is ShowBattleEnd's (BattleSystem.EffectAndEndCoroutines.cs): ratings, rewards, booty.
 		StartCoroutine(ShowBattleEnd(0f, enemyLevel));
 #if false // copied from another code base (DisperseCanvas, winWindow, winPanelReviewText, getGongFaId, ShowJoinIcon); ShowBattleEnd does this work
 		DisperseCanvas.instance.winRewardNumberText.text = getPrestige.ToString();
