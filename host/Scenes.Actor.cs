@@ -27,7 +27,7 @@ public static partial class Scenes
             return drop;
         }
 
-        // The window and its pages; the texts stand on the page that shows them (gaps/scenes.md §7).
+        // The window and its pages; the texts stand on the page that shows them.
         Under(t, "ActorMenu", "actorMenu", "actorMenuToggleNameText", "actorMenuToggleName", "actorToggleLine", "closeButton", "setNewMianActorButton", "actorBackButton",
             "releaseActorButton", "actorTalkButton", "actorTeamToggle", "actorAttrToggle", "actorEquipToggle", "actorPeopleToggle", "actorGongFaToggle", "actorMassageToggle",
             "listActorsHolder", "familySizeText", "titleNameText", "actorTeam", "actorEquips", "actorItems", "actorSkills", "actorGongFa", "actorPeople", "actorMassage",
@@ -81,7 +81,7 @@ public static partial class Scenes
             "peopleFameName", "peopleFameText", "peopleGangText", "peopleGangLevelText", "peopleSamsaraText", "peopleFavorText", "peopleMoodText", "peopleHealthText", "peopleHealthBar");
         Under(t, "ActorMenu", "actorMassage", "actorMassageText", "actorMassageScrollbar", "pagSizeText");
 
-        // Arrays (gaps/scenes.md §7).
+        // Arrays.
         Lengths(t, "ActorMenu", 5, "teamListGameObject", "teamListHolder", "teamManages", "teamActorFace", "teamActorName", "teamAttackText", "teamDefText", "teamPlanText",
             "actorAttackFeatureStarHolder", "actorDefFeatureStarHolder", "actorPlanFeatureStarHolder", "teamDragDes", "teamDropDes");
         Lengths(t, "ActorMenu", 4, "teamActorFavor", "teamActorSamsara", "actorAttackFeatureStarIcons", "actorDefFeatureStarIcons", "actorPlanFeatureStarIcons",
@@ -204,7 +204,7 @@ public static partial class Scenes
         Chosen("equipToggles", (m, go) => m.UpdateEquips(m.acotrId, Id(go)));
         Chosen("baseMianActorGongFa", (m, go) => m.SetGongFa(Id(go)));
 
-        // Prefabs (gaps/scenes.md §6) and the clicks of their clones, routed by the id in the clone's name.
+        // Prefabs and the clicks of their clones, routed by the id in the clone's name.
         t.prefabs["ActorMenu.listActor"] = new[] { "Image", "Toggle", "SetListActor", "DropObject", "PointerEnter" };
         t.wiring["ActorMenu.listActor"] = (o, go) =>
         {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>Scene 3, battles: StartBattle, BattleSystem with BattleVaule, their windows, arrays and prefabs (gaps/scenes.md §6, §7).</summary>
+/// <summary>Scene 3, battles: StartBattle, BattleSystem with BattleVaule, their windows, arrays and prefabs.</summary>
 public static partial class Scenes
 {
     static partial void BattleScene(SceneTable t)
@@ -52,7 +52,7 @@ public static partial class Scenes
         // contests of its moves (act1-act3, ActionEventDefWindow), then lands on act4.
         Spine.AnimationState.EventsOf = name => name.StartsWith("S_") ? new[] { "act1", "act2", "act3", "act4" } : name.StartsWith("A_") ? new[] { "act0" } : new string[0];
 
-        // The battle window (gaps/scenes.md §7): two sides, two poisons that count down, three bars of gong-fa
+        // The battle window: two sides, two poisons that count down, three bars of gong-fa
         // (attack, move, defence), four qi kinds, five team slots, six weapons and cost slots, seven body parts to aim at,
         // eight parts that take marks (battlerDamagePart) and eight end titles (massageDate[5005][0]).
         Lengths(t, "BattleSystem", 2, "showActorMenuButton", "actorUseGongFaTimeBar", "enemyUseGongFaTimeBar", "battleState", "actorPoisonIcon", "enemyPoisonIcon",

@@ -3,7 +3,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>Scene 3, the skill duel, catching crickets and the cricket fight (gaps/scenes.md §6, §7).</summary>
+/// <summary>Scene 3, the skill duel, catching crickets and the cricket fight.</summary>
 public static partial class Scenes
 {
     static partial void DuelScene(SceneTable t)

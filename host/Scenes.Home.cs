@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>Scene 3, the home village: HomeSystem (map, building window, workers, study), Warehouse, QuquBox (gaps/scenes.md §4, §6, §7).</summary>
+/// <summary>Scene 3, the home village: HomeSystem (map, building window, workers, study), Warehouse, QuquBox.</summary>
 public static partial class Scenes
 {
     static partial void HomeScene(SceneTable t)

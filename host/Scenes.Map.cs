@@ -4,7 +4,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Scene 3's map jobs beyond the core map: the place menu's buttons (look, work, manpower,
 /// healing, gong-fa tree), the region window's region buttons (MoveToNewMap) and world toggles,
-/// the gong-fa tree's and the tips log's buttons (gaps/scenes.md §4).
+/// the gong-fa tree's and the tips log's buttons.
 /// </summary>
 public static partial class Scenes
 {

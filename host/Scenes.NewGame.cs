@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>Scene 2, character creation: NewGame and the sect's gong-fa tree (gaps/scenes.md §6, §7).</summary>
+/// <summary>Scene 2, character creation: NewGame and the sect's gong-fa tree.</summary>
 public static partial class Scenes
 {
     static partial void NewGameScene(SceneTable t)

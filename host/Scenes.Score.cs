@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>Scene 3, the samsara score screen (ActorScore) and the tutorials' hint windows (Teaching) (gaps/scenes.md §6, §7).</summary>
+/// <summary>Scene 3, the samsara score screen (ActorScore) and the tutorials' hint windows (Teaching).</summary>
 public static partial class Scenes
 {
     static partial void ScoreScene(SceneTable t)

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>Scene 3, talk and trade: MassageWindow's replies and pickers, the shop and the book shop (gaps/scenes.md §6, §7).</summary>
+/// <summary>Scene 3, talk and trade: MassageWindow's replies and pickers, the shop and the book shop.</summary>
 public static partial class Scenes
 {
     static partial void ShopScene(SceneTable t)

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>Scene 3, story maps: StorySystem's menu, item window and story map, their arrays and prefabs (gaps/scenes.md §6, §7).</summary>
+/// <summary>Scene 3, story maps: StorySystem's menu, item window and story map, their arrays and prefabs.</summary>
 public static partial class Scenes
 {
     static partial void StoryScene(SceneTable t)

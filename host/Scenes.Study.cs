@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>Scene 3, study and making: the study disk (StudyWindow), reading (ReadBook) and the make window (MakeSystem) (gaps/scenes.md §6, §7).</summary>
+/// <summary>Scene 3, study and making: the study disk (StudyWindow), reading (ReadBook) and the make window (MakeSystem).</summary>
 public static partial class Scenes
 {
     static partial void StudyScene(SceneTable t)

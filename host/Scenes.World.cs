@@ -3,8 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Scene 3's core: the region map (WorldMapSystem and its WorldMapPlace cells), the top bar (UIDate),
-/// the sliding panels (UIMove), missions, the message window, tips and the tutorial hints
-/// (gaps/scenes.md §3, §6, §7).
+/// the sliding panels (UIMove), missions, the message window, tips and the tutorial hints.
 /// </summary>
 public static partial class Scenes
 {

@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 /// <summary>
 /// The scenes' contents, in place of the scene files: which objects each scene holds, with which
 /// components, and the scene table (array lengths, element names, prefab parts) that the engine
-/// stand-in fills their fields from (see ../shared/gaps/scenes.md).
+/// stand-in fills their fields from.
 /// </summary>
 public static partial class Scenes
 {
@@ -84,7 +84,7 @@ public static partial class Scenes
         // The loading window holds its picture, texts and bar.
         Under(t, "Loading", "LoadingWindow", "loadingImageBack", "loadingText", "loadingBar", "loadingNameText", "loadingTipsText", "loadingMassageText");
         Under(t, "Loading", "loadingImageBack", "loadingImage");
-        // Main menu (gaps/scenes.md §6, §7).
+        // Main menu.
         Lengths(t, "MainMenu", 2, "scrollMid", "scrollEdge1", "scrollEdge2");
         Lengths(t, "MainMenu", 4, "buttonText");
         Lengths(t, "MainMenu", 3, "startGameImage");

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-/// <summary>The character sheet (gaps/jobs.md 21-25) in a new game, driven as the host drives it.</summary>
+/// <summary>The character sheet in a new game, driven as the host drives it.</summary>
 public class ActorMenuTests
 {
     static DateFile D => DateFile.instance;

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 40: a battle, from the start window to the world map, and the rules under it.</summary>
+/// <summary>A battle, from the start window to the world map, and the rules under it.</summary>
 public class BattleTests
 {
     static DateFile D => DateFile.instance;

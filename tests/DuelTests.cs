@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-/// <summary>The skill duel, catching crickets and the cricket fight (jobs 41-43).</summary>
+/// <summary>The skill duel, catching crickets and the cricket fight.</summary>
 public class DuelTests
 {
     const string Duel = "SkillBattleSystem/skillBattleWindow/";

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 26-30, 34, 35: the home village, its buildings, workers and shops, study, the warehouse and the cricket box.</summary>
+/// <summary>The home village, its buildings, workers and shops, study, the warehouse and the cricket box.</summary>
 public class HomeTests
 {
     static DateFile D => DateFile.instance;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 9-14 and 18-20: walking and travel, places and their people, work, manpower, healing, the gong-fa tree, tips, missions.</summary>
+/// <summary>Walking and travel, places and their people, work, manpower, healing, the gong-fa tree, tips, missions.</summary>
 public class MapTests
 {
     static DateFile D => DateFile.instance;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 44 (the samsara score screen after an heir takes over) and 7 (the tutorials).</summary>
+/// <summary>The samsara score screen after an heir takes over, and the tutorials.</summary>
 public class ScoreTests
 {
     static DateFile D => DateFile.instance;
@@ -27,7 +27,7 @@ public class ScoreTests
         Program.Run("wait 1");
     }
 
-    // ---------------------------------------------------------------- job 44
+    // ---------------------------------------------------------------- the samsara score screen
 
     /// <summary>A new game whose hero has earned deeds and has an heir in the family; the hero dies and fate picks the heir.</summary>
     static (int hero, int heir) HeroDiesWithAnHeir()
@@ -209,7 +209,7 @@ public class ScoreTests
         Assert.Contains("50</color>", Screen(Score + "allGetScoreText"));
     }
 
-    // ---------------------------------------------------------------- job 7
+    // ---------------------------------------------------------------- the tutorials
 
     static void Menu()
     {

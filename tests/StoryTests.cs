@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 39: a story met on the world map, its menu, its board of tiles, the disk, plans and leaving.</summary>
+/// <summary>A story met on the world map, its menu, its board of tiles, the disk, plans and leaving.</summary>
 public class StoryTests
 {
     static DateFile D => DateFile.instance;

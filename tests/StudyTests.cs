@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 31-33: learning a gong-fa on the study disk, reading a book, and making, repairing, refining and poisoning items.</summary>
+/// <summary>Learning a gong-fa on the study disk, reading a book, and making, repairing, refining and poisoning items.</summary>
 public class StudyTests
 {
     static DateFile D => DateFile.instance;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 15-17: the end of a turn, the NPCs' life and ageing.</summary>
+/// <summary>The end of a turn, the NPCs' life and ageing.</summary>
 public class TurnTests
 {
     static DateFile D => DateFile.instance;
