@@ -292,7 +292,7 @@ public partial class HomeSystem : MonoBehaviour
 				int num5 = list2[j][1];
 				int num6 = list2[j][2];
 				GameObject obj2 = UnityEngine.Object.Instantiate(shopBootyIcon, Vector3.zero, Quaternion.identity);
-				((UnityEngine.Object)obj2).name = "ShopBooty," + j;
+				obj2.name = "ShopBooty," + j;
 				obj2.transform.SetParent(shopBootyHolder, worldPositionStays: false);
 				Image component = ((Component)obj2.transform.Find("ItemBack")).GetComponent<Image>();
 				// The back starts with item 0's sprite and colour; the item case replaces them
@@ -304,14 +304,14 @@ public partial class HomeSystem : MonoBehaviour
 				{
 				case 0:
 					gameObject.tag = "ResourceIcon";
-					((UnityEngine.Object)gameObject).name = "ResourceIcon," + num5;
+					gameObject.name = "ResourceIcon," + num5;
 					gameObject.GetComponent<Image>().sprite = GetSprites.instance.attSprites[int.Parse(DateFile.instance.resourceDate[num5][98])];
 					((Component)obj2.transform.Find("ItemNumberText")).GetComponent<Text>().text = DateFile.instance.SetColoer((num5 != 6) ? ((num5 != 5) ? 20003 : 20008) : 20007, "×" + num6);
 					break;
 				case 1:
 				{
 					gameObject.tag = "ActorItem";
-					((UnityEngine.Object)gameObject).name = "ItemIcon," + num5;
+					gameObject.name = "ItemIcon," + num5;
 					gameObject.GetComponent<Image>().sprite = GetSprites.instance.itemSprites[int.Parse(DateFile.instance.GetItemDate(num5, 98, getValue: true))];
 					component.sprite = GetSprites.instance.itemBackSprites[int.Parse(DateFile.instance.GetItemDate(num5, 4, getValue: true))];
 					((Graphic)component).color = ActorMenu.instance.LevelColor(int.Parse(DateFile.instance.GetItemDate(num5, 8, getValue: true)));
@@ -329,7 +329,7 @@ public partial class HomeSystem : MonoBehaviour
 				}
 				case 2:
 					gameObject.tag = "ShopBootyActor";
-					((UnityEngine.Object)gameObject).name = $"ActorIcon,{num5},{num6}";
+					gameObject.name = $"ActorIcon,{num5},{num6}";
 					gameObject.GetComponent<Image>().sprite = GetSprites.instance.attSprites[0];
 					((Component)obj2.transform.Find("ItemNumberText")).GetComponent<Text>().text = DateFile.instance.SetColoer(20005, num6.ToString());
 					break;

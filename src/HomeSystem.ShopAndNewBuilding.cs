@@ -160,8 +160,7 @@ public partial class HomeSystem : MonoBehaviour
 						{
 							Dictionary<int, int> dictionary2 = new Dictionary<int, int>();
 							dictionary2.Add(num13, value);
-							Dictionary<int, int> value2 = dictionary2;
-							dictionary.Add(num12, value2);
+							dictionary.Add(num12, dictionary2);
 						}
 					}
 				}
@@ -425,29 +424,23 @@ public partial class HomeSystem : MonoBehaviour
 					}
 					List<int[]> list = new List<int[]>();
 					list.Add(array6);
-					List<int[]> value = list;
-					DateFile.instance.homeShopBootysDate[partId][placeId].Add(buildingIndex, value);
+					DateFile.instance.homeShopBootysDate[partId][placeId].Add(buildingIndex, list);
 					continue;
 				}
 				List<int[]> list2 = new List<int[]>();
 				list2.Add(array6);
-				List<int[]> value2 = list2;
 				Dictionary<int, List<int[]>> dictionary = new Dictionary<int, List<int[]>>();
-				dictionary.Add(buildingIndex, value2);
-				Dictionary<int, List<int[]>> value3 = dictionary;
-				DateFile.instance.homeShopBootysDate[partId].Add(placeId, value3);
+				dictionary.Add(buildingIndex, list2);
+				DateFile.instance.homeShopBootysDate[partId].Add(placeId, dictionary);
 				continue;
 			}
 			List<int[]> list3 = new List<int[]>();
 			list3.Add(array6);
-			List<int[]> value4 = list3;
 			Dictionary<int, List<int[]>> dictionary2 = new Dictionary<int, List<int[]>>();
-			dictionary2.Add(buildingIndex, value4);
-			Dictionary<int, List<int[]>> value5 = dictionary2;
+			dictionary2.Add(buildingIndex, list3);
 			Dictionary<int, Dictionary<int, List<int[]>>> dictionary3 = new Dictionary<int, Dictionary<int, List<int[]>>>();
-			dictionary3.Add(placeId, value5);
-			Dictionary<int, Dictionary<int, List<int[]>>> value6 = dictionary3;
-			DateFile.instance.homeShopBootysDate.Add(partId, value6);
+			dictionary3.Add(placeId, dictionary2);
+			DateFile.instance.homeShopBootysDate.Add(partId, dictionary3);
 		}
 		if (flag)
 		{
@@ -484,33 +477,27 @@ public partial class HomeSystem : MonoBehaviour
 				{
 					List<string[]> list = new List<string[]>();
 					list.Add(massageDate);
-					List<string[]> value = list;
-					DateFile.instance.homeShopMassagesDate[partId][placeId].Add(buildingIndex, value);
+					DateFile.instance.homeShopMassagesDate[partId][placeId].Add(buildingIndex, list);
 				}
 			}
 			else
 			{
 				List<string[]> list2 = new List<string[]>();
 				list2.Add(massageDate);
-				List<string[]> value2 = list2;
 				Dictionary<int, List<string[]>> dictionary = new Dictionary<int, List<string[]>>();
-				dictionary.Add(buildingIndex, value2);
-				Dictionary<int, List<string[]>> value3 = dictionary;
-				DateFile.instance.homeShopMassagesDate[partId].Add(placeId, value3);
+				dictionary.Add(buildingIndex, list2);
+				DateFile.instance.homeShopMassagesDate[partId].Add(placeId, dictionary);
 			}
 		}
 		else
 		{
 			List<string[]> list3 = new List<string[]>();
 			list3.Add(massageDate);
-			List<string[]> value4 = list3;
 			Dictionary<int, List<string[]>> dictionary2 = new Dictionary<int, List<string[]>>();
-			dictionary2.Add(buildingIndex, value4);
-			Dictionary<int, List<string[]>> value5 = dictionary2;
+			dictionary2.Add(buildingIndex, list3);
 			Dictionary<int, Dictionary<int, List<string[]>>> dictionary3 = new Dictionary<int, Dictionary<int, List<string[]>>>();
-			dictionary3.Add(placeId, value5);
-			Dictionary<int, Dictionary<int, List<string[]>>> value6 = dictionary3;
-			DateFile.instance.homeShopMassagesDate.Add(partId, value6);
+			dictionary3.Add(placeId, dictionary2);
+			DateFile.instance.homeShopMassagesDate.Add(partId, dictionary3);
 		}
 		if (DateFile.instance.homeShopSaveMassagesDate.ContainsKey(partId))
 		{
@@ -524,33 +511,27 @@ public partial class HomeSystem : MonoBehaviour
 				{
 					List<string[]> list4 = new List<string[]>();
 					list4.Add(massageDate);
-					List<string[]> value7 = list4;
-					DateFile.instance.homeShopSaveMassagesDate[partId][placeId].Add(buildingIndex, value7);
+					DateFile.instance.homeShopSaveMassagesDate[partId][placeId].Add(buildingIndex, list4);
 				}
 			}
 			else
 			{
 				List<string[]> list5 = new List<string[]>();
 				list5.Add(massageDate);
-				List<string[]> value8 = list5;
 				Dictionary<int, List<string[]>> dictionary4 = new Dictionary<int, List<string[]>>();
-				dictionary4.Add(buildingIndex, value8);
-				Dictionary<int, List<string[]>> value9 = dictionary4;
-				DateFile.instance.homeShopSaveMassagesDate[partId].Add(placeId, value9);
+				dictionary4.Add(buildingIndex, list5);
+				DateFile.instance.homeShopSaveMassagesDate[partId].Add(placeId, dictionary4);
 			}
 		}
 		else
 		{
 			List<string[]> list6 = new List<string[]>();
 			list6.Add(massageDate);
-			List<string[]> value10 = list6;
 			Dictionary<int, List<string[]>> dictionary5 = new Dictionary<int, List<string[]>>();
-			dictionary5.Add(buildingIndex, value10);
-			Dictionary<int, List<string[]>> value11 = dictionary5;
+			dictionary5.Add(buildingIndex, list6);
 			Dictionary<int, Dictionary<int, List<string[]>>> dictionary6 = new Dictionary<int, Dictionary<int, List<string[]>>>();
-			dictionary6.Add(placeId, value11);
-			Dictionary<int, Dictionary<int, List<string[]>>> value12 = dictionary6;
-			DateFile.instance.homeShopSaveMassagesDate.Add(partId, value12);
+			dictionary6.Add(placeId, dictionary5);
+			DateFile.instance.homeShopSaveMassagesDate.Add(partId, dictionary6);
 		}
 	}
 

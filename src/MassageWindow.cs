@@ -214,7 +214,7 @@ public partial class MassageWindow : MonoBehaviour
         if (num1 == 13415)
             DateFile.instance.actorsDate[mianActorId][995] = "2014";
         this.eventMianActorId = num2;
-        if ((UnityEngine.Object)this.showActorMenuButton != (UnityEngine.Object)null)
+        if (this.showActorMenuButton != null)
             this.showActorMenuButton.SetActive(num2 != mianActorId && int.Parse(DateFile.instance.GetActorDate(num2, 8, false)) == 1);
         int num5 = int.Parse(DateFile.instance.eventDate[num1][1]);
         // A positive column 1 picks a fixed background. Zero or less falls back to one chosen by
@@ -226,13 +226,13 @@ public partial class MassageWindow : MonoBehaviour
             this.eventBackImage.sprite = Resources.Load<Sprite>("Graphics/EventBack/EventBack_101_" + int.Parse(DateFile.instance.GetNewMapDate(DateFile.instance.mianPartId, DateFile.instance.mianPlaceId, 82)));
         // All standing panels are hidden first, so a speaker who fails the check below never keeps
         // the panels of the last one.
-        if ((UnityEngine.Object)this.actorFavor != (UnityEngine.Object)null)
+        if (this.actorFavor != null)
             this.actorFavor.SetActive(false);
-        if ((UnityEngine.Object)this.actorGoodIcon != (UnityEngine.Object)null)
+        if (this.actorGoodIcon != null)
             this.actorGoodIcon.SetActive(false);
-        if ((UnityEngine.Object)this.actorWariness != (UnityEngine.Object)null)
+        if (this.actorWariness != null)
             this.actorWariness.SetActive(false);
-        if ((UnityEngine.Object)this.actorLifeFace != (UnityEngine.Object)null)
+        if (this.actorLifeFace != null)
             this.actorLifeFace.SetActive(false);
         int thingFaceId = 0;
         int num6 = int.Parse(DateFile.instance.GetActorDate(mianActorId, 305, true));
@@ -260,7 +260,7 @@ public partial class MassageWindow : MonoBehaviour
                     DateFile.instance.AddActorScore(1, 100);
                 }
             }
-            if ((UnityEngine.Object) this.actorFavor != (UnityEngine.Object) null)
+            if (this.actorFavor != null)
             {
                 this.actorFavor.SetActive(true);
                 // The bonus icon needs both a positive column 47 on the speaker and column 2 of
@@ -273,12 +273,12 @@ public partial class MassageWindow : MonoBehaviour
                 }
                 this.UpdateActorFavorBar(num2);
             }
-            if ((UnityEngine.Object) this.actorWariness != (UnityEngine.Object) null)
+            if (this.actorWariness != null)
             {
                 this.actorWariness.SetActive(true);
                 this.UpdateActorWarinessBar(num2);
             }
-            if ((UnityEngine.Object) this.actorLifeFace != (UnityEngine.Object) null)
+            if (this.actorLifeFace != null)
             {
                 // The object name carries the type 525 and the actor id after commas, so other
                 // code can rebuild the target from the name alone.
@@ -292,7 +292,7 @@ public partial class MassageWindow : MonoBehaviour
             // A negative speaker id stands for the same actor shown by the name in column 28
             // instead of the real name, so the absolute value is used for lookups.
             int id = Mathf.Abs(num2);
-            if ((UnityEngine.Object) this.mianActorName != (UnityEngine.Object) null)
+            if (this.mianActorName != null)
                 this.mianActorName.SetActive(true);
             int index1 = int.Parse(DateFile.instance.GetActorDate(id, 1, false));
             if (index1 != 0)
@@ -307,16 +307,16 @@ public partial class MassageWindow : MonoBehaviour
         }
         else
         {
-            if ((UnityEngine.Object) this.mianActorGenerationText != (UnityEngine.Object) null)
+            if (this.mianActorGenerationText != null)
                 this.mianActorGenerationText.gameObject.SetActive(false);
-            if ((UnityEngine.Object) this.mianActorName != (UnityEngine.Object) null)
+            if (this.mianActorName != null)
                 this.mianActorName.SetActive(false);
         }
         // Column 11 equal to 1 marks an event with a text box. Its prompt goes into the input
         // field, and the main text is set to a single space rather than left empty.
         if (int.Parse(DateFile.instance.eventDate[num1][11]) == 1)
         {
-            if ((UnityEngine.Object) this.inputTextField != (UnityEngine.Object) null)
+            if (this.inputTextField != null)
             {
                 this.inputMassageText.text = this.ChangeText(num1, DateFile.instance.eventDate[num1][3], false);
                 this.inputTextField.gameObject.SetActive(true);
@@ -325,7 +325,7 @@ public partial class MassageWindow : MonoBehaviour
         }
         else
         {
-            if ((UnityEngine.Object) this.inputTextField != (UnityEngine.Object) null)
+            if (this.inputTextField != null)
             {
                 this.inputMassageText.text = "";
                 this.inputTextField.gameObject.SetActive(false);
@@ -780,6 +780,6 @@ public partial class MassageWindow : MonoBehaviour
     private void RestChooseWindow()
     {
         for (int index = 0; index < this.chooseHolder.childCount; ++index)
-            UnityEngine.Object.Destroy((UnityEngine.Object) this.chooseHolder.GetChild(index).gameObject);
+            UnityEngine.Object.Destroy(this.chooseHolder.GetChild(index).gameObject);
     }
 }
