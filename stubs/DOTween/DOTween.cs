@@ -135,12 +135,8 @@ namespace DG.Tweening
             return found.Count;
         }
 
-        /// <summary>Whether a live tween has that target or id; playing ones only when asked.</summary>
-        public static bool IsTweening(object targetOrId, bool alsoCheckIfIsPlaying = false)
-        {
-            foreach (Tween t in Filter(targetOrId)) if (!alsoCheckIfIsPlaying || t.isPlaying) return true;
-            return false;
-        }
+        /// <summary>Whether a live tween has that target or id.</summary>
+        public static bool IsTweening(object targetOrId) { return Filter(targetOrId).Count > 0; }
 
         public static int Pause(object targetOrId)
         {
