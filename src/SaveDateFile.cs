@@ -18,7 +18,7 @@ public class SaveDateFile : MonoBehaviour
 	public string saveVersionName;
     public bool testBranch = false;
     //线程分离
-    public bool saveSaveDate = false; public bool saveWorldDate = false; public bool saveSaveDateOK1 = false; public bool saveSaveDateOK2 = false; private static readonly object saveLockObject1 = new object(); private static readonly object saveLockObject2 = new object();
+    public bool saveSaveDate = false; public bool saveWorldDate = false; public bool saveSaveDateOK1 = false; public bool saveSaveDateOK2 = false; private Thread saveThread1, saveThread2; private static readonly object saveLockObject1 = new object(); private static readonly object saveLockObject2 = new object();
 
 
     public void SaveNewWorldDate()
@@ -485,7 +485,7 @@ public class SaveDateFile : MonoBehaviour
 	void LateUpdate()
 	{
 
-		if (saveSaveDate)
+		if (saveSaveDate && !(saveThread1 != null && saveThread1.IsAlive) && !(saveThread2 != null && saveThread2.IsAlive))  // a new save waits for the last one's threads, whose flags would count for it
         {
 			saveSaveDate = false;
 			DateFile.instance.showSave = 2;  // 图标刷新
@@ -517,6 +517,7 @@ public class SaveDateFile : MonoBehaviour
 		Thread thread = new Thread(UpdateSave1);
 		thread.IsBackground = true;
 		thread.Start();
+		saveThread1 = thread;
 	}
 
 	void SaveThreadStart2()
@@ -524,6 +525,7 @@ public class SaveDateFile : MonoBehaviour
 		Thread thread = new Thread(UpdateSave2);
 		thread.IsBackground = true;
 		thread.Start();
+		saveThread2 = thread;
 	}
 	void WorldThreadStart()
 	{

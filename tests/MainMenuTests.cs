@@ -122,6 +122,24 @@ public class MainMenuTests
     }
 
     [Fact]
+    public void ASaveAskedForWhileTheLastIsWritingWaitsForItAndLeavesNoHalfFiles()
+    {
+        TestGame.Start();
+        TestGame.NewGame();
+        // The first half of the save (settings, map, save data) is held back while the second is asked for.
+        object firstHalf = typeof(SaveDateFile).GetField("saveLockObject1", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+        lock (firstHalf)
+        {
+            SaveDateFile.instance.SaveGameDate();
+            Program.Run("wait 1");
+            SaveDateFile.instance.SaveGameDate();
+            Program.Run("wait 1");
+        }
+        Program.Run("wait 10");
+        Assert.Empty(System.IO.Directory.GetFiles(SaveDateFile.instance.datePath + "/SaveFiles/Date_1", "*~"));
+    }
+
+    [Fact]
     public void TheSlotSavedAtATurnsEndTellsTheHerosLandAndRegion()
     {
         TestGame.Start();
