@@ -462,9 +462,8 @@ public class ReadBook : MonoBehaviour
             {
                 int startGrade = int.Parse(DateFile.instance.gongFaDate[skillId][2]);
                 int gainIsMoney = int.Parse(DateFile.instance.GetItemDate(HomeSystem.instance.readBookId, 35));
-                DateFile.instance.ChangeActorGongFa(actorId, skillId, 0, 0, gainIsMoney, true);
-                // ChangeActorGongFa runs before this check, so this window shows only when the
-                // actor still lacks the technique afterwards.
+                // The window shows only when the actor lacks the technique before this page's
+                // ChangeActorGongFa learns it.
                 if (!DateFile.instance.actorGongFas[actorId].ContainsKey(skillId))
                 {
                     getSkillWindow.SetActive(true);
@@ -472,6 +471,7 @@ public class ReadBook : MonoBehaviour
                     getSkillNameText.GetComponent<RectTransform>().DOScale(new Vector3(1.8f, 1.8f, 1), 0.1f).SetUpdate(true).SetEase(Ease.OutBack);
                     getSkillNameText.GetComponent<RectTransform>().DOScale(new Vector3(1, 1, 1), 0.4f).SetUpdate(true).SetDelay(0.1f).SetEase(Ease.OutBack);
                 }
+                DateFile.instance.ChangeActorGongFa(actorId, skillId, 0, 0, gainIsMoney, true);
                 if (gainIsMoney != 0)
                 {
                     // When the book's column 35 is nonzero, the page also changes MianQi by 50 per

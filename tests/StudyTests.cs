@@ -183,6 +183,8 @@ public class StudyTests
         Assert.Equal("0%", ReadBook.instance.readLevelText.text);
         TestGame.RunUntil(() => D.gongFaBookPages[40801][2] == 1, 60f);
         Assert.True(D.actorGongFas[hero].ContainsKey(40801));
+        // The page that taught it shows the new-art window with its name.
+        Assert.Contains(D.gongFaDate[40801][0], Program.Show(Program.Find("ReadBook/getSkillWindow")));
         Assert.Equal(2, D.GetGongFaFLevel(hero, 40801));
         Assert.Equal(0, D.gongFaBookPages[40801][0]);
         // The read page gave a tenth of the book's 100; the new one all of it.
