@@ -572,14 +572,14 @@ public partial class MassageWindow : MonoBehaviour
                 case -9008:
                     stringList1.Clear();
                     // Each travel reply is left out when the player is already in that region. The
-                    // world's slot 401 is stored one higher than the region id, so it is compared
-                    // minus 1.
+                    // world's slots 401 and 402 are compared as stored, as the text's MCITY and MGNG
+                    // read them.
                     int int32_1 = int.Parse(DateFile.instance.GetGangDate(16, 3));
                     int int32_2 = int.Parse(DateFile.instance.allWorldDate[DateFile.instance.mianWorldId][401]);
                     int int32_3 = int.Parse(DateFile.instance.allWorldDate[DateFile.instance.mianWorldId][402]);
                     if (DateFile.instance.mianPartId != int32_1)
                         stringList1.Add("900800001");
-                    if (DateFile.instance.mianPartId != int32_2 - 1)
+                    if (DateFile.instance.mianPartId != int32_2)
                         stringList1.Add("900800002");
                     if (DateFile.instance.mianPartId != int32_3)
                         stringList1.Add("900800003");

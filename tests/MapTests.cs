@@ -141,6 +141,24 @@ public class MapTests
         Assert.Contains("worldMapNameText: <color=#FBFBFBFF>Jade Lake</color><color=#E1CDAAFF>[Wrenwick]</color>", screen);
     }
 
+    [Fact]
+    public void AMeetingInTheTownIsNotOfferedInItsOwnRegion()
+    {
+        NewGame();
+        int town = PlaceOf(1, 1);
+        TravelTo(0, 1, town);
+        int npc = new List<int>(D.actorsDate.Keys).Find(id => id != D.MianActorID() && D.GetActorDate(id, 8, false) == "1" && int.Parse(D.GetActorDate(id, 11, false)) > 14);
+        D.MoveToPlace(1, town, npc);
+        Click(town);
+        Program.Run("click WorldMapSystem/actorHolder/Actor," + npc);
+        Reply(900000001);
+        Reply(900100013);
+        Program.Run("wait 1");
+        Assert.NotNull(Program.Find(Choices + "900800003"));
+        Assert.Null(Program.Find(Choices + "900800002"));
+    }
+
+    const string Choices = "MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose,";
     const string GoOn = "MassageWindow/massageWindowBack/massageWindow/chooseHolder/Choose,900700001";
 
     /// <summary>Answers the message window: "Go on." where it stands, else its last reply (the people at the hero's place may ask him for things).</summary>
