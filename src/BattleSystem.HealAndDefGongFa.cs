@@ -688,8 +688,8 @@ public partial class BattleSystem : MonoBehaviour {
         this.AI_StartChangeRange(isActor, gongFaId, 0, 0, true, 0);
         if (isActor)
         {
-            // On the player's turn, each kind where the player's value beats the enemy's triggers
-            // a range shift by the AI. The target depends on the distance left to minRange and
+            // On the player's turn, each kind where the player's value beats the enemy's, or falls
+            // short by no more than failRange, triggers a range shift by the AI. The target depends on the distance left to minRange and
             // maxRange, using steps of 20 or 2.
             if (this.GongFaInRange(this.actorBol, this.enemyBol))
             {
@@ -853,9 +853,9 @@ public partial class BattleSystem : MonoBehaviour {
 
     private bool GongFaInRange(int value1, int value2)
     {
-        // Returns true only when value1 is strictly greater than value2, checked against
+        // Returns true when value1 is greater than value2, or short of it by no more than
         // failRange.
-        return value1 > value2 && value2 - BattleSystem.failRange <= value1;
+        return value1 > value2 || value2 - BattleSystem.failRange <= value1;
     }
 #endif
 }
