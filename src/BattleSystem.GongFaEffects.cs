@@ -151,7 +151,7 @@ public partial class BattleSystem : MonoBehaviour
                 case 249:
                     if (defTyp == 2 && GetGongFaDefEffect(nowFEffectId, !isActor, defActorId))
                     {
-                        // This copies the defender's action costs so that picking a key does not
+                        // This copies the attacker's action costs so that picking a key does not
                         // read a map that the add and remove calls below change.
                         SortedDictionary<int, int> actionCost = !isActor ? new SortedDictionary<int, int>(this.enemyActionCost) : new SortedDictionary<int, int>(this.actorActionCost);
                         if (actionCost.Count > 0)
