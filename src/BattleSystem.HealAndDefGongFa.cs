@@ -689,8 +689,8 @@ public partial class BattleSystem : MonoBehaviour {
         if (isActor)
         {
             // On the player's turn, each kind where the player's value beats the enemy's, or falls
-            // short by no more than failRange, triggers a range shift by the AI. The target depends on the distance left to minRange and
-            // maxRange, using steps of 20 or 2.
+            // short by no more than failRange, triggers a range shift by the AI. The target depends
+            // on the distance left to minRange and maxRange, using steps of 20 or 2.
             if (this.GongFaInRange(this.actorBol, this.enemyBol))
             {
                 if (BattleSystem.attackMaxPower - this.actorUseGongFaPower >= 500)

@@ -155,7 +155,8 @@ public class DropObject : MonoBehaviour, IDropHandler, IPointerEnterHandler, IPo
                 }
                 int itemId = int.Parse(eventData.pointerDrag.gameObject.name.Split(',')[1]);
                 // Favor and mood only change when the giver is not the main actor and was not
-                // given this item (a gift goes back at no cost); the transfer below happens every time.
+                // given this item (a gift goes back at no cost); the transfer below happens every
+                // time.
                 if (ActorMenu.instance.acotrId != adv)
                 {
                     if (!(DateFile.instance.giveItemsDate.ContainsKey(ActorMenu.instance.acotrId) && DateFile.instance.giveItemsDate[ActorMenu.instance.acotrId].ContainsKey(itemId)))
